@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Script.PCScript.ZF
+{
+    /// <summary>
+    /// Has no members and no behaviour.
+    /// </summary>
+    class RenderButtonNode
+    {
+    }
+}

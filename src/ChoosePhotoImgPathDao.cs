@@ -1,0 +1,10 @@
+/// <summary>
+/// Holds the path of the image picked from photos.
+/// </summary>
+public class ChoosePhotoImgPathDao
+{
+    public ChoosePhotoImgPathDao ()
+	{
+	}
+    public string ImageURLPath { get; set; }
+}
