@@ -4,10 +4,7 @@
 */
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
 using UnityEngine;
-using DilitechUnityShare;
-using System.Drawing.Imaging;
 
 
 /// <summary>

@@ -6,7 +6,6 @@ using System;
 using GaiaDrawingEnginee;
 using Newtonsoft.Json;
 using LitJson;
-using IndividuationValue;
 
 public class AIRoomManager : MonoBehaviour 
 {

@@ -5,10 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using GaiaDrawingEnginee;
-using DilitechUnityShare;
 using GaiaDrawingEnginee.ActionResults;
 using GaiaDrawingEnginee.Attachment;
-using DestMath;
 using UnityEngine.UI;
 public partial class AccurateDrawCreateGObj : MonoBehaviour
 {

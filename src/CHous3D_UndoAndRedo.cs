@@ -1,17 +1,10 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using DownloadBig;
-using DownloadBigPic;
 using GaiaDrawingEnginee;
 using System.Timers;
-using DilitechUnity.Download;
-using DilitechUnity.Param;
-using DilitechUnityShare;
 using System;
-using DilitechUnity.VersionControl;
 using Newtonsoft.Json;
-using DilitechUnity.Async;
 using System.Collections;
 using LitJson;
 

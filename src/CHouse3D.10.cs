@@ -1,26 +1,14 @@
-using LantaviaUnityX;
-using LantaviaUnityX.command;
-using LantaviaUnityX.common;
-using LantaviaUnityX.down;
-using LantaviaUnityX.file;
-using LantaviaUnityX.system;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using UnityEngine.Rendering;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.Drawing;
 using System;
-using GaiaDrawingEnginee.ClosedAreaAlias;
 using System.Timers;
-using System.Runtime.Remoting.Messaging;
-using System.Xml.Linq;
 using System.Runtime.InteropServices;
-using DestMath;
 using Color = UnityEngine.Color;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.RabbetAlias;
 
 
 

@@ -1,25 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TELRINIA.PlatformSystem.Share.Platform.Data;
-using TELRINIA.ExchangeObject.View.Template.Customspace;
-using TELRINIA.ExchangeObject.View.Template.Matching;
-using TELRINIA.PlatformSystem.Share.Platform.Template.Matching;
-using TELRINIA.ExchangeObject.Share.Common.Template.Customspace;
 using UnityEngine.UI;
-using TELRINIA.VRDesigner.Home.Helper;
 using System;
-using TELRINIA.Dilitech.Unity;
 using System.Linq;
-using TELRINIA.PlatformSystem.Share.Family;
-using General3DMode;
-using TELRINIA.Dilitech.Unity.Extension;
-using TELRINIA.VRDesigner.Home;
-using TELRINIA.VRDesigner.VRDesigner.Scripts.Dilitech.Share.Common.Template.Spotlight;
-using TELRINIA.PlatformSystem.Share.Common.Template.Spotlight;
-using TELRINIA.VRDesigner.Design;
-using TELRINIA.VRDesigner.VRDesigner.Scripts.Dilitech.Share.Common.Template.Platform.Data;
-using AURA3DLibary;
-using General3DMode.General3DTextAck;
 
 public partial class CHouse3D : MonoBehaviour
 {

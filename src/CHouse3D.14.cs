@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
-using System.Xml.Serialization;
-using LantaviaUnity;
-using Ionic.Zip;
 using LitJson;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using ToolExtends;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Ookii.Dialogs;
-using System.Windows.Forms;
 
 public partial class CHouse3D : MonoBehaviour
 {

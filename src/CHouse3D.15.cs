@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
-using Lantavia.Core.DWD3DEngine;
-using DeForm;
 
 public partial class CHouse3D : MonoBehaviour
 {

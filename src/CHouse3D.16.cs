@@ -6,14 +6,7 @@ using UnityEngine.UI;
 using System.Linq;
 using DG.Tweening;
 using Newtonsoft.Json;
-using UnityEngine.Video;
 using UnityEngine.EventSystems;
-using ComponentAce.Compression.Libs.zlib;
-using LantaviaUnityShare;
-using System.Net.Sockets;
-using com.google.zxing;
-using DestMath;
-using AssemblyCSharp;
 
 public partial class CHouse3D : UnityEngine.MonoBehaviour
 {

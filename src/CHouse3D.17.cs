@@ -5,7 +5,6 @@ using LitJson;
 using Newtonsoft.Json;
 using DG.Tweening;
 using UnityEngine.UI;
-using Gaia;
 
 public partial class CHouse3D : MonoBehaviour
 {

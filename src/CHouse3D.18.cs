@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using System.Net.NetworkInformation;
-using Portal.Tools;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 

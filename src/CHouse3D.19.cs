@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using LantaviaAPI;
 using System;
 using Newtonsoft.Json;
 using LitJson;

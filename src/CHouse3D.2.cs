@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Loader;
-using DG.Tweening.Plugins.Core.PathCore;
-using Newtonsoft.Json.Linq;
-using DestMath;
 using UnityEngine.SceneManagement;
 
 public partial class CHouse3D : MonoBehaviour {

@@ -1,16 +1,11 @@
-using GaiaDestMath.DestMath;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DG.Tweening;
-using boomlagoon.JSON;
-using System.Xml.XPath;
 using UnityEngine.UI;
 using GaiaDrawingEnginee;
-using System.IO.Compression;
 using UnityEngine.SceneManagement;
-using SI.Graph;
 using Newtonsoft.Json;
 
 

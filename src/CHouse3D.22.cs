@@ -1,11 +1,9 @@
-using DestMath;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 using System.Linq;
-using DilitechUnityShare;
 
 /// <summary>
 /// 整个房子3d属性

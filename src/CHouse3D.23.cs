@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using System.Linq;
 using GaiaDrawingEnginee;
-using DestMath;
-using Mono.Data.Sqlite;
 using UnityEngine.UI;
 
 public partial class CHouse3D : MonoBehaviour

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using GaiaDrawingEnginee.Attachment;
-using DestMath;
 
 public partial class CHouse3D : MonoBehaviour
 {

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System;
 using GaiaDrawingEnginee;
 using DG.Tweening;
-using MiniJSON;
-using Ookii.Dialogs;
 
-using DestMath;
-using opennumgalaxy;
 public partial class CHouse3D: MonoBehaviour
 {
 	void SetCloudRenderResultProductData(CloudRenderResult cloudRender, RoomDto _room)

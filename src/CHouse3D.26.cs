@@ -1,9 +1,5 @@
-using DTcms.Api.Json;
 using System;
 using System.Collections.Generic;
-using System.Xml.Linq;
-using System.Xml.Serialization;
-using System.Xml.XPath;
 using UnityEngine;
 using UnityEngine.UI;
 public partial class CHouse3D : MonoBehaviour

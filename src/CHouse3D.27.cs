@@ -1,17 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Xml.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 
-using Lantavia.NetWork;
 using DG.Tweening;
 using LitJson;
-using GaiaDLL;
 
-using DestMath;
 
 public partial class CHouse3D : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using ShadowTextureHandler;
 using System;
 using UnityEngine.EventSystems;
 

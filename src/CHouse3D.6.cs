@@ -3,11 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
-using System.IO.Compression;
-using LantaviaIndoorSolar;
 using Array = System.Array;
 using Random = UnityEngine.Random;
-using Gaia3D;
 public partial class CHouse3D : MonoBehaviour
 {
     /// <summary>

@@ -1,10 +1,6 @@
 using System;                                                             
 using System.Collections;                                                 
-using DestMath;                                                             
 using System.Collections.Generic;
-using LantaviaUnity.Share;                                                
-using SimpleJson;                                                         
-using MyUILib;                                                            
 using UnityEngine;                                                        
 using DG.Tweening;                                                        
                                                                           

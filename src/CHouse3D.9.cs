@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using GaiaDrawingEnginee;
-using LantaviaUnityShare;
 
 public partial class CHouse3D : MonoBehaviour
 {

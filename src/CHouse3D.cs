@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using Paroxe.PdfRenderer;
-using Destmath;
 using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using Gaia3DRenderEngine;
 
 public partial class CHouse3D : MonoBehaviour {
 	public GameObject houseParent;

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using LantaviaSDK;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System.Linq;
-using LantaviaShareAssets;
 
 public partial class CUserInterface : MonoBehaviour
 {

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using Newtonsoft.Json;
-using DilitechUnityShare;
-using DestMath;
-using DestMath.Utility;
 
 /// <summary>
 /// 说明：处理跟原生界面的交互关系

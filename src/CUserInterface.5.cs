@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Resources;
-using LantaviaUnityShare;
 
 public partial class CUserInterface:MonoBehaviour
 {   

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Diagnostics;
-using DilitechUnityShare;
 public partial class CUserInterface : MonoBehaviour {
 	#region 指南类
 	//向ios传递已绘制墙体状态方法

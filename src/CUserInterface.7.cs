@@ -5,7 +5,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine.UI;
 using System.Diagnostics;
-using DestMath;
 
 public partial class CUserInterface : MonoBehaviour
 {

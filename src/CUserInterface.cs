@@ -2,15 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Runtime.InteropServices;
 using System;
-using SimpleJSON;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
-using zlib;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using MeshKing;
-using KPath;
 
 public partial class CUserInterface : MonoBehaviour
 {

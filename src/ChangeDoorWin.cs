@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
-using Vectrosity;
 /// <summary>
 /// Edits doors, windows and wall openings (mirror, delete, resize) and keeps their data, the 2D
 /// object, the 3D object and the undo history in step.

@@ -5,7 +5,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ZoomAndPanImageUnity;
 using LitJson;
 /// <summary>
 /// Loads one paged material list into ParentTrans. Each PageIndex assignment fetches that page and

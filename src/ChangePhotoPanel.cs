@@ -5,9 +5,6 @@ using UnityEngine.UI;
 using System;
 using UnityEngine.Events;
 using System.IO;
-using SDS_Service;
-using SDS_Item;
-using SDS_Shell;
 
 public class ChangePhotoPanel : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Ionic.Zlib;
 using System;
 
 public partial class ChangeProduct : MonoBehaviour

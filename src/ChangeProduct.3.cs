@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ProtoBuf;
-using LantaviaUnityShare;
-using DestMath;
 using DG.Tweening;
 
 public partial class ChangeProduct : MonoBehaviour

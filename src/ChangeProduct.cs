@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ATree3D;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;

@@ -1,9 +1,7 @@
-using DilitechIntegration.Business;
 using LitJson;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using JalriRex.CustomUi.Win;
 
 /// <summary>
 /// Popup for editing the selected panel light: size, height above floor, colour, brightness,

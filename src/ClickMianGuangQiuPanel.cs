@@ -1,9 +1,7 @@
-using DilitechIntegration.Business;
 using LitJson;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using JalriRex.CustomUi.Win;
 
 /// <summary>
 /// Popup for a sphere light. It follows the same flow as the panel-light popup, but has one radius

@@ -1,4 +1,3 @@
-using Base.Type;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

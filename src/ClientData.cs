@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DilitechUnityShare;
 using Newtonsoft.Json;
-using DestMath;
 
 /// <summary>
 /// Customer (client) record sent inside CreateCustomRequestData; every field is a plain string or

@@ -1,13 +1,8 @@
 using UnityEngine;
-using DlibPaint;
 using System.Collections.Generic;
 using System.Linq;
-using DilitechUnityShare;
-using ToDDB;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.Wall;
-using GaiaDrawingEnginee.Wall.Attachment;
 
 public class Create2DRoomGObjScript : MonoBehaviour {
     public static void create2DAllPointAndWall(bool isCreatePoint = false)

@@ -1,4 +1,3 @@
-using KingCustomerBasic;
 using LitJson;
 using System;
 using System.Collections;

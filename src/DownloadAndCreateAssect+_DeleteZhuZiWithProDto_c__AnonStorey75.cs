@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Ionic.Zlib;
-using ProtoDTO.CommonDTO;
-using ProtoDTO.ModelingResource;
-using ProtoDTO.ProgramDTO;
 using UnityEngine;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour

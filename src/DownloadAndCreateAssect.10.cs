@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using DG.Tweening;
 using UnityEngine.EventSystems;
  using UnityEngine.Networking;
- using AOT;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Ionic.Zlib;
-using Ionic.Zip;
 using System.Runtime.InteropServices;
 public partial class DownloadAndCreateAssect : MonoBehaviour {
 	//===========2D创建家具=============

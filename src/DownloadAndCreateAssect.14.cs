@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using DG.Tweening;
-using DG.Tweening.Core;
-using ShareCsharpDLL;
-using com.gaia3d.globe;
-using CommonCommandInterfaces;
-using Ookii.Dialogs;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour {
     ////在3D场景中制作所要的产品 房间产品数据 是否出错 等待加载的GUID

@@ -2,14 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Networking;
-using LantaviaUnityShare.appcan;
 using Newtonsoft.Json;
 using LitJson;
 using System;
 using DG.Tweening;
 using Object = UnityEngine.Object;
-using LantaviaUnityShare.UI;
-using DestMath;
 using System.Linq;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DentedPixel;
 
 
 //设置天花板贴图

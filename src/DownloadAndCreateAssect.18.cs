@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ShareDto;
 using UnityEngine;
-using YunvaIM;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

@@ -4,12 +4,8 @@ using System.Collections;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJson;
 using DG.Tweening;
-using ManagedCurve;
-using UnityJSON;
 
-using DestMath;
 using System.Linq;
 
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DilitechUnityShare;
-using DestMath;
 using UnityEngine;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Shadowing;
-using GaiaDrawingEngine;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour {
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using DilitechUnityShare;
 
-using Ookii.Dialogs;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using LitJson;
 using System.Collections.Generic;
-using CiBoIntfNS;
-using CustomDataStructsNameSpace;
 using System.Runtime.InteropServices;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour

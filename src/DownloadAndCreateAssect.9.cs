@@ -5,11 +5,8 @@ using UnityEngine;
 using Newtonsoft.Json;
 using System.Linq;
 using DG.Tweening;
-using Ionic.Zip;
-using LantaviaU3DTool;
 using System.Runtime.InteropServices;
 using UnityEngine.UI;
-using PaintIn3D;
 public partial class DownloadAndCreateAssect: MonoBehaviour {
 
 	/// <summary>

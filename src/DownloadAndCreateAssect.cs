@@ -1,25 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using flyingEngine;
-using LantaviaPublicClass;
-using Flyable.Entity.Swagger.Models;
 using UnityEngine;
-using Flyable.Data.Controller.Impl;
-using Flyable.Entity;
-using Flyable.UI;
-using Shu3DModelUpdate.Model3D;
-using Flyable.Entity.Exception;
-using Flyable.Tools;
-using Flyable;
-using DestMath;
-using FlyUnityEntity;
-using LantaviaUnity;
-using LantaviaPublicUI;
-using Flyable.Entity.Swagger.Api;
-using zxing;
-using Flyable.Entity.Swagger.Api.Impl;
-using LantaviaShare;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

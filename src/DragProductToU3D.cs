@@ -1,4 +1,3 @@
-using LantaviaUnityShare;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 using Newtonsoft.Json;

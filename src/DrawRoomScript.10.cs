@@ -6,8 +6,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using Ionic.Zip;
-using DilitechUnityShare;
 using Newtonsoft.Json;
 
 using DG.Tweening;

@@ -1,30 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web;
 using UnityEngine;
 using UnityEngine.UI;
-using com.destrostudios.destmath;
-using com.google.zxing.common;
-using DilitechUnityShare;
-using DilitechShareBaseMethods;
-using DilitechBaseDto;
-using Excel;
-using zxing.unity;
-using ZXing;
-using ZXing.Common;
-using ZXing.QrCode.Internal;
-using ZXing.QrCode;
-using Ionic.Zip;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using DG.Tweening;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
-using System.Windows.Forms;
 using GaiaDrawingEnginee;
-using Ookii.Dialogs;
-using PathologicalGames;
 
 public partial class DrawRoomScript : MonoBehaviour {
 

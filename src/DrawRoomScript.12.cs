@@ -1,4 +1,3 @@
-using DilitechUnityShare;
 using Newtonsoft.Json;
 
 using System.Collections;

@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Ionic.Zip;
 using System.Runtime.InteropServices;
 using Dest.Math;
 using UnityEngine.UI;
-using LantaviaUnityShare;
 using Newtonsoft.Json;
 using LitJson;
 using UnityEngine.Networking;
 using DG.Tweening;
-using Athena;
 using GaiaDrawingEnginee;
 public partial class DrawRoomScript : MonoBehaviour
 {

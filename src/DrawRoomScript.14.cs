@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using DrawingEnginee.WebApi;
 using Newtonsoft.Json;
 
 public partial class DrawRoomScript : MonoBehaviour

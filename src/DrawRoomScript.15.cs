@@ -1,9 +1,6 @@
-using DilitechUnityShare;
-using Ionic.Zip;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using UnityEngine;
 using UnityEngine.Rendering;
 

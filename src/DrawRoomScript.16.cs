@@ -11,17 +11,10 @@ using System.Linq;
 
 
 
-using btr;
 
 
-using Med;
-using Med.Common;
-using BelrotraLife2;
 using LitJson;
-using torvovex.soft2;
 using Newtonsoft.Json;
-using elnenex.soft3;
-using DestMath;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-using DestMath;
-using LantaviaUnityShare;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using DORBERIX;
 using LitJson;
-using DilitechUnityShare;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

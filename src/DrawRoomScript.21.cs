@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using sharSplinter;
 using GaiaDrawingEnginee;
-using DestMath;
 using LitJson;
 
 public partial class DrawRoomScript : MonoBehaviour

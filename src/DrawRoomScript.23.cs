@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DestMath;
-using DilitechUnityShare;
 using LitJson;
 using UnityEngine;
 public partial class DrawRoomScript : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DilitechUnityShare;
 using LitJson;
 using System;
 using DG.Tweening;

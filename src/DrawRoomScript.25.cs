@@ -8,7 +8,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using DilitechUnityShare;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

@@ -1,8 +1,6 @@
-using DestPluginV3;
 using DG.Tweening;
 using GaiaDrawingEnginee;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,15 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DilitechLibrary;
-using DilitechUnityShare;
-using GaiaDrawingEnginee.Walls.Objects;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.WallFloor.Walls;
 using LitJson;
-using DestMath;
-using GaiaDrawingEnginee.WallFloor.Floor;
 using UnityEngine;
 
 public partial class DrawRoomScript : MonoBehaviour

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LantaviaUnity.Data;
-using LantaviaUnity.Share;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,17 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using HelperTool;
 using Newtonsoft.Json;
 
-using System.Security.Cryptography;
 using Dest.Math;
 using System;
-using Ookii.Dialogs;
 using DG.Tweening;
-using Newtonsoft.Json.Linq;
-using Gaia.GaiaEditorDrawingEnginee;
-using ceEngineeDrawUi;
 using UnityEngine.UI;
 public partial class DrawRoomScript : MonoBehaviour
 {

@@ -1,11 +1,9 @@
 using System;
 using System.IO;
-using System.Threading;
 using System.Timers;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DilitechUnityShare;
 using Newtonsoft.Json;
 
 public partial class DrawRoomScript : MonoBehaviour

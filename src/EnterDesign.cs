@@ -1,4 +1,3 @@
-using Mobile;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

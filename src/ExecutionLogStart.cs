@@ -1,6 +1,4 @@
-using CommModel;
 using System.Collections.Generic;
-using System.Data.Common;
 using UnityEngine;
 
 /* 执行开始记录 */

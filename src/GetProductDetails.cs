@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommModel;
-using System.Data.Common;
 
 /// <summary>
 /// ProductIDs are strings here although product ID fields elsewhere are int, so callers must

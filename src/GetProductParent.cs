@@ -1,6 +1,4 @@
 using UnityEngine;
-using CommModel;
-using System.Data.Common;
 
 /// <summary>
 /// Request for the parent of a product; ProductID is a long here though product IDs elsewhere are

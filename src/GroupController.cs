@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Type;
 using LitJson;
-using CoClass;
 using Newtonsoft.Json;
-using CPM.Common.Controls;
-using Shapes2D;
 
 public partial class GroupController : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.PCScript.Ace;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
-using Dili_APP_ClassLibrary.Data;
 
     #region IP请求和返回数据
 

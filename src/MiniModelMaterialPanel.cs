@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using LantaviaUnity;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;

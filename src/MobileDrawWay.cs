@@ -1,4 +1,3 @@
-using DilitechUnityShare;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,4 @@
 using System.Collections;
-using DestMath;
-using DilitechUnityShare;
-using DilitechUnityShare.WebApiDto;
-using DilitechUnityShare.WebApiDto.DataAnalysisInfo;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

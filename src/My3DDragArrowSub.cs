@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Lean;
 
 // 显示方向箭头的3个组成部分，用来感应鼠标事件
 public class My3DDragArrowSub : MonoBehaviour

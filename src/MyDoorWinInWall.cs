@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using GaiaDrawingEnginee.Attachment;
 using UnityEngine;
-using GaiaDrawingEnginee.Element;
 
 /// <summary>
 /// One opening on a wall. Which of window, door or hole is set depends on the opening, so the

@@ -1,4 +1,3 @@
-using DG;
 using DG.Tweening;
 using LitJson;
 using System;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using public_static;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 /// <summary>

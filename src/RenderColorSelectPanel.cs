@@ -1,5 +1,4 @@
 using UnityEngine;
-using public_static;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 /// <summary>

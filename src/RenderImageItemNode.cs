@@ -1,4 +1,3 @@
-using LanteRio;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using public_static;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,4 @@
-using HDF.Json.Converters;
 using System;
-using LanteRio;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using DilitechUnityShare;
-using SimpleJSON;
 
 /// <summary>
 /// 选中图片的信息

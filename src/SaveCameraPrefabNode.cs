@@ -1,4 +1,3 @@
-using LanteRio;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

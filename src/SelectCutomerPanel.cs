@@ -8,7 +8,6 @@ using
 
 
 System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 #endregion
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Analytics;
 using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;

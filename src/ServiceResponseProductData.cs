@@ -1,4 +1,3 @@
-using CommModel;
 using System.Collections.Generic;
 
 /* 产品数据（返回） */ 

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Linq;
 using System.IO;
 using System.Collections;
 using System.Reflection;
 using System.Diagnostics;
 using UnityEngine;
 using Newtonsoft.Json;
-using Ionic.Zip;
 
 public partial class ShareMethods : MonoBehaviour {
 

@@ -6,15 +6,6 @@ using LitJson;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using Newtonsoft.Json.Linq;
-using System.Security.Cryptography;
-using LantaviaShare;
-using System.Xml.Linq;
-using System.Windows.Forms;
-using Ookii.Dialogs;
-using System.Drawing.Imaging;
-using System.Drawing.Drawing2D;
-using xcodeWinPlugin;
 
 public partial class ShareMethods : MonoBehaviour{
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DiyCanTool;
 using System.Collections.Generic;
 using System;
 

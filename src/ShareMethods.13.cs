@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
 
-using Ionic.Zip;
 
-using Mono.Data.Sqlite;
 
 using Newtonsoft.Json;
 
 using UnityEngine;
 using UnityEngine.UI;
 
-using ZXing;
 
 public partial class ShareMethods : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DestMath;
 using UnityEngine;
 using Newtonsoft.Json;
 

@@ -1,30 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DestMath;
 using GaiaDrawingEnginee;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using zxing;
-using zxing.common;
-using zxing.unity;
-using zxing.qrcode;
 using DG.Tweening;
-using Dilitech.PC.Core.AdvancedDrawing.Instances;
-using Action = Dilitech.PC.Core.AdvancedDrawing.Instances.Action;
-using GaiaDrawingEnginee.Geometry;
 using System.Diagnostics;
-using Ionic.Zip;
 using System.Linq;
-using UnityEngine.UI.Extensions;
-using System.Security.Cryptography;
 using Debug = UnityEngine.Debug;
-using zxing.datamatrix;
-using System.Xml.Linq;
 
-using Easy.VectorManager;
 
 
 public partial class ShareMethods : MonoBehaviour

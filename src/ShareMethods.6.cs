@@ -3,24 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using System.Security.Cryptography;
-using Com.Valvario.Http3;
-using RGFrameWork;
 using System.Linq;
-using System.Security.Authentication;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using Rain.Core;
 using Newtonsoft.Json;
-using ZXing;
-using ZXing.QrCode;
-using ZETEK;
-using RoomClassData;
-using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
-using FloorCuv2;
-using WebInvoke;
-using UserSDK;
 using Dest.Math;
 
 public partial class ShareMethods : MonoBehaviour {

@@ -1,6 +1,3 @@
-using DestMath;
-using LantaviaUnityShare;
-using LantaviaUnityShare.MessagePackDataClass;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Gaia;
 using LitJson;
 using Newtonsoft.Json;
 using System;

@@ -1,9 +1,4 @@
-using CloudSmart;
-using LantaviaCADShare;
 
-using LantaviaShareMethod;
-using LantaviaUnityShare;
-using LantaviaUnityShare.UIInterface;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,12 +1,8 @@
-using DestMath;
 using GaiaDrawingEnginee;
 using UnityEngine;
-using Review.DataStruct;
-using Review.Net;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using RoomWall;
 using LitJson;
 
 /// <summary>

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using LitJson;
-using Script.Model;
 
 /// <summary>
 /// 登录

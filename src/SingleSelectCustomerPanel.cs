@@ -1,5 +1,4 @@
 using UnityEngine;
-using LantaviaJson;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.Events;

@@ -7,8 +7,6 @@
 */
 using System.Collections.Generic;
 using UnityEngine;
-using System.Xml; //Needed for XML
-using Mono.Data.Sqlite;
 
 /// <summary>
 /// 调整效果用的

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net;
-using Ookii.Dialogs;
 using UnityEngine;
 using UnityEngine.UI;
 

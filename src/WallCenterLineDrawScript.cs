@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DrawHouse.Data;
-using Gaia3D;
 using Newtonsoft.Json;
 using XQY;
 using System.Collections;
-using DrawHouse.Conversor;
 using System.Linq;
 using GaiaDrawingEnginee.Attachment;
 
