@@ -3170,7 +3170,7 @@ public class CSencesController : MonoBehaviour
                         room.RoomTypeDescription = rm.roomStyleID;                       
                     }
                     solut.Rooms.Add(room);
-                    Image image = new Image();
+                    StudioImage image = new StudioImage();
                     image.GUID = item.gUID;
                     // Only URLs containing "http:" are used. Any other image keeps an empty
                     // ImageUrl.

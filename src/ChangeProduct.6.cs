@@ -5,10 +5,9 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 
-public class ChangeProduct : MonoBehaviour
+public partial class ChangeProduct : MonoBehaviour
 {
 
-    public static ChangeProduct Instance;
 
     #region 围绕物体的角度设置
     // 修改围绕多人床与椅子的角度

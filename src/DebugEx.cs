@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Calls and their argument evaluation are removed entirely unless the VERBOSE symbol is defined at

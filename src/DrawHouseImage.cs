@@ -2088,7 +2088,7 @@ public class DrawHouseImage : MonoBehaviour
         else
         {
             bool _needShowT = true;
-            if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.OutWall)
+            if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.ExteriorWall)
             {
                 if (isClockwise)
                 {

@@ -754,7 +754,6 @@ public partial class DrawRoomScript : MonoBehaviour
     float t2;
     Vector2 LastTapgesture;
 
-    bool isWaitDragEnd;
 
     bool curIsLongPress = false;
     bool isSetFirstPoint;
@@ -785,10 +784,6 @@ public partial class DrawRoomScript : MonoBehaviour
 
 
 
-    public enum WallMarkingLine
-    {
-        CenterWall, InsideWall, OutsideWall
-    }
 
     /// <summary>
     /// Wall dimensions are marked along the centre line by default.

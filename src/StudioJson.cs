@@ -38,7 +38,7 @@ public class Room
 	public int RoomType { get; set; }
 	public int RoomTypeDescription { get; set; }
 	public string Name { get; set; }
-	public List<Image> Images = new List<Image>();
+	public List<StudioImage> Images = new List<StudioImage>();
 
 	/// <summary>
 	/// Only GUID and Name get defaults; RoomTypeDescription is an int, not text.
@@ -50,13 +50,13 @@ public class Room
 	}
 }
 
-public class Image
+public class StudioImage
 {
 	public string GUID { get; set; }
 	public string SmallImageUrl { get; set; }
 	public string ImageUrl { get; set; }
 
-	public Image()
+	public StudioImage()
 	{
 		this.GUID = string.Empty;
 		this.SmallImageUrl = string.Empty;
