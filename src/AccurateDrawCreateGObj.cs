@@ -445,7 +445,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         }
     }
 
-    public IEnumerator accurateDrawRoomUndoAction(bool drawRoom)
+    public IEnumerator accurateDrawRoomUndoAction(bool drawRoom = false)
     {
         if (canUndo)
         {
@@ -502,7 +502,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.isBeginUndoOrRedo = false;
     }
 
-    public IEnumerator accurateDrawRoomRedoAction(bool drawRoom)
+    public IEnumerator accurateDrawRoomRedoAction(bool drawRoom = false)
     {
         if (canRedo)
         {

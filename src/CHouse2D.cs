@@ -1062,7 +1062,7 @@ public class CHouse2D : MonoBehaviour
     /// <param name="modelLength"></param>
     /// <param name="modelWidth"></param>
     /// <param name="modelHeight"></param>
-    public void fnStartLoadBoxIn3D(Products productParms2dTo3d, Vector2 vec2, GameObject ga2D ,out GameObject box,string boxName,float marginFloor, int modelLength = 0, int modelWidth = 0, int modelHeight = 0)
+    public void fnStartLoadBoxIn3D(Products productParms2dTo3d, Vector2 vec2, GameObject ga2D ,out GameObject box,string boxName,float marginFloor = 0, int modelLength = 0, int modelWidth = 0, int modelHeight = 0)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnStartLoadBoxIn3D start productParms2dTo3d ");
         box = null;
@@ -1641,7 +1641,7 @@ public class CHouse2D : MonoBehaviour
     /// </summary>
     /// <param name="proObj"></param>
     /// <param name="is3D"></param>
-    public void MoveProductEnd(GameObject proObj,bool is3D)
+    public void MoveProductEnd(GameObject proObj,bool is3D = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MoveProductEnd  start ");
         if (proObj == null)

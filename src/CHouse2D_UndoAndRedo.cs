@@ -445,7 +445,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     /// <param name="changeWalls"></param>
     public void drawHouseV2InsertUndoAndRedo(UndoOrRedoType type,
        List<RoomPointDto> changePoints,
-       List<RoomWallDto> changeWalls, string athenaJson, string lastPointGUID)
+       List<RoomWallDto> changeWalls, string athenaJson, string lastPointGUID = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("drawHouseV2InsertUndoAndRedo type = " + type, false);
         ShareMethods.shareMethods.writeCurHouseLayoutData();

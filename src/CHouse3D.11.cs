@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public partial class CHouse3D : MonoBehaviour {
 
     //创建房间天花板
-    public void Create3DCeilAndFloor(RoomDto _room,bool isDiBan,Dictionary<string, RoomPointDto> _pointDic=null)
+    public void Create3DCeilAndFloor(RoomDto _room,bool isDiBan = true,Dictionary<string, RoomPointDto> _pointDic=null)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Create3DCeilAndFloor start  ");
 

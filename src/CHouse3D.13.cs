@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    public void RefulshWall(bool isDragUpdate)
+    public void RefulshWall(bool isDragUpdate = false)
     {
         // Drag updates skip RefulshWallDragStart. Only a full refresh runs it.
         if (!isDragUpdate)

@@ -23,7 +23,7 @@ public partial class CHouse3D : MonoBehaviour
         return distance * ShareMethods.returnRoomHeight(dto);
     }
     //判断产品是否已应用
-    private ProductDtos GetProductsData(List<ProductDtos> products, string productID, bool isWallPiant)
+    private ProductDtos GetProductsData(List<ProductDtos> products, string productID, bool isWallPiant = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetProductsData start  ", false);
         ProductDtos p = null;
@@ -46,7 +46,7 @@ public partial class CHouse3D : MonoBehaviour
         return p;
     }
     //判断产品是否已经存在
-    private bool ProductsListContainsIsHave(List<ProductDtos> products, string productID, string priceID, bool isWallPiant)
+    private bool ProductsListContainsIsHave(List<ProductDtos> products, string productID, string priceID = null, bool isWallPiant = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ProductsListContainsIsHave start", false);
         // Returns true when the product is not yet in the list, that is, when it may be added.

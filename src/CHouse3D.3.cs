@@ -326,7 +326,7 @@ public partial class CHouse3D : MonoBehaviour {
                         ChangeProduct.Instance.fnRotateProduct(currentChooseProduct, changeType.paramsAry.angle, true);
                         break;
                     case 1:
-                        ChangeProduct.Instance.FurnitureFineTuning(changeType.paramsAry.changeType, currentChooseProduct);
+                        ChangeProduct.Instance.FurnitureFineTuning(changeType.paramsAry.changeType, currentChooseProduct, true);
                         break;
                     case 2:
                         // The delete target is chosen by the tag of the selected object, tested in
@@ -347,14 +347,14 @@ public partial class CHouse3D : MonoBehaviour {
                             ChangeProduct.Instance.DeleteSGXFenQuTexture(currentChooseProduct);
                         }
                         else {
-                            ChangeProduct.Instance.DeleteFurniture(currentChooseProduct);
+                            ChangeProduct.Instance.DeleteFurniture(currentChooseProduct, true, true);
                         }
 
                         break;
                     case 3:
                         // The copy runs as a coroutine, so it can finish in a later frame than
                         // this call.
-                        StartCoroutine(ChangeProduct.Instance.FurnitureCopyTo(currentChooseProduct));
+                        StartCoroutine(ChangeProduct.Instance.FurnitureCopyTo(currentChooseProduct, true));
                         break;
                     case 4:
                         ChangeProduct.Instance.FurnitureMirrorImage(changeType.paramsAry.MirrorValue, currentChooseProduct, true);
@@ -381,7 +381,7 @@ public partial class CHouse3D : MonoBehaviour {
                             EditSculptureFurredCeiling.Instance.moveGuiZaoNiSuCai(changeType);
                         }
                         else {
-                            ChangeProduct.Instance.FurnitureFineTuning(changeType.paramsAry.changeType, currentChooseProduct);
+                            ChangeProduct.Instance.FurnitureFineTuning(changeType.paramsAry.changeType, currentChooseProduct, true);
                         }
                         break;
                     case 10:

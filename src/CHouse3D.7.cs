@@ -31,7 +31,7 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// 改变踢脚线防脚线
     /// </summary>
-    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool IsRecord)
+    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool IsRecord = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ChangeTiJiaoXianAndDingXianHeight start ", false); 
         if (curTiJiaoXianAndDingXian != null)
@@ -268,7 +268,7 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// 删除踢脚线防脚线
     /// </summary>
-    public void DeleteTiJiaoXianAndDingXian(bool IsRecord)
+    public void DeleteTiJiaoXianAndDingXian(bool IsRecord = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteTiJiaoXianAndDingXian start ", false); 
         if (curTiJiaoXianAndDingXian != null)

@@ -1608,7 +1608,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     public void fnProCaptureEffectPictureTo3D()
     {
-        StartCoroutine(CHouse3D.cHouse3D.CutImage());
+        StartCoroutine(CHouse3D.cHouse3D.CutImage(false));
     }
 
     /// <summary>
@@ -2113,7 +2113,7 @@ public class CSencesController : MonoBehaviour
             DrawRoomScript.drawRoomScript.mySendLogController.createOpenSolutionTimeLog(sendLogCheckNum.CallerStartTime);
         }
         ShareMethods.shareMethods.AddLogStrMessage("EnterSolutionDetails ");
-        Draw2D.setHouseJsonToU3D(strJSON);
+        Draw2D.setHouseJsonToU3D(strJSON, true);
     }
 
     /// <summary>
@@ -4231,7 +4231,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     /// <param name="Message"></param>
     /// <param name="Status"></param>
-    public void fnNewAlertCommonToast3DToIOS(string Message, int Status)
+    public void fnNewAlertCommonToast3DToIOS(string Message, int Status = 0)
     {
         PromptData _PromptData = new PromptData();
         _PromptData.message = Message;

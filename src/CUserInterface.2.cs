@@ -51,7 +51,7 @@ public partial class CUserInterface : MonoBehaviour
         // Records caller file, caller method, OS, time and the project name, plus the name of the
         // call that follows. That way a failed load can be traced to the request that started it.
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage(AssemblyString, MethodString,
-            ShareMethods.GetCurOSName(), System.DateTime.Now, strProgectName, string.Empty, "CSencesController.Instance.EnterSolutionDetails","u3d");
+            ShareMethods.GetCurOSName(), System.DateTime.Now, strProgectName, string.Empty, "CSencesController.Instance.EnterSolutionDetails","u3d", string.Empty, string.Empty, true, string.Empty, string.Empty, System.DateTime.Now);
 
         // Runs only after the log entry above, so the diagnosis log holds the project name even if
         // entering the solution fails.
@@ -329,7 +329,7 @@ public partial class CUserInterface : MonoBehaviour
         // The full wall JSON is stored with the entry so a bad wall edit can be replayed from the
         // log.
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage(AssemblyString, MethodString,
-            ShareMethods.GetCurOSName(), System.DateTime.Now, strJSON, string.Empty, "CSencesController.Instance.fnDrawSingleWallDataTo2D", "u3d");
+            ShareMethods.GetCurOSName(), System.DateTime.Now, strJSON, string.Empty, "CSencesController.Instance.fnDrawSingleWallDataTo2D", "u3d", string.Empty, string.Empty, true, string.Empty, string.Empty, System.DateTime.Now);
         CSencesController.Instance.fnDrawSingleWallDataTo2D(strJSON);
     }
 

@@ -30,7 +30,7 @@ public class ChangeDoorWin : MonoBehaviour
     /**
      * 质量镜像操作
      */
-    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo, bool isParam)
+    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo = false, bool isParam = false)
     {
         // Mirrors the item named cName. MirrorType is a two-character flip code (see
         // GetFlipStatus). Pass isUndoOrRedo true when replaying, so the step is not recorded
@@ -214,7 +214,7 @@ public class ChangeDoorWin : MonoBehaviour
     /**
      * 删除门窗
      */
-    public void delete_DoorAndWindow(string cName, bool IsRecordDelete)
+    public void delete_DoorAndWindow(string cName, bool IsRecordDelete = false)
     {
         ShareMethods.shareMethods.AddLogStrMessage("delete_DoorAndWindow begin");
         RoomWallDoorDto room_wall_door = ShareMethods.searchDoorFromData(cName);

@@ -374,7 +374,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// <param name="_Obj">Object.</param>
     /// <param name="isInsertUndoAndRedo">If set to <c>true</c> is insert undo and redo.</param>
     /// <param name="Is3D">If set to <c>true</c> is 3D.</param>
-    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo, bool Is3D)
+    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo = true, bool Is3D = false)
     {
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteFurniture start Is3D =" + Is3D,false);

@@ -10,7 +10,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// to the original. _Obj may be the 2D plan object or the 3D object; Is3D says which, and the
     /// other view's counterpart is looked up from it.
     /// </summary>
-    public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D)
+    public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D = false)
     {
         Debug.Log("FurnitureCopyTo timer 1= " + ShareMethods.GetCurTime("HH:mm:ss:fff"));
 
@@ -515,7 +515,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// character flips horizontally, and "1" in the second flips vertically. IsRecord controls
     /// whether undo is recorded and whether a grouped item mirrors its whole group.
     /// </summary>
-    public void FurnitureMirrorImage(string MirrorType,GameObject _Obj, bool Is3D, bool IsRecord)
+    public void FurnitureMirrorImage(string MirrorType,GameObject _Obj, bool Is3D = false, bool IsRecord = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureMirrorImage start MirrorType =" + MirrorType);
         if (_Obj == null)
@@ -658,7 +658,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// first child, the model, which leaves the parent's transform untouched. An unknown code
     /// leaves the scale as it is.
     /// </summary>
-    public void MirrorOverturn(string MirrorValue,GameObject _Obj, bool Is3D,bool isGroup)
+    public void MirrorOverturn(string MirrorValue,GameObject _Obj, bool Is3D,bool isGroup = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MirrorOverturn start  MirrorValue =" + MirrorValue);
 

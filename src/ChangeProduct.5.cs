@@ -8,7 +8,7 @@ public partial class ChangeProduct : MonoBehaviour {
 	/// object. Returns without change when the object, its xnt, its FurnitureInfo3D or its dto is
 	/// missing.
 	/// </summary>
-	public void ModificationSucaiScale(Params paramsAry,GameObject _3dObj,bool isClickToModifyTheProductSize) {
+	public void ModificationSucaiScale(Params paramsAry,GameObject _3dObj,bool isClickToModifyTheProductSize = false) {
 		ShareMethods.shareMethods.AddLogStrMessage ("ModificationSucaiScale begin");
 		if (_3dObj == null) {
 			return;
@@ -196,7 +196,7 @@ public partial class ChangeProduct : MonoBehaviour {
 	/// The 2D-first counterpart of ModificationSucaiScale. The undo record is optional, and the 3D
 	/// side is updated only when it exists.
 	/// </summary>
-	public void Modification2DProductScale(Params paramsAry,GameObject _2dObj,bool isInsertUndoAndRedo,bool isClickToModifyTheProductSize) {
+	public void Modification2DProductScale(Params paramsAry,GameObject _2dObj,bool isInsertUndoAndRedo,bool isClickToModifyTheProductSize = false) {
 		ShareMethods.shareMethods.AddLogStrMessage ("Modification2DProductScale start");
 		if (_2dObj == null) {
 			return;

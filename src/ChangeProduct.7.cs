@@ -678,11 +678,11 @@ public partial class ChangeProduct : MonoBehaviour
         {
             // The 3D view resizes the selected object's material scale, and the 2D view resizes
             // the 2D product.
-            Instance.ModificationSucaiScale(paramsAry, CHouse3D.cHouse3D.currentChooseProduct);
+            Instance.ModificationSucaiScale(paramsAry, CHouse3D.cHouse3D.currentChooseProduct, true);
         }
         else
         {
-            Instance.Modification2DProductScale(paramsAry, DrawRoomScript.drawRoomScript.currentChooseProduct);
+            Instance.Modification2DProductScale(paramsAry, DrawRoomScript.drawRoomScript.currentChooseProduct, true, true);
         }
     }
 }

@@ -504,7 +504,7 @@ public partial class ChangeProduct : MonoBehaviour
     }
 
     //3D /2D全局的移动产品
-    public void FurnitureFineTuning( string tuningType, GameObject _Obj,bool Is3D)
+    public void FurnitureFineTuning( string tuningType, GameObject _Obj,bool Is3D = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureFineTuning start");
         if (_Obj == null)

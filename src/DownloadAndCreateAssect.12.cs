@@ -551,7 +551,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
     }
 
     //创建产品的加载框（2D）
-    public void CreateProLoadingBoxIn2D(RoomProductDto _proData, Products proDto , bool isCreateGroup)
+    public void CreateProLoadingBoxIn2D(RoomProductDto _proData, Products proDto , bool isCreateGroup = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateProLoadingBoxIn2D start");
         if (proDto == null)

@@ -382,7 +382,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 					{
 						StartCoroutine(CHouse3D_DragObject.current.DownLoadTexture(go, proDto));
 					}
-					ChangeProduct.Instance.FurnitureMirrorImage(_roomProDto.FlipStatus, go, true);
+					ChangeProduct.Instance.FurnitureMirrorImage(_roomProDto.FlipStatus, go, true, false);
 				ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createProductGObj3D 2");
 				if(proDto.ModelList!=null&&proDto.ModelList.Count>0&&proDto.ModelList[0].ModelMakeUPList!=null
 				  &&proDto.ModelList[0].ModelMakeUPList.Count>0  )

@@ -342,7 +342,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                             }
                             else
                             {
-                                ChangeProduct.Instance.FurnitureMirrorImage(_roomProDto.FlipStatus, _3DGObj, true);
+                                ChangeProduct.Instance.FurnitureMirrorImage(_roomProDto.FlipStatus, _3DGObj, true, false);
                             }
                         }
                     }
@@ -655,7 +655,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
     /// <summary>
     /// 删除摇线贴图 但产品还是存在
     /// </summary>
-    public void DeleteYaoxianByRoomProDto(RoomProductDto _roomProDto, bool isClearDto, YaoXianDto _delYaoXian, bool create = false) 
+    public void DeleteYaoxianByRoomProDto(RoomProductDto _roomProDto, bool isClearDto = false, YaoXianDto _delYaoXian = null, bool create = false) 
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteYaoxianByRoomProDto", false);
         if (_delYaoXian != null) 

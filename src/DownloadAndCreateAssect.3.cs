@@ -181,7 +181,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
     /// then the enclosed areas and the corner points. Nothing happens if the strip set's room is
     /// not found.
     /// </summary>
-    public void CreateBoDaXianObj(BoDaXianDto boDto, bool is3D, bool isGo3D = false, bool isUndoRedo = false)
+    public void CreateBoDaXianObj(BoDaXianDto boDto, bool is3D = false, bool isGo3D = false, bool isUndoRedo = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateBoDaXianObj start");
         ShareMethods.shareMethods.AddLogStrMessage("CreateBoDaXianObj");

@@ -310,7 +310,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         return pto;
     }
 
-    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto cBoDto, bool isUndoOrRedo)
+    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto cBoDto, bool isUndoOrRedo = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getBoDaXianGroupObjs", false);
         List<GameObject> sa = new List<GameObject>();
@@ -416,7 +416,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     //获取Dto中对应的矢量特征
-    public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> cPointsDto, bool is3D)
+    public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> cPointsDto, bool is3D = true)
     {
         List<Vector2> _resultV2 = new List<Vector2>();
         for (int i = 0; i < cPointsDto.Count; i++)
@@ -688,7 +688,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
 
     //根据指定墙面，创建腰线数据
-    public YaoXianDto NewYaoXianDto(RoomDto _room, RoomWallDto wall, Products proDto, string groupGUID, float marginFloor, string meshName)
+    public YaoXianDto NewYaoXianDto(RoomDto _room, RoomWallDto wall, Products proDto, string groupGUID, float marginFloor, string meshName = null)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("NewYaoXianDto start",false);
         MyTextureDto tempTexture = new MyTextureDto();

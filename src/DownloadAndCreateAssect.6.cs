@@ -13,7 +13,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>
     /// 刷新所有墙上的踢脚线
     /// </summary>
-    public void RefulshYaoXian(RoomWallDto cWall, bool isDownloadTex)
+    public void RefulshYaoXian(RoomWallDto cWall, bool isDownloadTex = true)
     {
         ShareMethods.shareMethods.AddLogStrMessage("RefulshYaoXian begin", false);
         if (cWall != null && cWall.YaoXianList != null && cWall.YaoXianList.Count > 0)
@@ -87,7 +87,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>
     /// 刷新单条踢脚线
     /// </summary>
-    public void RefulshYaoXian(YaoXianDto cYaoXianDto, bool isDownloadTex)
+    public void RefulshYaoXian(YaoXianDto cYaoXianDto, bool isDownloadTex = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshYaoXian start", false);
 

@@ -393,7 +393,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// This is a synchronous, 2D-only twin of CreateFloorLoadingBox: it creates no 3D box and does
     /// not wait a frame.
     /// </summary>
-    public void CreateFloorLoadingBoxIn2D(RoomDto cRoom, Products proDto)
+    public void CreateFloorLoadingBoxIn2D(RoomDto cRoom, Products proDto = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("CreateFloorLoadingBoxIn2D  start", false);
         if (proDto == null)

@@ -166,7 +166,7 @@ public partial class DownloadAndCreateAssect: MonoBehaviour {
 		DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomPro, name);
 		ShareMethods.shareMethods.AddLogStrMessage("CreateCellingLoadingBox end", false);
 	}
-	public IEnumerator CreateCellingLoadingBox(RoomDto cRoom, Products proDto) {
+	public IEnumerator CreateCellingLoadingBox(RoomDto cRoom, Products proDto = null) {
 		ShareMethods.shareMethods.AddLogStrMessage("CreateCellingLoadingBox begin", false);
 		if (proDto == null) {
 			proDto = CSencesController.Instance.fnGetProducts (cRoom.ceilingTextureID, null, null);

@@ -10,7 +10,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// Wall items (wallGUID longer than 5) are placed and turned to face their wall. Pillar items
     /// and free items only get a yaw from the stored angle.
     /// </summary>
-    public void Set3DGObjPointAndRotation(Products proDto, RoomProductDto _roomProDto, GameObject _3DGObj, bool isCreateFromData)//设置三维位置等
+    public void Set3DGObjPointAndRotation(Products proDto, RoomProductDto _roomProDto, GameObject _3DGObj, bool isCreateFromData = true)//设置三维位置等
     {
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Set3DGObjPointAndRotation start", false);

@@ -1525,7 +1525,7 @@ public class DrawHouseImage : MonoBehaviour
         DrawRoomScript.drawRoomScript.set2DPointScale(null, _dragPointObj);
     }
 
-    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition)
+    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition = true)
     {
         GameObject _dragPointObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.points, pointObj.gUID);
 

@@ -615,7 +615,7 @@ public partial class DrawRoomScript : MonoBehaviour
         GlobalObject.facsimileTexture.transform.localEulerAngles = new Vector3(0, 0, (float)ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.angle);
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("facsimileImageFilePath2 end");
     }
-    public void facsimileChooseProportion(string scale , float proportionNum)
+    public void facsimileChooseProportion(string scale , float proportionNum = 0)
     {
 
         ShareMethods.shareMethods.AddLogStrMessage("facsimileChooseProportion start");

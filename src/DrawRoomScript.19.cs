@@ -10,7 +10,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 
     private bool isWaitDragEnd;
 
-    public void set2DPointScale(List<GameObject> gObjs, GameObject pointGobj)
+    public void set2DPointScale(List<GameObject> gObjs = null, GameObject pointGobj = null)
     {
         // Markers are scaled by the inverse of the canvas zoom so they keep the same size on
         // screen. For example, a parent scale of 2 gives markers a scale of 0.5.
@@ -59,7 +59,7 @@ public partial class DrawRoomScript : MonoBehaviour {
     /// <summary>
     /// 检查是否超出背景范围
     /// </summary>
-    public bool isOutBGBorder(float cScaleSize, bool isMove) {
+    public bool isOutBGBorder(float cScaleSize, bool isMove = false) {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("isOutBGBorder start ");
         // The allowed pan range grows linearly with zoom above minScaleSize. At minScaleSize the
         // canvas position may range from -6000 to 6500 on each axis, and each extra 0.1 of scale

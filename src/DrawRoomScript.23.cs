@@ -43,7 +43,7 @@ public partial class DrawRoomScript : MonoBehaviour {
     /// 刪除墻
     /// </summary>
     /// <param name="deleteWall"></param> 刪除墻的gameobject,reloadAllWall是否刷新墻體，用戶剪切墻功能
-    public void DeleteWall(GameObject deleteWall, bool isInsertUndoAndRedo, bool reloadAllWall)
+    public void DeleteWall(GameObject deleteWall, bool isInsertUndoAndRedo = true, bool reloadAllWall = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteWall start");
         if (deleteWall == null) return;
@@ -696,7 +696,7 @@ public partial class DrawRoomScript : MonoBehaviour {
     /// 点删除
     /// </summary>
     /// <param name="_2dObj"></param>
-    public void DeleteSinglePoint  (GameObject _2dObj, bool isInsertUndoAndRedo)
+    public void DeleteSinglePoint  (GameObject _2dObj, bool isInsertUndoAndRedo = true)
     {
         ShareMethods.shareMethods.AddLogStrMessage("DeleteSinglePoint begin");
         if (_2dObj == null) return;

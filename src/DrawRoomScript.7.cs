@@ -22,7 +22,7 @@ public partial class DrawRoomScript : MonoBehaviour
 		bool isUseMemoryJudge,
 		RoomDto currentRoom,
 		List<RoomWallDto> cAllWalls,
-		bool isRelationRoom,
+		bool isRelationRoom = false,
 		bool addTotalProduct = true
 		)
 	{

@@ -148,7 +148,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 			cChangeDoorWin.mirror_DoorAndWindow (ct.paramsAry.MirrorValue,currentChooseProduct.name);
 			break;
 		case "delete_2DDoorAndWindow":
-			cChangeDoorWin.delete_DoorAndWindow (currentChooseProduct.name);
+			cChangeDoorWin.delete_DoorAndWindow (currentChooseProduct.name, true);
 			break;
 		case "sure_2DDoorAndWindow":
 			cChangeDoorWin.sure_doorAndWindow (ct.paramsAry,currentChooseProduct.name);
@@ -191,8 +191,8 @@ public partial class DrawRoomScript : MonoBehaviour {
         }
         else
         {
-            // isAddToList is true when rotation ends, unlike the start call.
-            cHouse2D.EndRotateProduct(currentChooseProduct,isAddToList:true);
+            // isInsertUndoAndRedo is true when rotation ends, unlike the start call.
+            cHouse2D.EndRotateProduct(currentChooseProduct,isInsertUndoAndRedo:true);
         }
     }
 }

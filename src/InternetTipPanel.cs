@@ -380,7 +380,7 @@ public class InputNumberPanel : MonoBehaviour
         }
     }
 
-    public void Close(bool sure)
+    public void Close(bool sure = false)
     {
         // Cancelling an edit that is not a wall edit sends the original value back with an "mm"
         // suffix.

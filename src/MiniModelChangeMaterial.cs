@@ -460,7 +460,7 @@ public class MiniModelChangeMaterial
     /// set, the model first gets the product's stock textures back, so entries missing from matData
     /// end up at their defaults. That is why passing an empty list acts as a reset.
     /// </summary>
-    public void setMiniModelMatByData(GameObject miniModelGObj, List<RoomProductMiniModelChangeMat> matData, string productID, bool onlyChangeMat)
+    public void setMiniModelMatByData(GameObject miniModelGObj, List<RoomProductMiniModelChangeMat> matData, string productID, bool onlyChangeMat = false)
     {
         // The product lookup is needed only for the stock-texture reset. It is still done when
         // onlyChangeMat is true.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Model3DLayer  {
 
-	public static void setModel3DDefaultLayer(GameObject _3DGObj, bool isMini,bool setSub = true ) {
+	public static void setModel3DDefaultLayer(GameObject _3DGObj, bool isMini = true,bool setSub = true ) {
 		if (_3DGObj == null) {
 			return;
 		}

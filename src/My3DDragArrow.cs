@@ -32,7 +32,7 @@ public class My3DDragArrow : MonoBehaviour
     /// Opening needs a clicked object plus either a room product or a light; any other combination
     /// closes the arrows.
     /// </summary>
-    public void openOrCloseDragArrow(bool open, GameObject clickGObj, RoomProductDto roomPro, LightDto lightDto,HouseGroupProduct groupProduct)
+    public void openOrCloseDragArrow(bool open, GameObject clickGObj = null, RoomProductDto roomPro = null, LightDto lightDto = null,HouseGroupProduct groupProduct = null)
     {
         isOpen = open;
         if (open&&isOpen)

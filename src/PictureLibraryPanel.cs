@@ -125,7 +125,7 @@ public class PictureLibraryPanel : UIBase {
             }
         }
     }
-    public override void Open(string str) {
+    public override void Open(string str = "") {
         base.Open(str);
         UnityToPC.unityToPC.OpenEffectPictureLibraryType = 0;
         if (GlobalObject.camera3D != null && ShareMethods.is3D) {

@@ -16,7 +16,7 @@ public partial class ShareMethods : MonoBehaviour
     /// one is moved. Otherwise every live product of either category on the wall is moved, with an
     /// extra push for those near the wall line.
     /// </summary>
-    public void setGuiZaoNiLocalPositionByWallGUID(string wallGUID, RoomProductDto roomPro)
+    public void setGuiZaoNiLocalPositionByWallGUID(string wallGUID, RoomProductDto roomPro = null)
     {
         shareMethods.AddDiagnosisLogStrMessage("setGuiZaoNiLocalPositionByWallGUID", false);
 
@@ -126,7 +126,7 @@ public partial class ShareMethods : MonoBehaviour
     /// the wall has a live door, window or hole, the mesh gets cut-outs. Otherwise it is a plain
     /// quad. Every other category returns at once.
     /// </summary>
-    public void createGuiZaoNiShangPinMesh(RoomWallDto wallDto, RoomProductDto guiZaoNiShangPin, GameObject _3dObj, bool isCreateDoorWinEnd)
+    public void createGuiZaoNiShangPinMesh(RoomWallDto wallDto, RoomProductDto guiZaoNiShangPin, GameObject _3dObj, bool isCreateDoorWinEnd = false)
     {
 
         shareMethods.AddDiagnosisLogStrMessage("createGuiZaoNiShangPinMesh start", false);

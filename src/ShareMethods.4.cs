@@ -689,7 +689,7 @@ public partial class ShareMethods : MonoBehaviour {
     /// <summary>
     /// 根据房间类型布局点计算3d房屋放到中心点
     /// </summary>
-    public static void Goto3DSetHouseCenterPoint(List<RoomPointDto> pointList) {
+    public static void Goto3DSetHouseCenterPoint(List<RoomPointDto> pointList = null) {
         shareMethods.AddLogStrMessage("Goto3DSetHouseCenterPoint",false);
         float xMin = -1.111111E+06f;
         float xMax = -1.111111E+06f;

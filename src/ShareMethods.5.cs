@@ -764,7 +764,7 @@ public partial class ShareMethods : MonoBehaviour
     }
 
     //处理本地家具路径
-    public static string ReturnChoosePath(string path, string productID)
+    public static string ReturnChoosePath(string path, string productID = null)
     { 
         string resName = Path.GetFileName(path);
 

@@ -18,7 +18,7 @@ public partial class ShareMethods : MonoBehaviour {
     /// Every call overwrites the file with info; CreateText is used whether or not the file exists,
     /// so nothing is appended. An empty or null path does nothing, and any IO error is swallowed.
     /// </summary>
-    public static void CreateU3dLogFile(string path, string info, int length)
+    public static void CreateU3dLogFile(string path, string info, int length = 0)
     {
         if (path != null && path.Length > 0)
         {

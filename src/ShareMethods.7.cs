@@ -558,7 +558,7 @@ public partial class ShareMethods : MonoBehaviour
     /// This shifts the mesh UVs by the given amounts. The shifted values are applied straight to
     /// the mesh. The stored offset is changed only when setTexOffsetData is true.
     /// </summary>
-    public static void SetUVMeshChange_Offset(GameObject currentObj, string cValue, bool setTexOffsetData)
+    public static void SetUVMeshChange_Offset(GameObject currentObj, string cValue, bool setTexOffsetData = false)
     {
         shareMethods.AddLogStrMessage("SetYaoxianUVMeshChange cValue = " + cValue);
         if (currentObj == null || String.IsNullOrEmpty(cValue) || currentObj.GetComponent<MeshFilter>() == null) { return; }

@@ -490,7 +490,7 @@ public partial class ShareMethods : MonoBehaviour
         return tempL;
     }
 
-    public static void Refresh3DWallMesh(GameObject meshGObj, Texture texture, float houseHeight, bool isOld, Products proLocal)
+    public static void Refresh3DWallMesh(GameObject meshGObj, Texture texture, float houseHeight, bool isOld = false, Products proLocal = null)
     {
         shareMethods.AddDiagnosisLogStrMessage("Refresh3DWallMesh");
 

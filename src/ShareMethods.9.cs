@@ -160,7 +160,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <param name="width">地面模型的宽度</param>
     /// <param name="height">地面模型的长度</param>
     /// <param name="isOld">是否是老版本数据</param>
-    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld)
+    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld = false)
     {
         if (meshGObj == null)
             return;
@@ -676,7 +676,7 @@ public partial class ShareMethods : MonoBehaviour
     /// </summary>
     /// <param name="curRoomDto"></param>
     /// <param name="isRendered"></param>
-    public void setRender2DRoom(RoomDto curRoomDto, bool isRendered)
+    public void setRender2DRoom(RoomDto curRoomDto, bool isRendered = true)
     {
         shareMethods.AddDiagnosisLogStrMessage("setRender2DRoom start", false);
         int renderLayer = 20;

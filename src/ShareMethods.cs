@@ -697,7 +697,7 @@ public partial class ShareMethods : MonoBehaviour
     /// Removes duplicate corners from cornerPoints in place, so the caller's list changes. With
     /// fewer than 3 corners left, the mesh is left untouched.
     /// </summary>
-    public static void RefreshFloor(GameObject myFloorObj, List<Vector2> cornerPoints,bool is3D)
+    public static void RefreshFloor(GameObject myFloorObj, List<Vector2> cornerPoints,bool is3D = false)
     {
         shareMethods.AddDiagnosisLogStrMessage("RefreshFloor start is3D = " + is3D);
         // Goes from the end and drops a later corner when it lies close to an earlier one. The

@@ -180,7 +180,7 @@ public class ViewSolutionsDetailsPanel : UIView {
 	/// A null result is ignored and the previous contents stay. Assigning the backing field avoids
 	/// the favourite request in the property setter.
 	/// </summary>
-	public void Initialize(GetHouseLayoutSolutionDetailReponseData result, int id, bool state) {
+	public void Initialize(GetHouseLayoutSolutionDetailReponseData result, int id, bool state = false) {
 		if(result == null) return;
 		favrioutSate = result.IsCustomerFavourite;
 		Result = result;

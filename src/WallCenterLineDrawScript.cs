@@ -37,7 +37,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
     /// Recolours the labels of every wall editable together with selectWall. The value a is passed
     /// straight to SetUITextureColor. A null selectWall does nothing.
     /// </summary>
-    public void clearSelectWallRelationWallStatus(GameObject selectWall, int a)
+    public void clearSelectWallRelationWallStatus(GameObject selectWall, int a = 0)
     {
         if (selectWall != null)
         {
@@ -337,7 +337,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
     /// </summary>
     /// <param name="gesturePos"></param>
     /// <param name="isMobileAnchor"></param>
-    public void OnTapDrawRoomPoint(Vector2 gesturePos, bool isMobileAnchor, bool isDragEnd, bool isLocalPosition = false)
+    public void OnTapDrawRoomPoint(Vector2 gesturePos, bool isMobileAnchor = false, bool isDragEnd = false, bool isLocalPosition = false)
     {
         ShareMethods.shareMethods.AddLogStrMessage("OnTapDrawRoomPoint 11", false);
 		if(GlobalObject.pointChooseState != null)
@@ -1034,7 +1034,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
     /// Selects a point, sizes its marker (hidden for a dragging point) and enlarges its collider.
     /// On mobile it also offers the split-point menu when the point can be removed.
     /// </summary>
-    public void OnTapPoint(GameObject tapGObj, AthenaWall athenaWall)
+    public void OnTapPoint(GameObject tapGObj, AthenaWall athenaWall = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("OnTapWallOrPoint 33", false);
         DrawRoomScript.drawRoomScript.ontapGObj = tapGObj;
