@@ -392,7 +392,7 @@ public class CHouse2D : MonoBehaviour
                 }
                 if (bayInRoom != null)
                 {
-                    List<GameObject> allWallsInRoom = ShareMethods.CompositionRoomOrderPointList(minWall, bayInRoom);
+                    List<Vector2> allWallsInRoom = ShareMethods.CompositionRoomOrderPointList(minWall, bayInRoom);
                     bool isClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(allWallsInRoom);
                 }
             }

@@ -601,17 +601,17 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							if (!isHave) {
-								temp_highest_MF = yaoXian.MarginFloor;
+								temp_highest_MF = (float)yaoXian.MarginFloor;
 								temp_highest_yaoxianid = yaoXian.GUID;
 								isHave = true;
 							} else {
 								if (temp_highest_MF > yaoXian.MarginFloor) {
 									temp_highest_MF_2 = temp_highest_MF;
-									temp_highest_MF = yaoXian.MarginFloor;
+									temp_highest_MF = (float)yaoXian.MarginFloor;
 									yaoxianId = temp_highest_yaoxianid;
 									temp_highest_yaoxianid = yaoXian.GUID;
 								} else {
-									temp_highest_MF_2 = yaoXian.MarginFloor;
+									temp_highest_MF_2 = (float)yaoXian.MarginFloor;
 									yaoxianId = yaoXian.GUID;
 								}
 							}
@@ -627,17 +627,17 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							if (!isHave) {
-								temp_highest_MF = yaoXian.MarginFloor;
+								temp_highest_MF = (float)yaoXian.MarginFloor;
 								temp_highest_yaoxianid = yaoXian.GUID;
 								isHave = true;
 							} else {
 								if (temp_highest_MF > yaoXian.MarginFloor) {
 									temp_highest_MF_2 = temp_highest_MF;
-									temp_highest_MF = yaoXian.MarginFloor;
+									temp_highest_MF = (float)yaoXian.MarginFloor;
 									yaoxianId = temp_highest_yaoxianid;
 									temp_highest_yaoxianid = yaoXian.GUID;
 								} else {
-									temp_highest_MF_2 = yaoXian.MarginFloor;
+									temp_highest_MF_2 = (float)yaoXian.MarginFloor;
 									yaoxianId = yaoXian.GUID;
 								}
 							}
@@ -770,7 +770,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								float needdeal_y = 0f;
 								float finalResult_tempArea = 0f;
 								if (temp_highest_MF_2 > 0f && (roomWallWindow.marginFloor + tempHeight) > temp_highest_MF_2) {
-									needdeal = roomWallWindow.marginFloor + tempHeight - temp_highest_MF_2;
+									needdeal = (float)roomWallWindow.marginFloor + tempHeight - temp_highest_MF_2;
 									if (needdeal > 0) {
 										tempWallDoor_Area_top += tempWidth * (needdeal);
 									} else {
@@ -778,7 +778,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 									}
 								}
 								if (temp_highest_MF > 0f && (roomWallWindow.marginFloor + tempHeight) > temp_highest_MF) {
-									needdeal_y = roomWallWindow.marginFloor + tempHeight - temp_highest_MF - needdeal;
+									needdeal_y = (float)roomWallWindow.marginFloor + tempHeight - temp_highest_MF - needdeal;
 									if (needdeal_y > 0) {
 										tempWallDoor_Area_y += tempWidth * (needdeal_y);
 									} else {
@@ -832,7 +832,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								float needdeal_y = 0f;
 								float finalResult_tempArea = 0f;
 								if (temp_highest_MF_2 > 0f && (roomWallHole.marginFloor + tempHeight) > temp_highest_MF_2) {
-									needdeal = roomWallHole.marginFloor + tempHeight - temp_highest_MF_2;
+									needdeal = (float)roomWallHole.marginFloor + tempHeight - temp_highest_MF_2;
 									if (needdeal > 0) {
 										tempWallDoor_Area_top += tempWidth * (needdeal);
 									} else {
@@ -840,7 +840,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 									}
 								}
 								if (temp_highest_MF > 0f && (roomWallHole.marginFloor + tempHeight) > temp_highest_MF) {
-									needdeal_y = roomWallHole.marginFloor + tempHeight - temp_highest_MF - needdeal;
+									needdeal_y = (float)roomWallHole.marginFloor + tempHeight - temp_highest_MF - needdeal;
 									if (needdeal_y > 0) {
 										tempWallDoor_Area_y += tempWidth * (needdeal_y);
 									} else {

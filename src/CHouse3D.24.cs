@@ -50,19 +50,19 @@ public partial class CHouse3D : MonoBehaviour
 				if (mdwiw._myDoor != null)
 				{
 					string[] sizeArray = mdwiw._myDoor.realSize.Split('_');
-					myMarFloor = mdwiw._myDoor.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myDoor.marginFloor / ShareMethods.exceptNum;
 					myWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizeArray[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum;
 				}
 				else if (mdwiw._myWin != null)
 				{
 					string[] sizeArray = mdwiw._myWin.realSize.Split('_');
-					myMarFloor = mdwiw._myWin.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myWin.marginFloor / ShareMethods.exceptNum;
 					myWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizeArray[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum;
 				}
 				else if (mdwiw._myHole != null)
 				{
 					string[] sizeArray = mdwiw._myHole.realSize.Split('_');
-					myMarFloor = mdwiw._myHole.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myHole.marginFloor / ShareMethods.exceptNum;
 					myWidth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizeArray[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum;
 				}
 
@@ -303,15 +303,15 @@ public partial class CHouse3D : MonoBehaviour
 				float myMarFloor = 0;
 				if (mdwiw._myDoor != null)
 				{
-					myMarFloor = mdwiw._myDoor.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myDoor.marginFloor / ShareMethods.exceptNum;
 				}
 				else if (mdwiw._myWin != null)
 				{
-					myMarFloor = mdwiw._myWin.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myWin.marginFloor / ShareMethods.exceptNum;
 				}
 				else if (mdwiw._myHole != null)
 				{
-					myMarFloor = mdwiw._myHole.marginFloor / ShareMethods.exceptNum;
+					myMarFloor = (float)mdwiw._myHole.marginFloor / ShareMethods.exceptNum;
 				}
 
 				// Drops openings that start above the skirting height, so the skirting breaks only

@@ -811,7 +811,7 @@ public partial class CUserInterface:MonoBehaviour
                     // GetWindow is looked up on each use, so a null from the first call stops the
                     // other two from running; the panel must stay open between the check and the
                     // call for this to hold.
-                    if(MobileUIManager.GetWindow<MobileTopBtnPanel>() != null && MobileUIManager.GetWindow<MobileTopBtnPanel>().getOpenType() != MobileTopBtnPanelOpenType.TuTu)
+                    if(MobileUIManager.GetWindow<MobileTopBtnPanel>() != null && MobileUIManager.GetWindow<MobileTopBtnPanel>().getOpenType() != MobileTopBtnPanel.OpenType.TuTu)
                     {
                         MobileUIManager.GetWindow<MobileTopBtnPanel>().userUndoRedoDisplayStatus(jsonvalue);
                         return;

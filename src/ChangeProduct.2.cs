@@ -458,7 +458,7 @@ public partial class ChangeProduct : MonoBehaviour
 
                 if (isInsertUndoAndRedo)
                 {
-                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, curProPDto: curDeleteProductTemp);
+                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, proDto: curDeleteProductTemp);
                 }
             }
             else
@@ -490,7 +490,7 @@ public partial class ChangeProduct : MonoBehaviour
                 // operation above.
                 if( isInsertUndoAndRedo&& !Is3D)
                 {
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteFurniture, curProductDto: curDeleteProductTemp);
+                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteFurniture, productDto: curDeleteProductTemp);
                 }
                     ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin _2dObj != null 2", false);
              

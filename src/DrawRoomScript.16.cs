@@ -262,7 +262,7 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             // On mobile, room and point restyling happens only in Edit mode. The image itself has
             // already been toggled above.
-            if(MobileUIManager.GetWindow<MobileTopBtnPanel>().CurrentOpenType != OpenType.Edit)
+            if(MobileUIManager.GetWindow<MobileTopBtnPanel>().CurrentOpenType != MobileTopBtnPanel.OpenType.Edit)
             {
                 return;
             }

@@ -682,7 +682,7 @@ public class HouseChick3DEventPanel : UIBase
         {
             // A specification title is read as "length*width*height", for example "1200*600*750".
             // Any other shape only shows an alert. Parts that are not numbers throw.
-            string[] tsize = ProducProductPriceOptionDetailtPrice.Title.Split('*');
+            tsize = ProducProductPriceOptionDetailtPrice.Title.Split('*');
             if (tsize.Length == 3)
             {
                 makeParam.paramsAry.length = double.Parse(tsize[0]);

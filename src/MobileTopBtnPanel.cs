@@ -13,7 +13,11 @@ public class MobileTopBtnPanel : MobileUIBase
     {
         Normal,
         Fasmile,
-        DrawWall
+        DrawWall,
+        Tape,
+        Nothing,
+        Edit,
+        TuTu
     }
 
     public Button CloseBtn;

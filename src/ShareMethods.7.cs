@@ -512,7 +512,7 @@ public partial class ShareMethods : MonoBehaviour
                     // case-sensitive.
                     if (templine.WallMeshName.Contains(textypeNameA) && yaoxianHeight > templine.MarginFloor / exceptNum / furnitureScale)
                     {
-                        yaoxianHeight = templine.MarginFloor / exceptNum / furnitureScale;
+                        yaoxianHeight = (float)templine.MarginFloor / exceptNum / furnitureScale;
                     }
                 }
             }
@@ -895,7 +895,7 @@ public partial class ShareMethods : MonoBehaviour
                         }
                         if (templine.WallMeshName.Contains(textypeNameA) && yaoxianHeight > templine.MarginFloor / exceptNum / furnitureScale)
                         {
-                            yaoxianHeight = templine.MarginFloor / exceptNum / furnitureScale;
+                            yaoxianHeight = (float)templine.MarginFloor / exceptNum / furnitureScale;
                         }
                     }
                 }
