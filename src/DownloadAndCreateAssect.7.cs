@@ -165,7 +165,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
         if (!isFenQu)
         {
-            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, cYaoXianDto.Width, ((float)cYaoXianDto.Width / ShareMethods.exceptNum) / ShareMethods.furnitureScale, 0, 0);
+            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, (float)cYaoXianDto.Width, ((float)cYaoXianDto.Width / ShareMethods.exceptNum) / ShareMethods.furnitureScale, 0, 0);
         }
         else
         {
@@ -759,7 +759,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         
         if (!isFenQu)
         {
-            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, cYaoXianDto.Width, ((float)cYaoXianDto.Width / ShareMethods.exceptNum) / ShareMethods.furnitureScale, 0, 0);
+            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, (float)cYaoXianDto.Width, ((float)cYaoXianDto.Width / ShareMethods.exceptNum) / ShareMethods.furnitureScale, 0, 0);
         }
         else
         {

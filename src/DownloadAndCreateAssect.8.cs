@@ -382,7 +382,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             else
             {
                 DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0,
-                    downloadAssetEnd, (string)null, cRoom.gUID + "_Floor");
+                    downloadAssetEnd, null, cRoom.gUID + "_Floor");
             }
         }
 
@@ -448,7 +448,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         else
         {
             DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0,
-                downloadAssetEnd, (string) null, cRoom.gUID + "_Floor");
+                downloadAssetEnd, null, cRoom.gUID + "_Floor");
         }
 
 
