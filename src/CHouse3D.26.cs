@@ -111,7 +111,7 @@ public partial class CHouse3D : MonoBehaviour
                         _zhuanjiao.CenterPoint.Z = src.transform.localPosition.y;
                         _zhuanjiao.ScaleX = src.transform.localScale.x;
                         _zhuanjiao.ScaleY = src.transform.localScale.z;
-                        _zhuanjiao.Angle = src.transform.localScale.z;
+                        _zhuanjiao.Angle = src.transform.localEulerAngles.y;
                         _cloudRenderBoDaXian.ZhuanJiaos.Add(_zhuanjiao);
                     }
                     CloudRenderPointDto _fp = new CloudRenderPointDto();

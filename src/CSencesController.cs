@@ -2526,7 +2526,7 @@ public class CSencesController : MonoBehaviour
                     {
                         if(cList[b].ID != 0)
                         {
-                            if(cList[a].ID < cList[b].ID)
+                            if(cList[a].ID > cList[b].ID)
                             {
                                 ProductPriceOptionDetails temp = cList[a];
                                 cList[a] = cList[b];
@@ -2536,8 +2536,8 @@ public class CSencesController : MonoBehaviour
                     }
                 }
             }
-            // Index 0 holds the largest non-zero ID only when at least one non-zero ID exists. If
-            // every ID is 0, this is simply the first element.
+            // Index 0 holds the largest non-zero ID unless the first option has ID 0, which keeps
+            // its slot.
             pDetail = cList[0];
         }
         return pDetail;

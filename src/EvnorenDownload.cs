@@ -137,9 +137,8 @@ public class EvnorenDownload : MonoBehaviour
 
 				DateTime _endTimer = DateTime.Now;
 				TimeSpan ts1 = _endTimer.Subtract(_beginTimer);
-				// Ticks / 100,000,000 gives tenths of a second rather than seconds, since one
-				// second is 10,000,000 ticks; 3 seconds logs as 0.3.
-				downloadTimerSecond+=" resourceSize="+resourceSize/(1024*1024f)+"M "+ts1.Ticks/(10000*10000.0)+" \r\n";
+				// One second is 10,000,000 ticks.
+				downloadTimerSecond+=" resourceSize="+resourceSize/(1024*1024f)+"M "+ts1.Ticks/(10000*1000.0)+" \r\n";
 				if (downloadResult.Status == DownloadStatus.Successed) 
 				{
 					if(functionType =="downloadButtonImageUrl")

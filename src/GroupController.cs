@@ -1396,12 +1396,11 @@ public partial class GroupController : MonoBehaviour
 		}
 		int key = 0;
 		// Sorts the list by Level, smallest first, so parents come before children when nodes are
-		// built. The inner scan checks every index, which can swap back an element placed earlier
-		// in the pass.
+		// built.
 		for (int i = 0; i < subGroup.Count - 1; i++) { 
 			key = i;
-			for (int j = 0; j < subGroup.Count; j++) {
-				if (subGroup [j].Level < subGroup [i].Level) {
+			for (int j = i + 1; j < subGroup.Count; j++) {
+				if (subGroup [j].Level < subGroup [key].Level) {
 					key = j;
 				}
 			}

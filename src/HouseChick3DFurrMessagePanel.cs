@@ -138,9 +138,7 @@ public class HouseChick3DFurrMessagePanel : UIBase
         {
             if (ZFTools.JudgeInput(widthInput, 10, 9999999) && lockPercentTog.isOn)
             {
-                // This uses long.Parse rather than double.Parse. After JudgeInput passes, a width
-                // with a decimal part would throw here.
-                lengthInput.text = ((long.Parse(widthInput.text)) * percent).ToString("F0");
+                lengthInput.text = ((double.Parse(widthInput.text)) * percent).ToString("F0");
             }
         });
         fullBtn.onClick.AddListener(() =>

@@ -385,9 +385,8 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
             }
             else if(type == 3)
             {
-                // This reads curRoom, set in OnEnable, rather than curRo. The height is mapped to
-                // a 0–1 fraction of the 15-unit orbit.
-                float upPower = (float)curRoom.sunDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale / 15f;
+                // The height is mapped to a 0–1 fraction of the 15-unit orbit.
+                float upPower = (float)curRo.sunDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale / 15f;
                 Vector2 curPVec = new Vector2(-(Radius * (1 - upPower)), Radius * upPower);
                 int nowAngle = (int)DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector3(0, 0), curPVec);
                 curPVec = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(new Vector2(0, 0), new Vector2(-188.29f, 0), nowAngle);

@@ -280,16 +280,16 @@ public class RoomDto
         renderCameraDto.idealPitch = CHouse3D.cHouse3D._3DCamera.GetComponent<TBOrbit>().idealPitch;
         renderCameraDto.imageResolutionID = UIBaseManger.GetWindow<RenderImagePanel>().imageResolutionID;
 
-        // Two viewpoints count as duplicates when field of view is within 0.01 and the camera
-        // position and Euler rotation are within 0.001 on every axis. The orbit target and orbit
-        // distance are not compared.
+        // Two viewpoints count as duplicates when field of view and orbit distance are within 0.01
+        // and the camera position and Euler rotation are within 0.001 on every axis. The orbit
+        // target is not compared.
         if (isPano)
         {
             foreach (RenderCameraDto item in this.panoCameraList)
             {
                 if (
                     Mathf.Abs((float)renderCameraDto.fieldOfView - (float)item.fieldOfView) < 0.01f &&
-                    Mathf.Abs((float)renderCameraDto.fieldOfView - (float)item.fieldOfView) < 0.01f &&
+                    Mathf.Abs((float)renderCameraDto.idealDistance - (float)item.idealDistance) < 0.01f &&
                     Mathf.Abs((float)renderCameraDto.localPositionX - (float)item.localPositionX) < 0.001f &&
                     Mathf.Abs((float)renderCameraDto.localPositionY - (float)item.localPositionY) < 0.001f &&
                     Mathf.Abs((float)renderCameraDto.localPositionZ - (float)item.localPositionZ) < 0.001f &&
@@ -309,7 +309,7 @@ public class RoomDto
             {
                 if (
                     Mathf.Abs((float)renderCameraDto.fieldOfView - (float)item.fieldOfView) < 0.01f &&
-                    Mathf.Abs((float)renderCameraDto.fieldOfView - (float)item.fieldOfView) < 0.01f &&
+                    Mathf.Abs((float)renderCameraDto.idealDistance - (float)item.idealDistance) < 0.01f &&
                     Mathf.Abs((float)renderCameraDto.localPositionX - (float)item.localPositionX) < 0.001f &&
                     Mathf.Abs((float)renderCameraDto.localPositionY - (float)item.localPositionY) < 0.001f &&
                     Mathf.Abs((float)renderCameraDto.localPositionZ - (float)item.localPositionZ) < 0.001f &&
