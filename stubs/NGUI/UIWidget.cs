@@ -1,0 +1,92 @@
+// Stand-in for NGUI's UIWidget: a sized, coloured rectangle at its transform, placed by its pivot. Nothing is drawn.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+    public enum Pivot
+    {
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Center,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight,
+    }
+
+    [SerializeField] protected Color mColor = Color.white;
+    [SerializeField] protected Pivot mPivot = Pivot.Center;
+    [SerializeField] protected int mWidth = 100;
+    [SerializeField] protected int mHeight = 100;
+    [SerializeField] protected int mDepth = 0;
+
+    public Color color
+    {
+        get { return mColor; }
+        set { mColor = value; }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set { mWidth = Mathf.Max(value, 2); }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set { mHeight = Mathf.Max(value, 2); }
+    }
+
+    /// <summary>
+    /// Changing the pivot moves the transform so the rectangle stays where it was on screen.
+    /// </summary>
+    public Pivot pivot
+    {
+        get { return mPivot; }
+        set
+        {
+            if (mPivot == value) return;
+            Vector3 before = transform.TransformPoint(LocalCorner(0f, 0f));
+            mPivot = value;
+            Vector3 after = transform.TransformPoint(LocalCorner(0f, 0f));
+            transform.position = transform.position + (before - after);
+        }
+    }
+
+    public Vector2 localSize
+    {
+        get { return new Vector2(mWidth, mHeight); }
+    }
+
+    /// <summary>
+    /// The pivot as a fraction of the size: (0,0) bottom-left, (1,1) top-right.
+    /// </summary>
+    internal Vector2 PivotOffset
+    {
+        get
+        {
+            int i = (int)mPivot;
+            float x = (i % 3) * 0.5f;
+            float y = 1f - (i / 3) * 0.5f;
+            return new Vector2(x, y);
+        }
+    }
+
+    /// <summary>
+    /// A point of the rectangle in local space; (0,0) is the bottom-left corner, (1,1) the top-right.
+    /// </summary>
+    internal Vector3 LocalCorner(float fx, float fy)
+    {
+        Vector2 po = PivotOffset;
+        return new Vector3((fx - po.x) * mWidth, (fy - po.y) * mHeight, 0f);
+    }
+}
