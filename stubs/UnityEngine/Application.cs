@@ -1,0 +1,288 @@
+// Stand-in for the Unity engine: Application (the PC player: paths under the player's folder, quit, log callbacks),
+// RuntimePlatform, NetworkReachability, Screen, Resolution, SystemInfo, QualitySettings.
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum ApplicationInstallMode
+    {
+        Unknown = 0,
+        Store = 1,
+        DeveloperBuild = 2,
+        Adhoc = 3,
+        Enterprise = 4,
+        Editor = 5
+    }
+
+    public class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        internal static RuntimePlatform s_Platform = RuntimePlatform.WindowsPlayer;
+        internal static bool s_QuitRequested, s_QuitCancelled, s_HasQuit;
+        internal static LogCallback s_LogHandler, s_LogHandlerThreaded;
+
+        public static RuntimePlatform platform { get { return s_Platform; } }
+        public static bool isEditor { get { return s_Platform == RuntimePlatform.WindowsEditor || s_Platform == RuntimePlatform.OSXEditor; } }
+        public static bool isMobilePlatform { get { return s_Platform == RuntimePlatform.Android || s_Platform == RuntimePlatform.IPhonePlayer; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isFocused { get { return true; } }
+        public static bool isBatchMode { get { return false; } }
+        public static string identifier { get { return "com.standin.houselayout"; } }
+        public static string productName { get { return "HouseLayout"; } }
+        public static string companyName { get { return "DefaultCompany"; } }
+        public static string version { get { return "1.0.0"; } }
+        public static string unityVersion { get { return "2018.4.36f1"; } }
+        public static int targetFrameRate { get; set; }
+        public static bool runInBackground { get; set; }
+        public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Store; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+        static string BaseDir { get { return AppDomain.CurrentDomain.BaseDirectory.Replace('\\', '/').TrimEnd('/'); } }
+        static string PathFrom(string variable, string fallback, bool create)
+        {
+            string p = Environment.GetEnvironmentVariable(variable);
+            p = string.IsNullOrEmpty(p) ? fallback : p.Replace('\\', '/').TrimEnd('/');
+            if (create && !Directory.Exists(p)) Directory.CreateDirectory(p);
+            return p;
+        }
+        public static string dataPath { get { return PathFrom("UNITY_DATA_PATH", BaseDir + "/Assets", false); } }
+        public static string streamingAssetsPath { get { return PathFrom("UNITY_STREAMING_ASSETS_PATH", BaseDir + "/StreamingAssets", false); } }
+        public static string persistentDataPath { get { return PathFrom("UNITY_PERSISTENT_DATA_PATH", BaseDir + "/PersistentData", true); } }
+        public static string temporaryCachePath { get { return PathFrom("UNITY_TEMPORARY_CACHE_PATH", BaseDir + "/Temp", true); } }
+        public static string absoluteURL { get { return string.Empty; } }
+
+        // The stand-in opens no browser: it prints the address (and the player keeps it for tests).
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+            StandIn.Player.s_OpenedUrls.Add(url);
+        }
+
+        // Quit ends the player loop at the end of the frame (after OnApplicationQuit, which may CancelQuit).
+        public static void Quit() { s_QuitRequested = true; }
+        public static void Quit(int exitCode) { s_QuitRequested = true; }
+        [Obsolete("CancelQuit is deprecated. Use the wantsToQuit event instead.")]
+        public static void CancelQuit() { s_QuitCancelled = true; }
+        public static event Func<bool> wantsToQuit;
+        public static event Action quitting;
+
+        internal static bool AskWantsToQuit()
+        {
+            if (wantsToQuit == null) return true;
+            foreach (Func<bool> f in wantsToQuit.GetInvocationList())
+                if (!f()) return false;
+            return true;
+        }
+        internal static void RaiseQuitting() { if (quitting != null) quitting(); }
+
+        public static event LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceivedThreaded;
+        [Obsolete("Application.RegisterLogCallback is deprecated. Use Application.logMessageReceived instead.")]
+        public static void RegisterLogCallback(LogCallback handler) { s_LogHandler = handler; }
+        [Obsolete("Application.RegisterLogCallbackThreaded is deprecated. Use Application.logMessageReceivedThreaded instead.")]
+        public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogHandlerThreaded = handler; }
+
+        internal static void CallLogCallbacks(string condition, string stackTrace, LogType type)
+        {
+            LogCallback a = s_LogHandler, b = s_LogHandlerThreaded, c = logMessageReceived, d = logMessageReceivedThreaded;
+            if (a != null) a(condition, stackTrace, type);
+            if (b != null) b(condition, stackTrace, type);
+            if (c != null) c(condition, stackTrace, type);
+            if (d != null) d(condition, stackTrace, type);
+        }
+
+        // Levels (the old scene API): by name or build index, through SceneManager.
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
+        [Obsolete("Use SceneManager.LoadSceneAsync")]
+        public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName); }
+        [Obsolete("Use SceneManager.LoadSceneAsync")]
+        public static AsyncOperation LoadLevelAsync(int index) { return SceneManagement.SceneManager.LoadSceneAsync(index); }
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
+        [Obsolete("Use SceneManager.GetActiveScene")]
+        public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
+        [Obsolete("Use SceneManager.GetActiveScene")]
+        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
+        [Obsolete("Use SceneManager.sceneCountInBuildSettings")]
+        public static int levelCount { get { return SceneManagement.SceneManager.sceneCountInBuildSettings; } }
+        [Obsolete("This property is deprecated, please use LoadLevelAsync to detect if a specific scene is currently loading.")]
+        public static bool isLoadingLevel { get { return Engine.s_PendingLoad != null; } }
+
+        internal static void Reset()
+        {
+            s_QuitRequested = s_QuitCancelled = s_HasQuit = false;
+            s_LogHandler = s_LogHandlerThreaded = null;
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            wantsToQuit = null;
+            quitting = null;
+            targetFrameRate = 0;
+            s_Platform = RuntimePlatform.WindowsPlayer;
+        }
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese = 6,
+        English = 10,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
+        Unknown = 42
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        Landscape = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5
+    }
+
+    public enum FullScreenMode
+    {
+        ExclusiveFullScreen = 0,
+        FullScreenWindow = 1,
+        MaximizedWindow = 2,
+        Windowed = 3
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public sealed class Screen
+    {
+        internal static int s_Width = 1920, s_Height = 1080;
+
+        public static int width { get { return s_Width; } }
+        public static int height { get { return s_Height; } }
+        public static float dpi { get { return 96f; } }
+        public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; } }
+        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+        public static bool fullScreen { get; set; }
+        public static FullScreenMode fullScreenMode { get; set; }
+        public static ScreenOrientation orientation { get { return ScreenOrientation.Landscape; } set { } }
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+        public static int sleepTimeout { get; set; }
+        public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            s_Width = width;
+            s_Height = height;
+            fullScreen = fullscreen;
+        }
+        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
+    }
+
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Handheld = 1,
+        Console = 2,
+        Desktop = 3
+    }
+
+    // The machine as a Windows PC player would describe it; no graphics device is present.
+    public sealed class SystemInfo
+    {
+        public static string deviceModel { get { return "System Product Name (System manufacturer)"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                using (SHA1 sha = SHA1.Create())
+                {
+                    byte[] h = sha.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+                    StringBuilder sb = new StringBuilder();
+                    foreach (byte b in h) sb.Append(b.ToString("x2"));
+                    return sb.ToString();
+                }
+            }
+        }
+        public static string operatingSystem { get { return "Windows 10  (10.0.0) 64bit"; } }
+        public static string processorType
+        {
+            get
+            {
+                try
+                {
+                    foreach (string line in File.ReadAllLines("/proc/cpuinfo"))
+                        if (line.StartsWith("model name")) return line.Substring(line.IndexOf(':') + 1).Trim();
+                }
+                catch (Exception) { }
+                return "Unknown processor";
+            }
+        }
+        public static int processorCount { get { return Environment.ProcessorCount; } }
+        public static int systemMemorySize
+        {
+            get
+            {
+                try
+                {
+                    foreach (string line in File.ReadAllLines("/proc/meminfo"))
+                        if (line.StartsWith("MemTotal:"))
+                            return (int)(long.Parse(line.Substring(9).Trim().Split(' ')[0]) / 1024);
+                }
+                catch (Exception) { }
+                return 8192;
+            }
+        }
+        public static string graphicsDeviceName { get { return "Null Device"; } }
+        public static string graphicsDeviceVersion { get { return "NULL 1.0 [1.0]"; } }
+        public static int graphicsShaderLevel { get { return 50; } }
+        public static int graphicsMemorySize { get { return 0; } }
+        public static bool supportsImageEffects { get { return true; } }
+    }
+
+    public sealed class QualitySettings
+    {
+        public static int masterTextureLimit { get; set; }
+        public static int antiAliasing { get; set; }
+        public static int vSyncCount { get; set; }
+        public static int GetQualityLevel() { return s_Level; }
+        public static void SetQualityLevel(int index) { s_Level = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
+        static int s_Level;
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine: Event and EventType, the immediate-mode GUI event that OnGUI reads.
+namespace UnityEngine
+{
+    public enum EventType
+    {
+        MouseDown = 0,
+        MouseUp = 1,
+        MouseMove = 2,
+        MouseDrag = 3,
+        KeyDown = 4,
+        KeyUp = 5,
+        ScrollWheel = 6,
+        Repaint = 7,
+        Layout = 8,
+        Ignore = 11,
+        Used = 12
+    }
+
+    public sealed class Event
+    {
+        internal static Event s_Current;
+
+        public static Event current { get { return s_Current; } set { s_Current = value; } }
+
+        public EventType type { get; set; }
+        public Vector2 mousePosition { get; set; }
+        public Vector2 delta { get; set; }
+        public int button { get; set; }
+        public KeyCode keyCode { get; set; }
+        public char character { get; set; }
+        public bool isScrollWheel { get { return type == EventType.ScrollWheel; } }
+        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
+        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
+        public void Use() { type = EventType.Used; }
+    }
+}

@@ -1,0 +1,146 @@
+// Stand-in for the Unity engine: what the missing scene and prefab files held. A scene object's null serialized fields
+// are filled as the scene would have filled them, and Transform.Find / GetComponent answer with blank objects for what
+// the prefab held. See the design notes ("scene objects").
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static partial class Engine
+    {
+        internal static class SceneFill
+        {
+            // Engine types a scene holds once and shares (a field of such a type gets the scene's instance).
+            static readonly HashSet<string> s_Shared = new HashSet<string> { "UnityEngine.Camera", "UnityEngine.Light", "UnityEngine.Canvas", "UnityEngine.EventSystems.EventSystem" };
+            static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
+
+            static FieldInfo[] Fields(Type type)
+            {
+                FieldInfo[] r;
+                if (s_Fields.TryGetValue(type, out r)) return r;
+                List<FieldInfo> list = new List<FieldInfo>();
+                for (Type t = type; t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (IsSerializedField(f)) list.Add(f);
+                r = list.ToArray();
+                s_Fields[type] = r;
+                return r;
+            }
+
+            internal static void Fill(Component c)
+            {
+                foreach (FieldInfo f in Fields(c.GetType()))
+                {
+                    object v = f.GetValue(c);
+                    if (v != null && !(v is Object && !((Object)v).IsAlive())) continue;
+                    bool hidden = f.IsDefined(typeof(HideInInspector), true);
+                    Type ft = f.FieldType;
+                    object n;
+                    if (typeof(Object).IsAssignableFrom(ft)) n = hidden ? null : Provide(c, ft, f.Name);
+                    else n = EmptyValue(ft, 0);
+                    if (n != null) f.SetValue(c, n);
+                }
+            }
+
+            // Strings, arrays, lists and [Serializable] classes are never null after Unity loads a scene.
+            static object EmptyValue(Type ft, int depth)
+            {
+                if (ft == typeof(string)) return string.Empty;
+                if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+                if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+                if (ft.IsValueType || depth > 6 || IsEngineType(ft) || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType) return null;
+                object o = NewInstance(ft);
+                if (o == null) return null;
+                foreach (FieldInfo f in Fields(ft))
+                    if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        object n = EmptyValue(f.FieldType, depth + 1);
+                        if (n != null) f.SetValue(o, n);
+                    }
+                return o;
+            }
+
+            static Object Provide(Component owner, Type ft, string name)
+            {
+                if (ft == typeof(GameObject)) return BlankChild(owner.transform, name);
+                if (ft == typeof(Transform)) return BlankChild(owner.transform, name).m_Transform;
+                if (ft == typeof(RectTransform)) return ToRectTransform(BlankChild(owner.transform, name));
+                if (typeof(Component).IsAssignableFrom(ft))
+                {
+                    if (!IsEngineType(ft) || s_Shared.Contains(ft.FullName))
+                    {
+                        Component found = SceneInstance(ft);
+                        if (found != null) return found;
+                    }
+                    Type concrete = Concrete(ft);
+                    if (concrete == null) return null;
+                    GameObject child = BlankChild(owner.transform, name);
+                    return AddComponent(child, concrete, true);
+                }
+                return StandIn.Blanks.Create(ft, name);
+            }
+
+            static Component SceneInstance(Type ft)
+            {
+                foreach (GameObject go in LiveGameObjects())
+                    foreach (Component c in go.m_Components)
+                        if (ft.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+                return null;
+            }
+
+            // A concrete type to stand for an abstract engine type (the first by name); the project's abstract types have none.
+            internal static Type Concrete(Type t)
+            {
+                if (t.IsInterface) return null;
+                if (!t.IsAbstract) return t;
+                if (!IsEngineType(t)) return null;
+                Type best = null;
+                foreach (Type c in typeof(Object).Assembly.GetTypes())
+                    if (!c.IsAbstract && t.IsAssignableFrom(c) && c.IsPublic && (best == null || string.CompareOrdinal(c.Name, best.Name) < 0)) best = c;
+                return best;
+            }
+
+            internal static GameObject BlankChild(Transform parent, string name)
+            {
+                GameObject go = new GameObject(name);
+                go.m_SceneObject = true;
+                if (parent is RectTransform) ToRectTransform(go);
+                if (parent != null)
+                {
+                    go.m_Asset = parent.m_GameObject.m_Asset;
+                    go.m_SceneHandle = parent.m_GameObject.m_SceneHandle;
+                    SetParent(go.m_Transform, parent, false);
+                }
+                return go;
+            }
+
+            // GetComponent on a scene object that lacks the component: the prefab held it.
+            internal static Component BlankComponent(GameObject go, Type type)
+            {
+                if (type == typeof(RectTransform)) return ToRectTransform(go);
+                if (!typeof(Component).IsAssignableFrom(type)) return null;
+                Type concrete = Concrete(type);
+                if (concrete == null) return null;
+                BeginDefer();
+                try { return AddComponent(go, concrete, true); }
+                finally { EndDefer(); }
+            }
+
+            // Transform.Find on a scene object that lacks the path: the prefab held it.
+            internal static Transform BlankPath(Transform from, string path)
+            {
+                Transform t = from;
+                foreach (string part in path.Split('/'))
+                {
+                    if (part.Length == 0) continue;
+                    Transform next = part == ".." ? t.m_Parent : t.FindPath(part);
+                    if (next == null) next = BlankChild(t, part).m_Transform;
+                    t = next;
+                }
+                return t;
+            }
+        }
+    }
+}

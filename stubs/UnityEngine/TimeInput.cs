@@ -1,0 +1,261 @@
+// Stand-in for the Unity engine: Time and Input, read from the state that the player loop and its driver set
+// (UnityEngine.StandIn.Player).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Time
+    {
+        internal static float s_Time, s_UnscaledTime, s_DeltaTime, s_UnscaledDeltaTime, s_FixedTime, s_LevelLoadTime, s_TimeScale = 1f;
+        internal static float s_FixedDeltaTime = 0.02f;
+        internal static int s_FrameCount;
+        internal static bool s_InFixedStep;
+
+        public static float time { get { return s_InFixedStep ? s_FixedTime : s_Time; } }
+        public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
+        public static float unscaledTime { get { return s_UnscaledTime; } }
+        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+        public static float smoothDeltaTime { get { return s_DeltaTime; } }
+        public static float fixedTime { get { return s_FixedTime; } }
+        public static float fixedUnscaledTime { get { return s_FixedTime; } }
+        public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = Math.Max(0.0001f, value); } }
+        public static float maximumDeltaTime { get; set; }
+        public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
+        public static int frameCount { get { return s_FrameCount; } }
+        public static int renderedFrameCount { get { return s_FrameCount; } }
+        public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
+        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
+        public static int captureFramerate { get; set; }
+        public static bool inFixedTimeStep { get { return s_InFixedStep; } }
+
+        internal static void Reset()
+        {
+            s_Time = s_UnscaledTime = s_DeltaTime = s_UnscaledDeltaTime = s_FixedTime = s_LevelLoadTime = 0f;
+            s_TimeScale = 1f;
+            s_FixedDeltaTime = 0.02f;
+            s_FrameCount = 0;
+            s_InFixedStep = false;
+        }
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public enum TouchType
+    {
+        Direct = 0,
+        Indirect = 1,
+        Stylus = 2
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public float pressure { get; set; }
+        public float maximumPossiblePressure { get; set; }
+        public TouchType type { get; set; }
+        public float radius { get; set; }
+    }
+
+    public enum IMECompositionMode
+    {
+        Auto = 0,
+        On = 1,
+        Off = 2
+    }
+
+    public class Input
+    {
+        // Key (and mouse button) state; a press or release the driver gives takes effect at the next frame, one per frame.
+        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        internal static readonly Dictionary<KeyCode, int> s_DownFrame = new Dictionary<KeyCode, int>();
+        internal static readonly Dictionary<KeyCode, int> s_UpFrame = new Dictionary<KeyCode, int>();
+        internal static readonly Dictionary<KeyCode, Queue<bool>> s_Pending = new Dictionary<KeyCode, Queue<bool>>();
+        internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        internal static Vector3 s_MousePosition, s_NextMousePosition, s_MouseDelta;
+        internal static Vector2 s_ScrollDelta, s_NextScrollDelta;
+        internal static string s_InputString = string.Empty, s_NextInputString = string.Empty;
+        internal static Touch[] s_Touches = new Touch[0];
+        internal static Touch[] s_NextTouches;
+
+        public static Vector3 mousePosition { get { return s_MousePosition; } }
+        public static Vector2 mouseScrollDelta { get { return s_ScrollDelta; } }
+        public static bool mousePresent { get { return true; } }
+        public static bool touchSupported { get { return false; } }
+        public static bool multiTouchEnabled { get; set; }
+        public static bool simulateMouseWithTouches { get; set; }
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
+            return s_Touches[index];
+        }
+        public static string inputString { get { return s_InputString; } }
+        public static string compositionString { get { return string.Empty; } }
+        public static IMECompositionMode imeCompositionMode { get; set; }
+        public static Vector2 compositionCursorPos { get; set; }
+        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static bool anyKey { get { return s_Held.Count > 0; } }
+        public static bool anyKeyDown
+        {
+            get { foreach (int f in s_DownFrame.Values) if (f == Time.frameCount) return true; return false; }
+        }
+
+        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { int f; return s_DownFrame.TryGetValue(key, out f) && f == Time.frameCount; }
+        public static bool GetKeyUp(KeyCode key) { int f; return s_UpFrame.TryGetValue(key, out f) && f == Time.frameCount; }
+        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        internal static KeyCode KeyFromName(string name)
+        {
+            string n = (name ?? string.Empty).Trim().ToLowerInvariant();
+            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
+            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
+            switch (n)
+            {
+                case "space": return KeyCode.Space;
+                case "return": case "enter": return KeyCode.Return;
+                case "escape": return KeyCode.Escape;
+                case "backspace": return KeyCode.Backspace;
+                case "tab": return KeyCode.Tab;
+                case "delete": return KeyCode.Delete;
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "right": return KeyCode.RightArrow;
+                case "left shift": return KeyCode.LeftShift;
+                case "right shift": return KeyCode.RightShift;
+                case "left ctrl": return KeyCode.LeftControl;
+                case "right ctrl": return KeyCode.RightControl;
+                case "left alt": return KeyCode.LeftAlt;
+                case "right alt": return KeyCode.RightAlt;
+                case "mouse 0": return KeyCode.Mouse0;
+                case "mouse 1": return KeyCode.Mouse1;
+                case "mouse 2": return KeyCode.Mouse2;
+            }
+            KeyCode k;
+            if (Enum.TryParse(name, true, out k)) return k;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+
+        // Axes: what the driver set, else derived from the mouse and keys as Unity's default input settings do.
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            if (s_Axes.TryGetValue(axisName, out v)) return v;
+            switch (axisName)
+            {
+                case "Mouse X": return s_MouseDelta.x * 0.1f;
+                case "Mouse Y": return s_MouseDelta.y * 0.1f;
+                case "Mouse ScrollWheel": return s_ScrollDelta.y * 0.1f;
+                case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+                case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
+                default: return 0f;
+            }
+        }
+        public static float GetAxisRaw(string axisName)
+        {
+            float v = GetAxis(axisName);
+            return axisName.StartsWith("Mouse") ? v : Math.Sign(v);
+        }
+        public static bool GetButton(string buttonName) { return ButtonKeys(buttonName, GetKey); }
+        public static bool GetButtonDown(string buttonName) { return ButtonKeys(buttonName, GetKeyDown); }
+        public static bool GetButtonUp(string buttonName) { return ButtonKeys(buttonName, GetKeyUp); }
+        static bool ButtonKeys(string name, Func<KeyCode, bool> test)
+        {
+            switch (name)
+            {
+                case "Fire1": return test(KeyCode.Mouse0) || test(KeyCode.LeftControl);
+                case "Fire2": return test(KeyCode.Mouse1) || test(KeyCode.LeftAlt);
+                case "Fire3": return test(KeyCode.Mouse2) || test(KeyCode.LeftShift);
+                case "Jump": return test(KeyCode.Space);
+                case "Submit": return test(KeyCode.Return) || test(KeyCode.KeypadEnter);
+                case "Cancel": return test(KeyCode.Escape);
+                default: return false;
+            }
+        }
+        public static void ResetInputAxes()
+        {
+            s_Axes.Clear();
+            s_Held.Clear();
+        }
+
+        // ---- driven by the player loop ----
+        internal static void BeginFrame()
+        {
+            int frame = Time.frameCount;
+            foreach (KeyValuePair<KeyCode, Queue<bool>> kv in s_Pending)
+            {
+                if (kv.Value.Count == 0) continue;
+                bool down = kv.Value.Dequeue();
+                if (down && s_Held.Add(kv.Key)) s_DownFrame[kv.Key] = frame;
+                else if (!down && s_Held.Remove(kv.Key)) s_UpFrame[kv.Key] = frame;
+            }
+            s_MouseDelta = s_NextMousePosition - s_MousePosition;
+            s_MousePosition = s_NextMousePosition;
+            s_ScrollDelta = s_NextScrollDelta;
+            s_NextScrollDelta = Vector2.zero;
+            s_InputString = s_NextInputString;
+            s_NextInputString = string.Empty;
+            if (s_NextTouches != null)
+            {
+                s_Touches = s_NextTouches;
+                s_NextTouches = null;
+            }
+            else
+            {
+                // A touch that began is stationary next frame; one that ended is gone.
+                List<Touch> left = new List<Touch>();
+                foreach (Touch t in s_Touches)
+                {
+                    if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
+                    Touch n = t;
+                    n.phase = TouchPhase.Stationary;
+                    n.deltaPosition = Vector2.zero;
+                    left.Add(n);
+                }
+                s_Touches = left.ToArray();
+            }
+        }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            Queue<bool> q;
+            if (!s_Pending.TryGetValue(key, out q)) s_Pending[key] = q = new Queue<bool>();
+            q.Enqueue(down);
+        }
+
+        internal static void Reset()
+        {
+            s_Held.Clear();
+            s_DownFrame.Clear();
+            s_UpFrame.Clear();
+            s_Pending.Clear();
+            s_Axes.Clear();
+            s_MousePosition = s_NextMousePosition = s_MouseDelta = Vector3.zero;
+            s_ScrollDelta = s_NextScrollDelta = Vector2.zero;
+            s_InputString = s_NextInputString = string.Empty;
+            s_Touches = new Touch[0];
+            s_NextTouches = null;
+        }
+    }
+}
