@@ -286,3 +286,19 @@ namespace UnityEngine
         static int s_Level;
     }
 }
+
+namespace UnityEngine
+{
+    public enum CursorMode
+    {
+        Auto = 0,
+        ForceSoftware = 1
+    }
+
+    public enum CursorLockMode
+    {
+        None = 0,
+        Locked = 1,
+        Confined = 2
+    }
+}

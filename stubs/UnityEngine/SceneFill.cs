@@ -14,6 +14,7 @@ namespace UnityEngine
         {
             // Engine types a scene holds once and shares (a field of such a type gets the scene's instance).
             static readonly HashSet<string> s_Shared = new HashSet<string> { "UnityEngine.Camera", "UnityEngine.Light", "UnityEngine.Canvas", "UnityEngine.EventSystems.EventSystem" };
+            static readonly Dictionary<string, string> s_Preferred = new Dictionary<string, string> { { "Renderer", "MeshRenderer" }, { "Collider", "BoxCollider" }, { "Graphic", "Image" }, { "MaskableGraphic", "Image" }, { "Selectable", "Button" }, { "Texture", "Texture2D" } };
             static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
             static FieldInfo[] Fields(Type type)
@@ -96,6 +97,12 @@ namespace UnityEngine
                 if (t.IsInterface) return null;
                 if (!t.IsAbstract) return t;
                 if (!IsEngineType(t)) return null;
+                string preferred;
+                if (s_Preferred.TryGetValue(t.Name, out preferred))
+                {
+                    Type p = typeof(Object).Assembly.GetType(t.Namespace + "." + preferred);
+                    if (p != null && !p.IsAbstract && t.IsAssignableFrom(p)) return p;
+                }
                 Type best = null;
                 foreach (Type c in typeof(Object).Assembly.GetTypes())
                     if (!c.IsAbstract && t.IsAssignableFrom(c) && c.IsPublic && (best == null || string.CompareOrdinal(c.Name, best.Name) < 0)) best = c;
