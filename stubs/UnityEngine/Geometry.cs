@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rect, Bounds, Ray, Ray2D, Plane (real geometry).
+// Stand-in for the Unity engine: Rect, Bounds, Ray, Plane (real geometry).
 using System;
 
 namespace UnityEngine
@@ -124,17 +124,6 @@ namespace UnityEngine
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
         public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
         public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
-    }
-
-    public struct Ray2D
-    {
-        Vector2 m_Origin, m_Direction;
-
-        public Ray2D(Vector2 origin, Vector2 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-
-        public Vector2 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector2 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector2 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
     }
 
     public struct Plane
