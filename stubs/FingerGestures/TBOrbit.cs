@@ -106,7 +106,8 @@ public class TBOrbit : MonoBehaviour
 
     void LateUpdate()
     {
-        if (target == null) return;
+        // A target under the camera itself would move with it and cannot be orbited.
+        if (target == null || target.IsChildOf(transform)) return;
         if (!started) Snap();
         if (isInRenderImage) MoveTargetByKeys();
         else onKeyDragCamera = false;

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-    [SerializeField] string mText = "";
-    [SerializeField] int mFontSize = 16;
+    [HideInInspector][SerializeField] string mText = "";
+    [HideInInspector][SerializeField] int mFontSize = 16;
 
     public string text
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-    [SerializeField] UIAtlas mAtlas;
-    [SerializeField] string mSpriteName;
+    [HideInInspector][SerializeField] UIAtlas mAtlas;
+    [HideInInspector][SerializeField] string mSpriteName;
 
     public UIAtlas atlas
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UITexture : UIWidget
 {
-    [SerializeField] Texture mTexture;
-    [SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
+    [HideInInspector][SerializeField] Texture mTexture;
+    [HideInInspector][SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
     public Texture mainTexture
     {

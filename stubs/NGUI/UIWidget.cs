@@ -16,11 +16,11 @@ public class UIWidget : MonoBehaviour
         BottomRight,
     }
 
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected Pivot mPivot = Pivot.Center;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth = 0;
+    [HideInInspector][SerializeField] protected Color mColor = Color.white;
+    [HideInInspector][SerializeField] protected Pivot mPivot = Pivot.Center;
+    [HideInInspector][SerializeField] protected int mWidth = 100;
+    [HideInInspector][SerializeField] protected int mHeight = 100;
+    [HideInInspector][SerializeField] protected int mDepth = 0;
 
     public Color color
     {
