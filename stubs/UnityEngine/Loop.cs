@@ -37,6 +37,7 @@ namespace UnityEngine
         internal static PendingLoad s_PendingLoad;
         static readonly List<PendingLoad> s_Loads = new List<PendingLoad>();
         static int s_NextSceneHandle = 1;
+        static bool s_LoadedOnce;
 
         internal static RegisteredScene FindRegistered(string name, int index)
         {
@@ -117,7 +118,10 @@ namespace UnityEngine
                 EndDefer();
             }
             Time.s_LevelLoadTime = Time.s_Time;
-            if (mode == LoadSceneMode.Single)
+            // As in Unity, the player's first scene gets no OnLevelWasLoaded (sceneLoaded is raised for it).
+            bool first = !s_LoadedOnce;
+            s_LoadedOnce = true;
+            if (mode == LoadSceneMode.Single && !first)
                 foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                     if (!mb.m_Destroyed && mb.m_Awoken && mb.m_GameObject.activeInHierarchy) CallMessage(mb, "OnLevelWasLoaded", rs.buildIndex);
             SceneManager.RaiseSceneLoaded(new Scene(info.handle), mode);
@@ -253,6 +257,7 @@ namespace UnityEngine
             s_PendingLoad = null;
             s_Scenes.Clear();
             s_ActiveSceneHandle = 0;
+            s_LoadedOnce = false;
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             s_MouseOver = s_MouseDownOn = null;
