@@ -15,7 +15,7 @@ namespace UnityEngine
         public AsyncOperation()
         {
             allowSceneActivation = true;
-            s_Pending.Add(this);
+            lock (s_Pending) s_Pending.Add(this);
         }
 
         public bool isDone { get { return m_IsDone; } }
@@ -51,18 +51,19 @@ namespace UnityEngine
 
         internal static void UpdateAll()
         {
-            if (s_Pending.Count == 0) return;
-            foreach (AsyncOperation op in s_Pending.ToArray())
+            AsyncOperation[] ops;
+            lock (s_Pending) ops = s_Pending.ToArray();
+            foreach (AsyncOperation op in ops)
             {
                 if (!op.m_IsDone)
                 {
                     try { op.Update(); } catch (Exception e) { Engine.LogException(e); }
                 }
-                if (op.m_IsDone) s_Pending.Remove(op);
+                if (op.m_IsDone) lock (s_Pending) s_Pending.Remove(op);
             }
         }
 
-        internal static void ClearAll() { s_Pending.Clear(); }
+        internal static void ClearAll() { lock (s_Pending) s_Pending.Clear(); }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -389,6 +389,23 @@ namespace UnityEngine
 
         internal static bool HasMessage(MonoBehaviour mb, string name) { return FindMethods(mb.GetType(), name).Length > 0; }
 
+        // The frame's messages (Update, LateUpdate...): the method without parameters, cached per type.
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Plain = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly object[] s_NoArgs = new object[0];
+        internal static void CallPlain(MonoBehaviour mb, string name)
+        {
+            Type type = mb.GetType();
+            Dictionary<string, MethodInfo> byName;
+            if (!s_Plain.TryGetValue(type, out byName)) s_Plain[type] = byName = new Dictionary<string, MethodInfo>();
+            MethodInfo m;
+            if (!byName.TryGetValue(name, out m))
+            {
+                m = Array.Find(FindMethods(type, name), f => f.GetParameters().Length == 0);
+                byName[name] = m;
+            }
+            if (m != null) Invoke(mb, m, s_NoArgs);
+        }
+
         // Calls a message method that takes no argument (or one, given in args); a returned IEnumerator runs as a coroutine.
         internal static bool CallMessage(MonoBehaviour mb, string name, params object[] args)
         {

@@ -207,7 +207,7 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed && HasMessage(mb, message)) CallMessage(mb, message);
+                if (mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed) CallPlain(mb, message);
         }
 
         static void MouseEvents()
