@@ -1,0 +1,557 @@
+// Stand-in for the Unity engine: UnityEngine.Networking (UnityWebRequest, upload and download handlers), WWW and WWWForm.
+// Requests really go over HTTP with System.Net on a worker thread; file:// URLs read the file. A request is done at
+// the earliest in the frame after it was sent, and its results are read on the main thread.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine.Networking
+{
+    public class UploadHandler : IDisposable
+    {
+        protected byte[] m_Data;
+        public string contentType;
+        public byte[] data { get { return m_Data; } }
+        public float progress { get; internal set; }
+        public virtual void Dispose() { }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) { m_Data = data; contentType = "application/octet-stream"; }
+    }
+
+    // Receives the body on the worker thread; what it holds is read on the main thread once the request is done.
+    public class DownloadHandler : IDisposable
+    {
+        protected byte[] m_Data;
+        private volatile bool m_Done;
+
+        public bool isDone { get { return m_Done; } }
+        public byte[] data { get { return GetData(); } }
+        public string text { get { return GetText(); } }
+
+        protected virtual byte[] GetData() { return m_Data; }
+        protected virtual string GetText() { byte[] d = GetData(); return d == null ? string.Empty : Encoding.UTF8.GetString(d); }
+
+        internal virtual void Receive(byte[] body) { m_Data = body; }
+        internal void Finish() { m_Done = true; }
+        public virtual void Dispose() { m_Data = null; }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+        public static string GetContent(UnityWebRequest www) { return www.downloadHandler != null ? www.downloadHandler.text : null; }
+    }
+
+    // Decodes the image on the worker thread; the texture itself is made on the main thread when first asked for.
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        private readonly bool m_Readable;
+        private Texture2D m_Texture;
+        private int m_W, m_H;
+        private Color32[] m_Pixels;
+        private bool m_Jpg, m_Decoded;
+
+        public DownloadHandlerTexture() : this(true) { }
+        public DownloadHandlerTexture(bool readable) { m_Readable = readable; }
+
+        internal override void Receive(byte[] body)
+        {
+            base.Receive(body);
+            m_Decoded = ImageCodec.Decode(body, out m_W, out m_H, out m_Pixels, out m_Jpg);
+        }
+
+        public Texture2D texture
+        {
+            get
+            {
+                if (m_Texture == null && m_Decoded && isDone)
+                {
+                    m_Texture = new Texture2D(m_W, m_H, m_Jpg ? TextureFormat.RGB24 : TextureFormat.ARGB32, false);
+                    m_Texture.m_Pixels = m_Pixels;
+                    if (!m_Readable) m_Texture.Apply(false, true);
+                }
+                return m_Texture;
+            }
+        }
+
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            DownloadHandlerTexture h = www.downloadHandler as DownloadHandlerTexture;
+            return h != null ? h.texture : null;
+        }
+
+        public override void Dispose() { base.Dispose(); m_Pixels = null; }
+    }
+
+    // Writes the body to a file (its folder is made); the file is removed when the request fails and removeFileOnAbort is set.
+    public sealed class DownloadHandlerFile : DownloadHandler
+    {
+        private readonly string m_Path;
+        public bool removeFileOnAbort;
+
+        public DownloadHandlerFile(string path) { m_Path = path; }
+
+        internal override void Receive(byte[] body)
+        {
+            string dir = Path.GetDirectoryName(m_Path);
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            File.WriteAllBytes(m_Path, body ?? new byte[0]);
+        }
+
+        internal void Failed() { if (removeFileOnAbort && File.Exists(m_Path)) File.Delete(m_Path); }
+        protected override byte[] GetData() { throw new NotSupportedException("Raw data access is not supported"); }
+    }
+
+    // Completes in the first frame after the send in which the worker has finished.
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+
+        protected internal override void Update()
+        {
+            if (webRequest.Finished && Time.frameCount > webRequest.SendFrame) Complete();
+            else SetProgress(Mathf.Clamp01(webRequest.downloadProgress));
+        }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
+
+        private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private Dictionary<string, string> m_ResponseHeaders;
+        private volatile bool m_Finished, m_Aborted;
+        private int m_SendFrame = -1;
+        private string m_Error;
+        private long m_ResponseCode;
+        private bool m_NetworkError;
+        private long m_Total = -1, m_Received, m_Uploaded;
+        private HttpWebRequest m_Http;
+        private UnityWebRequestAsyncOperation m_Op;
+
+        public string url;
+        public string method = kHttpVerbGET;
+        public int timeout;
+        public int redirectLimit = 32;
+        public bool chunkedTransfer;
+        public bool useHttpContinue = true;
+        public bool disposeDownloadHandlerOnDispose = true;
+        public bool disposeUploadHandlerOnDispose = true;
+        public DownloadHandler downloadHandler;
+        public UploadHandler uploadHandler;
+
+        static UnityWebRequest()
+        {
+            ServicePointManager.DefaultConnectionLimit = 64;
+            ServicePointManager.Expect100Continue = false;
+        }
+
+        public UnityWebRequest() { }
+        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(Uri uri) { url = uri.AbsoluteUri; }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        {
+            this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
+        }
+
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
+        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
+        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
+        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
+        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty)); }
+
+        // The string goes as it is, as a url-encoded form.
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            var up = new UploadHandlerRaw(string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData)) { contentType = "application/x-www-form-urlencoded" };
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
+        }
+
+        public static UnityWebRequest Post(string uri, WWWForm formData)
+        {
+            var up = new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] };
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
+        }
+
+        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
+        {
+            var sb = new StringBuilder();
+            foreach (var kv in formFields)
+            {
+                if (sb.Length > 0) sb.Append('&');
+                sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value ?? string.Empty));
+            }
+            return Post(uri, sb.ToString());
+        }
+
+        public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s); }
+        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
+
+        public void SetRequestHeader(string name, string value)
+        {
+            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a Request Header with a null or empty name");
+            if (value == null) throw new ArgumentException("Cannot set a Request header with a null");
+            m_RequestHeaders[name] = value;
+        }
+
+        public string GetRequestHeader(string name) { string v; return m_RequestHeaders.TryGetValue(name, out v) ? v : string.Empty; }
+
+        public string GetResponseHeader(string name)
+        {
+            string v;
+            return isDone && m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out v) ? v : null;
+        }
+
+        public Dictionary<string, string> GetResponseHeaders() { return isDone ? m_ResponseHeaders : null; }
+
+        public bool isModifiable { get { return m_SendFrame < 0; } }
+        internal bool Finished { get { return m_Finished; } }
+        internal int SendFrame { get { return m_SendFrame; } }
+        public bool isDone { get { return m_Op != null && m_Op.isDone; } }
+        public bool isNetworkError { get { return isDone && m_NetworkError; } }
+        public bool isHttpError { get { return isDone && !m_NetworkError && m_ResponseCode >= 400; } }
+        public string error { get { return isDone ? m_Error : null; } }
+        public long responseCode { get { return isDone ? m_ResponseCode : 0; } }
+        public ulong downloadedBytes { get { return (ulong)Interlocked.Read(ref m_Received); } }
+        public ulong uploadedBytes { get { return (ulong)Interlocked.Read(ref m_Uploaded); } }
+
+        public float downloadProgress
+        {
+            get
+            {
+                if (m_SendFrame < 0) return -1f;
+                if (isDone) return 1f;
+                long total = Interlocked.Read(ref m_Total);
+                return total > 0 ? Mathf.Clamp01(Interlocked.Read(ref m_Received) / (float)total) : 0f;
+            }
+        }
+
+        public float uploadProgress
+        {
+            get
+            {
+                if (m_SendFrame < 0) return -1f;
+                if (isDone) return 1f;
+                byte[] body = uploadHandler != null ? uploadHandler.data : null;
+                return body == null || body.Length == 0 ? 0f : Mathf.Clamp01(Interlocked.Read(ref m_Uploaded) / (float)body.Length);
+            }
+        }
+
+        [Obsolete("Use SendWebRequest. It returns a UnityWebRequestAsyncOperation which contains a reference to the WebRequest object.")]
+        public AsyncOperation Send() { return SendWebRequest(); }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (m_SendFrame >= 0) throw new InvalidOperationException("UnityWebRequest has already been sent; its internal state is not reset for reuse");
+            m_SendFrame = Time.frameCount;
+            m_Op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var t = new Thread(Run) { IsBackground = true, Name = "UnityWebRequest" };
+            t.Start();
+            return m_Op;
+        }
+
+        public void Abort()
+        {
+            if (m_Finished) return;
+            m_Aborted = true;
+            HttpWebRequest h = m_Http;
+            if (h != null) h.Abort();
+        }
+
+        private void Fail(string message)
+        {
+            m_NetworkError = true;
+            m_Error = message;
+            DownloadHandlerFile f = downloadHandler as DownloadHandlerFile;
+            if (f != null) f.Failed();
+        }
+
+        private void Run()
+        {
+            try
+            {
+                Uri uri;
+                if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out uri)) Fail("Cannot resolve destination host");
+                else if (uri.IsFile) RunFile(uri);
+                else RunHttp(uri);
+            }
+            catch (Exception e)
+            {
+                Fail(m_Aborted ? "Request aborted" : e.Message);
+            }
+            finally
+            {
+                if (downloadHandler != null) downloadHandler.Finish();
+                m_Finished = true;
+            }
+        }
+
+        private void RunFile(Uri uri)
+        {
+            string path = uri.LocalPath;
+            if (!File.Exists(path)) { Fail("Cannot connect to destination host"); return; }
+            byte[] body = File.ReadAllBytes(path);
+            Interlocked.Exchange(ref m_Total, body.Length);
+            Interlocked.Exchange(ref m_Received, body.Length);
+            m_ResponseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "Content-Length", body.Length.ToString() } };
+            if (downloadHandler != null) downloadHandler.Receive(body);
+        }
+
+        private void RunHttp(Uri uri)
+        {
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
+            m_Http = req;
+            req.Method = method;
+            req.AllowAutoRedirect = redirectLimit > 0;
+            if (redirectLimit > 0) req.MaximumAutomaticRedirections = redirectLimit;
+            if (timeout > 0) { req.Timeout = timeout * 1000; req.ReadWriteTimeout = timeout * 1000; }
+            if (uri.IsLoopback) req.Proxy = null;
+            foreach (var kv in m_RequestHeaders) SetHeader(req, kv.Key, kv.Value);
+            byte[] body = uploadHandler != null ? uploadHandler.data : null;
+            if (uploadHandler != null && !m_RequestHeaders.ContainsKey("Content-Type") && uploadHandler.contentType != null) req.ContentType = uploadHandler.contentType;
+            if (m_Aborted) throw new WebException("Request aborted");
+            if (body != null && body.Length > 0)
+            {
+                req.ContentLength = body.Length;
+                using (Stream s = req.GetRequestStream())
+                {
+                    for (int off = 0; off < body.Length; off += 65536)
+                    {
+                        int n = Math.Min(65536, body.Length - off);
+                        s.Write(body, off, n);
+                        Interlocked.Add(ref m_Uploaded, n);
+                    }
+                }
+                uploadHandler.progress = 1f;
+            }
+            HttpWebResponse resp;
+            try
+            {
+                resp = (HttpWebResponse)req.GetResponse();
+            }
+            catch (WebException we)
+            {
+                resp = we.Response as HttpWebResponse;
+                if (resp == null)
+                {
+                    Fail(m_Aborted ? "Request aborted" : we.Status == WebExceptionStatus.Timeout ? "Request timeout" : (we.Status == WebExceptionStatus.NameResolutionFailure ? "Cannot resolve destination host" : "Cannot connect to destination host"));
+                    return;
+                }
+            }
+            using (resp)
+            {
+                m_ResponseCode = (long)resp.StatusCode;
+                var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (string k in resp.Headers.AllKeys) headers[k] = resp.Headers[k];
+                m_ResponseHeaders = headers;
+                Interlocked.Exchange(ref m_Total, resp.ContentLength);
+                var ms = new MemoryStream();
+                using (Stream s = resp.GetResponseStream())
+                {
+                    byte[] buf = new byte[65536];
+                    int n;
+                    while (s != null && (n = s.Read(buf, 0, buf.Length)) > 0)
+                    {
+                        ms.Write(buf, 0, n);
+                        Interlocked.Add(ref m_Received, n);
+                    }
+                }
+                if (m_ResponseCode >= 400) m_Error = "HTTP/1.1 " + m_ResponseCode + " " + resp.StatusDescription;
+                if (downloadHandler != null && method != kHttpVerbHEAD)
+                {
+                    if (m_ResponseCode >= 400 && downloadHandler is DownloadHandlerFile) ((DownloadHandlerFile)downloadHandler).Failed();
+                    else downloadHandler.Receive(ms.ToArray());
+                }
+            }
+        }
+
+        private static void SetHeader(HttpWebRequest req, string name, string value)
+        {
+            switch (name.ToLowerInvariant())
+            {
+                case "content-type": req.ContentType = value; break;
+                case "user-agent": req.UserAgent = value; break;
+                case "accept": req.Accept = value; break;
+                case "referer": req.Referer = value; break;
+                case "connection": if (value.Equals("keep-alive", StringComparison.OrdinalIgnoreCase)) req.KeepAlive = true; else if (value.Equals("close", StringComparison.OrdinalIgnoreCase)) req.KeepAlive = false; break;
+                case "content-length": case "host": case "transfer-encoding": case "expect": break;
+                default: req.Headers[name] = value; break;
+            }
+        }
+
+        public void Dispose()
+        {
+            Abort();
+            if (disposeDownloadHandlerOnDispose && downloadHandler != null) downloadHandler.Dispose();
+            if (disposeUploadHandlerOnDispose && uploadHandler != null) uploadHandler.Dispose();
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    // A form: url-encoded fields, or multipart once binary data is added.
+    public class WWWForm
+    {
+        private readonly List<string> m_Names = new List<string>(), m_FileNames = new List<string>(), m_Types = new List<string>();
+        private readonly List<byte[]> m_Data = new List<byte[]>();
+        private bool m_ContainsFiles;
+        private readonly string m_Boundary = "----StandInFormBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
+
+        public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
+        public void AddField(string fieldName, string value, Encoding e) { Add(fieldName, e.GetBytes(value ?? string.Empty), null, "text/plain; charset=\"" + e.WebName + "\""); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        {
+            m_ContainsFiles = true;
+            bool png = contents != null && contents.Length > 8 && contents[0] == 0x89 && contents[1] == 0x50 && contents[2] == 0x4E && contents[3] == 0x47;
+            Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? (png ? "image/png" : "application/octet-stream"));
+        }
+
+        private void Add(string name, byte[] data, string file, string type)
+        {
+            m_Names.Add(name); m_Data.Add(data); m_FileNames.Add(file); m_Types.Add(type);
+        }
+
+        public Dictionary<string, string> headers
+        {
+            get
+            {
+                return new Dictionary<string, string>
+                {
+                    { "Content-Type", m_ContainsFiles ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded" }
+                };
+            }
+        }
+
+        public byte[] data
+        {
+            get
+            {
+                var ms = new MemoryStream();
+                if (m_ContainsFiles)
+                {
+                    for (int i = 0; i < m_Names.Count; i++)
+                    {
+                        var sb = new StringBuilder();
+                        sb.Append("--").Append(m_Boundary).Append("\r\n");
+                        sb.Append("Content-Type: ").Append(m_Types[i]).Append("\r\n");
+                        sb.Append("Content-disposition: form-data; name=\"").Append(m_Names[i]).Append('"');
+                        if (m_FileNames[i] != null) sb.Append("; filename=\"").Append(m_FileNames[i]).Append('"');
+                        sb.Append("\r\n\r\n");
+                        Write(ms, Encoding.UTF8.GetBytes(sb.ToString()));
+                        Write(ms, m_Data[i]);
+                        Write(ms, Encoding.ASCII.GetBytes("\r\n"));
+                    }
+                    Write(ms, Encoding.ASCII.GetBytes("--" + m_Boundary + "--\r\n"));
+                }
+                else
+                {
+                    for (int i = 0; i < m_Names.Count; i++)
+                    {
+                        if (i > 0) ms.WriteByte((byte)'&');
+                        Write(ms, Encoding.ASCII.GetBytes(Uri.EscapeDataString(m_Names[i]) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(m_Data[i]))));
+                    }
+                }
+                return ms.ToArray();
+            }
+        }
+
+        private static void Write(Stream s, byte[] b) { s.Write(b, 0, b.Length); }
+    }
+
+    // Waits (as a coroutine yield) until the download is done.
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private readonly Networking.UnityWebRequest m_Request;
+
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            m_Request = new Networking.UnityWebRequest(url, postData == null ? "GET" : "POST", new Networking.DownloadHandlerBuffer(),
+                postData == null ? null : new Networking.UploadHandlerRaw(postData) { contentType = "application/x-www-form-urlencoded" });
+            if (headers != null) foreach (var kv in headers) m_Request.SetRequestHeader(kv.Key, kv.Value);
+            m_Request.SendWebRequest();
+        }
+
+        public string url { get { return m_Request.url; } }
+        public bool isDone { get { return m_Request.isDone; } }
+        public float progress { get { float p = m_Request.downloadProgress; return p < 0f ? 0f : p; } }
+        public float uploadProgress { get { float p = m_Request.uploadProgress; return p < 0f ? 0f : p; } }
+        public int bytesDownloaded { get { return (int)m_Request.downloadedBytes; } }
+
+        // "404 Not Found" for an HTTP error, the network error otherwise; null on success.
+        public string error
+        {
+            get
+            {
+                if (!isDone) return null;
+                if (m_Request.isNetworkError) return m_Request.error;
+                if (m_Request.responseCode >= 400)
+                {
+                    string e = m_Request.error ?? string.Empty;
+                    return e.StartsWith("HTTP/1.1 ") ? e.Substring(9) : m_Request.responseCode.ToString();
+                }
+                return null;
+            }
+        }
+
+        public byte[] bytes { get { return isDone && m_Request.downloadHandler.data != null ? m_Request.downloadHandler.data : new byte[0]; } }
+        public string text { get { return isDone ? m_Request.downloadHandler.text : string.Empty; } }
+
+        public Dictionary<string, string> responseHeaders
+        {
+            get
+            {
+                var h = isDone && m_Request.GetResponseHeaders() != null ? new Dictionary<string, string>(m_Request.GetResponseHeaders()) : new Dictionary<string, string>();
+                if (isDone && !m_Request.isNetworkError) h["STATUS"] = "HTTP/1.1 " + m_Request.responseCode;
+                return h;
+            }
+        }
+
+        // A new texture on each read; data that is no image gives a small blank one.
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D t = new Texture2D(2, 2);
+                if (!isDone || !t.LoadImage(bytes)) t.Resize(8, 8);
+                return t;
+            }
+        }
+
+        public Texture2D textureNonReadable { get { Texture2D t = texture; t.Apply(false, true); return t; } }
+
+        public void LoadImageIntoTexture(Texture2D tex) { if (isDone) tex.LoadImage(bytes); }
+
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (!isDone) return null;
+                string name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url);
+                return AssetBundle.Load(bytes, name);
+            }
+        }
+
+        public static string EscapeURL(string s) { return Networking.UnityWebRequest.EscapeURL(s); }
+        public static string UnEscapeURL(string s) { return Networking.UnityWebRequest.UnEscapeURL(s); }
+
+        public override bool keepWaiting { get { return !isDone; } }
+
+        public void Dispose() { m_Request.Dispose(); }
+    }
+}
