@@ -21,6 +21,11 @@ namespace DG.Tweening
         static TweenRunner runner;
         static readonly List<Tweener> tweens = new List<Tweener>();
 
+        static DOTween()
+        {
+            UnityEngine.StandIn.Player.Resetting += () => tweens.Clear();
+        }
+
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
             if (useSafeMode.HasValue) DOTween.useSafeMode = useSafeMode.Value;

@@ -18,6 +18,16 @@ public static class FingerGestures
     static readonly List<Finger> touches = new List<Finger>();
     static int lastFrame = -1;
 
+    static FingerGestures()
+    {
+        UnityEngine.StandIn.Player.Resetting += () =>
+        {
+            lastFrame = -1;
+            touches.Clear();
+            for (int i = 0; i < fingers.Length; i++) fingers[i] = null;
+        };
+    }
+
     /// <summary>
     /// The fingers touching the screen this frame.
     /// </summary>

@@ -21,6 +21,20 @@ public class UICamera : MonoBehaviour
     static readonly List<UICamera> list = new List<UICamera>();
     static readonly MouseOrTouch pointer = new MouseOrTouch();
 
+    static UICamera()
+    {
+        UnityEngine.StandIn.Player.Resetting += () =>
+        {
+            list.Clear();
+            currentCamera = null;
+            lastHit = new RaycastHit();
+            pointer.pos = pointer.delta = pointer.totalDelta = Vector2.zero;
+            pointer.current = pointer.pressed = null;
+            pointer.dragStarted = false;
+            currentTouch = pointer;
+        };
+    }
+
     public static Camera currentCamera;
     public static MouseOrTouch currentTouch = pointer;
     public static RaycastHit lastHit;

@@ -11,6 +11,14 @@ namespace SFB
     {
         static readonly Queue<string> queued = new Queue<string>();
 
+        static StandaloneFileBrowser()
+        {
+            UnityEngine.StandIn.Player.Resetting += () =>
+            {
+                lock (queued) queued.Clear();
+            };
+        }
+
         /// <summary>
         /// The driver's answer to the next dialog; null or "" answers it as cancelled.
         /// </summary>
