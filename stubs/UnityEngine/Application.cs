@@ -302,3 +302,21 @@ namespace UnityEngine
         Confined = 2
     }
 }
+
+namespace UnityEngine
+{
+    // The hardware cursor: the player has no window, so it keeps what was set.
+    public class Cursor
+    {
+        internal static Texture2D s_Texture;
+        internal static Vector2 s_Hotspot;
+
+        public static bool visible { get; set; }
+        public static CursorLockMode lockState { get; set; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            s_Texture = texture;
+            s_Hotspot = hotspot;
+        }
+    }
+}
