@@ -15,6 +15,6 @@ public class UILabel : UIWidget
     public int fontSize
     {
         get { return mFontSize; }
-        set { mFontSize = Mathf.Clamp(value, 0, 256); }
+        set { mFontSize = Mathf.Max(value, 0); }
     }
 }

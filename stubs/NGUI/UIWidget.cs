@@ -37,13 +37,13 @@ public class UIWidget : MonoBehaviour
     public int width
     {
         get { return mWidth; }
-        set { mWidth = Mathf.Max(value, 2); }
+        set { mWidth = Mathf.Max(value, 0); }
     }
 
     public int height
     {
         get { return mHeight; }
-        set { mHeight = Mathf.Max(value, 2); }
+        set { mHeight = Mathf.Max(value, 0); }
     }
 
     /// <summary>
