@@ -143,8 +143,26 @@ namespace UnityEngine
         internal static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static GameObject s_MouseOver, s_MouseDownOn;
 
-        // Set by the engine part that knows cameras and colliders: the object under a screen point, or null.
-        static partial void PickUnderMouse(Vector3 screenPosition, ref GameObject hit);
+        static readonly string[] s_MouseMessages = { "OnMouseEnter", "OnMouseOver", "OnMouseExit", "OnMouseDown", "OnMouseDrag", "OnMouseUp", "OnMouseUpAsButton" };
+        static readonly Dictionary<Type, bool> s_WantsMouse = new Dictionary<Type, bool>();
+
+        // The collider under the mouse, seen from the main camera, when some script listens for OnMouse messages.
+        static GameObject PickUnderMouse(Vector3 screenPosition)
+        {
+            bool wanted = false;
+            foreach (MonoBehaviour mb in s_Behaviours)
+            {
+                bool w;
+                Type t = mb.GetType();
+                if (!s_WantsMouse.TryGetValue(t, out w)) s_WantsMouse[t] = w = Array.Exists(s_MouseMessages, m => FindMethods(t, m).Length > 0);
+                if (w && !mb.m_Destroyed) { wanted = true; break; }
+            }
+            if (!wanted) return null;
+            Camera cam = Camera.main;
+            RaycastHit hit;
+            if (cam == null || !Physics.Raycast(cam.ScreenPointToRay(screenPosition), out hit)) return null;
+            return hit.collider != null ? hit.collider.gameObject : null;
+        }
 
         internal static void RunFrame(float step)
         {
@@ -212,8 +230,7 @@ namespace UnityEngine
 
         static void MouseEvents()
         {
-            GameObject hit = null;
-            PickUnderMouse(Input.s_MousePosition, ref hit);
+            GameObject hit = PickUnderMouse(Input.s_MousePosition);
             if (s_MouseOver != hit)
             {
                 if (s_MouseOver != null) SendMessage(s_MouseOver, "OnMouseExit", null, SendMessageOptions.DontRequireReceiver, false);

@@ -51,7 +51,7 @@ namespace UnityEngine
                 if (ft == typeof(string)) return string.Empty;
                 if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-                if (ft.IsValueType || depth > 6 || IsEngineType(ft) || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType) return null;
+                if (ft.IsValueType || depth > 6 || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType) return null;
                 object o = NewInstance(ft);
                 if (o == null) return null;
                 foreach (FieldInfo f in Fields(ft))
@@ -78,10 +78,14 @@ namespace UnityEngine
                     Type concrete = Concrete(ft);
                     if (concrete == null) return null;
                     GameObject child = BlankChild(owner.transform, name);
+                    if (IsUIType(concrete)) ToRectTransform(child);
                     return AddComponent(child, concrete, true);
                 }
                 return StandIn.Blanks.Create(ft, name);
             }
+
+            // UI components of a scene sit on RectTransforms.
+            static bool IsUIType(Type t) { return t.Namespace == "UnityEngine.UI" || t.FullName == "UnityEngine.Canvas"; }
 
             static Component SceneInstance(Type ft)
             {
@@ -130,6 +134,7 @@ namespace UnityEngine
                 if (!typeof(Component).IsAssignableFrom(type)) return null;
                 Type concrete = Concrete(type);
                 if (concrete == null) return null;
+                if (IsUIType(concrete)) ToRectTransform(go);
                 BeginDefer();
                 try { return AddComponent(go, concrete, true); }
                 finally { EndDefer(); }
