@@ -262,20 +262,16 @@ namespace UnityEngine
             try
             {
                 using (var ms = new MemoryStream(data))
-                using (var img = System.Drawing.Image.FromStream(ms))
-                using (var bmp = new Bitmap(img.Width, img.Height, PixelFormat.Format32bppArgb))
+                using (var img = new Bitmap(ms))
                 {
-                    using (var g = System.Drawing.Graphics.FromImage(bmp))
-                    {
-                        g.Clear(System.Drawing.Color.Transparent);
-                        g.DrawImage(img, new System.Drawing.Rectangle(0, 0, img.Width, img.Height));
-                    }
+                    Bitmap bmp = Readable(img);
                     w = bmp.Width;
                     h = bmp.Height;
                     BitmapData bd = bmp.LockBits(new System.Drawing.Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                     byte[] raw = new byte[bd.Stride * h];
                     Marshal.Copy(bd.Scan0, raw, 0, raw.Length);
                     bmp.UnlockBits(bd);
+                    if (bmp != img) bmp.Dispose();
                     pixels = new Color32[w * h];
                     for (int y = 0; y < h; y++)
                     {
@@ -293,6 +289,19 @@ namespace UnityEngine
             {
                 return false;
             }
+        }
+
+        // LockBits reads 32-bit images as they are; other formats are drawn into one first.
+        private static Bitmap Readable(Bitmap img)
+        {
+            if (img.PixelFormat == PixelFormat.Format32bppArgb || img.PixelFormat == PixelFormat.Format24bppRgb || img.PixelFormat == PixelFormat.Format32bppRgb) return img;
+            var bmp = new Bitmap(img.Width, img.Height, PixelFormat.Format32bppArgb);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.Transparent);
+                g.DrawImage(img, new System.Drawing.Rectangle(0, 0, img.Width, img.Height));
+            }
+            return bmp;
         }
 
         public static byte[] Encode(Texture2D tex, ImageFormat format, int quality)
