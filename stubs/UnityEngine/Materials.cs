@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 
+        private Shader() { }
         private Shader(string name) { this.name = name; }
 
         public static Shader Find(string name)
@@ -60,6 +61,7 @@ namespace UnityEngine
         private Dictionary<string, Vector4> m_ST = new Dictionary<string, Vector4>();
         internal Object m_Owner;
 
+        private Material() : this(Shader.Find("Standard")) { }
         public Material(Shader shader) { m_Shader = shader; name = string.Empty; }
 
         public Material(Material source)

@@ -76,6 +76,8 @@ namespace UnityEngine
         private int m_MipCount;
         private bool m_Readable = true;
 
+        // A blank for what a scene held (StandIn.Blanks).
+        private Texture2D() : this(2, 2, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
@@ -356,6 +358,7 @@ namespace UnityEngine
 
         static RenderTexture() { StandIn.Player.Resetting += () => { s_Active = null; s_Free.Clear(); }; }
 
+        private RenderTexture() : this(256, 256, 24, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -406,6 +409,17 @@ namespace UnityEngine
         private float m_PixelsPerUnit;
         private Vector4 m_Border;
 
+        private Sprite() : this(new Texture2D(2, 2, TextureFormat.RGBA32, false), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f), 100f, Vector4.zero) { }
+
+        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, Vector4 border)
+        {
+            m_Texture = texture;
+            m_Rect = rect;
+            m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
+            m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit;
+            m_Border = border;
+        }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero); }
@@ -420,7 +434,7 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit, m_Border = border };
+            return new Sprite(texture, rect, pivot, pixelsPerUnit, border);
         }
 
         public Texture2D texture { get { return m_Texture; } }

@@ -38,6 +38,7 @@ namespace UnityEngine.UI
 {
     public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         private static Material s_DefaultUI;
@@ -251,6 +252,7 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour, ICanvasRaycastFilter, IMaterialModifier
     {
         private Material m_MaskMaterial;
@@ -285,6 +287,7 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
