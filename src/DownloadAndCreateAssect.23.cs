@@ -567,7 +567,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                         FurnitureInfo3D furInfo3D = xnt.GetComponentInChildren<FurnitureInfo3D>();
                         if (furInfo3D != null)
                         {
-                            furInfo3D.myType = FurnitureInfo3D.FurnitureType.Product;
+                            furInfo3D.myType = FurnitureType.Product;
                             furInfo3D.myProGUID = _roomProDto.gUID;
                             furInfo3D.myProSort = proDto.proSort;
                             furInfo3D.furniture = _3DGObj;

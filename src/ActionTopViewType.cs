@@ -1,0 +1,9 @@
+/// <summary>
+/// Which mobile top menu is shown (ShowMenuControllerDto).
+/// </summary>
+public enum ActionTopViewType
+{
+    WallEditType,
+    ClickSplitPointType,
+    MiniModelClickType
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// DeleteStatus of the plan DTOs: 1 is deleted.
+/// </summary>
+public enum DeleteStatusEnum
+{
+    Deleted = 1
+}

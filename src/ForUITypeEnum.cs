@@ -1,0 +1,7 @@
+/// <summary>
+/// Help view the host is asked to show.
+/// </summary>
+public enum ForUITypeEnum
+{
+    D2FreeDesignerInterface
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Paging state of the material lists.
+/// </summary>
+public enum LoadStatus
+{
+    None,
+    Waiting,
+    BeginLoading,
+    Loading,
+    Finished
+}

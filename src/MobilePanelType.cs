@@ -1,0 +1,7 @@
+/// <summary>
+/// Panels combined by PanelManger on mobile.
+/// </summary>
+public enum MobilePanelType
+{
+    MobileGuid
+}

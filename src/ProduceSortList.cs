@@ -1,0 +1,47 @@
+/// <summary>
+/// Sort of a product, looked up from its category in the local database (CDataBaseLocal.fnGetProductSort);
+/// it decides how a dragged product is placed. 4, 5, 9, 10, 18, 19 and 20 are fixed by the code's notes.
+/// </summary>
+public enum ProduceSortList
+{
+    defaultMenID = 0,
+    defaultChuangID = 1,
+    defaultQiangZhiID = 2,
+    defaultDiBanID = 3,
+    defaultPinHua = 4,
+    defaultCommon = 5,
+    defaultTianHuaBanID = 6,
+    defaultQiangZhuanID = 7,
+    defaultDiZhuanID = 8,
+    defaultBedID = 9,
+    defaultShiPinID = 10,
+    defaultTiJiaoXian = 11,
+    defaultDingXian = 12,
+    defaultLuoDiChuangID = 13,
+    defaultWallHole = 14,
+    defultYangTai = 15,
+    defaultChuangLianID = 16,
+    defaultGuaHuaID = 17,
+    defaultDiTanID = 18,
+    defaultHuanRaoZhuo = 19,
+    defaultHuanRaoYi = 20,
+    defaultDiaoDengID = 21,
+    defaultXiDingDengID = 22,
+    defaultWallDengID = 23,
+    default3DWallParentID = 24,
+    defaultBoDaXian = 25,
+    defaultYaoXian = 26,
+    defaultShiGaoXian = 27,
+    defaultZaoXinQiang = 28,
+    defaultZhengQiang = 29,
+    defaultDiaoDing = 30,
+    defaultDingQi = 31,
+    defaultKouBan = 32,
+    defaultLiang = 33,
+    defaultZhuZi = 34,
+    defaultGuiZaoNiChanPin = 35,
+    defaultGuiZaoNiSuCai = 36,
+    defaultGuiZaoNiCaiZhi = 37,
+    defaultChaJi = 38,
+    defaultBeddingID = 39
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Reply that carries only the success flag and the error text.
+/// </summary>
+public class ProductModelQCTestFailedResponseData : defaultData
+{
+    public ProductModelQCTestFailedResponseData()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a price option detail is shown.
+/// </summary>
+public enum ProductPriceOptionDetailDtoDisplayType
+{
+    ProductPriceOptionDisplayTypeText
+}

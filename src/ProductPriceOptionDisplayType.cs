@@ -1,0 +1,7 @@
+/// <summary>
+/// How a price option is shown.
+/// </summary>
+public enum ProductPriceOptionDisplayType
+{
+    ProductPriceOptionDisplayTypeText
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction of an undo/redo step.
+/// </summary>
+public enum UndoOrRedoStatus
+{
+    UndoStatus,
+    RedoStatus
+}

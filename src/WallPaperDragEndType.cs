@@ -1,0 +1,12 @@
+/// <summary>
+/// Where a wall paper was dropped when its models are fetched.
+/// </summary>
+public enum WallPaperDragEndType
+{
+    Null,
+    Wall,
+    LiangOrZhuZi,
+    YaoXianOnZhuZi,
+    YaoXianOnWall,
+    ShiGaoXian
+}

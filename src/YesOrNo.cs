@@ -1,0 +1,7 @@
+/// <summary>
+/// Flag values of the DTOs (DeleteStatus 1 means deleted).
+/// </summary>
+public enum YesOrNo
+{
+    Yes = 1
+}
