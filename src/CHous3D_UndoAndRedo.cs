@@ -81,7 +81,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// early, but isRecordHave3D has already been set by then, so even an ignored call still marks
     /// the scheme as changed.
     /// </summary>
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomWallDto wallDto, RoomProductDto proDto, List<string> wallDtoList, string editJsonStr, List<string> yaoXianDtoList = null)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomWallDto wallDto, RoomProductDto proDto, List<string> wallDtoList, string editJsonStr = null, List<string> yaoXianDtoList = null)
     {
         isRecordHave3D = true;
         string wallDtoJsonStr = null;
@@ -237,7 +237,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// Records furniture edits. guiZaoNiPros holds every product that the AddGuiZaoNi replay
     /// toggles as one group.
     /// </summary>
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, RoomWallDto wallDto, RoomProductDto proDto, string editJsonStr, List<RoomProductDto> guiZaoNiPros = null)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto = null, RoomWallDto wallDto = null, RoomProductDto proDto = null, string editJsonStr = null, List<RoomProductDto> guiZaoNiPros = null)
     {
         isRecordHave3D = true;
         string roomDtoJson = null;
@@ -326,7 +326,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     }
 
     //记录户型组合
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, List<HouseGroupProduct> groupDtos, string editJsonStr, List<RoomProductDto> roomProductDtos = null, HouseProAround aroundData = null)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, List<HouseGroupProduct> groupDtos, string editJsonStr = null, List<RoomProductDto> roomProductDtos = null, HouseProAround aroundData = null)
     {
         isRecordHave3D = true;
         string roomDtoJson = null;
@@ -389,7 +389,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         setUndoRedoStatus();
     }
     //自定义图片
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, HouseUsedCustomImage customImage, RoomDto roomDto, RoomWallDto wallDto, BoDaXianDto boDaXianDto, YaoXianDto yaoXianDto, string editJsonStr)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, HouseUsedCustomImage customImage, RoomDto roomDto = null, RoomWallDto wallDto = null, BoDaXianDto boDaXianDto = null, YaoXianDto yaoXianDto = null, string editJsonStr = null)
     {
         isRecordHave3D = true;
         string roomDtoJson = null;
@@ -461,7 +461,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         setUndoRedoStatus();
     }
     //撤销与恢复
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, BoDaXianDto boDaXianDto, string ceilPartitionDto, Products product, string editJsonStr)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, BoDaXianDto boDaXianDto, string ceilPartitionDto = null, Products product = null, string editJsonStr = null)
     {
         isRecordHave3D = true;
         string roomDtoJson = null;
@@ -638,7 +638,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// Legacy overload. It ignores all of its arguments, writes the current layout and marks the
     /// scheme changed, but adds no history entry.
     /// </summary>
-    public void InsertOperation(UndoOrRedoType enSort, RoomWallDto wallDto, RoomDto roomDto, RoomProductDto productDto, RoomWallDoorDto doorDto, RoomWallWindowDto winDto, RoomWallHoleDto holeDto, List<RoomProductDto> delProducts, RoomProductDto beddingDto)
+    public void InsertOperation(UndoOrRedoType enSort, RoomWallDto wallDto, RoomDto roomDto, RoomProductDto productDto, RoomWallDoorDto doorDto, RoomWallWindowDto winDto = null, RoomWallHoleDto holeDto = null, List<RoomProductDto> delProducts = null, RoomProductDto beddingDto = null)
     {
         ShareMethods.shareMethods.writeCurHouseLayoutData();
         isRecordHave3D = true;

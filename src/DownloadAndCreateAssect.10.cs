@@ -146,7 +146,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         RoomWallDto __cWall = ShareMethods.GetWallDataByGUID(localYaoxi.WallGUID);
                         if (__cWall != null)
                         {
-                            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXianTexture, __cWall, null, null, null, null);
+                            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXianTexture, __cWall, null, null, null);
                         }
                         localYaoxi.WallTex.ProductID = proDto.ID;
                         localYaoxi.WallTex.ProductTexURL = proDto.FloorTexturedownloadURL;
@@ -220,7 +220,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     cWall = ShareMethods.GetWallDataByGUID(curHitObj.transform.parent.name);
                     if (proDto.ID == "0" && cWall != null)//设置颜色
                     {
-                        if (insertUndoRedo) CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, cWall, null, null, null, null);
+                        if (insertUndoRedo) CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, cWall, null, null, null);
                         ChangeWallTextureColor(curHitObj, proDto);
                         // The face is chosen by whether the object name contains an uppercase "A";
                         // any other name is treated as face B.
@@ -248,7 +248,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     else if (cWall != null)
                     {
-                        if (insertUndoRedo) CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, cWall, null, null, null, null);
+                        if (insertUndoRedo) CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, cWall, null, null, null);
                         //设置贴图
                         if (curHitObj.name.Contains("A"))
                         {

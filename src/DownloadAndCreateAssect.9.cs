@@ -80,7 +80,7 @@ public partial class DownloadAndCreateAssect: MonoBehaviour {
 			if (cRoom == null)
 				return;
 			
-			CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDingQiOrKouBan, cRoom);
+			CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDingQiOrKouBan, cRoom, (RoomWallDto)null);
 			// Existing custom images on this ceiling are marked State 1 (centred JuZhong images
 			// excepted), so the new texture is not hidden beneath them.
 			if (isNewAndProgram == false) {

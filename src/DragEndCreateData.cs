@@ -625,7 +625,7 @@ public class DragEndCreateData {
             // as it was. The 2D step is inserted after the change.
             if (is3D)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, attachedRDto);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, attachedRDto, null, null, null);
             }
             double tempLength = modelLength;
             double tempWidth = modelWidth;
@@ -827,7 +827,7 @@ public class DragEndCreateData {
 
             if (is3D)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, attachedRDto);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, attachedRDto, null, null, null);
             }
             else
             {
@@ -992,7 +992,7 @@ public class DragEndCreateData {
             // ReplaceDoorWin before the size and product fields change.
             if (is3D && tempWall != null)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, null, attachedWin);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, null, attachedWin, null, null);
             }
             attachedWin.isMiniVersion = proDto.isMiniVersion;
             attachedWin.RenderCanPassLight = proDto.RenderCanPassLight;
@@ -1183,7 +1183,7 @@ public class DragEndCreateData {
             TempRoomWallD.WallWindowList.Add(attachedWin);
             if (is3D)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, null, attachedWin);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, null, attachedWin, null, null);
             }
             else
             {
@@ -1352,7 +1352,7 @@ public class DragEndCreateData {
         {
             if (is3D)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, null, null, attachedHole);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, tempWall, null, null, attachedHole, null);
             }
             attachedHole.isMiniVersion = proDto.isMiniVersion;
             attachedHole.RenderCanPassLight = proDto.RenderCanPassLight;
@@ -1523,7 +1523,7 @@ public class DragEndCreateData {
 
             if (is3D)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, null, null, attachedHole);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, TempRoomWallD, null, null, attachedHole, null);
             }
             else
             {

@@ -1997,7 +1997,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
             RoomWallDto _yaoXianDtoWall = ShareMethods.GetWallDataByGUID(cYaoXianDto.WallGUID);
             if (_yaoXianDtoWall != null)
             {
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXianTexture, _yaoXianDtoWall, null, null, null, null);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXianTexture, _yaoXianDtoWall, null, null, null);
             }
 
             cYaoXianDto.WallTex.ProductID = proDto.ID;
