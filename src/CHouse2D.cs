@@ -103,8 +103,8 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(item, out wallBeginPoint, out wallEndPoint);
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -173,8 +173,8 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(item, out wallBeginPoint, out wallEndPoint);
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -293,8 +293,8 @@ public class CHouse2D : MonoBehaviour
                 continue;
             }
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -318,8 +318,8 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(minWall, out wallBeginPoint, out wallEndPoint);
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -598,7 +598,7 @@ public class CHouse2D : MonoBehaviour
                 // The distance is taken from the object's local position, which must still be in
                 // the plan space the wall points use. That is why callers refresh before
                 // reparenting the object to the wall.
-                myWallWindow.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(_winObj.transform.localPosition.x, _winObj.transform.localPosition.y));
+                myWallWindow.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(_winObj.transform.localPosition.x, _winObj.transform.localPosition.y));
                 RoomWallWindowDto myWindow = null;
                 if (oldWallDto.gUID != newWallDto.gUID)
                 {
@@ -677,7 +677,7 @@ public class CHouse2D : MonoBehaviour
                     {
                         return;
                     }
-                    myWallDoor.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(_doorObj.transform.localPosition.x, _doorObj.transform.localPosition.y));
+                    myWallDoor.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(_doorObj.transform.localPosition.x, _doorObj.transform.localPosition.y));
                     RoomWallDoorDto myDoor = null;
                     if (oldWallDto.gUID != newWallDto.gUID)
                     {
@@ -745,7 +745,7 @@ public class CHouse2D : MonoBehaviour
                     return;
                 }
 
-                myWallHole.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(_holeObj.transform.localPosition.x, _holeObj.transform.localPosition.y));
+                myWallHole.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(_holeObj.transform.localPosition.x, _holeObj.transform.localPosition.y));
                 RoomWallHoleDto myHole = null;
                 if (oldWallDto.gUID != newWallDto.gUID)
                 {
@@ -813,8 +813,8 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(item, out wallBeginPoint, out wallEndPoint);
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -837,8 +837,8 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(minWall, out wallBeginPoint, out wallEndPoint);
             //设置墙体起点及终点
-            Vector2 ver01 = new Vector2(wallBeginPoint.x, wallBeginPoint.y);
-            Vector2 ver02 = new Vector2(wallEndPoint.x, wallEndPoint.y);
+            Vector2 ver01 = new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y);
+            Vector2 ver02 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             //根据墙体起点终点获取垂直交点
             Vector2 minVec = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
 
@@ -936,7 +936,7 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(newWallDto, out wallBeginPoint, out wallEndPoint);
 
-            cWin.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(winGObj.transform.localPosition.x, winGObj.transform.localPosition.y));
+            cWin.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(winGObj.transform.localPosition.x, winGObj.transform.localPosition.y));
             RoomWallWindowDto myWindow = null;
             // The list is moved only when the wall actually changed. Re-snapping on the same wall
             // only updates distanceFromStart.
@@ -976,7 +976,7 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallBeginPoint = null;
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(newWallDto, out wallBeginPoint, out wallEndPoint);
-            cDoor.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(doorGObj.transform.localPosition.x, doorGObj.transform.localPosition.y));
+            cDoor.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(doorGObj.transform.localPosition.x, doorGObj.transform.localPosition.y));
             RoomWallDoorDto myDoor = null;
             if (oldWallDto.gUID != newWallDto.gUID)
             {
@@ -1015,7 +1015,7 @@ public class CHouse2D : MonoBehaviour
             RoomPointDto wallEndPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(newWallDto, out wallBeginPoint, out wallEndPoint);
 
-            cHole.distanceFromStart = Vector2.Distance(new Vector2(wallBeginPoint.x, wallBeginPoint.y), new Vector2(holeGObj.transform.localPosition.x, holeGObj.transform.localPosition.y));
+            cHole.distanceFromStart = Vector2.Distance(new Vector2((float)wallBeginPoint.x, (float)wallBeginPoint.y), new Vector2(holeGObj.transform.localPosition.x, holeGObj.transform.localPosition.y));
             RoomWallHoleDto myWindow = null;
             if (oldWallDto.gUID != newWallDto.gUID)
             {
@@ -1275,8 +1275,8 @@ public class CHouse2D : MonoBehaviour
                         continue;
                     }
 
-                    Vector2 beginV2 = new Vector2(begin.x, begin.y);
-                    Vector2 endV2 = new Vector2(end.x, end.y);
+                    Vector2 beginV2 = new Vector2((float)begin.x, (float)begin.y);
+                    Vector2 endV2 = new Vector2((float)end.x, (float)end.y);
                     // getp builds a 5-unit-thick strip around the wall segment. The points are
                     // reversed before building the polygon, so it has the opposite winding from
                     // the one getp returns.
@@ -1395,8 +1395,8 @@ public class CHouse2D : MonoBehaviour
                         RoomPointDto begin = null;
                         RoomPointDto end = null;
                         ShareMethods.GetWallBeginAndEndPoint(MinJuli_KuanDuWall, out begin, out end);
-                        Vector2 verOne1 = new Vector2(begin.x, begin.y);
-                        Vector2 verTwo1 = new Vector2(end.x, end.y);
+                        Vector2 verOne1 = new Vector2((float)begin.x, (float)begin.y);
+                        Vector2 verTwo1 = new Vector2((float)end.x, (float)end.y);
                         // Two trial points one gap away on either side show which direction brings
                         // the edge to the wall. The side whose point lies closer to the wall line
                         // is taken.
@@ -1419,8 +1419,8 @@ public class CHouse2D : MonoBehaviour
                         RoomPointDto begin = null;
                         RoomPointDto end = null;
                         ShareMethods.GetWallBeginAndEndPoint(MinJuli_GaoDuWall, out begin, out end);
-                        Vector2 verOne1 = new Vector2(begin.x, begin.y);
-                        Vector2 verTwo1 = new Vector2(end.x, end.y);
+                        Vector2 verOne1 = new Vector2((float)begin.x, (float)begin.y);
+                        Vector2 verTwo1 = new Vector2((float)end.x, (float)end.y);
                         Vector2 jiaDianOne1 = new Vector2(leftTopV2.x, leftTopV2.y + MinJuli_GaoDu);
                         Vector2 jiaDianTwo = new Vector2(leftTopV2.x, leftTopV2.y - MinJuli_GaoDu);
                         float jlOne = DrawRoomScript.drawRoomScript.shareMathD.GetPointToLineDistance(verOne1, verTwo1, jiaDianOne1);

@@ -129,7 +129,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 			if (roomWallBeginPoint != null && roomWallEndPoint != null) {
 				// getp widens the centre line by 30 into a quad. The midpoints of its two long
 				// edges sit just off each face, and each midpoint is tested against every room.
-				Vector2[] qiang = DrawRoomScript.drawRoomScript.shareMathD.getp (new Vector2 (roomWallBeginPoint.x, roomWallBeginPoint.y), new Vector2 (roomWallEndPoint.x, roomWallEndPoint.y), 30f);
+				Vector2[] qiang = DrawRoomScript.drawRoomScript.shareMathD.getp (new Vector2 ((float)roomWallBeginPoint.x, (float)roomWallBeginPoint.y), new Vector2 ((float)roomWallEndPoint.x, (float)roomWallEndPoint.y), 30f);
 				// Note the cross-over: the midpoint of corners 0-1 decides the mesh B room, and
 				// the midpoint of corners 3-2 decides the mesh A room.
 				Vector2 anPointA = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint (qiang [0], qiang [1]);
@@ -259,7 +259,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 					roomPoint = roomPointDefDic [roomPointGUID];
 				}
 				if (roomPoint != null && roomPoint.DeleteStatus != 1) {
-					pointList.Add (new Vector2 (roomPoint.x, roomPoint.y));
+					pointList.Add (new Vector2 ((float)roomPoint.x, (float)roomPoint.y));
 				}
 			}
 			List<ProductDtos> tempAllPros = new List<ProductDtos>();
@@ -656,8 +656,8 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 				double tempWallMeshArea_y = 0;
 				double htempWallMeshArea = 0;
 				if (beginPoint != null && endPoint != null) {
-					Vector2 tempBeigneP = new Vector2 (beginPoint.x, beginPoint.y);
-					Vector2 tempEndP = new Vector2 (endPoint.x, endPoint.y);
+					Vector2 tempBeigneP = new Vector2 ((float)beginPoint.x, (float)beginPoint.y);
+					Vector2 tempEndP = new Vector2 ((float)endPoint.x, (float)endPoint.y);
 					// Length and height are scaled by returnProgramData.Scale, and the height also
 					// by ShareMethods.exceptNum. The MarginFloor values are subtracted from this
 					// height without scaling.

@@ -176,11 +176,11 @@ public class ChangeMatNodePadPanel : MonoBehaviour
             // Turned off before the vertical value could be mirrored, so loading one axis never
             // overwrites the other.
             EqualTog.isOn = false;
-            RotateSlider.value = roomProduct.TexAngle;
+            RotateSlider.value = (float)roomProduct.TexAngle;
             RotateText.text = (int)RotateSlider.value + "°";
-            MoveHorizonSlider.value = roomProduct.texOffsetX;
+            MoveHorizonSlider.value = (float)roomProduct.texOffsetX;
             MoveHorizonText.text = (int)MoveHorizonSlider.value + "%";
-            MoveVerticleSlder.value = roomProduct.texOffsetY;
+            MoveVerticleSlder.value = (float)roomProduct.texOffsetY;
             MoveVerticleText.text = (int)MoveVerticleSlder.value + "%";
             // Must be cleared on every path through this block, or all later slider moves stop
             // reaching the model.

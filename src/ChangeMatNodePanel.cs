@@ -153,11 +153,11 @@ public class ChangeMatNodePanel : UIBase
                 ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / (float)roomProduct.sizeHeight;
                 ScaleVerticleInput.text = ((int)(ScaleVerticleSlder.value * 100)).ToString();
                 EqualTog.isOn = false;
-                RotateSlider.value = roomProduct.TexAngle;
+                RotateSlider.value = (float)roomProduct.TexAngle;
                 RotateInput.text = ((int)RotateSlider.value).ToString();
-                MoveHorizonSlider.value = roomProduct.texOffsetX;
+                MoveHorizonSlider.value = (float)roomProduct.texOffsetX;
                 MoveHorizonInput.text = ((int)MoveHorizonSlider.value).ToString();
-                MoveVerticleSlder.value = roomProduct.texOffsetY;
+                MoveVerticleSlder.value = (float)roomProduct.texOffsetY;
                 MoveVerticleInput.text = ((int)MoveVerticleSlder.value).ToString();
                 setState = false;
             }

@@ -212,7 +212,7 @@ public partial class ChangeProduct : MonoBehaviour
 					
 					Vector2 _vect = new Vector2(gaBox2D.transform.localPosition.x , gaBox2D.transform.localPosition.y);
 					
-					CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto ,_vect, null ,out gaBox ,  gaBox2D.name , _roomPro.marginFloor , proDto.ModelLength , proDto.ModelWidth, proDto.ModelHeight);
+					CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto ,_vect, null ,out gaBox ,  gaBox2D.name , (float)_roomPro.marginFloor , proDto.ModelLength , proDto.ModelWidth, proDto.ModelHeight);
 					
 					BoxCollider gaBox3DBox= gaBox.AddComponent<BoxCollider>();
 					gaBox3DBox.size = new Vector3(1, 1, 1);

@@ -15,7 +15,7 @@ public class Create2DRoomGObjScript : MonoBehaviour {
 				{
 					continue;
 				}
-				DrawHouseImage.current.CreatePointGObj(yaoDian, new Vector3(yaoDian.x, yaoDian.y, 0), true);
+				DrawHouseImage.current.CreatePointGObj(yaoDian, new Vector3((float)yaoDian.x, (float)yaoDian.y, 0), true);
 			}
 		}
 

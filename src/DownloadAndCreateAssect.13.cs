@@ -121,7 +121,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 							  go.transform.localPosition=new Vector3(go.transform.localPosition.x,go.transform.localPosition.y,ShareMethods.defaultJiaJu2DZNum);
 						   }
 						 	
-						   go.transform.localRotation=Quaternion.Euler(new Vector3(0,0,croomproDto.angle));
+						   go.transform.localRotation=Quaternion.Euler(new Vector3(0,0,(float)croomproDto.angle));
 						   // 查看该物体是否在群组内，如果是需要对齐进行调整
 	                        HouseGroupProduct GroupProduct;
 	                        HouseGroupProduct Level1GroupProduct;
@@ -142,7 +142,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 	                            string[] tempOri = croomproDto.coordinate.Split('_');
 	                            go.transform.localPosition = new Vector3(float.Parse(tempOri[0]), float.Parse(tempOri[1]), ShareMethods.default2DZNum);
 	                            go.transform.localScale = new Vector3(1, 1, 1);
-	                            go.transform.localEulerAngles = new Vector3(0, 0, croomproDto.angle);
+	                            go.transform.localEulerAngles = new Vector3(0, 0, (float)croomproDto.angle);
 	                            //查找最外层的群组对应的物体的位置，并将群组对应的物体加入房间列表
 	                            UnityEngine.GameObject outGroupNode = GroupController.Instance.getGroupNodeObjIn2D(Level1GroupProduct.GUID);
 	                            if (outGroupNode != null)
@@ -288,7 +288,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 			  go.GetComponent<UITexture>().GetComponent<UIWidget>().depth=11;
 			  go.transform.localPosition=new Vector3(go.transform.localPosition.x,go.transform.localPosition.y,ShareMethods.defaultJiaJu2DZNum);
 		   }
-		   go.transform.localRotation=Quaternion.Euler(new Vector3(0,0,_roomProDto.angle));
+		   go.transform.localRotation=Quaternion.Euler(new Vector3(0,0,(float)_roomProDto.angle));
 		   //家具镜像图片处理
 		   ChangeProduct.Instance.MirrorOverturn(_roomProDto.FlipStatus,go,false,false);
 		 

@@ -260,7 +260,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                               // model's local back axis. For example, with realSize[1] 240,
                               // exceptNum 100 and Scale 1, the shift is 1.2.
                               float offset = float.Parse(realSizeArr[1]) / ShareMethods.exceptNum /
-                                  ShareMethods.currentProgramData.Scale / 2;
+                                  (float)ShareMethods.currentProgramData.Scale / 2;
                               m_goWin.transform.position += m_goWin.transform.TransformDirection(Vector3.forward * -offset);
                           }
                       }
@@ -269,13 +269,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                           // For a back-wall reference the push goes the other way, along local
                           // forward.
                           float offset = float.Parse(realSizeArr[1]) / ShareMethods.exceptNum /
-                              ShareMethods.currentProgramData.Scale / 2;
+                              (float)ShareMethods.currentProgramData.Scale / 2;
                           m_goWin.transform.position += m_goWin.transform.TransformDirection(Vector3.forward * offset);
                       }
                       else
                       {
                           float offset = float.Parse(realSizeArr[1]) / ShareMethods.exceptNum /
-                              ShareMethods.currentProgramData.Scale / 2;
+                              (float)ShareMethods.currentProgramData.Scale / 2;
                           m_goWin.transform.position += m_goWin.transform.TransformDirection(Vector3.forward * -offset);
                       }
                       if (ShareMethods.currentProgramData.basicsProviderType == 2)
@@ -880,21 +880,21 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             // This uses the same half-depth shift as for windows: backward for the
                             // front wall, forward for a back-wall reference.
                             float offset = float.Parse(reals[1]) / ShareMethods.exceptNum /
-                                ShareMethods.currentProgramData.Scale / 2;
+                                (float)ShareMethods.currentProgramData.Scale / 2;
 
                             hole.transform.position += hole.transform.TransformDirection(Vector3.forward * -offset);
                         }
                         else if (holeDto.wallGUID != null && holeDto.wallGUID.Length > 5)
                         {
                             float offset = float.Parse(reals[1]) / ShareMethods.exceptNum /
-                                ShareMethods.currentProgramData.Scale / 2;
+                                (float)ShareMethods.currentProgramData.Scale / 2;
 
                             hole.transform.position += hole.transform.TransformDirection(Vector3.forward * offset);
                         }
                         else
                         {
                             float offset = float.Parse(reals[1]) / ShareMethods.exceptNum /
-                                ShareMethods.currentProgramData.Scale / 2;
+                                (float)ShareMethods.currentProgramData.Scale / 2;
 
                             hole.transform.position += hole.transform.TransformDirection(Vector3.forward * -offset);
 

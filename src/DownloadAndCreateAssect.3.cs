@@ -305,8 +305,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         }
         BoDaXianPointDto cBegionDto = getBoDaXianPointDto(cBoWallDto.BeginPointGUID, boDto);
         BoDaXianPointDto cEndDto = getBoDaXianPointDto(cBoWallDto.EndPointGUID, boDto);
-        Vector2 cBeginVec = new Vector2(cBegionDto.X, cBegionDto.Y);
-        Vector2 cEndVec = new Vector2(cEndDto.X, cEndDto.Y);
+        Vector2 cBeginVec = new Vector2((float)cBegionDto.X, (float)cBegionDto.Y);
+        Vector2 cEndVec = new Vector2((float)cEndDto.X, (float)cEndDto.Y);
         // The length is truncated to a whole number, so the texture repeat below steps in whole
         // units.
         float mLineLenth = (int)DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(new Vector2(cBeginVec.x, cBeginVec.y), new Vector2(cEndVec.x, cEndVec.y));
@@ -372,10 +372,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
             return;
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshBoDaXianLineMesh2D 1");
-        Vector2 cShangyidianVec = new Vector2(shangyidianDto.X, shangyidianDto.Y);
-        Vector2 cChongfuVec = new Vector2(chongfudianDto.X, chongfudianDto.Y);
-        Vector2 cNextVec = new Vector2(nextpointDto.X, nextpointDto.Y);
-        Vector2 cNextnextVec = new Vector2(nextnextpointDto.X, nextnextpointDto.Y);
+        Vector2 cShangyidianVec = new Vector2((float)shangyidianDto.X, (float)shangyidianDto.Y);
+        Vector2 cChongfuVec = new Vector2((float)chongfudianDto.X, (float)chongfudianDto.Y);
+        Vector2 cNextVec = new Vector2((float)nextpointDto.X, (float)nextpointDto.Y);
+        Vector2 cNextnextVec = new Vector2((float)nextnextpointDto.X, (float)nextnextpointDto.Y);
         Vector2[] sidan1 = DrawRoomScript.drawRoomScript.shareMathD.getp(cShangyidianVec, cChongfuVec, (float)boDto.Width / ShareMethods.furnitureScale / 2);
         Vector2[] sidan2 = DrawRoomScript.drawRoomScript.shareMathD.getp(cNextVec, cNextnextVec, (float)boDto.Width / ShareMethods.furnitureScale / 2);
         // The start corners are moved onto the previous segment's offset edges to form the mitre.
@@ -455,8 +455,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshBoDaXianLineMesh start");
         BoDaXianPointDto cBegionDto = getBoDaXianPointDto(cBoWallDto.BeginPointGUID, boDto);
         BoDaXianPointDto cEndDto = getBoDaXianPointDto(cBoWallDto.EndPointGUID, boDto);
-        Vector2 cBeginVec = new Vector2(cBegionDto.X, cBegionDto.Y);
-        Vector2 cEndVec = new Vector2(cEndDto.X, cEndDto.Y);
+        Vector2 cBeginVec = new Vector2((float)cBegionDto.X, (float)cBegionDto.Y);
+        Vector2 cEndVec = new Vector2((float)cEndDto.X, (float)cEndDto.Y);
         float mLineLenth = (int)DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(new Vector2(cBeginVec.x, cBeginVec.y), new Vector2(cEndVec.x, cEndVec.y));
 
         BoDaXianPointDto shangyidianDto = null;
@@ -532,10 +532,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
             return;
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshBoDaXianLineMesh 2");
-        Vector2 cShangyidianVec = new Vector2(shangyidianDto.X, shangyidianDto.Y);
-        Vector2 cChongfuVec = new Vector2(chongfudianDto.X, chongfudianDto.Y);
-        Vector2 cNextVec = new Vector2(nextpointDto.X, nextpointDto.Y);
-        Vector2 cNextnextVec = new Vector2(nextnextpointDto.X, nextnextpointDto.Y);
+        Vector2 cShangyidianVec = new Vector2((float)shangyidianDto.X, (float)shangyidianDto.Y);
+        Vector2 cChongfuVec = new Vector2((float)chongfudianDto.X, (float)chongfudianDto.Y);
+        Vector2 cNextVec = new Vector2((float)nextpointDto.X, (float)nextpointDto.Y);
+        Vector2 cNextnextVec = new Vector2((float)nextnextpointDto.X, (float)nextnextpointDto.Y);
         Vector2[] sidan1 = DrawRoomScript.drawRoomScript.shareMathD.getp(cShangyidianVec, cChongfuVec, (float)boDto.Width / ShareMethods.furnitureScale / 2);
         Vector2[] sidan2 = DrawRoomScript.drawRoomScript.shareMathD.getp(cNextVec, cNextnextVec, (float)boDto.Width / ShareMethods.furnitureScale / 2);
         v2Arr[0] = DrawRoomScript.drawRoomScript.shareMathD.GetSegmentIntersection(v2Arr[0], v2Arr[1], sidan1[0], sidan1[1]);

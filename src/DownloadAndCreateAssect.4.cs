@@ -41,11 +41,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 					if(firstStartPointDto!=null)
 					{
 						BoDaXianPointDto firstEndPointDto=downloadAndCreateAssect.getBoDaXianPointDto(cCurrBoDaXianWallDto.EndPointGUID,boDaXianDto);
-						float fistLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(firstStartPointDto.X,firstStartPointDto.Y),new Vector2(firstEndPointDto.X,firstEndPointDto.Y));
+						float fistLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)firstStartPointDto.X,(float)firstStartPointDto.Y),new Vector2((float)firstEndPointDto.X,(float)firstEndPointDto.Y));
 							
 						BoDaXianPointDto secondStartPointDto=downloadAndCreateAssect.getBoDaXianPointDto(cLastBoDaXianWallDto.BeginPointGUID,boDaXianDto);
 						BoDaXianPointDto secondEndPointDto=downloadAndCreateAssect.getBoDaXianPointDto(cLastBoDaXianWallDto.EndPointGUID,boDaXianDto);
-						float secondLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(secondStartPointDto.X,secondStartPointDto.Y),new Vector2(secondEndPointDto.X,secondEndPointDto.Y));
+						float secondLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)secondStartPointDto.X,(float)secondStartPointDto.Y),new Vector2((float)secondEndPointDto.X,(float)secondEndPointDto.Y));
 		
 						// Only the absolute angles are compared. A corner counts as square when
 						// they differ by 90 or 270 degrees, within one degree either side with the
@@ -64,7 +64,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 								// that name to reuse, show or hide it, so each point has at most
 								// one corner.
 								boDaXianZhuanJiaoObj.name=firstStartPointDto.GUID;
-								boDaXianZhuanJiaoObj.transform.localPosition=new Vector3(firstStartPointDto.X,firstStartPointDto.Y, -16);
+								boDaXianZhuanJiaoObj.transform.localPosition=new Vector3((float)firstStartPointDto.X,(float)firstStartPointDto.Y, -16);
 
 								
 								// Scale follows the border width. For example, Width 100 with
@@ -84,7 +84,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
 								boDaXianZhuanJiaoObj.GetComponent<Renderer> ().material.mainTextureScale = new Vector2 (1f, 1f);
 								List<Vector2> pointList=DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(((float)boDaXianDto.Width/10)/ 1,((float)boDaXianDto.Width/10)/ 1,
-					                                                                         new Vector2(firstStartPointDto.X,firstStartPointDto.Y),0);
+					                                                                         new Vector2((float)firstStartPointDto.X,(float)firstStartPointDto.Y),0);
 								List<Vector2> bodaxianVector2=new List<Vector2> ();
 								for(int j=0;j<pointList.Count;j++)
 								{
@@ -158,7 +158,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 						BoDaXianPointDto firstEndPointDto=downloadAndCreateAssect.getBoDaXianPointDto(cCurrBoDaXianWallDto.EndPointGUID,boDaXianDto);
 
 						float fistLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(
-							new Vector2(firstStartPointDto.X,firstStartPointDto.Y),new Vector2(firstEndPointDto.X,firstEndPointDto.Y));
+							new Vector2((float)firstStartPointDto.X,(float)firstStartPointDto.Y),new Vector2((float)firstEndPointDto.X,(float)firstEndPointDto.Y));
 							
 						
 						
@@ -166,7 +166,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 						BoDaXianPointDto secondEndPointDto=downloadAndCreateAssect.getBoDaXianPointDto(cLastBoDaXianWallDto.EndPointGUID,boDaXianDto);
 
 						float secondLineAngle=DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(
-							new Vector2(secondStartPointDto.X,secondStartPointDto.Y),new Vector2(secondEndPointDto.X,secondEndPointDto.Y));
+							new Vector2((float)secondStartPointDto.X,(float)secondStartPointDto.Y),new Vector2((float)secondEndPointDto.X,(float)secondEndPointDto.Y));
 		
 						float a=Mathf.Abs(fistLineAngle)-Mathf.Abs(secondLineAngle);
 						if(betweenTwoNumbers(a,89,91)||betweenTwoNumbers(a,-91,-89)||betweenTwoNumbers(a,269,271)||betweenTwoNumbers(a,-271,-269))
@@ -194,7 +194,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
 								boDaXianZhuanJiaoObj.GetComponent<Renderer> ().material.mainTextureScale = new Vector2 (1f, 1f);
 								List<Vector2> pointList=DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex((float)boDaXianDto.Width/10,(float)boDaXianDto.Width/10,
-					                                                                                                new Vector2(firstStartPointDto.X,firstStartPointDto.Y),0);
+					                                                                                                new Vector2((float)firstStartPointDto.X,(float)firstStartPointDto.Y),0);
 								List<Vector2> bodaxianVector2=new List<Vector2> ();
 								for(int j=0;j<pointList.Count;j++)
 								{

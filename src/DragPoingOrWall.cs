@@ -504,7 +504,7 @@ public class DragPoingOrWall : MonoBehaviour
             {
                 continue;
             }
-            float d = Vector2.Distance(new Vector2(item.x, item.y), new Vector2(obj.x, obj.y));
+            float d = Vector2.Distance(new Vector2((float)item.x, (float)item.y), new Vector2(obj.x, obj.y));
             if (d < PlatformDefaultValue.overlapDifference)
             {
                 isOverlap = true;
@@ -586,7 +586,7 @@ public class DragPoingOrWall : MonoBehaviour
         {
             if (item.gUID == currentObj.name) continue;
             // The Vector3 target converts to Vector2 here, so depth is ignored.
-            if (Vector2.Distance(new Vector2(item.x, item.y), targetPos) < 25f)
+            if (Vector2.Distance(new Vector2((float)item.x, (float)item.y), targetPos) < 25f)
             {
                 return;
             }
@@ -983,10 +983,10 @@ public class DragPoingOrWall : MonoBehaviour
         {
             return;
         }
-        float startPX = currWallBeginPoint.x + moveOff.x;
-        float startPY = currWallBeginPoint.y + moveOff.y;
-        float endPX = currWallEndPoint.x + moveOff.x;
-        float endPY = currWallEndPoint.y + moveOff.y;
+        float startPX = (float)currWallBeginPoint.x + moveOff.x;
+        float startPY = (float)currWallBeginPoint.y + moveOff.y;
+        float endPX = (float)currWallEndPoint.x + moveOff.x;
+        float endPY = (float)currWallEndPoint.y + moveOff.y;
 
         Vector2 st1V2 = new Vector2(startPX, startPY);
         Vector2 et2V2 = new Vector2(endPX, endPY);
@@ -1079,7 +1079,7 @@ public class DragPoingOrWall : MonoBehaviour
             {
                 return islimit;
             }
-            Vector2 p1V2 = new Vector2(p1.x, p1.y);
+            Vector2 p1V2 = new Vector2((float)p1.x, (float)p1.y);
             for (int i = 1; i < points.Count; i++)
             {
                 RoomPointDto p2 = points[i];
@@ -1091,7 +1091,7 @@ public class DragPoingOrWall : MonoBehaviour
                 {
                     continue;
                 }
-                Vector2 p2V2 = new Vector2(p2.x, p2.y);
+                Vector2 p2V2 = new Vector2((float)p2.x, (float)p2.y);
                 float angle = DrawRoomScript.drawRoomScript.shareMathD.Angle(centerV2, p1V2, p2V2);
                 if (Mathf.Abs(angle) < DrawRoomScript.drawRoomScript.shareMathD.twolineAngle)
                 {
@@ -1176,7 +1176,7 @@ public class DragPoingOrWall : MonoBehaviour
                     }
                     if (p1 != null && p3 != null)
                     {
-                        float angle = DrawRoomScript.drawRoomScript.shareMathD.Angle(new Vector2(p3.x, p3.y), new Vector2(p1.x, p1.y), new Vector2(obj.x, obj.y));
+                        float angle = DrawRoomScript.drawRoomScript.shareMathD.Angle(new Vector2((float)p3.x, (float)p3.y), new Vector2((float)p1.x, (float)p1.y), new Vector2(obj.x, obj.y));
                         if (angle < DrawRoomScript.drawRoomScript.shareMathD.twolineAngle)
                         {
                             return false;
@@ -1204,7 +1204,7 @@ public class DragPoingOrWall : MonoBehaviour
                     }
                     if (p2 != null && p4 != null)
                     {
-                        float angle = DrawRoomScript.drawRoomScript.shareMathD.Angle(new Vector2(p4.x, p4.y), new Vector2(p2.x, p2.y), new Vector2(obj.x, obj.y));
+                        float angle = DrawRoomScript.drawRoomScript.shareMathD.Angle(new Vector2((float)p4.x, (float)p4.y), new Vector2((float)p2.x, (float)p2.y), new Vector2(obj.x, obj.y));
                         if (angle < DrawRoomScript.drawRoomScript.shareMathD.twolineAngle)
                         {
                             return false;
@@ -1255,7 +1255,7 @@ public class DragPoingOrWall : MonoBehaviour
                 continue;
             }
             bool isvanshy = false;
-            Vector2 p1 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(new Vector2(start.x, start.y), new Vector2(end.x, end.y),
+            Vector2 p1 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(new Vector2((float)start.x, (float)start.y), new Vector2((float)end.x, (float)end.y),
                 new Vector2(currentObj.transform.localPosition.x, currentObj.transform.localPosition.y), out isvanshy);
             foreach (RoomPointDto item in dragPoints)
             {
@@ -1274,7 +1274,7 @@ public class DragPoingOrWall : MonoBehaviour
                 {
                     continue;
                 }
-                if (DrawRoomScript.drawRoomScript.shareMathD.CheckLineIntersection(new Vector2(start.x, start.y), new Vector2(end.x, end.y), new Vector2(item.x, item.y),
+                if (DrawRoomScript.drawRoomScript.shareMathD.CheckLineIntersection(new Vector2((float)start.x, (float)start.y), new Vector2((float)end.x, (float)end.y), new Vector2((float)item.x, (float)item.y),
                     new Vector2(obj.x, obj.y)))
                 {
                     if (dragPoints.Count == 1

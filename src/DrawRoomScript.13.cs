@@ -445,7 +445,7 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             foreach (RoomPointDto roomPointDto in ShareMethods.currentProgramData.PointList)
             {
-                DrawHouseImage.current.CreatePointGObj(roomPointDto, new Vector3(roomPointDto.x, roomPointDto.y, 0), true);
+                DrawHouseImage.current.CreatePointGObj(roomPointDto, new Vector3((float)roomPointDto.x, (float)roomPointDto.y, 0), true);
             }
 
             DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList);

@@ -442,7 +442,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // divided by exceptNum to get scene units. For example, with exceptNum
                             // 100, a coordinate of "250_400" and marginFloor 80, the position is
                             // (2.5, 0.8, 4.0).
-                            temOob.transform.localPosition = new Vector3(float.Parse(locListP[0]) / ShareMethods.exceptNum, (roomProductDto.marginFloor / 1f) / ShareMethods.exceptNum, float.Parse(locListP[1]) / ShareMethods.exceptNum);
+                            temOob.transform.localPosition = new Vector3(float.Parse(locListP[0]) / ShareMethods.exceptNum, (float)(roomProductDto.marginFloor / 1f) / ShareMethods.exceptNum, float.Parse(locListP[1]) / ShareMethods.exceptNum);
                             temOob.transform.localScale = curScale3;
                             Model3DLayer.setModel3DDefaultLayer(temOob, roomProductDto.isMiniVersion);
                             ChangeProduct.Instance.MirrorOverturn(roomProductDto.FlipStatus, temOob, true, false);

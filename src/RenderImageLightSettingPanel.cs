@@ -729,7 +729,7 @@ public class RenderImageLightSettingPanel: UIBase
         // The height range follows the room, so maxValue is updated before the stored floor margin
         // is applied.
         HeightSlider.maxValue = ZFTools.RoomHeight();
-        HeightSlider.value = clickLight.marginFloor;
+        HeightSlider.value = (float)clickLight.marginFloor;
         HeightField.text = clickLight.marginFloor.ToString();
     }
     public void SetRightPanelObj(List<GameObject> objlist)
@@ -771,11 +771,11 @@ public class RenderImageLightSettingPanel: UIBase
     }
     public void SetLightRotate()
     {
-        XSlider.value = clickLight.angleX;
+        XSlider.value = (float)clickLight.angleX;
         XField.text = clickLight.angleX.ToString();
-        YSlider.value = clickLight.angle;
+        YSlider.value = (float)clickLight.angle;
         YField.text = clickLight.angle.ToString();
-        ZSlider.value = clickLight.angleZ;
+        ZSlider.value = (float)clickLight.angleZ;
         ZField.text = clickLight.angleZ.ToString();
     }
     public void SetChangeLightDto()

@@ -35,7 +35,7 @@ public partial class ShareMethods : MonoBehaviour
 
                 // Stored values are divided by exceptNum to give scene units. marginFloor becomes
                 // the height above the floor.
-                Vector3 targetPos = new Vector3(locX / exceptNum, roomPro.marginFloor / exceptNum, locZ / exceptNum);
+                Vector3 targetPos = new Vector3(locX / exceptNum, (float)roomPro.marginFloor / exceptNum, locZ / exceptNum);
 
                 gObj.transform.localPosition = targetPos;
 
@@ -94,7 +94,7 @@ public partial class ShareMethods : MonoBehaviour
                                 float locX = float.Parse(roomProTemp.coordinate.Split('_')[0]);
                                 float locZ = float.Parse(roomProTemp.coordinate.Split('_')[1]);
 
-                                Vector3 targetPos = new Vector3(locX / exceptNum, roomProTemp.marginFloor / exceptNum, locZ / exceptNum);
+                                Vector3 targetPos = new Vector3(locX / exceptNum, (float)roomProTemp.marginFloor / exceptNum, locZ / exceptNum);
 
                                 gObj.transform.localPosition = targetPos;
 
@@ -415,9 +415,9 @@ public partial class ShareMethods : MonoBehaviour
 
                     GetWallBeginAndEndPoint(wallDto, out temBeginPoint, out temEndPoint);
 
-                    Vector2 wallBeginPoint = new Vector2(temBeginPoint.x / exceptNum, temBeginPoint.y / exceptNum);
+                    Vector2 wallBeginPoint = new Vector2((float)temBeginPoint.x / exceptNum, (float)temBeginPoint.y / exceptNum);
 
-                    Vector2 wallEndPoint = new Vector2(temEndPoint.x / exceptNum, temEndPoint.y / exceptNum);
+                    Vector2 wallEndPoint = new Vector2((float)temEndPoint.x / exceptNum, (float)temEndPoint.y / exceptNum);
 
 
 
