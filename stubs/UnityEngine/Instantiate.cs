@@ -159,7 +159,14 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return depth == 0 && IsSerializableType(t.GetGenericArguments()[0], 1);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
             if (IsEngineType(t) && t.IsValueType) return true;
-            return t.IsSerializable && !t.IsGenericType;
+            return t.IsSerializable && !t.IsGenericType && !IsLibraryType(t);
+        }
+
+        // Classes of the framework and outside libraries: Unity's serializer never looks inside them.
+        internal static bool IsLibraryType(Type t)
+        {
+            string a = t.Assembly.GetName().Name;
+            return t.Assembly == typeof(object).Assembly || a.StartsWith("System") || a.StartsWith("Microsoft") || a.StartsWith("Mono.") || a == "Newtonsoft.Json" || a == "LitJson";
         }
 
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
@@ -202,7 +209,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in (IDictionary)v) n[e.Key] = CopyValue(e.Value, map, depth + 1);
                 return n;
             }
-            if (!IsEngineType(t) && !t.IsSerializable) return v;
+            if (IsLibraryType(t) || (!IsEngineType(t) && !t.IsSerializable)) return v;
             object o = NewInstance(t);
             if (o == null) return v;
             map[v] = o;

@@ -51,7 +51,7 @@ namespace UnityEngine
                 if (ft == typeof(string)) return string.Empty;
                 if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-                if (ft.IsValueType || depth > 6 || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType) return null;
+                if (ft.IsValueType || depth > 6 || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType || IsLibraryType(ft)) return null;
                 object o = NewInstance(ft);
                 if (o == null) return null;
                 foreach (FieldInfo f in Fields(ft))
