@@ -85,7 +85,7 @@ namespace UnityEngine.EventSystems
         private GameObject m_Selected;
         private bool m_Selecting;
 
-        public static EventSystem current
+        internal static EventSystem Existing
         {
             get
             {
@@ -94,8 +94,17 @@ namespace UnityEngine.EventSystems
                     if (s_Systems[i] == null) s_Systems.RemoveAt(i);
                     else if (s_Systems[i].isActiveAndEnabled) return s_Systems[i];
                 }
-                // A scene always holds one; where the scene builder made none, one is made here.
-                return new GameObject("EventSystem").AddComponent<EventSystem>();
+                return null;
+            }
+        }
+
+        // A scene always holds one; where the scene builder made none, one is made here.
+        public static EventSystem current
+        {
+            get
+            {
+                EventSystem es = Existing;
+                return es != null ? es : new GameObject("EventSystem").AddComponent<EventSystem>();
             }
             set
             {

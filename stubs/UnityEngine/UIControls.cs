@@ -45,7 +45,16 @@ namespace UnityEngine.UI
         private Graphic m_TargetGraphic;
         protected bool isPointerInside, isPointerDown;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; if (!value && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); } }
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set
+            {
+                m_Interactable = value;
+                EventSystem es = EventSystem.Existing;
+                if (!value && es != null && es.currentSelectedGameObject == gameObject) es.SetSelectedGameObject(null);
+            }
+        }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
