@@ -76,6 +76,8 @@ namespace UnityEngine
         private int m_MipCount;
         private bool m_Readable = true;
 
+        // A blank for what a scene held (StandIn.Blanks).
+        private Texture2D() : this(2, 2, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
@@ -262,20 +264,16 @@ namespace UnityEngine
             try
             {
                 using (var ms = new MemoryStream(data))
-                using (var img = System.Drawing.Image.FromStream(ms))
-                using (var bmp = new Bitmap(img.Width, img.Height, PixelFormat.Format32bppArgb))
+                using (var img = new Bitmap(ms))
                 {
-                    using (var g = System.Drawing.Graphics.FromImage(bmp))
-                    {
-                        g.Clear(System.Drawing.Color.Transparent);
-                        g.DrawImage(img, new System.Drawing.Rectangle(0, 0, img.Width, img.Height));
-                    }
+                    Bitmap bmp = Readable(img);
                     w = bmp.Width;
                     h = bmp.Height;
                     BitmapData bd = bmp.LockBits(new System.Drawing.Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
                     byte[] raw = new byte[bd.Stride * h];
                     Marshal.Copy(bd.Scan0, raw, 0, raw.Length);
                     bmp.UnlockBits(bd);
+                    if (bmp != img) bmp.Dispose();
                     pixels = new Color32[w * h];
                     for (int y = 0; y < h; y++)
                     {
@@ -293,6 +291,19 @@ namespace UnityEngine
             {
                 return false;
             }
+        }
+
+        // LockBits reads 32-bit images as they are; other formats are drawn into one first.
+        private static Bitmap Readable(Bitmap img)
+        {
+            if (img.PixelFormat == PixelFormat.Format32bppArgb || img.PixelFormat == PixelFormat.Format24bppRgb || img.PixelFormat == PixelFormat.Format32bppRgb) return img;
+            var bmp = new Bitmap(img.Width, img.Height, PixelFormat.Format32bppArgb);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.Transparent);
+                g.DrawImage(img, new System.Drawing.Rectangle(0, 0, img.Width, img.Height));
+            }
+            return bmp;
         }
 
         public static byte[] Encode(Texture2D tex, ImageFormat format, int quality)
@@ -347,6 +358,7 @@ namespace UnityEngine
 
         static RenderTexture() { StandIn.Player.Resetting += () => { s_Active = null; s_Free.Clear(); }; }
 
+        private RenderTexture() : this(256, 256, 24, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -397,6 +409,17 @@ namespace UnityEngine
         private float m_PixelsPerUnit;
         private Vector4 m_Border;
 
+        private Sprite() : this(new Texture2D(2, 2, TextureFormat.RGBA32, false), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f), 100f, Vector4.zero) { }
+
+        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, Vector4 border)
+        {
+            m_Texture = texture;
+            m_Rect = rect;
+            m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
+            m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit;
+            m_Border = border;
+        }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero); }
@@ -411,7 +434,7 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit, m_Border = border };
+            return new Sprite(texture, rect, pivot, pixelsPerUnit, border);
         }
 
         public Texture2D texture { get { return m_Texture; } }
