@@ -689,7 +689,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
         //判断选中的点是否是切断选中后残留的
         clearPointSelectedStatusGObj();
-        XQY.DrawRoom.ClearLastPoint();
+        DORBERIX.DrawRoom.ClearLastPoint();
         if (isDrawRectRoom) {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("BeginDrawRoom 3");
             DrawHouseImage.current.EndRectRoom();
@@ -846,7 +846,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 GlobalObject.points.transform.GetChild(i).tag = "Point";
             }
         }
-        XQY.DrawRoom.ClearLastPoint();
+        DORBERIX.DrawRoom.ClearLastPoint();
         ShareMethods.shareMethods.AddLogStrMessage("EndDrawRoom start", false);
         DrawHouseImage.current.DestoryTip();
         // _lastPoint and the follow-mouse objects are cleared so the next drawing does not

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using XQY;
+using DORBERIX;
 using System.Collections;
 using System.Linq;
 using GaiaDrawingEnginee.Attachment;

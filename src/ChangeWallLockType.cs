@@ -1,0 +1,9 @@
+/// <summary>
+/// 墙/点改尺寸时的锁定状态
+/// </summary>
+public enum ChangeWallLockType
+{
+    Normal,
+    Lock,
+    Unlock
+}
