@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Linq;
+using DORBERIX;
+using GaiaDrawingEnginee;
+using GaiaDrawingEnginee.Attachment;
+using UnityEngine;
+using Xunit;
+
+// The rules the 2D drawing jobs rest on, through the engine the designer draws into.
+public class DrawingTests
+{
+    static DrawingEnginee NewEngine()
+    {
+        return DrawingEnginee.CreateInstance(s => { }, s => { }, s => { });
+    }
+
+    // Draws the room the way the default-room button lists its corners (clockwise), then taps the first corner again.
+    static GaiaRoom DrawSquareRoom(DrawingEnginee engine)
+    {
+        engine.AddPointToLine(250, -250);
+        engine.AddPointToLine(-250, -250);
+        engine.AddPointToLine(-250, 250);
+        engine.AddPointToLine(250, 250);
+        engine.AddPointToLine(252, -247);
+        return engine.Result.Rooms[0];
+    }
+
+    static Vector2[] Outline(GaiaRoom room)
+    {
+        return room.GetPoints().Select(p => p.ToVector2()).ToArray();
+    }
+
+    [Fact]
+    public void TappingTheFirstCornerClosesTheWallsIntoARoom()
+    {
+        DrawingEnginee engine = NewEngine();
+        GaiaRoom room = DrawSquareRoom(engine);
+
+        Assert.True(room.IsClosed);
+        Assert.Null(engine.Result.CurrentRoom);
+        List<GaiaWall> walls = room.GetWalls();
+        Assert.Equal(4, walls.Count);
+        foreach (GaiaWall w in walls)
+        {
+            Assert.Same(w.EndingPoint, w.GetNextWall().StartingPoint);
+        }
+    }
+
+    [Fact]
+    public void AClosedRoomHasItsAreaAndCounterClockwiseCorners()
+    {
+        MathD math = new MathD();
+        GaiaRoom room = DrawSquareRoom(NewEngine());
+
+        Assert.Equal(250000.0, math.PolygonArea(Outline(room)), 1);
+        Assert.False(math.JudgeClockwise(Outline(room).ToList()));
+        Assert.Equal(new Vector2(250, -250), room.GetPoints()[0].ToVector2());
+    }
+
+    [Fact]
+    public void SplittingAWallAtAPointAndJoiningItAgainKeepsTheDoorInPlace()
+    {
+        DrawingEnginee engine = NewEngine();
+        GaiaRoom room = DrawSquareRoom(engine);
+        GaiaWall wall = room.GetWalls()[0];
+        DoubleFaceAttachment door = engine.AddDoubleFaceAttachment(AttachmentType.Door, wall, 400, new Specification3(90, 24, 210), 0f);
+
+        GaiaPoint point = engine.SplitWall(wall, 150);
+        Assert.Equal(5, room.GetWalls().Count);
+        Assert.Equal(new Vector2(250, -100), point.ToVector2());
+        Assert.Equal(point.GetEndPointWall().GetNextWall().GUID, door.AttachedWallFaceGUID);
+        Assert.Equal(250, door.OffsetOfFaceWallLineStartingPoint, 3);
+
+        GaiaWall joined = engine.JoinWalls(point);
+        Assert.Equal(4, room.GetWalls().Count);
+        Assert.Equal(500, joined.GetWallRealDistance(), 3);
+        Assert.Same(joined, door.faceWall);
+        Assert.Equal(400, door.OffsetOfFaceWallLineStartingPoint, 3);
+    }
+
+    [Fact]
+    public void TheSavedPlanComesBackWhole()
+    {
+        DrawingEnginee engine = NewEngine();
+        GaiaRoom room = DrawSquareRoom(engine);
+        DoubleFaceAttachment window = engine.AddDoubleFaceAttachment(AttachmentType.Window, room.GetWalls()[1], 200, new Specification3(120, 24, 150), 90f);
+        engine.AddRoomFloorMark(room, RoomFloorMarkType.Pillar, new Vector3(100, 0, 100), new Specification3(40, 40, 280));
+        string saved = engine.ToString();
+
+        DrawingEnginee restored = DrawingEnginee.Wakeup(saved, s => { }, s => { }, s => { });
+        GaiaRoom again = restored.Result.Rooms.Single();
+        Assert.Equal(room.GUID, again.GUID);
+        Assert.True(again.IsClosed);
+        Assert.Equal(Outline(room), Outline(again));
+        Assert.Same(again.GetWalls()[1], restored.Result.DataContext.GetDoubleFaceAttachment(window.GUID).faceWall);
+        Assert.Same(again, restored.Result.DataContext.GetRoomFloorMarks().Single().Room);
+        Assert.Equal(saved, restored.ToString());
+    }
+
+    [Fact]
+    public void AWallDrawnAcrossARoomDividesItIntoTwoRooms()
+    {
+        AthenaHouseLayoutSolution.current = new AthenaHouseLayoutSolution();
+        DrawRoom.ClearLastPoint();
+        bool isNew;
+        foreach (Vector2 v in new[] { new Vector2(0, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(0, 300), new Vector2(1, 2) })
+        {
+            AthenaPoint p = FromPointToDo.addAthenaPoints(v.x, v.y, out isNew);
+            DrawRoom.CreateWall(p, out isNew);
+            DrawRoom.RecordLastPoint(p);
+        }
+        DrawRoom.RecordLastPoint(FromPointToDo.addAthenaPoints(200, -50, out isNew));
+        DrawRect.WallToWall(DrawRoom.CreateWall(FromPointToDo.addAthenaPoints(200, 350, out isNew), out isNew));
+
+        List<AthenaPoint> points = AthenaHouseLayoutSolution.current.Points;
+        PlannarGraph graph = new PlannarGraph();
+        foreach (AthenaPoint p in points)
+        {
+            graph.addVertex(p.X, p.Z);
+        }
+        foreach (AthenaWall w in AthenaHouseLayoutSolution.current.Walls)
+        {
+            graph.addEdge(points.IndexOf(w.StartingPointData), points.IndexOf(w.EndingPointData));
+        }
+        graph.embedding();
+        MathD math = new MathD();
+        List<float> areas = graph.subGraphSet.SelectMany(s => s.faces).Select(f => math.PolygonArea(f.Select(i => points[i].toVector2()).ToArray())).ToList();
+        Assert.Equal(new[] { 60000f, 60000f }, areas);
+    }
+}
