@@ -16,11 +16,11 @@ public class UIWidget : MonoBehaviour
         BottomRight,
     }
 
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected Pivot mPivot = Pivot.Center;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth = 0;
+    [HideInInspector][SerializeField] protected Color mColor = Color.white;
+    [HideInInspector][SerializeField] protected Pivot mPivot = Pivot.Center;
+    [HideInInspector][SerializeField] protected int mWidth = 100;
+    [HideInInspector][SerializeField] protected int mHeight = 100;
+    [HideInInspector][SerializeField] protected int mDepth = 0;
 
     public Color color
     {
@@ -37,13 +37,13 @@ public class UIWidget : MonoBehaviour
     public int width
     {
         get { return mWidth; }
-        set { mWidth = Mathf.Max(value, 2); }
+        set { mWidth = Mathf.Max(value, 0); }
     }
 
     public int height
     {
         get { return mHeight; }
-        set { mHeight = Mathf.Max(value, 2); }
+        set { mHeight = Mathf.Max(value, 0); }
     }
 
     /// <summary>

@@ -286,3 +286,37 @@ namespace UnityEngine
         static int s_Level;
     }
 }
+
+namespace UnityEngine
+{
+    public enum CursorMode
+    {
+        Auto = 0,
+        ForceSoftware = 1
+    }
+
+    public enum CursorLockMode
+    {
+        None = 0,
+        Locked = 1,
+        Confined = 2
+    }
+}
+
+namespace UnityEngine
+{
+    // The hardware cursor: the player has no window, so it keeps what was set.
+    public class Cursor
+    {
+        internal static Texture2D s_Texture;
+        internal static Vector2 s_Hotspot;
+
+        public static bool visible { get; set; }
+        public static CursorLockMode lockState { get; set; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            s_Texture = texture;
+            s_Hotspot = hotspot;
+        }
+    }
+}

@@ -37,6 +37,7 @@ namespace UnityEngine
         internal static PendingLoad s_PendingLoad;
         static readonly List<PendingLoad> s_Loads = new List<PendingLoad>();
         static int s_NextSceneHandle = 1;
+        static bool s_LoadedOnce;
 
         internal static RegisteredScene FindRegistered(string name, int index)
         {
@@ -117,7 +118,10 @@ namespace UnityEngine
                 EndDefer();
             }
             Time.s_LevelLoadTime = Time.s_Time;
-            if (mode == LoadSceneMode.Single)
+            // As in Unity, the player's first scene gets no OnLevelWasLoaded (sceneLoaded is raised for it).
+            bool first = !s_LoadedOnce;
+            s_LoadedOnce = true;
+            if (mode == LoadSceneMode.Single && !first)
                 foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                     if (!mb.m_Destroyed && mb.m_Awoken && mb.m_GameObject.activeInHierarchy) CallMessage(mb, "OnLevelWasLoaded", rs.buildIndex);
             SceneManager.RaiseSceneLoaded(new Scene(info.handle), mode);
@@ -139,8 +143,26 @@ namespace UnityEngine
         internal static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static GameObject s_MouseOver, s_MouseDownOn;
 
-        // Set by the engine part that knows cameras and colliders: the object under a screen point, or null.
-        static partial void PickUnderMouse(Vector3 screenPosition, ref GameObject hit);
+        static readonly string[] s_MouseMessages = { "OnMouseEnter", "OnMouseOver", "OnMouseExit", "OnMouseDown", "OnMouseDrag", "OnMouseUp", "OnMouseUpAsButton" };
+        static readonly Dictionary<Type, bool> s_WantsMouse = new Dictionary<Type, bool>();
+
+        // The collider under the mouse, seen from the main camera, when some script listens for OnMouse messages.
+        static GameObject PickUnderMouse(Vector3 screenPosition)
+        {
+            bool wanted = false;
+            foreach (MonoBehaviour mb in s_Behaviours)
+            {
+                bool w;
+                Type t = mb.GetType();
+                if (!s_WantsMouse.TryGetValue(t, out w)) s_WantsMouse[t] = w = Array.Exists(s_MouseMessages, m => FindMethods(t, m).Length > 0);
+                if (w && !mb.m_Destroyed) { wanted = true; break; }
+            }
+            if (!wanted) return null;
+            Camera cam = Camera.main;
+            RaycastHit hit;
+            if (cam == null || !Physics.Raycast(cam.ScreenPointToRay(screenPosition), out hit)) return null;
+            return hit.collider != null ? hit.collider.gameObject : null;
+        }
 
         internal static void RunFrame(float step)
         {
@@ -203,13 +225,12 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed && HasMessage(mb, message)) CallMessage(mb, message);
+                if (mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed) CallPlain(mb, message);
         }
 
         static void MouseEvents()
         {
-            GameObject hit = null;
-            PickUnderMouse(Input.s_MousePosition, ref hit);
+            GameObject hit = PickUnderMouse(Input.s_MousePosition);
             if (s_MouseOver != hit)
             {
                 if (s_MouseOver != null) SendMessage(s_MouseOver, "OnMouseExit", null, SendMessageOptions.DontRequireReceiver, false);
@@ -253,6 +274,7 @@ namespace UnityEngine
             s_PendingLoad = null;
             s_Scenes.Clear();
             s_ActiveSceneHandle = 0;
+            s_LoadedOnce = false;
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             s_MouseOver = s_MouseDownOn = null;

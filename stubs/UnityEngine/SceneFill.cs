@@ -14,6 +14,7 @@ namespace UnityEngine
         {
             // Engine types a scene holds once and shares (a field of such a type gets the scene's instance).
             static readonly HashSet<string> s_Shared = new HashSet<string> { "UnityEngine.Camera", "UnityEngine.Light", "UnityEngine.Canvas", "UnityEngine.EventSystems.EventSystem" };
+            static readonly Dictionary<string, string> s_Preferred = new Dictionary<string, string> { { "Renderer", "MeshRenderer" }, { "Collider", "BoxCollider" }, { "Graphic", "Image" }, { "MaskableGraphic", "Image" }, { "Selectable", "Button" }, { "Texture", "Texture2D" } };
             static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
             static FieldInfo[] Fields(Type type)
@@ -50,7 +51,7 @@ namespace UnityEngine
                 if (ft == typeof(string)) return string.Empty;
                 if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-                if (ft.IsValueType || depth > 6 || IsEngineType(ft) || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType) return null;
+                if (ft.IsValueType || depth > 6 || !ft.IsClass || !ft.IsSerializable || ft.IsAbstract || ft.IsGenericType || IsLibraryType(ft)) return null;
                 object o = NewInstance(ft);
                 if (o == null) return null;
                 foreach (FieldInfo f in Fields(ft))
@@ -77,10 +78,14 @@ namespace UnityEngine
                     Type concrete = Concrete(ft);
                     if (concrete == null) return null;
                     GameObject child = BlankChild(owner.transform, name);
+                    if (IsUIType(concrete)) ToRectTransform(child);
                     return AddComponent(child, concrete, true);
                 }
                 return StandIn.Blanks.Create(ft, name);
             }
+
+            // UI components of a scene sit on RectTransforms.
+            static bool IsUIType(Type t) { return t.Namespace == "UnityEngine.UI" || t.FullName == "UnityEngine.Canvas"; }
 
             static Component SceneInstance(Type ft)
             {
@@ -96,6 +101,12 @@ namespace UnityEngine
                 if (t.IsInterface) return null;
                 if (!t.IsAbstract) return t;
                 if (!IsEngineType(t)) return null;
+                string preferred;
+                if (s_Preferred.TryGetValue(t.Name, out preferred))
+                {
+                    Type p = typeof(Object).Assembly.GetType(t.Namespace + "." + preferred);
+                    if (p != null && !p.IsAbstract && t.IsAssignableFrom(p)) return p;
+                }
                 Type best = null;
                 foreach (Type c in typeof(Object).Assembly.GetTypes())
                     if (!c.IsAbstract && t.IsAssignableFrom(c) && c.IsPublic && (best == null || string.CompareOrdinal(c.Name, best.Name) < 0)) best = c;
@@ -123,6 +134,7 @@ namespace UnityEngine
                 if (!typeof(Component).IsAssignableFrom(type)) return null;
                 Type concrete = Concrete(type);
                 if (concrete == null) return null;
+                if (IsUIType(concrete)) ToRectTransform(go);
                 BeginDefer();
                 try { return AddComponent(go, concrete, true); }
                 finally { EndDefer(); }
