@@ -514,26 +514,19 @@ public class PCController : MonoBehaviour
         Post("AddFavorite", new CustomerAddFavoriteRequestData { CustomerID = customerID, Type = type, ObjectID = objectID }, callback);
     }
 
-    public void personDelFavorite(int customerID, int type, int objectID, Action<bool, DelFavoriteResponeData> callback)
+    public void personHouseLayoutSolutionFavriout(HouseLayoutSolutionRoomFavrioutRequestData data, bool isFavriout, Action<bool, defaultData> callback)
     {
-        Post("DelFavorite", new DelFavoriteRequestData { customerID = customerID, objectType = type, objectID = objectID }, callback);
-    }
-
-    public void personHouseLayoutSolutionFavriout(bool isFavriout, string solutionGUID, Action<bool, defaultData> callback)
-    {
-        HouseLayoutSolutionRoomFavrioutRequestData data = new HouseLayoutSolutionRoomFavrioutRequestData { CustomerID = CustomerID, SolutionGUID = solutionGUID };
         Post(isFavriout ? "AddSolutionFavorite" : "RemoveSolutionFavorite", data, callback);
     }
 
     public void personFavoriteGroups(RequestFavoriteGroupsData data, Action<bool, FavoriteGroupsReponseResultData> callback)
     {
-        data.CustomerID = CustomerID;
         Post("AddFavoriteGroups", data, callback);
     }
 
-    public void personRemoveFavoriteGroup(string relationGUID, Action<bool, RemoveFavoriteReponseResulteData> callback)
+    public void personRemoveFavoriteGroup(RemoveFavoriteGroupRequestData data, Action<bool, RemoveFavoriteReponseResulteData> callback)
     {
-        Post("RemoveFavoriteGroup", new RemoveFavoriteGroupRequestData { CustomerID = CustomerID, GUID = relationGUID }, callback);
+        Post("RemoveFavoriteGroup", data, callback);
     }
 
     public void personFavriouAllGroups(int pageIndex, Action<bool, GetFavoriteGroupsReponseResultData> callback)
