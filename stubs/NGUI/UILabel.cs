@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-    [SerializeField] string mText = "";
-    [SerializeField] int mFontSize = 16;
+    [HideInInspector][SerializeField] string mText = "";
+    [HideInInspector][SerializeField] int mFontSize = 16;
 
     public string text
     {
@@ -15,6 +15,6 @@ public class UILabel : UIWidget
     public int fontSize
     {
         get { return mFontSize; }
-        set { mFontSize = Mathf.Clamp(value, 0, 256); }
+        set { mFontSize = Mathf.Max(value, 0); }
     }
 }
