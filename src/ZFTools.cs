@@ -598,7 +598,9 @@ public static class ZFTools
         PCController.pcController.personFavoriteGroups(groups, (ok, data) =>
         {
             bool success = ok && data != null && data.ActionResult != null && data.ActionResult.Result == "Success";
-            if (!success)
+            if (success)
+                PCDatabase.pcDatabase.insertFavoriteGroup(data.GroupRelation, groupsJson);
+            else
                 AlertTips(data != null && data.ActionResult != null ? data.ActionResult.Message : "收藏失败", 1.5f);
             callback(success, success ? data.GroupRelation : null);
         });
