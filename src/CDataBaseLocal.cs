@@ -360,7 +360,7 @@ public class CDataBaseLocal
     }
 
     /// <summary>
-    /// 产品的分类（由分类属性和分类名称决定），没有时为 defaultCommon
+    /// 产品的分类（由分类名称和分类属性决定），没有时为 defaultCommon
     /// </summary>
     public ProduceSortList fnGetProductSort(string proID)
     {
@@ -402,7 +402,7 @@ public class CDataBaseLocal
     }
 
     /// <summary>
-    /// 由分类找产品分类：先看分类及上级所在的属性（Mark），再看分类名称
+    /// 由分类找产品分类：分类及其上级，先看名称，再看所在的属性（Mark）
     /// </summary>
     class SortResolver
     {
@@ -444,16 +444,15 @@ public class CDataBaseLocal
             {
                 int id = cur.Value;
                 seen.Add(id);
+                string name;
+                ProduceSortList sort;
+                if (names.TryGetValue(id, out name) && TryName(name, out sort))
+                    return sort;
                 foreach (KeyValuePair<string, string[]> mark in marks)
                 {
-                    ProduceSortList sort;
                     if (Array.Exists(mark.Value, s => s.Trim() == id.ToString()) && TryName(mark.Key, out sort))
                         return sort;
                 }
-                string name;
-                ProduceSortList byName;
-                if (names.TryGetValue(id, out name) && TryName(name, out byName))
-                    return byName;
                 parents.TryGetValue(id, out cur);
             }
             return ProduceSortList.defaultCommon;
