@@ -1608,7 +1608,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     public void fnProCaptureEffectPictureTo3D()
     {
-        StartCoroutine(CHouse3D.cHouse3D.CutImage());
+        StartCoroutine(CHouse3D.cHouse3D.CutImage(false));
     }
 
     /// <summary>
@@ -2113,7 +2113,7 @@ public class CSencesController : MonoBehaviour
             DrawRoomScript.drawRoomScript.mySendLogController.createOpenSolutionTimeLog(sendLogCheckNum.CallerStartTime);
         }
         ShareMethods.shareMethods.AddLogStrMessage("EnterSolutionDetails ");
-        Draw2D.setHouseJsonToU3D(strJSON);
+        Draw2D.setHouseJsonToU3D(strJSON, true);
     }
 
     /// <summary>
@@ -2526,7 +2526,7 @@ public class CSencesController : MonoBehaviour
                     {
                         if(cList[b].ID != 0)
                         {
-                            if(cList[a].ID < cList[b].ID)
+                            if(cList[a].ID > cList[b].ID)
                             {
                                 ProductPriceOptionDetails temp = cList[a];
                                 cList[a] = cList[b];
@@ -2536,8 +2536,8 @@ public class CSencesController : MonoBehaviour
                     }
                 }
             }
-            // Index 0 holds the largest non-zero ID only when at least one non-zero ID exists. If
-            // every ID is 0, this is simply the first element.
+            // Index 0 holds the largest non-zero ID unless the first option has ID 0, which keeps
+            // its slot.
             pDetail = cList[0];
         }
         return pDetail;
@@ -3170,7 +3170,7 @@ public class CSencesController : MonoBehaviour
                         room.RoomTypeDescription = rm.roomStyleID;                       
                     }
                     solut.Rooms.Add(room);
-                    Image image = new Image();
+                    StudioImage image = new StudioImage();
                     image.GUID = item.gUID;
                     // Only URLs containing "http:" are used. Any other image keeps an empty
                     // ImageUrl.
@@ -4231,7 +4231,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     /// <param name="Message"></param>
     /// <param name="Status"></param>
-    public void fnNewAlertCommonToast3DToIOS(string Message, int Status)
+    public void fnNewAlertCommonToast3DToIOS(string Message, int Status = 0)
     {
         PromptData _PromptData = new PromptData();
         _PromptData.message = Message;
