@@ -16,7 +16,7 @@ using UnityEngine.SceneManagement;
 /// type on the main thread, never null: a failed transfer gives IsOperationSuccess false and the
 /// ErrorMessage, and userInfoStr comes back as the caller gave it.
 /// </summary>
-public class PCController : MonoBehaviour
+public partial class PCController : MonoBehaviour
 {
     public delegate void personDeviceAutoLogin2Callback(bool isSuccess, MutilDeviceLoginReponseData data);
     public delegate void personGetCustomerInfoCallback(bool isSuccess, GetCustomerInfoReponseData data);
@@ -104,7 +104,7 @@ public class PCController : MonoBehaviour
             if (data != null)
                 return data;
         }
-        catch (JsonException e)
+        catch (Newtonsoft.Json.JsonException e)
         {
             error = e.Message;
         }
@@ -345,7 +345,7 @@ public class PCController : MonoBehaviour
     #region 菜单 分类 产品
     /// <summary>
     /// Fetches the left menu and writes it to clientMenuPath, from which LeftMenuManger builds the
-    /// menu; a designer already open re-reads it.
+    /// menu when the designer opens.
     /// </summary>
     public void GetClientMenuData()
     {
@@ -356,8 +356,6 @@ public class PCController : MonoBehaviour
             string path = clientMenuPath;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonMapper.ToJson(data), Encoding.UTF8);
-            if (ZFTools.IsCurrentScene(1) && UIBaseManger.Instance != null)
-                UIBaseManger.GetWindow<LeftMenuManger>().ReadSuccess();
         });
     }
 
@@ -572,59 +570,6 @@ public class PCController : MonoBehaviour
     {
         DeleteHouseLayoutSolutionRequestData data = new DeleteHouseLayoutSolutionRequestData { CustomerID = customerID, GUID = solutionGUID, ClientOSType = UnityToService.ClientOSType };
         Post("DeleteHouseLayoutSolution", data, callback);
-    }
-
-    /// <summary>
-    /// Uploads the design JSON with the extra files and the pictures that are still local files.
-    /// On success the designer is told the save is done, and a save made while leaving returns to
-    /// the personal scene.
-    /// </summary>
-    public void saveHouseLayoutSolution(HouseLayoutSolutionDto dto, ClientsResponseData client, List<string> files)
-    {
-        List<string> uploads = files == null ? new List<string>() : new List<string>(files);
-        if (dto.solutionTextures != null)
-        {
-            foreach (D3ProductScreenshotRelationshipDto texture in dto.solutionTextures)
-            {
-                if (texture == null)
-                    continue;
-                uploads.Add(texture.downLoadUrl);
-                uploads.Add(texture.SmallImageUrl);
-            }
-        }
-        var data = new
-        {
-            CustomerID = CustomerID,
-            Client = client,
-            SolutionRangeType = CurrentRangeType,
-            SolutionJson = JsonConvert.SerializeObject(dto)
-        };
-        Post<JObject>("SaveHouseLayoutSolution", data, (ok, reply) => saveHouseLayoutSolutionEnd(ok, reply, dto), string.Empty, uploads);
-    }
-
-    private void saveHouseLayoutSolutionEnd(bool ok, JObject reply, HouseLayoutSolutionDto dto)
-    {
-        if (LoadingPanel.loadingPanel != null)
-            LoadingPanel.loadingPanel.closeLoading();
-        bool inDesigner = ZFTools.IsCurrentScene(1) && UIBaseManger.Instance != null;
-        if (inDesigner)
-            UIBaseManger.GetWindow<TopOpratePanel>().setSaveBtnStatus(true);
-        saveStatus = 0;
-        if (!ok || !(bool)reply["IsOperationSuccess"])
-        {
-            backExitDesign = false;
-            showAlertMessage("保存失败：" + (string)reply["ErrorMessage"], 3f);
-            return;
-        }
-        JToken result = reply["Result"];
-        if (ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == dto.gUID && result != null)
-            ShareMethods.currentProgramData.id = (int)result["SolutionID"];
-        showAlertMessage("保存成功", 2f);
-        if (!inDesigner)
-            return;
-        CUserInterface.userInterface.fnSaveProgramDataSuccess();
-        if (backExitDesign)
-            CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
     }
 
     public void personalCommunityNames(string location, string query, Action<bool, GetCommunityReponseResultData> callback)
@@ -876,7 +821,7 @@ public class PCController : MonoBehaviour
         {
             solution = JObject.Parse(json);
         }
-        catch (JsonException)
+        catch (Newtonsoft.Json.JsonException)
         {
         }
         if (solution == null)

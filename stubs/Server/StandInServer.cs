@@ -24,11 +24,13 @@ namespace HouseLayoutServer
         public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 
         /// <summary>
-        /// dataFolder holds the seed data; by default the data folder beside Server.exe.
+        /// dataFolder holds the seed data; by default the data folder beside Server.exe (where it was
+        /// built, not a shadow copy).
         /// </summary>
         public StandInServer(string dataFolder = null)
         {
-            this.dataFolder = dataFolder ?? Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "data");
+            string exe = new Uri(typeof(StandInServer).Assembly.CodeBase).LocalPath;
+            this.dataFolder = dataFolder ?? Path.Combine(Path.GetDirectoryName(exe), "data");
         }
 
         /// <summary>
