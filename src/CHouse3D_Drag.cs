@@ -816,17 +816,17 @@ public class CHouse3D_Drag : MonoBehaviour {
                             CHouse3D_DragObject.current.CreateCustomImageMeshUV_FloorCenter(currentXNT, customeImageParms, customeImageParms.Width, customeImageParms.Height);
                             // Floor-like images also rebuild their floor mesh. The false for the
                             // ceiling case marks the other side.
-                            ShareMethods.Refresh3DFloorMesh(currentXNT,customeImageParms.Width, customeImageParms.Height);
+                            ShareMethods.Refresh3DFloorMesh(currentXNT,(float)customeImageParms.Width, (float)customeImageParms.Height);
                             break;
                         // "celling" is the ceiling category, matched as spelled.
                         case "celling"://通顶
                             CHouse3D_DragObject.current.CreateCustomImageMeshUV_FloorCenter(currentXNT, customeImageParms, customeImageParms.Width, customeImageParms.Height, false);
-                            ShareMethods.Refresh3DFloorMesh(currentXNT,customeImageParms.Width, customeImageParms.Height,false);
+                            ShareMethods.Refresh3DFloorMesh(currentXNT,(float)customeImageParms.Width, (float)customeImageParms.Height,false);
                             break;
                         // Border-area images are treated as floor images.
                         case "bodaxianfenqu"://波打线
                             CHouse3D_DragObject.current.CreateCustomImageMeshUV_FloorCenter(currentXNT, customeImageParms, customeImageParms.Width, customeImageParms.Height);
-                            ShareMethods.Refresh3DFloorMesh(currentXNT, customeImageParms.Width, customeImageParms.Height);
+                            ShareMethods.Refresh3DFloorMesh(currentXNT, (float)customeImageParms.Width, (float)customeImageParms.Height);
                             break;
                         // Yao-xian images sit on a wall, on side _A or _B.
                         case "yaoxianfenqu":

@@ -1858,7 +1858,7 @@ public class CSencesController : MonoBehaviour
             newMode.statusUpload = 0;
             newMode.houseGUID = ari.HouseGUID;
             newMode.Type = ari.Type;
-            newMode.CloudRenderID = ari.CloudRenderID;
+            newMode.CloudRenderID = (int)ari.CloudRenderID;
             newMode.CloudRenderProgress = ari.CloudRenderProgress;
             newMode.CloudRenderImageSize = ari.CloudRenderImageSize;
             newMode.RoomGUID = ari.RoomGUID;

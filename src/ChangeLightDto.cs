@@ -15,9 +15,9 @@ public class ChangeLightDto
     public bool userTemperature { get; set; }
     public int temperature { get; set; }
     public bool isOff { get; set; }
-    public double angle { get; set; }
-    public double angleX { get; set; }
-    public double angleZ { get; set; }
+    public float angle { get; set; }
+    public float angleX { get; set; }
+    public float angleZ { get; set; }
     /// <summary>
     /// Apply the change to every light of the same type.
     /// </summary>

@@ -293,7 +293,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // The floor mesh is rebuilt to the image's width and height before the
                             // texture download is started, so the callback fills a mesh of the
                             // right size.
-                            ShareMethods.Refresh2DFloorMesh(gameObj, parms.Width, parms.Height);
+                            ShareMethods.Refresh2DFloorMesh(gameObj, (float)parms.Width, (float)parms.Height);
                             UserCustomImage cusImages = CSencesController.Instance.fnGetUserCustomImageLocal(parms.ImageGUID);
                             DownloadManage.downloadManage.downloadCustomTestureAsset2(cusImages.DownloadUrl, new DownloadManage.DownLoadCustomTextureCallBack(CHouse3D_DragObject.current.DownLoadCustomTextureCallBack), floorGObj);
                         }

@@ -49,7 +49,7 @@ public class HouseLayoutSolutionDto : CSolutionDto
     public int ProviderType { get; set; }
     public int basicsProviderType { get; set; }
     public int ProviderVersion { get; set; }
-    public double Scale { get; set; }
+    public float Scale { get; set; }
     public double houseHeight { get; set; }
     public double amount { get; set; }
     public double HouseLayoutSolutionArea { get; set; }

@@ -24,9 +24,9 @@ public class LightDto
     public string size { get; set; }
     public string coordinate { get; set; }
     public double marginFloor { get; set; }
-    public double angle { get; set; }
-    public double angleX { get; set; }
-    public double angleZ { get; set; }
+    public float angle { get; set; }
+    public float angleX { get; set; }
+    public float angleZ { get; set; }
     public string targetPointion { get; set; }
     public bool openAffectReflections { get; set; }
     public List<string> excludeList = new List<string>();

@@ -1,7 +1,7 @@
 /// <summary>
-/// How a price option detail is shown.
+/// Values of a price option detail's DisplayType: 1 shows the detail as text.
 /// </summary>
-public enum ProductPriceOptionDetailDtoDisplayType
+public static class ProductPriceOptionDetailDtoDisplayType
 {
-    ProductPriceOptionDisplayTypeText
+    public const int ProductPriceOptionDisplayTypeText = 1;
 }

@@ -1,7 +1,7 @@
 /// <summary>
-/// How a price option is shown.
+/// Values of a price option's DisplayType: 1 shows the option as text.
 /// </summary>
-public enum ProductPriceOptionDisplayType
+public static class ProductPriceOptionDisplayType
 {
-    ProductPriceOptionDisplayTypeText
+    public const int ProductPriceOptionDisplayTypeText = 1;
 }

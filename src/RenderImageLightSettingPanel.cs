@@ -729,7 +729,7 @@ public class RenderImageLightSettingPanel: UIBase
         // The height range follows the room, so maxValue is updated before the stored floor margin
         // is applied.
         HeightSlider.maxValue = ZFTools.RoomHeight();
-        HeightSlider.value = clickLight.marginFloor;
+        HeightSlider.value = (float)clickLight.marginFloor;
         HeightField.text = clickLight.marginFloor.ToString();
     }
     public void SetRightPanelObj(List<GameObject> objlist)
