@@ -8,7 +8,7 @@ using Xunit;
 
 // The rules the server API layer rests on: every call answers with an object, userInfoStr comes back as given, and
 // the licence and membership checks refuse; through PCController and UnityToService against the server stand-in.
-[Collection("Player loop")]
+[Collection("Player")]
 public class ApiTests : IDisposable
 {
     const string Phone = "13800138000";
