@@ -93,7 +93,7 @@ public partial class PCController : MonoBehaviour
     /// Parses a reply into the caller's type with userInfoStr set; an unreadable reply becomes a
     /// failed one.
     /// </summary>
-    public static T ToReply<T>(ref bool ok, string json, string userInfoStr) where T : class
+    private static T ToReply<T>(ref bool ok, string json, string userInfoStr) where T : class
     {
         string error = null;
         try
@@ -104,7 +104,7 @@ public partial class PCController : MonoBehaviour
             if (data != null)
                 return data;
         }
-        catch (Newtonsoft.Json.JsonException e)
+        catch (Exception e)
         {
             error = e.Message;
         }
@@ -121,8 +121,14 @@ public partial class PCController : MonoBehaviour
 
     private static MutilDeviceLoginReponseResultData StoredLogin()
     {
-        string json = ZFTools.GetLoginD3UserDataJsonStr();
-        return string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<MutilDeviceLoginReponseResultData>(json);
+        try
+        {
+            return JsonConvert.DeserializeObject<MutilDeviceLoginReponseResultData>(ZFTools.GetLoginD3UserDataJsonStr() ?? string.Empty);
+        }
+        catch (Newtonsoft.Json.JsonException)
+        {
+            return null;
+        }
     }
 
     private static LoginParameterData LoginParameter(string licenseCode)
