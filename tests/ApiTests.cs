@@ -188,6 +188,17 @@ public class ApiTests : IDisposable
     }
 
     [Fact]
+    public void TheMenuIsFetchedIntoTheFileTheDesignerBuildsItFrom()
+    {
+        System.IO.File.Delete(PCController.clientMenuPath);
+        PCController.pcController.GetClientMenuData();
+        Assert.True(Player.RunUntil(() => System.IO.File.Exists(PCController.clientMenuPath), 300));
+
+        GetClientMeunMateResponseData menu = LitJson.JsonMapper.ToObject<GetClientMeunMateResponseData>(System.IO.File.ReadAllText(PCController.clientMenuPath));
+        Assert.Contains(menu.Result, m => m.SubMenus.Exists(s => s.ID == 101));
+    }
+
+    [Fact]
     public void ADownloadedModelDecryptsWithTheDesignersKey()
     {
         bool ok;
