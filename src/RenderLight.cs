@@ -955,7 +955,7 @@ public class RenderLight : MonoBehaviour
                         LightDto ceilLight = ShareMethods.createDefaultWindowLight();
                         ceilLight.angleX = 0;
                         ceilLight.productGUID = System.Guid.NewGuid().ToString();
-                        ceilLight.angle = proDto.angle;
+                        ceilLight.angle = (float)proDto.angle;
                         // The light is 1000 smaller than the ceiling in each dimension, so a 2000
                         // × 1800 ceiling gives 1000 × 800.
                         ceilLight.size = (length - 1000) + "_" + (width - 1000);
