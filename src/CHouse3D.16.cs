@@ -129,7 +129,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 			if (roomWallBeginPoint != null && roomWallEndPoint != null) {
 				// getp widens the centre line by 30 into a quad. The midpoints of its two long
 				// edges sit just off each face, and each midpoint is tested against every room.
-				Vector2[] qiang = DrawRoomScript.drawRoomScript.shareMathD.getp (new Vector2 (roomWallBeginPoint.x, roomWallBeginPoint.y), new Vector2 (roomWallEndPoint.x, roomWallEndPoint.y), 30f);
+				Vector2[] qiang = DrawRoomScript.drawRoomScript.shareMathD.getp (new Vector2 ((float)roomWallBeginPoint.x, (float)roomWallBeginPoint.y), new Vector2 ((float)roomWallEndPoint.x, (float)roomWallEndPoint.y), 30f);
 				// Note the cross-over: the midpoint of corners 0-1 decides the mesh B room, and
 				// the midpoint of corners 3-2 decides the mesh A room.
 				Vector2 anPointA = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint (qiang [0], qiang [1]);
@@ -259,7 +259,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 					roomPoint = roomPointDefDic [roomPointGUID];
 				}
 				if (roomPoint != null && roomPoint.DeleteStatus != 1) {
-					pointList.Add (new Vector2 (roomPoint.x, roomPoint.y));
+					pointList.Add (new Vector2 ((float)roomPoint.x, (float)roomPoint.y));
 				}
 			}
 			List<ProductDtos> tempAllPros = new List<ProductDtos>();
@@ -601,17 +601,17 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							if (!isHave) {
-								temp_highest_MF = yaoXian.MarginFloor;
+								temp_highest_MF = (float)yaoXian.MarginFloor;
 								temp_highest_yaoxianid = yaoXian.GUID;
 								isHave = true;
 							} else {
 								if (temp_highest_MF > yaoXian.MarginFloor) {
 									temp_highest_MF_2 = temp_highest_MF;
-									temp_highest_MF = yaoXian.MarginFloor;
+									temp_highest_MF = (float)yaoXian.MarginFloor;
 									yaoxianId = temp_highest_yaoxianid;
 									temp_highest_yaoxianid = yaoXian.GUID;
 								} else {
-									temp_highest_MF_2 = yaoXian.MarginFloor;
+									temp_highest_MF_2 = (float)yaoXian.MarginFloor;
 									yaoxianId = yaoXian.GUID;
 								}
 							}
@@ -627,17 +627,17 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							if (!isHave) {
-								temp_highest_MF = yaoXian.MarginFloor;
+								temp_highest_MF = (float)yaoXian.MarginFloor;
 								temp_highest_yaoxianid = yaoXian.GUID;
 								isHave = true;
 							} else {
 								if (temp_highest_MF > yaoXian.MarginFloor) {
 									temp_highest_MF_2 = temp_highest_MF;
-									temp_highest_MF = yaoXian.MarginFloor;
+									temp_highest_MF = (float)yaoXian.MarginFloor;
 									yaoxianId = temp_highest_yaoxianid;
 									temp_highest_yaoxianid = yaoXian.GUID;
 								} else {
-									temp_highest_MF_2 = yaoXian.MarginFloor;
+									temp_highest_MF_2 = (float)yaoXian.MarginFloor;
 									yaoxianId = yaoXian.GUID;
 								}
 							}
@@ -656,8 +656,8 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 				double tempWallMeshArea_y = 0;
 				double htempWallMeshArea = 0;
 				if (beginPoint != null && endPoint != null) {
-					Vector2 tempBeigneP = new Vector2 (beginPoint.x, beginPoint.y);
-					Vector2 tempEndP = new Vector2 (endPoint.x, endPoint.y);
+					Vector2 tempBeigneP = new Vector2 ((float)beginPoint.x, (float)beginPoint.y);
+					Vector2 tempEndP = new Vector2 ((float)endPoint.x, (float)endPoint.y);
 					// Length and height are scaled by returnProgramData.Scale, and the height also
 					// by ShareMethods.exceptNum. The MarginFloor values are subtracted from this
 					// height without scaling.
@@ -770,7 +770,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								float needdeal_y = 0f;
 								float finalResult_tempArea = 0f;
 								if (temp_highest_MF_2 > 0f && (roomWallWindow.marginFloor + tempHeight) > temp_highest_MF_2) {
-									needdeal = roomWallWindow.marginFloor + tempHeight - temp_highest_MF_2;
+									needdeal = (float)roomWallWindow.marginFloor + tempHeight - temp_highest_MF_2;
 									if (needdeal > 0) {
 										tempWallDoor_Area_top += tempWidth * (needdeal);
 									} else {
@@ -778,7 +778,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 									}
 								}
 								if (temp_highest_MF > 0f && (roomWallWindow.marginFloor + tempHeight) > temp_highest_MF) {
-									needdeal_y = roomWallWindow.marginFloor + tempHeight - temp_highest_MF - needdeal;
+									needdeal_y = (float)roomWallWindow.marginFloor + tempHeight - temp_highest_MF - needdeal;
 									if (needdeal_y > 0) {
 										tempWallDoor_Area_y += tempWidth * (needdeal_y);
 									} else {
@@ -832,7 +832,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								float needdeal_y = 0f;
 								float finalResult_tempArea = 0f;
 								if (temp_highest_MF_2 > 0f && (roomWallHole.marginFloor + tempHeight) > temp_highest_MF_2) {
-									needdeal = roomWallHole.marginFloor + tempHeight - temp_highest_MF_2;
+									needdeal = (float)roomWallHole.marginFloor + tempHeight - temp_highest_MF_2;
 									if (needdeal > 0) {
 										tempWallDoor_Area_top += tempWidth * (needdeal);
 									} else {
@@ -840,7 +840,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 									}
 								}
 								if (temp_highest_MF > 0f && (roomWallHole.marginFloor + tempHeight) > temp_highest_MF) {
-									needdeal_y = roomWallHole.marginFloor + tempHeight - temp_highest_MF - needdeal;
+									needdeal_y = (float)roomWallHole.marginFloor + tempHeight - temp_highest_MF - needdeal;
 									if (needdeal_y > 0) {
 										tempWallDoor_Area_y += tempWidth * (needdeal_y);
 									} else {

@@ -771,11 +771,11 @@ public class RenderImageLightSettingPanel: UIBase
     }
     public void SetLightRotate()
     {
-        XSlider.value = clickLight.angleX;
+        XSlider.value = (float)clickLight.angleX;
         XField.text = clickLight.angleX.ToString();
-        YSlider.value = clickLight.angle;
+        YSlider.value = (float)clickLight.angle;
         YField.text = clickLight.angle.ToString();
-        ZSlider.value = clickLight.angleZ;
+        ZSlider.value = (float)clickLight.angleZ;
         ZField.text = clickLight.angleZ.ToString();
     }
     public void SetChangeLightDto()
