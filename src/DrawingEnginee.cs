@@ -438,8 +438,8 @@ namespace GaiaDrawingEnginee
             return Apply("MovePoint", () =>
             {
                 GaiaPoint p = data.GetPoint(guid);
-                p.X = x;
-                p.Z = z;
+                p.X = (float)x;
+                p.Z = (float)z;
                 return !SelfIntersecting(p.Room);
             });
         }
@@ -457,9 +457,9 @@ namespace GaiaDrawingEnginee
             return Apply("SetWallLength", () =>
             {
                 GaiaWall w = data.GetWall(guid);
-                double k = length / Math.Sqrt(Sq(w.EndingPoint.X - w.StartingPoint.X) + Sq(w.EndingPoint.Z - w.StartingPoint.Z));
-                w.EndingPoint.X = w.StartingPoint.X + (w.EndingPoint.X - w.StartingPoint.X) * k;
-                w.EndingPoint.Z = w.StartingPoint.Z + (w.EndingPoint.Z - w.StartingPoint.Z) * k;
+                double k = length / Math.Sqrt(Sq((double)w.EndingPoint.X - w.StartingPoint.X) + Sq((double)w.EndingPoint.Z - w.StartingPoint.Z));
+                w.EndingPoint.X = (float)(w.StartingPoint.X + ((double)w.EndingPoint.X - w.StartingPoint.X) * k);
+                w.EndingPoint.Z = (float)(w.StartingPoint.Z + ((double)w.EndingPoint.Z - w.StartingPoint.Z) * k);
                 w.isSetted = true;
                 w.displayDistance = (int)Math.Round(length);
                 return !SelfIntersecting(w.Room);

@@ -5,13 +5,13 @@ using UnityEngine;
 namespace GaiaDrawingEnginee
 {
     /// <summary>
-    /// 精确画房间的房间角点。X/Z 为平面坐标（厘米，对应 RoomPointDto 的 x/y）
+    /// 精确画房间的房间角点。X/Z 为平面坐标（厘米，对应 RoomPointDto 的 x/y），计算时按双精度进行
     /// </summary>
     public class GaiaPoint
     {
         public string GUID;
-        public double X;
-        public double Z;
+        public float X;
+        public float Z;
 
         /// <summary>所属房间</summary>
         [JsonIgnore]
@@ -24,18 +24,18 @@ namespace GaiaDrawingEnginee
 
         public GaiaPoint(double x, double z) : this()
         {
-            X = x;
-            Z = z;
+            X = (float)x;
+            Z = (float)z;
         }
 
         public Vector3 ToVector3()
         {
-            return new Vector3((float)X, 0, (float)Z);
+            return new Vector3(X, 0, Z);
         }
 
         public Vector2 ToVector2()
         {
-            return new Vector2((float)X, (float)Z);
+            return new Vector2(X, Z);
         }
 
         //房间中以此点为终点的墙

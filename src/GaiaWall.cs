@@ -79,7 +79,7 @@ namespace GaiaDrawingEnginee
             {
                 return 0;
             }
-            double dx = EndingPoint.X - StartingPoint.X, dz = EndingPoint.Z - StartingPoint.Z;
+            double dx = (double)EndingPoint.X - StartingPoint.X, dz = (double)EndingPoint.Z - StartingPoint.Z;
             double chord = Math.Sqrt(dx * dx + dz * dz);
             if (!isArcWall || Math.Abs(ArcHeight) < 1e-6)
             {
@@ -182,7 +182,7 @@ namespace GaiaDrawingEnginee
         //沿墙从起点走 offset 的点
         internal Vector2 PointAt(double offset)
         {
-            double dx = EndingPoint.X - StartingPoint.X, dz = EndingPoint.Z - StartingPoint.Z;
+            double dx = (double)EndingPoint.X - StartingPoint.X, dz = (double)EndingPoint.Z - StartingPoint.Z;
             double len = Math.Sqrt(dx * dx + dz * dz);
             double k = len < 1e-9 ? 0 : offset / len;
             return new Vector2((float)(StartingPoint.X + dx * k), (float)(StartingPoint.Z + dz * k));
@@ -190,11 +190,11 @@ namespace GaiaDrawingEnginee
 
         void ArcGeometry(out double cx, out double cz, out double r, out double a0, out double sweep)
         {
-            double dx = EndingPoint.X - StartingPoint.X, dz = EndingPoint.Z - StartingPoint.Z;
+            double dx = (double)EndingPoint.X - StartingPoint.X, dz = (double)EndingPoint.Z - StartingPoint.Z;
             double c = Math.Sqrt(dx * dx + dz * dz);
             double h = ArcHeight;
             r = (c * c / 4 + h * h) / (2 * Math.Abs(h));
-            double mx = (StartingPoint.X + EndingPoint.X) / 2, mz = (StartingPoint.Z + EndingPoint.Z) / 2;
+            double mx = ((double)StartingPoint.X + EndingPoint.X) / 2, mz = ((double)StartingPoint.Z + EndingPoint.Z) / 2;
             double nx = -dz / c, nz = dx / c;
             //圆心在弧的另一侧，距弦中点 r - |h|
             double sign = h > 0 ? -1 : 1;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DORBERIX;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 using UnityEngine;
@@ -97,34 +96,27 @@ public class DrawingTests
         Assert.Equal(saved, restored.ToString());
     }
 
+    // The plan's points and walls go into the planar graph the way the room detection hands them over.
     [Fact]
-    public void AWallDrawnAcrossARoomDividesItIntoTwoRooms()
+    public void AWallAcrossARoomDividesItIntoTwoRoomsAndADanglingWallClosesNothing()
     {
-        AthenaHouseLayoutSolution.current = new AthenaHouseLayoutSolution();
-        DrawRoom.ClearLastPoint();
-        bool isNew;
-        foreach (Vector2 v in new[] { new Vector2(0, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(0, 300), new Vector2(1, 2) })
-        {
-            AthenaPoint p = FromPointToDo.addAthenaPoints(v.x, v.y, out isNew);
-            DrawRoom.CreateWall(p, out isNew);
-            DrawRoom.RecordLastPoint(p);
-        }
-        DrawRoom.RecordLastPoint(FromPointToDo.addAthenaPoints(200, -50, out isNew));
-        DrawRect.WallToWall(DrawRoom.CreateWall(FromPointToDo.addAthenaPoints(200, 350, out isNew), out isNew));
-
-        List<AthenaPoint> points = AthenaHouseLayoutSolution.current.Points;
+        Vector2[] points = { new Vector2(0, 0), new Vector2(200, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(200, 300), new Vector2(0, 300), new Vector2(300, 150) };
+        int[,] walls = { { 0, 1 }, { 1, 2 }, { 2, 3 }, { 3, 4 }, { 4, 5 }, { 5, 0 }, { 1, 4 }, { 3, 6 } };
         PlannarGraph graph = new PlannarGraph();
-        foreach (AthenaPoint p in points)
+        foreach (Vector2 p in points)
         {
-            graph.addVertex(p.X, p.Z);
+            graph.addVertex(p.x, p.y);
         }
-        foreach (AthenaWall w in AthenaHouseLayoutSolution.current.Walls)
+        for (int i = 0; i < walls.GetLength(0); i++)
         {
-            graph.addEdge(points.IndexOf(w.StartingPointData), points.IndexOf(w.EndingPointData));
+            graph.addEdge(walls[i, 0], walls[i, 1]);
         }
         graph.embedding();
+
         MathD math = new MathD();
-        List<float> areas = graph.subGraphSet.SelectMany(s => s.faces).Select(f => math.PolygonArea(f.Select(i => points[i].toVector2()).ToArray())).ToList();
-        Assert.Equal(new[] { 60000f, 60000f }, areas);
+        List<List<int>> faces = graph.subGraphSet.SelectMany(s => s.faces).ToList();
+        Assert.Equal(new[] { 60000.0, 60000.0 }, faces.Select(f => (double)math.PolygonArea(f.Select(i => points[i]).ToArray())));
+        Assert.All(faces, f => Assert.False(math.JudgeClockwise(f.Select(i => points[i]).ToList())));
+        Assert.DoesNotContain(faces, f => f.Contains(6));
     }
 }
