@@ -56,7 +56,8 @@ namespace DORBERIX
             AthenaWall wall = WallUnderPoint(point);
             if (wall != null)
             {
-                point.SetPointByXY(ProjectOnWall(wall, point.toVector2()).x, ProjectOnWall(wall, point.toVector2()).y);
+                Vector2 onWall = ProjectOnWall(wall, point.toVector2());
+                point.SetPointByXY(onWall.x, onWall.y);
                 wall.SplitWallByPoint(point);
             }
         }
