@@ -63,8 +63,8 @@ namespace DORBERIX
         }
 
         /// <summary>
-        /// 在 (x, y) 取点：附近已有点则返回该点（isNewPoint 为 false），否则新建点加入户型，
-        /// 落在墙中间时拆开该墙
+        /// 在 (x, y) 取点：附近已有点则返回该点（isNewPoint 为 false），否则新建点加入户型。
+        /// 落在墙中间的新点由之后的 WallToWall / fusePoint 把墙拆开
         /// </summary>
         public static AthenaPoint addAthenaPoints(float x, float y, out bool isNewPoint)
         {
@@ -77,11 +77,6 @@ namespace DORBERIX
             isNewPoint = true;
             AthenaPoint point = AthenaPoint.CreatePoint(new Vector3(x, 0, y));
             Points.Add(point);
-            AthenaWall wall = WallUnderPoint(point);
-            if (wall != null)
-            {
-                wall.SplitWallByPoint(point);
-            }
             return point;
         }
 
