@@ -16,12 +16,13 @@ public class PlayerCollection { }
 [Collection("Player")]
 public class StartTests
 {
-    // A fresh player with no stored login (its own persistent data folder), with the scene loaded through the player's builders.
+    // A fresh player with no stored login (an empty persistent data folder), with the scene loaded through the player's builders.
     static void Load(string scene)
     {
-        string data = Path.Combine(Path.GetTempPath(), "houselayout-start-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-start-tests");
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
         Scenes.Register();
         Player.LoadScene(scene);
