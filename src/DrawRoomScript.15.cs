@@ -293,7 +293,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // The floor mesh is rebuilt to the image's width and height before the
                             // texture download is started, so the callback fills a mesh of the
                             // right size.
-                            ShareMethods.Refresh2DFloorMesh(gameObj, parms.Width, parms.Height);
+                            ShareMethods.Refresh2DFloorMesh(gameObj, (float)parms.Width, (float)parms.Height);
                             UserCustomImage cusImages = CSencesController.Instance.fnGetUserCustomImageLocal(parms.ImageGUID);
                             DownloadManage.downloadManage.downloadCustomTestureAsset2(cusImages.DownloadUrl, new DownloadManage.DownLoadCustomTextureCallBack(CHouse3D_DragObject.current.DownLoadCustomTextureCallBack), floorGObj);
                         }
@@ -615,7 +615,7 @@ public partial class DrawRoomScript : MonoBehaviour
         GlobalObject.facsimileTexture.transform.localEulerAngles = new Vector3(0, 0, (float)ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.angle);
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("facsimileImageFilePath2 end");
     }
-    public void facsimileChooseProportion(string scale , float proportionNum)
+    public void facsimileChooseProportion(string scale , float proportionNum = 0)
     {
 
         ShareMethods.shareMethods.AddLogStrMessage("facsimileChooseProportion start");
