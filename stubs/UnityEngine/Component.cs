@@ -75,7 +75,7 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        internal bool m_Awoken, m_Started, m_OnEnableCalled, m_Deferred, m_DestroyCalled;
+        internal bool m_Awoken, m_Started, m_OnEnableCalled, m_Deferred, m_DestroyCalled, m_Blank;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
         public bool useGUILayout { get; set; }

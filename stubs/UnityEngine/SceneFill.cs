@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         internal static class SceneFill
         {
+            // A field gets the scene's instance of its type where the scene itself holds one (a blank made for another
+            // field does not count: each such field had its own object in the prefab).
             // Engine types a scene holds once and shares (a field of such a type gets the scene's instance).
             static readonly HashSet<string> s_Shared = new HashSet<string> { "UnityEngine.Camera", "UnityEngine.Light", "UnityEngine.Canvas", "UnityEngine.EventSystems.EventSystem" };
             static readonly Dictionary<string, string> s_Preferred = new Dictionary<string, string> { { "Renderer", "MeshRenderer" }, { "Collider", "BoxCollider" }, { "Graphic", "Image" }, { "MaskableGraphic", "Image" }, { "Selectable", "Button" }, { "Texture", "Texture2D" } };
@@ -79,7 +81,9 @@ namespace UnityEngine
                     if (concrete == null) return null;
                     GameObject child = BlankChild(owner.transform, name);
                     if (IsUIType(concrete)) ToRectTransform(child);
-                    return AddComponent(child, concrete, true);
+                    Component blank = AddComponent(child, concrete, true);
+                    blank.m_Blank = true;
+                    return blank;
                 }
                 return StandIn.Blanks.Create(ft, name);
             }
@@ -91,7 +95,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in LiveGameObjects())
                     foreach (Component c in go.m_Components)
-                        if (ft.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+                        if (ft.IsInstanceOfType(c) && !c.m_Destroyed && !c.m_Blank) return c;
                 return null;
             }
 
