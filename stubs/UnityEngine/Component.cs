@@ -8,6 +8,7 @@ namespace UnityEngine
     public partial class Component : Object
     {
         internal GameObject m_GameObject;
+        internal bool m_Blank;
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject != null ? m_GameObject.m_Transform : null; } }
@@ -75,7 +76,7 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        internal bool m_Awoken, m_Started, m_OnEnableCalled, m_Deferred, m_DestroyCalled, m_Blank;
+        internal bool m_Awoken, m_Started, m_OnEnableCalled, m_Deferred, m_DestroyCalled;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
         public bool useGUILayout { get; set; }
