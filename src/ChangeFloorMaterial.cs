@@ -5,7 +5,7 @@ using GaiaDrawingEnginee;
 /// Chooses the default floor material and texture size by the user's company range and the room
 /// type, and reads a stored size back.
 /// </summary>
-public class ChangeFloorMaterial
+public static class ChangeFloorMaterial
 {
     public static void changeFloorMaterial(GameObject floorGObj, GaiaRoom gaiaRoom)
     {
@@ -161,7 +161,7 @@ public class ChangeFloorMaterial
     /// Chooses the plain floor material by range only, with no room data. A 2D floor also gets the
     /// RotateUVs shader; Shader.Find returns null if that shader is not in the build.
     /// </summary>
-    public static void changeFloorMaterial(GameObject floorGObj, bool is2DFloor)
+    public static void changeFloorMaterial(this GameObject floorGObj, bool is2DFloor)
     {
         if (floorGObj == null)
         {
