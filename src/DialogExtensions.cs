@@ -32,6 +32,7 @@ public static class DialogExtensions
 
     public static void ShortToast(this MonoBehaviour self, string text)
     {
-        ZFTools.AlertTips(text, 1.5f);
+        if (AlertGlobalTipPanel.Instance != null)
+            AlertGlobalTipPanel.Instance.ShowTipsMessgae(text, 1.5f);
     }
 }
