@@ -8,6 +8,7 @@ namespace UnityEngine
     public partial class Component : Object
     {
         internal GameObject m_GameObject;
+        internal bool m_Blank;
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject != null ? m_GameObject.m_Transform : null; } }
