@@ -58,7 +58,7 @@ public partial class CHouse3D : MonoBehaviour {
 					float shiJieMaxY = 0;
 					// In home mode the bounds cover every undeleted point of the whole plan.
 					// Otherwise they cover only the current room's points.
-					if (DrawRoomScript.drawRoomScript.AppCurrentMode == Common_Power.AppMode.HomeMode) {
+					if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode) {
 						for (int j = 0; j < ShareMethods.currentProgramData.PointList.Count; j++) {
 							if (ShareMethods.currentProgramData.PointList[j] == null
 								|| ShareMethods.currentProgramData.PointList[j].DeleteStatus == 1)
