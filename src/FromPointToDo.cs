@@ -56,14 +56,15 @@ namespace DORBERIX
             AthenaWall wall = WallUnderPoint(point);
             if (wall != null)
             {
-                point.SetPointByXY(ProjectOnWall(wall, point.toVector2()).x, ProjectOnWall(wall, point.toVector2()).y);
+                Vector2 onWall = ProjectOnWall(wall, point.toVector2());
+                point.SetPointByXY(onWall.x, onWall.y);
                 wall.SplitWallByPoint(point);
             }
         }
 
         /// <summary>
-        /// 在 (x, y) 取点：附近已有点则返回该点（isNewPoint 为 false），否则新建点加入户型，
-        /// 落在墙中间时拆开该墙
+        /// 在 (x, y) 取点：附近已有点则返回该点（isNewPoint 为 false），否则新建点加入户型。
+        /// 落在墙中间的新点由之后的 WallToWall / fusePoint 把墙拆开
         /// </summary>
         public static AthenaPoint addAthenaPoints(float x, float y, out bool isNewPoint)
         {
@@ -76,11 +77,6 @@ namespace DORBERIX
             isNewPoint = true;
             AthenaPoint point = AthenaPoint.CreatePoint(new Vector3(x, 0, y));
             Points.Add(point);
-            AthenaWall wall = WallUnderPoint(point);
-            if (wall != null)
-            {
-                wall.SplitWallByPoint(point);
-            }
             return point;
         }
 
