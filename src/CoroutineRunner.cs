@@ -27,4 +27,15 @@ public class CoroutineRunner : MonoBehaviour
     {
         return StartCoroutine(routine);
     }
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        instance = this;
+    }
+
 }

@@ -8,14 +8,31 @@ using UnityEngine;
 /// group with each product's picture, and the totals. Text uses the PDF reader's built-in Chinese
 /// font (STSong-Light, UniGB-UCS2-H), so no font is embedded.
 /// </summary>
-public class GeneratingPdf
+public class GeneratingPdf : MonoBehaviour
 {
     static GeneratingPdf instance;
     const float PageW = 595f, PageH = 842f, Margin = 40f, RowH = 44f;
 
     public static GeneratingPdf Instance
     {
-        get { return instance ?? (instance = new GeneratingPdf()); }
+        get
+        {
+            if (instance == null)
+            {
+                GameObject go = new GameObject("GeneratingPdf");
+                instance = go.AddComponent<GeneratingPdf>();
+                DontDestroyOnLoad(go);
+            }
+            return instance;
+        }
+    }
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
     }
 
     class Page

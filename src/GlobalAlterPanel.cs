@@ -36,6 +36,7 @@ public class GlobalAlterPanel : MonoBehaviour
     void Awake()
     {
         instance = this;
+        gameObject.SetActive(false);
         cancelBtn.onClick.AddListener(() => Answer(false));
         closeBtn.onClick.AddListener(() => Answer(false));
         sureBtn.onClick.AddListener(() => Answer(true));

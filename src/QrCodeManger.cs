@@ -32,6 +32,8 @@ public class QrCodeManger : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
+        gameObject.SetActive(false);
         closeBtn.onClick.AddListener(() => gameObject.SetActive(false));
     }
 

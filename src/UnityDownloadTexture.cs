@@ -80,4 +80,15 @@ public class UnityDownloadTexture : MonoBehaviour
             }
         }
     }
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        instance = this;
+    }
+
 }

@@ -52,4 +52,15 @@ public class Updater : MonoBehaviour
             }
         }
     }
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        instance = this;
+    }
+
 }

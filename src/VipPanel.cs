@@ -32,6 +32,7 @@ public class VipPanel : MonoBehaviour
     void Awake()
     {
         instance = this;
+        gameObject.SetActive(false);
         buyBtn.onClick.AddListener(() =>
         {
             Action back = closeCallBack;
