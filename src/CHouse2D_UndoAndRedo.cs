@@ -445,7 +445,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     /// <param name="changeWalls"></param>
     public void drawHouseV2InsertUndoAndRedo(UndoOrRedoType type,
        List<RoomPointDto> changePoints,
-       List<RoomWallDto> changeWalls, string athenaJson, string lastPointGUID)
+       List<RoomWallDto> changeWalls, string athenaJson, string lastPointGUID = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("drawHouseV2InsertUndoAndRedo type = " + type, false);
         ShareMethods.shareMethods.writeCurHouseLayoutData();
@@ -517,28 +517,28 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     /// </summary>
     /// <param name="type"></param>
     public void InsertUndoAndRedo(UndoOrRedoType type,
-       RoomPointDto lastPointDto,
-       RoomWallDto wallDto,
-       RoomDto roomDto,
-       RoomProductDto productDto,
-       RoomWallDoorDto doorDto,
-       RoomWallWindowDto winDto,
-       RoomWallHoleDto holeDto,
-       List<RoomPointDto> addPoints,
-       List<RoomPointDto> delPoints,
-       List<RoomWallDto> addWalls,
-       List<RoomWallDto> delWalls,
-       List<RoomProductDto> delProducts,
-       RoomPointDto currentPointDto,
-       RoomWallDto currentWallDto,
-       List<RoomProductDto> onCurrentProducts,
-       List<RoomDto> currentRooms,
-       List<GameObject> delPointGObjs,
-       List<GameObject> delWallGObjs,
-       RoomProductDto beddingProDto,
-       HouseGroupProduct cGroupPro,
-       HouseProAround cAroundPro,
-       List<HouseGroupProduct> cGroupList)
+       RoomPointDto lastPointDto = null,
+       RoomWallDto wallDto = null,
+       RoomDto roomDto = null,
+       RoomProductDto productDto = null,
+       RoomWallDoorDto doorDto = null,
+       RoomWallWindowDto winDto = null,
+       RoomWallHoleDto holeDto = null,
+       List<RoomPointDto> addPoints = null,
+       List<RoomPointDto> delPoints = null,
+       List<RoomWallDto> addWalls = null,
+       List<RoomWallDto> delWalls = null,
+       List<RoomProductDto> delProducts = null,
+       RoomPointDto currentPointDto = null,
+       RoomWallDto currentWallDto = null,
+       List<RoomProductDto> onCurrentProducts = null,
+       List<RoomDto> currentRooms = null,
+       List<GameObject> delPointGObjs = null,
+       List<GameObject> delWallGObjs = null,
+       RoomProductDto beddingProDto = null,
+       HouseGroupProduct cGroupPro = null,
+       HouseProAround cAroundPro = null,
+       List<HouseGroupProduct> cGroupList = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("InsertUndoAndRedo type = " + type, false);
         ShareMethods.shareMethods.writeCurHouseLayoutData();

@@ -374,7 +374,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// <param name="_Obj">Object.</param>
     /// <param name="isInsertUndoAndRedo">If set to <c>true</c> is insert undo and redo.</param>
     /// <param name="Is3D">If set to <c>true</c> is 3D.</param>
-    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo, bool Is3D)
+    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo = true, bool Is3D = false)
     {
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteFurniture start Is3D =" + Is3D,false);
@@ -458,7 +458,7 @@ public partial class ChangeProduct : MonoBehaviour
 
                 if (isInsertUndoAndRedo)
                 {
-                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, curProPDto: curDeleteProductTemp);
+                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, proDto: curDeleteProductTemp);
                 }
             }
             else
@@ -490,7 +490,7 @@ public partial class ChangeProduct : MonoBehaviour
                 // operation above.
                 if( isInsertUndoAndRedo&& !Is3D)
                 {
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteFurniture, curProductDto: curDeleteProductTemp);
+                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteFurniture, productDto: curDeleteProductTemp);
                 }
                     ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin _2dObj != null 2", false);
              

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using XQY = DORBERIX;
 using Dest.Math;
 using Newtonsoft.Json;
 using LitJson;
@@ -1525,7 +1526,7 @@ public class DrawHouseImage : MonoBehaviour
         DrawRoomScript.drawRoomScript.set2DPointScale(null, _dragPointObj);
     }
 
-    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition)
+    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition = true)
     {
         GameObject _dragPointObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.points, pointObj.gUID);
 
@@ -2088,7 +2089,7 @@ public class DrawHouseImage : MonoBehaviour
         else
         {
             bool _needShowT = true;
-            if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.OutWall)
+            if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.ExteriorWall)
             {
                 if (isClockwise)
                 {
