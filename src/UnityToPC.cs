@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using LitJson;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -130,10 +129,10 @@ public class UnityToPC : MonoBehaviour
     //双击处重叠多个家具：PC 取最上面的一个
     public void _UserHouseDoubleClickProsMessage2D(string json)
     {
-        List<DoubleClickRoomProData> list = JsonMapper.ToObject<List<DoubleClickRoomProData>>(json);
-        if (list != null && list.Count > 0)
+        JArray list = JArray.Parse(json);
+        if (list.Count > 0)
         {
-            CUserInterface.userInterface.fnSelectDoubleClickFurGUIDToU3D(list[0].RoomProGUID);
+            CUserInterface.userInterface.fnSelectDoubleClickFurGUIDToU3D((string)list[0]["RoomProGUID"]);
         }
     }
 
@@ -268,7 +267,6 @@ public class UnityToPC : MonoBehaviour
     public void _return2D3DCancleFinsih()
     {
         ShowPlanBar();
-        ZFTools.CloseLoadingPanel();
     }
 
     /// <summary>
