@@ -58,16 +58,24 @@ public class UnityToPC : MonoBehaviour
     }
 
     /// <summary>
-    /// The homeowner saves with YeZhuSolutionPanel; others with SaveWithEditPanel from the 3D menu
+    /// The top bar saves a plan already on the server at once, under its loading panel. Otherwise
+    /// the homeowner saves with YeZhuSolutionPanel; others with SaveWithEditPanel from the 3D menu
     /// (saveStatus 1) and with SaveClientSolutionPanel from the top bar or for a new plan.
     /// </summary>
     private void OpenSavePanel(string json, bool newPlan)
     {
+        bool topBar = isSaveData;
+        isSaveData = false;
+        HouseLayoutSolutionDto dto = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(json);
+        if (topBar && !newPlan && dto.id > 0)
+        {
+            PCController.pcController.saveHouseLayoutSolution(dto, ZFTools.GetCurSelectClientDataJsonStr(), null);
+            return;
+        }
         // The top bar's loading and disabled save buttons give way to the panel, whose save opens
         // the loading again.
-        if (isSaveData)
+        if (topBar)
         {
-            isSaveData = false;
             ZFTools.CloseLoadingPanel();
             UIBaseManger.GetWindow<TopOpratePanel>().setSaveBtnStatus(true);
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using HouseLayoutPlayer;
 using LitJson;
@@ -42,20 +41,17 @@ public class UnityToPCTests : IDisposable
     }
 
     [Fact]
-    public void TheSaveDataOfThe3DMenuOpensTheEditSavePanelAndReleasesTheTopBar()
+    public void TheSaveDataOfThe3DMenuOpensTheEditSavePanel()
     {
+        // An office account saves from the 3D menu, as RightBottom3DPanel's save button sets it.
         ZFTools.SetCutomerIdentity((int)CustomerIdentity.Office);
         PCController.saveStatus = 1;
-        UnityToPC.isSaveData = true;
-        UIBaseManger.GetWindow<TopOpratePanel>().setSaveBtnStatus(false);
-        HouseLayoutSolutionDto solution = new HouseLayoutSolutionDto { name = "王先生的客厅", solutionTextures = new List<D3ProductScreenshotRelationshipDto>() };
+        HouseLayoutSolutionDto solution = new HouseLayoutSolutionDto { id = 12, gUID = Guid.NewGuid().ToString(), name = "王先生的客厅" };
         CUserInterface.fnUserHouseSaveToDataBasetoIOS(JsonConvert.SerializeObject(solution));
 
         SaveWithEditPanel panel = UIBaseManger.GetWindow<SaveWithEditPanel>();
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal("王先生的客厅", panel.NameField.text);
-        Assert.False(UnityToPC.isSaveData);
-        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.interactable);
     }
 
     [Fact]
