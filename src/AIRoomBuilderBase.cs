@@ -311,7 +311,10 @@ public abstract class AIRoomBuilderBase
         pro.OnProductGUIDList = new List<string>();
         pro.GroupGUID = string.Empty;
         pro.DeleteStatus = 0;
-        pro.categoryID = product.CategoryID;
+        if (product.CategoryID > 0)
+        {
+            pro.categoryID = product.CategoryID;
+        }
         pro.isMiniVersion = product.isMiniVersion;
         pro.ProductFloor = new ProductFloorDto();
         pro.zhuZiYaoXianList = new List<YaoXianDto>();
@@ -385,8 +388,9 @@ public abstract class AIRoomBuilderBase
             }
             float l, w;
             ProductSize(def, out l, out w);
-            // 饰品：占地不到主产品的四分之一
-            if (l * w <= 0 || l * w * 4 > ml * mw)
+            // 饰品：饰品类别的产品，或占地不到主产品四分之一的小件
+            bool isShiPin = DrawRoomScript.drawRoomScript.floorShiPinCategorys.Contains(def.categoryID.ToString());
+            if (l * w <= 0 || (!isShiPin && l * w * 4 > ml * mw))
             {
                 continue;
             }

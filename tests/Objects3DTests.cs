@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using HouseLayoutPlayer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The rules the 3D designer's objects and the AI room rest on, in the designer scene the player builds.
+[Collection("Player")]
+public class Objects3DTests
+{
+    static void LoadDesigner()
+    {
+        Player.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-objects3d-tests");
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+        Player.EchoLog = false;
+        Scenes.Register();
+        Player.LoadScene("Scene_HouseLayout");
+        Player.RunFrames(2);
+    }
+
+    // A w x h room (cm) with corners from (ox, oy): a door on its left wall 60 from the bottom corner, a window in the middle of its top wall.
+    static HouseLayoutSolutionDto House(string id, float w, float h, float ox, float oy, out RoomDto room)
+    {
+        HouseLayoutSolutionDto house = new HouseLayoutSolutionDto();
+        house.ProviderVersion = 1;
+        house.houseHeight = 2.8;
+        Vector2[] corners = { new Vector2(ox, oy), new Vector2(ox + w, oy), new Vector2(ox + w, oy + h), new Vector2(ox, oy + h) };
+        room = new RoomDto { gUID = id, romeTypeCode = "115" };
+        for (int i = 0; i < 4; i++)
+        {
+            house.PointList.Add(new RoomPointDto { gUID = id + "-p" + i, x = corners[i].x, y = corners[i].y });
+            room.PointGUIDList.Add(id + "-p" + i);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            RoomWallDto wall = new RoomWallDto { gUID = id + "-w" + i, BeginPointGUID = id + "-p" + i, EndPointGUID = id + "-p" + ((i + 1) % 4), thickness = 24 };
+            house.WallList.Add(wall);
+            room.WallGUIDList.Add(wall.gUID);
+        }
+        house.WallList[3].WallDoorList.Add(new RoomWallDoorDto { gUID = id + "-door", wallGUID = id + "-w3", distanceFromStart = h - 60, realSize = "900_240_2100" });
+        house.WallList[2].WallWindowList.Add(new RoomWallWindowDto { gUID = id + "-win", wallGUID = id + "-w2", distanceFromStart = w / 2, realSize = "1500_240_1500", marginFloor = 90 });
+        house.RoomList.Add(room);
+        return house;
+    }
+
+    static RoomProductDto Product(string guid, string id, int category, string size, float x, float y, float angle, string on = "")
+    {
+        return new RoomProductDto { gUID = guid, RoomDtoGuid = "tpl", productID = id, categoryID = category, realSize = size, coordinate = x + "_" + y, angle = angle, UpProductGUID = on };
+    }
+
+    // A product's footprint corners (cm), its length along its angle.
+    static Vector2[] Footprint(RoomProductDto p)
+    {
+        string[] c = p.coordinate.Split('_'), s = p.realSize.Split('_');
+        Vector2 center = new Vector2(float.Parse(c[0]), float.Parse(c[1]));
+        float r = (float)p.angle * Mathf.Deg2Rad;
+        Vector2 hx = new Vector2(Mathf.Cos(r), Mathf.Sin(r)) * float.Parse(s[0]) / 20f;
+        Vector2 hy = new Vector2(-Mathf.Sin(r), Mathf.Cos(r)) * float.Parse(s[1]) / 20f;
+        return new[] { center - hx - hy, center + hx - hy, center + hx + hy, center - hx + hy };
+    }
+
+    [Fact]
+    public void ADoorModelStandsOnItsWallAtItsDistanceAndRealSize()
+    {
+        LoadDesigner();
+        GameObject door3D = new GameObject("door_3D");
+        // The model as the bundle holds it: 800 wide, 2000 high, standing on its origin.
+        GameObject model = new GameObject("model");
+        model.transform.parent = door3D.transform;
+        Mesh mesh = new Mesh();
+        mesh.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) == 0 ? -0.4f : 0.4f, (i & 2) == 0 ? 0f : 2f, (i & 4) == 0 ? -0.12f : 0.12f)).ToArray();
+        mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6 };
+        mesh.RecalculateBounds();
+        model.AddComponent<MeshFilter>().mesh = mesh;
+        model.AddComponent<MeshRenderer>();
+        RoomWallDoorDto door = new RoomWallDoorDto { gUID = "d", wallGUID = "w", distanceFromStart = 150, realSize = "900_240_2100", originalSize = "800_240_2000", FlipStatus = "00" };
+
+        Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(door3D, door, (int)ProductPointEnum.门, new RoomPointDto { gUID = "a", x = 0, y = 300 }, new RoomPointDto { gUID = "b", x = 0, y = 0 }, null);
+
+        Bounds b = model.GetComponent<Renderer>().bounds;
+        Assert.Equal(0f, b.center.x, 3);
+        Assert.Equal(1.5f, b.center.z, 3);
+        Assert.Equal(0.9f, b.size.z, 3);
+        Assert.Equal(2.1f, b.size.y, 3);
+        Assert.Equal(0f, b.min.y, 3);
+    }
+
+    [Fact]
+    public void ASkirtingLineRunsAlongTheRoomSideOfTheWallAndBreaksAtTheDoor()
+    {
+        LoadDesigner();
+        RoomDto room;
+        HouseLayoutSolutionDto house = House("r", 400, 300, 0, 0, out room);
+        RoomWallDto wall = house.WallList[0];
+        wall.WallDoorList.Add(new RoomWallDoorDto { gUID = "door1", wallGUID = wall.gUID, distanceFromStart = 150, realSize = "900_240_2100" });
+        ShareMethods.currentProgramData = house;
+        // The wall's 3D faces: A outside (y < 0), B facing the room; corners top-start, top-end, bottom-end, bottom-start.
+        GameObject wall3D = new GameObject(wall.gUID);
+        GameObject faceB = new GameObject("WallMesh_B");
+        faceB.tag = "Wall";
+        faceB.transform.parent = wall3D.transform;
+        GameObject faceA = new GameObject("WallMesh_A");
+        faceA.transform.parent = wall3D.transform;
+        faceA.AddComponent<WallMeshInfo>().points.AddRange(new[] { new Vector3(4, 2.8f, -0.12f), new Vector3(0, 2.8f, -0.12f), new Vector3(0, 0, -0.12f), new Vector3(4, 0, -0.12f) });
+        faceB.AddComponent<WallMeshInfo>().points.AddRange(new[] { new Vector3(0, 2.8f, 0.12f), new Vector3(4, 2.8f, 0.12f), new Vector3(4, 0, 0.12f), new Vector3(0, 0, 0.12f) });
+
+        GameObject line;
+        CHouse3D_DragObject.current.CreateTiJiaoXianGObj(wall, wall.gUID + "_b", faceB, null, 10, out line, true);
+
+        Assert.Equal(wall.gUID + "_b_tijiaoxian", line.name);
+        Assert.Same(GlobalObject.tijiaoxianParent.transform, line.transform.parent);
+        Vector3[] vs = line.GetComponent<MeshFilter>().mesh.vertices.Select(v => line.transform.TransformPoint(v)).ToArray();
+        Assert.True(vs.All(v => v.z >= 0.119f && v.y >= -0.001f && v.y <= 0.101f));
+        Assert.DoesNotContain(vs, v => v.x > 1.06f && v.x < 1.94f);
+        Assert.Equal(0.31, wall.WallMeshBTiJiaoXianArea, 2);
+    }
+
+    [Fact]
+    public void AnAISchemeLaidOutInAChildrensRoomPlacesItsProductsInsideTheRoomWithoutOverlaps()
+    {
+        LoadDesigner();
+        RoomDto tplRoom, room;
+        HouseLayoutSolutionDto scheme = House("tpl", 450, 350, 1000, 1000, out tplRoom);
+        scheme.RoomProductDtoList.Add(Product("bed", "1", 1160, "2000_1200_500", 1060, 1100, 90));
+        scheme.RoomProductDtoList.Add(Product("desk", "2", 1175, "1000_500_750", 1300, 1025, 180));
+        scheme.RoomProductDtoList.Add(Product("chair", "3", 1180, "450_450_900", 1300, 1070, 0));
+        scheme.RoomProductDtoList.Add(Product("wardrobe", "4", 1170, "1200_600_2200", 1420, 1200, 270));
+        scheme.RoomProductDtoList.Add(Product("lamp", "5", 9001, "200_200_400", 1320, 1025, 180, "desk"));
+        HouseLayoutSolutionDto house = House("cur", 400, 300, 0, 0, out room);
+        ShareMethods.currentProgramData = house;
+        List<Products> products = new[] { "1", "2", "3", "4", "5" }.Select(id => new Products { ID = id }).ToList();
+        List<string> placedIDs = new List<string>();
+
+        AiRoomBuliderFactory.getBuilder(scheme, "tpl", room, products, placedIDs).Builder();
+
+        List<RoomProductDto> placed = house.RoomProductDtoList.Where(p => p.RoomDtoGuid == room.gUID).ToList();
+        Assert.Equal(new[] { "1", "2", "3", "4", "5" }, placed.Select(p => p.productID).OrderBy(x => x));
+        Assert.Equal(placedIDs.OrderBy(x => x), placed.Select(p => p.productID).OrderBy(x => x));
+        MathD math = new MathD();
+        List<Vector2> outline = new List<Vector2> { new Vector2(0, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(0, 300) };
+        foreach (RoomProductDto p in placed)
+        {
+            Vector2[] f = Footprint(p);
+            Vector2 center = (f[0] + f[2]) / 2;
+            Assert.All(f, q => Assert.False(math.TriangleInPolygonOuterOther(outline, q + (center - q) * 0.01f), p.productID + " sticks out of the room"));
+        }
+        List<RoomProductDto> floor = placed.Where(p => string.IsNullOrEmpty(p.UpProductGUID)).ToList();
+        for (int i = 0; i < floor.Count; i++)
+            for (int j = i + 1; j < floor.Count; j++)
+            {
+                Rect a = Bounds2D(Footprint(floor[i])), b = Bounds2D(Footprint(floor[j]));
+                Assert.False(a.Overlaps(b), floor[i].productID + " overlaps " + floor[j].productID);
+            }
+        Assert.Equal(placed.Single(p => p.productID == "2").gUID, placed.Single(p => p.productID == "5").UpProductGUID);
+    }
+
+    // Axis-aligned products only: their footprint rectangle shrunk by 1 cm so that touching sides do not count.
+    static Rect Bounds2D(Vector2[] f)
+    {
+        float xMin = f.Min(v => v.x), xMax = f.Max(v => v.x), yMin = f.Min(v => v.y), yMax = f.Max(v => v.y);
+        return Rect.MinMaxRect(xMin + 1, yMin + 1, xMax - 1, yMax - 1);
+    }
+}
