@@ -50,25 +50,34 @@ public class CHouse3D_DragObject : MonoBehaviour
     void Awake()
     {
         current = this;
-        if (gaLoadingBoxWinAndDoor != null)
+        if (gaLoadingBoxWinAndDoor == null)
         {
-            MeshFilter mf = gaLoadingBoxWinAndDoor.GetComponent<MeshFilter>();
-            if (mf == null)
-            {
-                mf = gaLoadingBoxWinAndDoor.AddComponent<MeshFilter>();
-            }
-            if (mf.sharedMesh == null)
-            {
-                List<Vector3> vs = new List<Vector3>();
-                List<Vector2> uvs = new List<Vector2>();
-                List<int> ts = new List<int>();
-                AddBox(vs, uvs, ts, new Vector3(-0.5f, -0.5f, -0.5f), Vector3.right, Vector3.up, Vector3.forward, 1f);
-                mf.sharedMesh = ShareMethods.DrawMesh(vs.ToArray(), uvs.ToArray(), ts.ToArray());
-            }
-            if (gaLoadingBoxWinAndDoor.GetComponent<MeshRenderer>() == null)
-            {
-                gaLoadingBoxWinAndDoor.AddComponent<MeshRenderer>();
-            }
+            gaLoadingBoxWinAndDoor = new GameObject("gaLoadingBoxWinAndDoor");
+            gaLoadingBoxWinAndDoor.transform.parent = transform;
+        }
+        // 加载框为单位立方体，用时按门窗、墙面大小缩放
+        MeshFilter mf = gaLoadingBoxWinAndDoor.GetComponent<MeshFilter>();
+        if (mf == null)
+        {
+            mf = gaLoadingBoxWinAndDoor.AddComponent<MeshFilter>();
+        }
+        if (mf.sharedMesh == null)
+        {
+            List<Vector3> vs = new List<Vector3>();
+            List<Vector2> uvs = new List<Vector2>();
+            List<int> ts = new List<int>();
+            AddBox(vs, uvs, ts, new Vector3(-0.5f, -0.5f, -0.5f), Vector3.right, Vector3.up, Vector3.forward, 1f);
+            Mesh box = new Mesh();
+            box.vertices = vs.ToArray();
+            box.uv = uvs.ToArray();
+            box.triangles = ts.ToArray();
+            box.RecalculateBounds();
+            box.RecalculateNormals();
+            mf.sharedMesh = box;
+        }
+        if (gaLoadingBoxWinAndDoor.GetComponent<MeshRenderer>() == null)
+        {
+            gaLoadingBoxWinAndDoor.AddComponent<MeshRenderer>();
         }
     }
 
@@ -674,6 +683,19 @@ public class CHouse3D_DragObject : MonoBehaviour
         {
             return;
         }
+        // 已销毁模型的材质不再记
+        List<Material> dead = new List<Material>();
+        foreach (Material m in miniModelStockMats.Keys)
+        {
+            if (m == null)
+            {
+                dead.Add(m);
+            }
+        }
+        foreach (Material m in dead)
+        {
+            miniModelStockMats.Remove(m);
+        }
         GameObject model = go.transform.childCount > 0 ? go.transform.GetChild(0).gameObject : go;
         foreach (Renderer ren in model.GetComponentsInChildren<Renderer>(true))
         {
@@ -705,7 +727,10 @@ public class CHouse3D_DragObject : MonoBehaviour
                 {
                     mat.shader = Shader.Find("Custom/RotateUVsV2");
                 }
-                mat.color = stock.Value;
+                if (mat.HasProperty("_Color"))
+                {
+                    mat.color = stock.Value;
+                }
                 mat.SetFloat("_RotationSpeed", 0f);
                 mat.SetTextureScale("_MainTex", Vector2.one);
                 mat.SetTextureOffset("_MainTex", Vector2.zero);

@@ -9,10 +9,12 @@ public class FurnitureInfo3D : MonoBehaviour
     /// <summary>
     /// 产品的根物体
     /// </summary>
+    [HideInInspector]
     public GameObject furniture;
     /// <summary>
     /// 挂靠的墙体（墙上产品、门窗洞），或柱子
     /// </summary>
+    [HideInInspector]
     public GameObject parentWall;
     /// <summary>
     /// 产品库数据
