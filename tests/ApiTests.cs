@@ -8,7 +8,7 @@ using Xunit;
 
 // The rules the server API layer rests on: every call answers with an object, userInfoStr comes back as given, and
 // the licence and membership checks refuse; through PCController and UnityToService against the server stand-in.
-[Collection("Player loop")]
+[Collection("Player")]
 public class ApiTests : IDisposable
 {
     const string Phone = "13800138000";
@@ -185,6 +185,17 @@ public class ApiTests : IDisposable
         Assert.Equal(1, clients.Result.RecordCount);
         Assert.Equal(created.Result, clients.Result.Items[0].ID);
         Assert.Equal("业主王先生", clients.Result.Items[0].Name);
+    }
+
+    [Fact]
+    public void TheMenuIsFetchedIntoTheFileTheDesignerBuildsItFrom()
+    {
+        System.IO.File.Delete(PCController.clientMenuPath);
+        PCController.pcController.GetClientMenuData();
+        Assert.True(Player.RunUntil(() => System.IO.File.Exists(PCController.clientMenuPath), 300));
+
+        GetClientMeunMateResponseData menu = LitJson.JsonMapper.ToObject<GetClientMeunMateResponseData>(System.IO.File.ReadAllText(PCController.clientMenuPath));
+        Assert.Contains(menu.Result, m => m.SubMenus.Exists(s => s.ID == 101));
     }
 
     [Fact]
