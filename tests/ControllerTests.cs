@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GaiaDrawingEnginee;
+using HouseLayoutPlayer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The rules the plan-drawing controllers rest on, in the designer scene the player builds, driven as the host drives it.
+[Collection("Player")]
+public class ControllerTests
+{
+    static void LoadDesigner()
+    {
+        Player.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-controller-tests");
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+        Player.EchoLog = false;
+        Scenes.Register();
+        Player.LoadScene("Scene_HouseLayout");
+        Player.RunFrames(2);
+    }
+
+    // The one-click room of the host's menu ("1": the rectangle), then frames until the controllers have drawn it.
+    static GaiaRoom CreateRectRoom()
+    {
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+        return AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+    }
+
+    static Vector2 P(GaiaPoint p)
+    {
+        return new Vector2(p.X, p.Z);
+    }
+
+    static GameObject Wall2D(GaiaWall wall)
+    {
+        return ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, wall.GUID);
+    }
+
+    [Fact]
+    public void ATypedWallLengthMovesTheWallsEndAlongTheWall()
+    {
+        LoadDesigner();
+        GaiaRoom room = CreateRectRoom();
+        Assert.True(room.IsClosed);
+        GaiaWall wall = room.GetWalls()[0];
+        Vector2 start = P(wall.StartingPoint), end = P(wall.EndingPoint);
+
+        // The wall is tapped, then the host sends the length typed in its panel (mm).
+        DrawRoomScript.drawRoomScript.ontapGObj = Wall2D(wall);
+        DrawRoomScript.drawRoomScript.currentChooseWall = Wall2D(wall);
+        CUserInterface.userInterface.fnModify2dWall("{\"methodType\":\"sure_WallAndPoint\",\"paramsAry\":{\"length\":6500}}");
+        Player.RunFrames(3);
+
+        GaiaWall changed = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(wall.GUID);
+        Vector2 newEnd = P(changed.EndingPoint);
+        Assert.Equal(start, P(changed.StartingPoint));
+        Assert.Equal(650f, Vector2.Distance(start, newEnd), 2);
+        Assert.Equal(0f, Vector2.Distance((end - start).normalized, (newEnd - start).normalized), 3);
+        Assert.True(changed.isSetted);
+        // The next wall now starts where this one ends.
+        Assert.Same(changed.EndingPoint, changed.GetNextWall().StartingPoint);
+        Assert.Equal("6500", Wall2D(changed).GetComponentInChildren<UILabel>().text);
+    }
+
+    [Fact]
+    public void ACeilingPartitionIsKeptOnlyInsideItsRoom()
+    {
+        LoadDesigner();
+        GaiaRoom room = CreateRectRoom();
+        RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(room.GUID);
+        ShareMethods.currentClickRoomGUID = room.GUID;
+        // The 3D camera looks straight down at the room.
+        Camera cam = GlobalObject.camera3D;
+        cam.transform.position = new Vector3(0, 12, 0);
+        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+        // The host opens partition drawing, and each drag draws a rectangle on the floor.
+        CSencesController.Instance.fnDrawCeilingToU3d();
+        Func<Vector3, Vector3, int> drag = (a, b) =>
+        {
+            CSencesController.Instance.fnBeginOrEndDrawCeilingPartitionToU3D("1");
+            Player.SetMousePosition(cam.WorldToScreenPoint(a));
+            Player.RunFrame();
+            DrawCeilingPartition.current.CreateCeilingBegin();
+            Player.SetMousePosition(cam.WorldToScreenPoint(b));
+            Player.RunFrame();
+            DrawCeilingPartition.current.CreateCeilingUpDate();
+            DrawCeilingPartition.current.CreateCeilingEnd();
+            return roomDto.CeilingPartitionList.Count;
+        };
+
+        // Inside the 5 m x 5 m room: kept, with a ceiling piece under the room's height.
+        Assert.Equal(1, drag(new Vector3(-1.5f, 0, -1.5f), new Vector3(0.5f, 0, 0.5f)));
+        CeilingPartitionDto kept = roomDto.CeilingPartitionList[0];
+        foreach (CeilingPartitionPointDto p in kept.CeilingPartitionPointList)
+        {
+            Assert.False(ShareMethods.isInPolygonOuterByVecs(roomDto.getRoomPointV2s(), new Vector2((float)p.x, (float)p.y) * ShareMethods.exceptNum));
+        }
+        GameObject ceiling = ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, kept.GUID), "Ceiling");
+        Assert.Equal("CeilingPartition", ceiling.tag);
+        // Reaching out of the room, or over the first partition: dropped.
+        Assert.Equal(1, drag(new Vector3(1f, 0, 1f), new Vector3(4f, 0, 2f)));
+        Assert.Equal(1, drag(new Vector3(0f, 0, 0f), new Vector3(1.5f, 0, 1.5f)));
+        Player.RunFrame();
+        Assert.Single(GlobalObject.CeilingPartitionParent.transform.Cast<Transform>());
+    }
+
+    [Fact]
+    public void WallLabelsFollowTheWallsThroughUndo()
+    {
+        LoadDesigner();
+        GaiaRoom room = CreateRectRoom();
+        // Measured drawing: the host's undo steps the drawing engine back.
+        ShareMethods.currentProgramData.ProviderType = 2;
+        GaiaWall wall = room.GetWalls()[1];
+        StartCoroutineOf(AccurateDrawShareMathods.current.setTheLengthOfTheWall(4000, Wall2D(wall), true));
+        Player.RunFrames(3);
+        Check(AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single(), "4000");
+
+        // The host's undo puts the wall back; its label goes back with it.
+        CSencesController.Instance.fnUndoOrRedoOperation(UndoOrRedoStatus.UndoStatus);
+        Player.RunFrames(4);
+        Check(AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single(), "5000");
+    }
+
+    static void StartCoroutineOf(System.Collections.IEnumerator routine)
+    {
+        AccurateDrawShareMathods.current.StartCoroutine(routine);
+    }
+
+    // Every wall's label sits at its middle, on the room's side, and reads its length in mm; the second wall reads expected.
+    static void Check(GaiaRoom room, string expected)
+    {
+        Transform parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
+        List<Vector2> outline = room.GetPoints().Select(P).ToList();
+        foreach (GaiaWall w in room.GetWalls())
+        {
+            GameObject label = ShareMethods.GetSubGameObjectBySubName(Wall2D(w), "Sprite_B");
+            Vector2 at = parent.InverseTransformPoint(label.transform.position);
+            Vector2 mid = (P(w.StartingPoint) + P(w.EndingPoint)) / 2;
+            Assert.True(Vector2.Distance(at, mid) <= 25f, w.GUID + " label at " + at + ", wall middle " + mid);
+            Assert.False(ShareMethods.isInPolygonOuterByVecs(outline, at));
+            float mm = Vector2.Distance(P(w.StartingPoint), P(w.EndingPoint)) * 10;
+            Assert.True(Math.Abs(int.Parse(label.GetComponentInChildren<UILabel>().text) - mm) < 1, w.GUID + " reads " + label.GetComponentInChildren<UILabel>().text + " for " + mm);
+        }
+        Assert.Equal(expected, ShareMethods.GetSubGameObjectBySubName(Wall2D(room.GetWalls()[1]), "Sprite_B").GetComponentInChildren<UILabel>().text);
+    }
+}
