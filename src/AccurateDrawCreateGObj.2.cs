@@ -16,6 +16,8 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     [HideInInspector] public Dictionary<string, string> markKindNames = new Dictionary<string, string>();
 
     List<GameObject> my3DAccurateGObjs = new List<GameObject>();
+    //画过的房间：引擎中没有了（撤销、删除）时去掉它的房间数据
+    List<string> renderedRoomGUIDs = new List<string>();
     const float wall2DHeight = 8f;
     const float wallLabelMargin = 20f;
 
@@ -291,6 +293,10 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 continue;
             }
             ShareMethods.shareMethods.CreateRoomDtoByGaiaRoom(room);
+            if (!renderedRoomGUIDs.Contains(room.GUID))
+            {
+                renderedRoomGUIDs.Add(room.GUID);
+            }
             foreach (GaiaWall wall in room.GetWalls())
             {
                 live.Add(wall.GUID);
@@ -345,12 +351,14 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 DestroyImmediate(child);
             }
         }
+        //画过而引擎中已没有的房间
         foreach (RoomDto roomDto in new List<RoomDto>(ShareMethods.currentProgramData.RoomList))
         {
-            if (roomDto != null && result.DataContext.GetRoom(roomDto.gUID) == null)
+            if (roomDto != null && renderedRoomGUIDs.Contains(roomDto.gUID) && result.DataContext.GetRoom(roomDto.gUID) == null)
             {
                 destroyNow(ShareMethods.GetFloorGObj(roomDto.gUID));
                 removeRoomDto(roomDto);
+                renderedRoomGUIDs.Remove(roomDto.gUID);
             }
         }
         //正在画的房间的闭合提示
@@ -745,7 +753,8 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     {
         return go == LeftSanJiaoPrefab || go == RightSanJiaoPrefab || go == RighLwintSanJiaoPrefab || go == LeftLwinSanJiaoPrefab || go == LeftMoveSanJiaoPrefab
             || go == MarkingLine1 || go == MarkingLine2 || go == MarkingLine3 || go == MarkingLine4 || go == DoorMarkingLine1 || go == DoorMarkingLine2
-            || go == biHePoint1 || go == biHePoint2 || go == biHeBtn || go == biHePoint11 || go == biHePoint22 || go == biHeBtn1 || go == biHePoint3 || go == biHeBtn3 || go == weizhi;
+            || go == biHePoint1 || go == biHePoint2 || go == biHeBtn || go == biHePoint11 || go == biHePoint22 || go == biHeBtn1 || go == biHePoint3 || go == biHeBtn3 || go == weizhi
+            || (AccurateDrawRoom.current != null && go == AccurateDrawRoom.current.entranceDoor) || (FreeDrawRoom.current != null && go == FreeDrawRoom.current.firstPointGObj);
     }
 
     /// <summary>
@@ -758,6 +767,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         setUndoRedoStatus();
         clearCurMarkData();
         markKindNames.Clear();
+        renderedRoomGUIDs.Clear();
         isCreateEnterDoor = false;
         isSetWallPos = false;
         cur3DDisplayRoom = null;
