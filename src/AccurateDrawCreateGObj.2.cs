@@ -494,7 +494,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     }
 
     /// <summary>
-    /// 门窗洞的二维物体：墙物体的子物体，中心在墙上距起点 Offset 处，两端 leftpoint、rightpoint
+    /// 门窗洞的二维物体：在 accurateDraw2DParent 下，中心在墙上距起点 Offset 处（本地坐标即平面坐标），沿墙方向，两端 leftpoint、rightpoint
     /// </summary>
     public void create2DDoubleFaceAttachments(DoubleFaceAttachment a, GaiaWall wall)
     {
@@ -502,24 +502,18 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         {
             return;
         }
-        GameObject wallGObj = findIn2D(wall.GUID);
-        if (wallGObj == null)
-        {
-            render2DWall(wall);
-            wallGObj = findIn2D(wall.GUID);
-        }
-        GameObject go = ShareMethods.GetSubGameObjectBySubName(wallGObj, a.GUID) ?? findIn2D(a.GUID);
+        GameObject go = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(accurateDraw2DParent, a.GUID);
         if (go == null)
         {
-            go = NGUITools.AddChild(wallGObj, attachment2DPrefab(a));
+            go = NGUITools.AddChild(accurateDraw2DParent, attachment2DPrefab(a));
             go.name = a.GUID;
         }
-        go.transform.parent = wallGObj.transform;
+        go.transform.parent = accurateDraw2DParent.transform;
         go.tag = a.Type == AttachmentType.Hole ? "Hole" : (isDoor(a.Type) ? "Door" : "Window");
         float length = a.Specification.Length;
-        float along = (float)a.OffsetOfFaceWallLineStartingPoint - (float)wall.GetWallRealDistance() / 2;
-        go.transform.localPosition = new Vector3(along, 0, -1);
-        go.transform.localEulerAngles = Vector3.zero;
+        Vector2 at = WallPointAt(wall, a.OffsetOfFaceWallLineStartingPoint);
+        go.transform.localPosition = new Vector3(at.x, at.y, -11);
+        go.transform.localEulerAngles = new Vector3(0, 0, WallAngle(wall));
         go.transform.localScale = new Vector3(a.mirrorX ? -1 : 1, a.mirrorZ ? -1 : 1, 1);
         UITexture tex = go.GetComponent<UITexture>() ?? go.AddComponent<UITexture>();
         tex.width = Mathf.Max(1, Mathf.RoundToInt(length));
@@ -891,6 +885,14 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             wallDto = ShareMethods.GetWallDataByGUID(wall.GUID);
         }
         AccurateDrawShareMathods.current.CreateRoomWallDoorWinHoleByGaiaData(wall);
+        //还没贴过图的墙面按 1 米见方铺
+        foreach (MyTextureDto tex in new MyTextureDto[] { wallDto.WallMeshATex, wallDto.WallMeshBTex })
+        {
+            if (string.IsNullOrEmpty(tex.TexSize))
+            {
+                tex.TexSize = "1000_1000";
+            }
+        }
         List<Vector2> beginUv, endUv;
         RoomPointDto bP, eP;
         List<Vector2> v2 = ShareMethods.GetWallVertexs(wallDto, out beginUv, out endUv, out bP, out eP);
