@@ -285,21 +285,21 @@ public class CHouse3D_DragObject : MonoBehaviour
         switch (parms.BelongCategory.ToLower())
         {
             case "wall":
-                CreateCustomImageMeshUV_Center(imgObj, ShareMethods.GetWallDataByGUID(parms.WallGUID), parms, (float)parms.Width, (float)parms.Height);
+                CreateCustomImageMeshUV_Center(imgObj, ShareMethods.GetWallDataByGUID(parms.WallGUID), parms, parms.Width, parms.Height);
                 break;
             case "yaoxianfenqu":
                 FurnitureInfo3D yaoXianInfo = host.GetComponent<FurnitureInfo3D>();
                 if (yaoXianInfo != null && yaoXianInfo.yaoXianDto != null)
                 {
                     parms.WallMeshName = yaoXianInfo.yaoXianDto.WallMeshName == "a" ? "_A" : "_B";
-                    CreateCustomImageMeshUV_Center(imgObj, ShareMethods.GetWallDataByGUID(yaoXianInfo.yaoXianDto.WallGUID), parms, (float)parms.Width, (float)parms.Height);
+                    CreateCustomImageMeshUV_Center(imgObj, ShareMethods.GetWallDataByGUID(yaoXianInfo.yaoXianDto.WallGUID), parms, parms.Width, parms.Height);
                 }
                 break;
             case "celling":
-                CreateCustomImageMeshUV_FloorCenter(imgObj, parms, (float)parms.Width, (float)parms.Height, false);
+                CreateCustomImageMeshUV_FloorCenter(imgObj, parms, parms.Width, parms.Height, false);
                 break;
             default:
-                CreateCustomImageMeshUV_FloorCenter(imgObj, parms, (float)parms.Width, (float)parms.Height);
+                CreateCustomImageMeshUV_FloorCenter(imgObj, parms, parms.Width, parms.Height);
                 break;
         }
     }
@@ -307,7 +307,7 @@ public class CHouse3D_DragObject : MonoBehaviour
     /// <summary>
     /// 生成贴在墙面（或腰线分区）上的居中图片网格：以图片坐标为中心、宽高为图片尺寸（毫米），网格在所贴面本地空间
     /// </summary>
-    public void CreateCustomImageMeshUV_Center(GameObject imgObj, RoomWallDto wall, HouseUsedCustomImage parms, float width, float height)
+    public void CreateCustomImageMeshUV_Center(GameObject imgObj, RoomWallDto wall, HouseUsedCustomImage parms, double width, double height)
     {
         if (imgObj == null || wall == null || parms == null)
         {
@@ -336,8 +336,8 @@ public class CHouse3D_DragObject : MonoBehaviour
         center += normal * SurfaceGap;
         // 从房间内看墙时，right 指向观看者右手边
         Vector3 right = Vector3.Cross(up, -normal).normalized;
-        float w = width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
-        float h = height / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float w = (float)width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float h = (float)height / ShareMethods.exceptNum / ShareMethods.furnitureScale;
         Vector3[] vs = new Vector3[]
         {
             center - right * w / 2 + up * h / 2,
@@ -351,7 +351,7 @@ public class CHouse3D_DragObject : MonoBehaviour
     /// <summary>
     /// 生成贴在地面、波打线分区（isFloor）或顶面上的居中图片网格：宽沿 x、高沿 z，网格在所贴面本地空间
     /// </summary>
-    public void CreateCustomImageMeshUV_FloorCenter(GameObject imgObj, HouseUsedCustomImage parms, float width, float height, bool isFloor = true)
+    public void CreateCustomImageMeshUV_FloorCenter(GameObject imgObj, HouseUsedCustomImage parms, double width, double height, bool isFloor = true)
     {
         if (imgObj == null || parms == null)
         {
@@ -366,8 +366,8 @@ public class CHouse3D_DragObject : MonoBehaviour
         Vector3 center = ParseCoordinate(parms.coordinate, bounds.center);
         // 地面朝上贴在面上方，顶面朝下贴在面下方
         center.y = isFloor ? bounds.max.y + SurfaceGap : bounds.min.y - SurfaceGap;
-        float w = width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
-        float h = height / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float w = (float)width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float h = (float)height / ShareMethods.exceptNum / ShareMethods.furnitureScale;
         // 从上往下看：0 左上，1 右上，2 右下，3 左下；顶面从下往上看，左右互换
         float sx = isFloor ? 1f : -1f;
         Vector3[] vs = new Vector3[]
