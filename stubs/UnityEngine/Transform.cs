@@ -176,6 +176,9 @@ namespace UnityEngine
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index)
         {
+            // A scene object (or prefab) lacking the child: the prefab held it (see Engine.SceneFill).
+            while (index >= m_Children.Count && index >= 0 && m_GameObject.m_SceneObject && !m_GameObject.m_Destroyed)
+                Engine.SceneFill.BlankChild(this, "GameObject");
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
         }
