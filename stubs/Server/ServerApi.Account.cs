@@ -142,7 +142,7 @@ namespace HouseLayoutServer
         }
 
         /// <summary>
-        /// 0 homeowner, 1 office, 2 factory, 3 dealer.
+        /// The client's CustomerIdentity: 1 homeowner, 2 office, 3 factory, 4 dealer.
         /// </summary>
         [Api]
         private JObject UpdateIdentityType(JObject r)
@@ -151,7 +151,7 @@ namespace HouseLayoutServer
             if (customer == null)
                 return NotSignedIn();
             int identity = Int(r, "IdentityType");
-            if (r["IdentityType"] == null || r["IdentityType"].Type == JTokenType.Null || identity < 0 || identity > 3)
+            if (r["IdentityType"] == null || r["IdentityType"].Type == JTokenType.Null || identity < 1 || identity > 4)
                 return Fail("请选择身份");
             customer["IdentityType"] = identity;
             return Ok();
