@@ -1,0 +1,252 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using HouseLayoutPlayer;
+using HouseLayoutServer;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// The account and home jobs of Scene_Personal (J1-J10) through the player's scene, its panels' buttons and fields,
+// against the server stand-in. The licence check refuses every sign-in: the jobs after it begin with the login stored
+// the way SignInPanel's login callback stores it.
+[Collection("Player")]
+public class PersonalJobsTests : IDisposable
+{
+    const string Phone = "13800138000";
+    const int Customer = 30001;
+    const string Licence = "LIC-2024-0001";
+    readonly StandInServer server = new StandInServer();
+
+    public PersonalJobsTests()
+    {
+        Player.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-personal-tests");
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+        Player.EchoLog = false;
+        server.Start(0);
+        UnityToService.ServerUrl = server.Url;
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        UnityToService.ServerUrl = null;
+        Player.Reset();
+    }
+
+    static T Panel<T>() where T : UIView { return UIManger.Instance.OpenPanel<T>(); }
+
+    static Transform Child(Component panel, string path) { return panel.transform.Find(path); }
+
+    // Frames until the condition holds, with time for the server's replies to arrive.
+    static void RunUntil(Func<bool> condition, int seconds = 20)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Logs.Select(l => l.Key + ": " + l.Value).Reverse().Take(30)) + string.Join("\n", Player.Exceptions));
+            Player.RunFrame();
+            Thread.Sleep(2);
+        }
+    }
+
+    static void NoScriptException()
+    {
+        Assert.True(Player.Exceptions.Count == 0, string.Join("\n", Player.Exceptions.Select(e => e.ToString())));
+    }
+
+    // The scene as it starts on this device: the stored login is tried and the device's login is refused.
+    static void Start()
+    {
+        Player.LoadScene("Scene_Personal");
+        Player.RunFrame(); // Start closes every panel and asks for the device's login
+        RunUntil(() => Panel<SignInPanel>().gameObject.activeSelf);
+    }
+
+    // Behind the licence check: the login stored as SignInPanel.LoginNewCallBack (or RegisterPanel's auto-login
+    // callback) stores it, then the log-enabled call whose callback opens the home page or the identity choice.
+    MutilDeviceLoginReponseResultData SignedIn<T>(int? identity = (int)CustomerIdentity.Factory) where T : UIView
+    {
+        Start();
+        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData
+        {
+            ID = Customer, NickName = "设计师", PhoneNumber = Phone, LicenseCode = Licence, IdentityType = identity,
+            CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 }
+        };
+        JObject account = server.Store.Customer(Customer); // the account as that sign-in left it
+        account["LicenseCode"] = Licence;
+        account["IdentityType"] = identity;
+        account["MobilePhoneNumber"] = Phone;
+        ZFTools.SetCusotmerID(login.ID);
+        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
+        ZFTools.IsProductModerTester = login.IsProductModelQCTester;
+        PCController.SetCurrentRangeType(login);
+        MethodInfo opened = typeof(T).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic);
+        PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), Panel<T>(), opened));
+        RunUntil(() => !Panel<SignInPanel>().gameObject.activeSelf || Panel<CustomerIdentityPanel>().gameObject.activeSelf);
+        return login;
+    }
+    MutilDeviceLoginReponseResultData SignedIn(int? identity = (int)CustomerIdentity.Factory) { return SignedIn<SignInPanel>(identity); }
+
+    static void Click(Transform t) { t.GetComponent<Button>().onClick.Invoke(); }
+
+    [Fact]
+    public void J1_ASignInWithPhoneCodeAndLicenceIsRefusedForItsLicenceAndStoresNothing()
+    {
+        Start();
+        SignInPanel signIn = Panel<SignInPanel>();
+
+        signIn.PhoneNumberField.text = Phone;
+        signIn.TestBtn.onClick.Invoke();
+        RunUntil(() => signIn.TestField.text.Length == 6); // the stand-in's test code is filled in
+        signIn.LicensField.text = Licence;
+        Assert.True(signIn.LogInBtn.interactable);
+        signIn.LogInBtn.onClick.Invoke();
+        RunUntil(() => signIn.PhoneNumberField.text.Length == 0); // the refusal clears the form
+
+        Assert.Equal("授权码无效或已过期", AlertGlobalTipPanel.Instance.text.text);
+        Assert.True(signIn.gameObject.activeSelf);
+        Assert.False(Panel<PersonHomePanel>().gameObject.activeSelf);
+        Assert.Equal(0, ZFTools.GetCustomerID());
+        Assert.True(string.IsNullOrEmpty(ZFTools.GetLoginD3UserDataJsonStr()));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J2_AtStartARefusedAutoLoginClearsTheStoredLoginAndAForcedUpdateOffersOnlyTheUpdate()
+    {
+        JObject latest = (JObject)server.Store.Service["LatestVersion"];
+        latest["InternalVersion"] = UnityToService.InternalVersion + 1;
+        latest["Version"] = "1.0.1";
+        latest["IsFocedUpgrade"] = true;
+        ZFTools.SetCusotmerID(Customer); // the login a previous run stored
+        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(new MutilDeviceLoginReponseResultData { ID = Customer, LicenseCode = Licence }));
+
+        Start();
+        PersonAlertPanel alert = Panel<PersonAlertPanel>();
+        RunUntil(() => alert.gameObject.activeSelf);
+
+        Assert.Equal(0, ZFTools.GetCustomerID());
+        Assert.True(string.IsNullOrEmpty(ZFTools.GetLoginD3UserDataJsonStr()));
+        Assert.Equal("有新版本(1.0.1)", alert.contentText.text);
+        Assert.False(alert.leftBtn.gameObject.activeSelf);
+        alert.rightBtn.onClick.Invoke();
+        Assert.Equal((string)latest["DownloadUrl"], Player.OpenedUrls.Single());
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J3_RegisteringCreatesTheAccountOnThisDeviceAndItsLoginIsRefusedForTheLicence()
+    {
+        Start();
+        Panel<HomePanel>().Open();
+        Click(Child(Panel<HomePanel>(), "Bttom/RegisterBtn"));
+        RegisterPanel register = Panel<RegisterPanel>();
+        InputField code = Child(register, "CenterPoint/CheckImage/CheckInput").GetComponent<InputField>();
+
+        Child(register, "CenterPoint/PhoneInput").GetComponent<InputField>().text = Phone;
+        Click(Child(register, "CenterPoint/CheckImage/VeriCodeBtn"));
+        RunUntil(() => code.text.Length == 6);
+        Click(Child(register, "Bottom/RegisterBtn"));
+        RunUntil(() => !register.gameObject.activeSelf);
+
+        JObject account = server.Store.Customers.Values.Single(c => (string)c["MobilePhoneNumber"] == Phone);
+        Assert.Equal((int)account["CustomerID"], (int)server.Store.Devices[ZFTools.GetDeviceID()]["CustomerID"]);
+        Assert.True(Panel<SignInPanel>().gameObject.activeSelf);
+        Assert.Equal(0, ZFTools.GetCustomerID());
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J3_AfterRegistrationTheChosenIdentityIsKeptOnTheServerAndLocallyAndSetsTheRange()
+    {
+        SignedIn<RegisterPanel>(null);
+        CustomerIdentityPanel choice = Panel<CustomerIdentityPanel>();
+        Assert.True(choice.gameObject.activeSelf);
+        Assert.False(choice.completeBtn.interactable);
+
+        EventTriggerListener.Get(Child(choice, "2").gameObject).OnPointerClick(new PointerEventData(EventSystem.current));
+        choice.completeBtn.onClick.Invoke();
+        RunUntil(() => Panel<PersonHomePanel>().gameObject.activeSelf);
+        RunUntil(() => (int)server.Store.Customers[Customer]["CurrentRangeType"] == 0); // an office works in the office range
+
+        Assert.Equal((int)CustomerIdentity.Office, (int)server.Store.Customers[Customer]["IdentityType"]);
+        Assert.Equal(CustomerIdentity.Office, ZFTools.PersonIdentity);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J3_AfterSignInAFactoryGivesItsIdentityAndName()
+    {
+        SignedIn(null);
+        UltimateIdentityPanel choice = Panel<UltimateIdentityPanel>();
+        Assert.True(choice.gameObject.activeSelf);
+
+        Click(Child(choice, "Bg/FactoryBtn"));
+        UltimateIdentityName name = Panel<UltimateIdentityName>();
+        Child(name, "BG/nameInput").GetComponent<InputField>().text = "木言家居工厂";
+        Click(Child(name, "BG/sureBtn"));
+        RunUntil(() => Panel<PersonHomePanel>().gameObject.activeSelf);
+
+        Assert.Equal((int)CustomerIdentity.Factory, (int)server.Store.Customers[Customer]["IdentityType"]);
+        Assert.Equal("木言家居工厂", (string)server.Store.Customers[Customer]["CustomerBasicInfoName"]);
+        Assert.False(name.gameObject.activeSelf);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J4_TheProfileEditReachesTheAccountAndTheStoredLoginAndALicenceRebindIsRefused()
+    {
+        SignedIn();
+        Panel<PersonHomePanel>().selfDataBtn.onClick.Invoke();
+        CustomerDataInfoPanel profile = Panel<CustomerDataInfoPanel>();
+        RunUntil(() => profile.licenseText.text == Licence); // the account's record has come
+
+        profile.editorBtn.onClick.Invoke();
+        profile.nickInput.text = "王设计";
+        profile.editorBtn.onClick.Invoke();
+        RunUntil(() => profile.nickText.text == "王设计"); // saved, then fetched again
+
+        Assert.Equal("王设计", (string)server.Store.Customers[Customer]["NickName"]);
+        Assert.Equal("王设计", JsonConvert.DeserializeObject<MutilDeviceLoginReponseResultData>(ZFTools.GetLoginD3UserDataJsonStr()).NickName);
+
+        profile.ChangeLicenseBtn.onClick.Invoke();
+        profile.ChangeLicenseField.text = "LIC-2024-0002";
+        profile.ChangeLicenseConfirm.onClick.Invoke();
+        RunUntil(() => profile.ChangeLicenseBtn.gameObject.activeSelf);
+
+        Assert.StartsWith("切换失败", AlertGlobalTipPanel.Instance.text.text);
+        Assert.False(PCController.IsSwitchCode);
+        Assert.Equal(Customer, ZFTools.GetCustomerID());
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J4_LoggingOutClearsTheStoredLoginAndReturnsToSignIn()
+    {
+        SignedIn();
+        ZFTools.SetCurSelectClientDataJsonStr(new ClientsResponseData { ID = 1, Name = "业主" });
+        Panel<PersonHomePanel>().quitBtn.onClick.Invoke();
+        PersonAlertPanel alert = Panel<PersonAlertPanel>();
+        Assert.Equal("确定要退出吗?", alert.contentText.text);
+
+        alert.rightBtn.onClick.Invoke();
+        RunUntil(() => Panel<SignInPanel>().gameObject.activeSelf);
+
+        Assert.False(Panel<PersonHomePanel>().gameObject.activeSelf);
+        Assert.Equal(0, ZFTools.GetCustomerID());
+        Assert.True(string.IsNullOrEmpty(ZFTools.GetLoginD3UserDataJsonStr()));
+        Assert.Null(ZFTools.GetCurSelectClientDataJsonStr());
+        NoScriptException();
+    }
+}
