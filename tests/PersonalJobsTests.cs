@@ -249,4 +249,50 @@ public class PersonalJobsTests : IDisposable
         Assert.Null(ZFTools.GetCurSelectClientDataJsonStr());
         NoScriptException();
     }
+
+    [Fact]
+    public void J5_SwitchingToTheOfficeRangeReachesTheAccountAndFetchesItsBaseDataAgain()
+    {
+        SignedIn();
+        PersonHomePanel home = Panel<PersonHomePanel>();
+        RunUntil(() => home.civeAndOfficeGame.activeSelf && home.OfficeText.color.a < 1f); // the account may switch; civil shown
+
+        home.VersionChangeBtn.onClick.Invoke();
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "切换成功,基础数据获得成功");
+
+        Assert.Equal(0, PCController.CurrentRangeType);
+        Assert.Equal(0, (int)server.Store.Customers[Customer]["CurrentRangeType"]);
+        Assert.True(File.Exists(PCController.clientMenuPath));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J6_ACustomerCreatedIsListedBackOpensInItsDetailsAndTakesAnEdit()
+    {
+        SignedIn();
+        PersonHomePanel home = Panel<PersonHomePanel>();
+        home.createBtn.onClick.Invoke();
+        CreateCustomPanel create = Panel<CreateCustomPanel>();
+        create.NameInput.text = "业主王先生";
+        create.PhoneInput.text = "13900139000";
+        create.ConfirmBtn.onClick.Invoke();
+        Transform row = home.viewParent.GetChild(0);
+        RunUntil(() => row.gameObject.activeSelf && row.Find("CustomerName").GetComponent<Text>().text == "业主王先生");
+
+        JObject client = server.Store.Clients.Single();
+        Assert.Equal(Customer, (int)client["CustomerID"]);
+        Assert.Equal("13900139000", row.Find("Number").GetComponent<Text>().text);
+
+        Click(row);
+        CustomDetailsPanel details = Panel<CustomDetailsPanel>();
+        Assert.True(details.gameObject.activeSelf);
+        Assert.Equal("业主王先生", details.customerName.text);
+        Assert.Equal((int)client["ID"], ZFTools.GetCurSelectClientDataJsonStr().ID);
+        details.editorBtn.onClick.Invoke();
+        details.telephoneInput.text = "13900139001";
+        details.editorBtn.onClick.Invoke();
+        RunUntil(() => (string)client["PhoneNumber"] == "13900139001");
+        Assert.Single(server.Store.Clients);
+        NoScriptException();
+    }
 }
