@@ -185,7 +185,7 @@ public class ViewSolutionsDetailsPanel : UIView {
 		favrioutSate = result.IsCustomerFavourite;
 		Result = result;
 		FavrioutImage.sprite = result.IsCustomerFavourite ? favrioutSprite : unFavrioutSprite;
-		favrioutnBtn.GetComponentInChildren<Text>().text = result.IsCustomerFavourite ? "已收藏" : "收藏";
+		favrioutnBtn.GetComponentInChildren<Text>(true).text = result.IsCustomerFavourite ? "已收藏" : "收藏";
 		NameText.text = result.Name;
 		ProductNum.text = "共" + result.Products.Count + "件";
 
