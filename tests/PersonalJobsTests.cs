@@ -295,4 +295,33 @@ public class PersonalJobsTests : IDisposable
         Assert.Single(server.Store.Clients);
         NoScriptException();
     }
+
+    [Fact]
+    public void J7_MySolutionsListOpenInTheirDetailsAndAreFavouredAndDeletedOnTheServer()
+    {
+        SignedIn();
+        HouseLayoutSolutionDto design = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
+        design.name = "王先生的家";
+        PCController.pcController.saveHouseLayoutSolution(design, null, null); // saved earlier in the designer
+        RunUntil(() => server.Store.Solutions.Count == 1);
+
+        PersonHomePanel home = Panel<PersonHomePanel>();
+        home.solutionBtn.onClick.Invoke();
+        SolutionButtonNode item = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().solutionParent.GetChild(0).GetComponent<SolutionButtonNode>();
+        RunUntil(() => item.gameObject.activeSelf && item.nameText.text == "王先生的家");
+        Player.RunFrame(); // shown: its button takes clicks
+        item.button.onClick.Invoke();
+        ViewSolutionsDetailsPanel details = Panel<ViewSolutionsDetailsPanel>();
+        RunUntil(() => details.gameObject.activeSelf);
+        Assert.Equal("王先生的家", details.NameText.text);
+
+        details.favrioutnBtn.onClick.Invoke();
+        RunUntil(() => server.Store.Favorites.Count == 1);
+        details.DeleteBtn.onClick.Invoke();
+        GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+        RunUntil(() => !details.gameObject.activeSelf);
+
+        Assert.Empty(server.Store.Solutions);
+        NoScriptException();
+    }
 }
