@@ -363,11 +363,11 @@ public class SingleItemFiltter : UIView
         title.name = name;
         title.transform.SetParent(titleParent, true);
         title.transform.localScale = Vector3.one;
-        title.GetComponentInChildren<Text>().text = name;
+        title.GetComponentInChildren<Text>(true).text = name;
         // Series starts greyed out because it has no options until a brand is picked.
         if (name == "系列")//默认为空，所以为灰色
         {
-            title.GetComponentInChildren<Text>().color = new Color(1, 1, 1, 0.3f);
+            title.GetComponentInChildren<Text>(true).color = new Color(1, 1, 1, 0.3f);
         }
         title.GetComponent<Button>().onClick.AddListener(() => {
 
