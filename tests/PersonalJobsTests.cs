@@ -324,4 +324,36 @@ public class PersonalJobsTests : IDisposable
         Assert.Empty(server.Store.Solutions);
         NoScriptException();
     }
+
+    [Fact]
+    public void J8_AProductFromTheCatalogueIsQuotedForANewCustomerAndTheQuotationReachesTheServer()
+    {
+        SignedIn();
+        Panel<PersonHomePanel>().singleItemBtn.isOn = true;
+        ShowSingleProduct catalogue = Panel<ShowSingleProduct>();
+        Transform tile = catalogue.productSummariesParent.GetChild(0);
+        RunUntil(() => tile.gameObject.activeSelf);
+        Assert.StartsWith("[1001]", tile.Find("idText").GetComponent<Text>().text);
+        EventTriggerListener.Get(tile.gameObject).OnPointerClick(new PointerEventData(EventSystem.current));
+        SingleDetailItem detail = Panel<SingleDetailItem>();
+        RunUntil(() => detail.nameText.text.StartsWith("[1001]"));
+
+        catalogue.addCustomBtn.onClick.Invoke();
+        Panel<CreateCustomPanel>().NameInput.text = "业主李女士";
+        Panel<CreateCustomPanel>().ConfirmBtn.onClick.Invoke();
+        RunUntil(() => catalogue.customNameTxt.text == "业主李女士");
+        detail.countInput.text = "2";
+        detail.addBtn.onClick.Invoke();
+        Assert.Equal("2", catalogue.orderNumberText.text);
+        catalogue.orderBtn.onClick.Invoke();
+        QuotationOrderPanel.Instance.geneQuoSheetBtn.onClick.Invoke();
+        RunUntil(() => server.Store.Quotations.Count == 1);
+
+        JObject order = server.Store.Quotations[0];
+        Assert.Equal((string)server.Store.Clients.Single()["GUID"], (string)order["Client"]["GUID"]);
+        JToken line = order["Details"].Single();
+        Assert.Equal(1001, (int)line["ProductID"]);
+        Assert.Equal(2, (int)line["ProductCount"]);
+        NoScriptException();
+    }
 }
