@@ -32,6 +32,7 @@ public class PersonalJobsTests : IDisposable
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
+        PCController.ActivityState = false; // as a fresh run: the login's notices not yet shown
         server.Start(0);
         UnityToService.ServerUrl = server.Url;
         Scenes.Register();
@@ -354,6 +355,49 @@ public class PersonalJobsTests : IDisposable
         JToken line = order["Details"].Single();
         Assert.Equal(1001, (int)line["ProductID"]);
         Assert.Equal(2, (int)line["ProductCount"]);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J9_TheNoticeDueAtLoginPopsUpAndTheNoticesListOpensTheFirstPage()
+    {
+        SignedIn();
+        JToken[] notices = server.Store.Service["Reminders"].ToArray();
+        ShowActivityPanel popup = Panel<ShowActivityPanel>();
+        RunUntil(() => popup.gameObject.activeSelf);
+        Assert.Equal((string)notices[0]["Title"], popup.titleText.text); // the only one due as a pop-up
+        Assert.Equal((string)notices[0]["Url"], popup.brower.Url);
+
+        Panel<PersonHomePanel>().activityBtn.onClick.Invoke();
+        ActivityPanel list = Panel<ActivityPanel>();
+        RunUntil(() => list.parent.childCount > notices.Length && list.parent.GetChild(notices.Length).gameObject.activeSelf);
+
+        Assert.Equal((string)notices[1]["Title"], list.parent.GetChild(notices.Length).Find("Text").GetComponent<Text>().text);
+        Assert.Equal((string)notices[0]["Url"], list.brower.Url);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J10_TheRenderCoinAccountShowsItsBalanceAndRecordsByKindAndBuyingChargesNothing()
+    {
+        SignedIn();
+        Panel<PersonHomePanel>().renderBtn.onClick.Invoke();
+        RenderMangerPanel coins = Panel<RenderMangerPanel>();
+        RunUntil(() => coins.txtNoRecords.text.Length > 0); // the summary, then the bought coins
+        Assert.Equal("0", coins.ownText.text); // no payment completes, so the account holds none
+        Assert.Equal("目前尚无记录！", coins.txtNoRecords.text);
+        Assert.True(coins.titles[0].activeSelf && !coins.titles[1].activeSelf);
+
+        coins.useRdToggle.isOn = true;
+        RunUntil(() => coins.titles[1].activeSelf && !coins.titles[0].activeSelf);
+        coins.buyBtn.onClick.Invoke();
+        BuyRenderPanel buy = Panel<BuyRenderPanel>();
+        buy.toggle2.isOn = true;
+        buy.buyBtn.onClick.Invoke();
+
+        Assert.Equal("￥300.00", buy.totalText.text);
+        Assert.True(buy.panle.activeSelf);
+        Assert.Empty(server.Store.CoinLedger);
         NoScriptException();
     }
 }
