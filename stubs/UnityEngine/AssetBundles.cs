@@ -16,6 +16,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name);
             go.m_SceneObject = true;
+            go.m_Listed = false;
             go.m_Asset = true;
             return go;
         }

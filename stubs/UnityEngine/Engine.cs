@@ -17,7 +17,7 @@ namespace UnityEngine
         // ---- registry ----
         internal static void RegisterGameObject(GameObject go)
         {
-            go.m_SceneObject = s_BuildingScene > 0;
+            go.m_SceneObject = go.m_Listed = s_BuildingScene > 0;
             go.m_SceneHandle = s_ActiveSceneHandle;
             s_GameObjects.Add(go);
         }

@@ -13,6 +13,7 @@ namespace UnityEngine
         internal int m_Layer;
         internal bool m_SceneObject;   // stands for an object of a scene or prefab (see Engine.SceneFill)
         internal bool m_Asset;         // a prefab asset (Resources.Load): outside the world, no messages
+        internal bool m_Listed;        // made by the scene builder, which names every script of the project it holds
         internal bool m_DontDestroyOnLoad;
         internal int m_SceneHandle;
 

@@ -72,6 +72,7 @@ namespace UnityEngine
             go.isStatic = src.isStatic;
             go.hideFlags = src.hideFlags;
             go.m_SceneObject = src.m_SceneObject;
+            go.m_Listed = src.m_Listed;
             map[src] = go;
             Transform st = src.m_Transform;
             if (st is RectTransform)

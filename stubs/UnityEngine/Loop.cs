@@ -118,6 +118,8 @@ namespace UnityEngine
                 EndDefer();
             }
             Time.s_LevelLoadTime = Time.s_Time;
+            // What Awake destroyed (a second copy of a kept singleton) goes once the scene has loaded: it gets no Start.
+            ProcessDestroys();
             // As in Unity, the player's first scene gets no OnLevelWasLoaded (sceneLoaded is raised for it).
             bool first = !s_LoadedOnce;
             s_LoadedOnce = true;

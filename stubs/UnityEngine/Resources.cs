@@ -70,6 +70,7 @@ namespace UnityEngine
             if (s_Loaded.TryGetValue(key, out o) && o.IsAlive()) return (GameObject)o;
             GameObject go = new GameObject(LastPart(path));
             go.m_SceneObject = true;
+            go.m_Listed = false;
             go.m_Asset = true;
             s_Loaded[key] = go;
             return go;

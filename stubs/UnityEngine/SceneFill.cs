@@ -121,6 +121,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name);
                 go.m_SceneObject = true;
+                go.m_Listed = false;
                 if (parent is RectTransform) ToRectTransform(go);
                 if (parent != null)
                 {
@@ -131,11 +132,12 @@ namespace UnityEngine
                 return go;
             }
 
-            // GetComponent on a scene object that lacks the component: the prefab held it.
+            // GetComponent on a scene object that lacks the component: the prefab held it (a script of the project only where
+            // the scene builder did not list the object's scripts).
             internal static Component BlankComponent(GameObject go, Type type)
             {
                 if (type == typeof(RectTransform)) return ToRectTransform(go);
-                if (!typeof(Component).IsAssignableFrom(type)) return null;
+                if (!typeof(Component).IsAssignableFrom(type) || (go.m_Listed && !IsEngineType(type))) return null;
                 Type concrete = Concrete(type);
                 if (concrete == null) return null;
                 if (IsUIType(concrete)) ToRectTransform(go);
