@@ -2,6 +2,7 @@
 // RuntimePlatform, NetworkReachability, Screen, Resolution, SystemInfo, QualitySettings.
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -72,7 +73,20 @@ namespace UnityEngine
         }
         public static string dataPath { get { return PathFrom("UNITY_DATA_PATH", BaseDir + "/Assets", false); } }
         public static string streamingAssetsPath { get { return PathFrom("UNITY_STREAMING_ASSETS_PATH", BaseDir + "/StreamingAssets", false); } }
-        public static string persistentDataPath { get { return PathFrom("UNITY_PERSISTENT_DATA_PATH", BaseDir + "/PersistentData", true); } }
+        public static string persistentDataPath { get { return CaseBlind(PathFrom("UNITY_PERSISTENT_DATA_PATH", BaseDir + "/PersistentData", true)); } }
+
+        // The Windows player's file system ignores case, and the project names its folder there both "App" and "APP": where
+        // case counts, the second name is a link to the first, so both reach one folder.
+        static string CaseBlind(string p)
+        {
+            string app = p + "/App", upper = p + "/APP";
+            if (Directory.Exists(app) || Directory.Exists(upper)) return p;
+            Directory.CreateDirectory(app);
+            if (!Directory.Exists(upper)) symlink(app, upper);
+            return p;
+        }
+        [DllImport("libc", SetLastError = true)]
+        static extern int symlink(string target, string link);
         public static string temporaryCachePath { get { return PathFrom("UNITY_TEMPORARY_CACHE_PATH", BaseDir + "/Temp", true); } }
         public static string absoluteURL { get { return string.Empty; } }
 
