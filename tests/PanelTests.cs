@@ -34,6 +34,11 @@ public class PanelTests : IDisposable
         Scenes.Register();
         Player.LoadScene(scene);
         Player.RunFrames(30);
+        if (scene != "Scene_Personal") return;
+        // At the personal scene's start the licence check refuses this device's login and clears it: stored again after.
+        Assert.True(RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf, 30));
+        ZFTools.SetCusotmerID(login.ID);
+        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
     }
 
     public void Dispose()
