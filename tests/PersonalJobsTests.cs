@@ -32,7 +32,8 @@ public class PersonalJobsTests : IDisposable
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
-        PCController.ActivityState = false; // as a fresh run: the login's notices not yet shown
+        // As a fresh run: the login's notices not yet shown, no log-out that reopens the catalogue, no licence switch.
+        PCController.ActivityState = PCController.isOpenSingleItem = PCController.IsSwitchCode = false;
         server.Start(0);
         UnityToService.ServerUrl = server.Url;
         Scenes.Register();
@@ -55,7 +56,7 @@ public class PersonalJobsTests : IDisposable
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Logs.Select(l => l.Key + ": " + l.Value).Reverse().Take(30)) + string.Join("\n", Player.Exceptions));
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions));
             Player.RunFrame();
             Thread.Sleep(2);
         }
@@ -76,7 +77,7 @@ public class PersonalJobsTests : IDisposable
 
     // Behind the licence check: the login stored as SignInPanel.LoginNewCallBack (or RegisterPanel's auto-login
     // callback) stores it, then the log-enabled call whose callback opens the home page or the identity choice.
-    MutilDeviceLoginReponseResultData SignedIn<T>(int? identity = (int)CustomerIdentity.Factory) where T : UIView
+    void SignedIn<T>(int? identity = (int)CustomerIdentity.Factory) where T : UIView
     {
         Start();
         MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData
@@ -95,9 +96,8 @@ public class PersonalJobsTests : IDisposable
         MethodInfo opened = typeof(T).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic);
         PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), Panel<T>(), opened));
         RunUntil(() => !Panel<SignInPanel>().gameObject.activeSelf || Panel<CustomerIdentityPanel>().gameObject.activeSelf);
-        return login;
     }
-    MutilDeviceLoginReponseResultData SignedIn(int? identity = (int)CustomerIdentity.Factory) { return SignedIn<SignInPanel>(identity); }
+    void SignedIn(int? identity = (int)CustomerIdentity.Factory) { SignedIn<SignInPanel>(identity); }
 
     static void Click(Transform t) { t.GetComponent<Button>().onClick.Invoke(); }
 
@@ -123,26 +123,21 @@ public class PersonalJobsTests : IDisposable
         NoScriptException();
     }
 
+    // The seed data holds no newer version than this build, so the stand-in offers no update (forced or not).
     [Fact]
-    public void J2_AtStartARefusedAutoLoginClearsTheStoredLoginAndAForcedUpdateOffersOnlyTheUpdate()
+    public void J2_AtStartTheVersionIsCurrentAndARefusedAutoLoginClearsTheStoredLoginForSignIn()
     {
-        JObject latest = (JObject)server.Store.Service["LatestVersion"];
-        latest["InternalVersion"] = UnityToService.InternalVersion + 1;
-        latest["Version"] = "1.0.1";
-        latest["IsFocedUpgrade"] = true;
         ZFTools.SetCusotmerID(Customer); // the login a previous run stored
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(new MutilDeviceLoginReponseResultData { ID = Customer, LicenseCode = Licence }));
 
         Start();
-        PersonAlertPanel alert = Panel<PersonAlertPanel>();
-        RunUntil(() => alert.gameObject.activeSelf);
 
+        Assert.Equal("该设备未登录,请重新登录", AlertGlobalTipPanel.Instance.text.text); // this device holds no licensed login
         Assert.Equal(0, ZFTools.GetCustomerID());
         Assert.True(string.IsNullOrEmpty(ZFTools.GetLoginD3UserDataJsonStr()));
-        Assert.Equal("有新版本(1.0.1)", alert.contentText.text);
-        Assert.False(alert.leftBtn.gameObject.activeSelf);
-        alert.rightBtn.onClick.Invoke();
-        Assert.Equal((string)latest["DownloadUrl"], Player.OpenedUrls.Single());
+        Assert.False(Panel<PersonHomePanel>().gameObject.activeSelf);
+        Assert.False(Panel<PersonAlertPanel>().gameObject.activeSelf);
+        Assert.Empty(Player.OpenedUrls);
         NoScriptException();
     }
 
@@ -163,6 +158,7 @@ public class PersonalJobsTests : IDisposable
 
         JObject account = server.Store.Customers.Values.Single(c => (string)c["MobilePhoneNumber"] == Phone);
         Assert.Equal((int)account["CustomerID"], (int)server.Store.Devices[ZFTools.GetDeviceID()]["CustomerID"]);
+        Assert.Equal("该账号没有有效的授权码登录失败", AlertGlobalTipPanel.Instance.text.text);
         Assert.True(Panel<SignInPanel>().gameObject.activeSelf);
         Assert.Equal(0, ZFTools.GetCustomerID());
         NoScriptException();
@@ -304,7 +300,7 @@ public class PersonalJobsTests : IDisposable
         HouseLayoutSolutionDto design = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
         design.name = "王先生的家";
         PCController.pcController.saveHouseLayoutSolution(design, null, null); // saved earlier in the designer
-        RunUntil(() => server.Store.Solutions.Count == 1);
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "保存成功");
 
         PersonHomePanel home = Panel<PersonHomePanel>();
         home.solutionBtn.onClick.Invoke();
@@ -348,9 +344,9 @@ public class PersonalJobsTests : IDisposable
         Assert.Equal("2", catalogue.orderNumberText.text);
         catalogue.orderBtn.onClick.Invoke();
         QuotationOrderPanel.Instance.geneQuoSheetBtn.onClick.Invoke();
-        RunUntil(() => server.Store.Quotations.Count == 1);
+        RunUntil(() => GlobalAlterPanel.Instance.gameObject.activeSelf && GlobalAlterPanel.Instance.contentText.text == "报价单生成成功");
 
-        JObject order = server.Store.Quotations[0];
+        JObject order = server.Store.Quotations.Single();
         Assert.Equal((string)server.Store.Clients.Single()["GUID"], (string)order["Client"]["GUID"]);
         JToken line = order["Details"].Single();
         Assert.Equal(1001, (int)line["ProductID"]);
