@@ -71,6 +71,9 @@ public class PanelTests : IDisposable
         Assert.True(RunUntil(() => page != null, 30));
         Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
         ServiceResponseProductData sofa = page.Result.Products.Find(p => p.ID == 1001);
+        // A room to drop it in: furniture lands only on a room's floor (the one-click rectangle, centred on the screen).
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
         DragProductItem tile = new GameObject("1001").AddComponent<DragProductItem>();
         tile.ID = sofa.ID;
         tile.canShow = true;
