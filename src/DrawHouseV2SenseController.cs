@@ -77,7 +77,7 @@ public class DrawHouseV2SenseController : MonoBehaviour
 
     /// <summary>
     /// 草图的点与墙写入方案：已有的更新坐标与端点，新的加入，草图中已没有的标为删除（isUpdate）或移除；
-    /// 房间由 ReloadAllWall 按墙重新圈出
+    /// 房间由 ReloadAllWall 按墙重新圈出；精确画墙引擎中的点与墙不删
     /// </summary>
     public void CreateRoomDtoByAthenaRoom(bool isUpdate)
     {
@@ -122,16 +122,18 @@ public class DrawHouseV2SenseController : MonoBehaviour
         }
         if (isUpdate)
         {
+            //精确画墙引擎（Gaia）中的点与墙不在草图里，仍是活的
+            GaiaDrawingEnginee.GaiaDataContext gaia = AccurateDrawCreateGObj.current == null || AccurateDrawCreateGObj.current.drawingEnginee == null ? null : AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext;
             foreach (RoomPointDto p in data.PointList)
             {
-                if (p != null && !livePoints.Contains(p.gUID))
+                if (p != null && !livePoints.Contains(p.gUID) && (gaia == null || gaia.GetPoint(p.gUID) == null))
                 {
                     p.DeleteStatus = 1;
                 }
             }
             foreach (RoomWallDto w in data.WallList)
             {
-                if (w != null && !liveWalls.Contains(w.gUID))
+                if (w != null && !liveWalls.Contains(w.gUID) && (gaia == null || gaia.GetWall(w.gUID) == null))
                 {
                     w.DeleteStatus = 1;
                 }
