@@ -18,7 +18,8 @@ public class PanelTests : IDisposable
     const int Customer = 30001;
     readonly StandInServer server = new StandInServer();
 
-    // The player's scene, signed in the way SignInPanel's login callback stores it, against the server stand-in.
+    // The player's scene, signed in the way SignInPanel's login callback stores it (in Scene_Personal once the licence
+    // check has refused the device's login), against the server stand-in.
     void Load(string scene)
     {
         Player.Reset();
@@ -28,11 +29,16 @@ public class PanelTests : IDisposable
         Player.EchoLog = false;
         server.Start(0);
         UnityToService.ServerUrl = server.Url;
+        Scenes.Register();
+        Player.LoadScene(scene);
+        if (scene == "Scene_Personal")
+        {
+            Player.RunFrame();
+            Assert.True(RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf, 20));
+        }
         MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = Customer, NickName = "设计师", LicenseCode = "LIC-1" };
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
-        Scenes.Register();
-        Player.LoadScene(scene);
         Player.RunFrames(30);
     }
 
