@@ -24,12 +24,11 @@ public class PersonalJobsTests : IDisposable
     const int Customer = 30001;
     const string Licence = "LIC-2024-0001";
     readonly StandInServer server = new StandInServer();
+    readonly string data = Path.Combine(Path.GetTempPath(), "houselayout-personal-" + Guid.NewGuid().ToString("N")); // a device with nothing stored
 
     public PersonalJobsTests()
     {
         Player.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "houselayout-personal-tests");
-        if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
         // As a fresh run: the login's notices not yet shown, no log-out that reopens the catalogue, no licence switch.
@@ -44,6 +43,8 @@ public class PersonalJobsTests : IDisposable
         server.Stop();
         UnityToService.ServerUrl = null;
         Player.Reset();
+        try { Directory.Delete(data, true); }
+        catch (IOException) { } // a file the last frames still had open: left in the temporary folder
     }
 
     static T Panel<T>() where T : UIView { return UIManger.Instance.OpenPanel<T>(); }
@@ -73,6 +74,7 @@ public class PersonalJobsTests : IDisposable
         Player.LoadScene("Scene_Personal");
         Player.RunFrame(); // Start closes every panel and asks for the device's login
         RunUntil(() => Panel<SignInPanel>().gameObject.activeSelf);
+        Player.RunFrames(10); // the panels' closing slides have ended
     }
 
     // Behind the licence check: the login stored as SignInPanel.LoginNewCallBack (or RegisterPanel's auto-login
