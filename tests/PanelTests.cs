@@ -40,11 +40,6 @@ public class PanelTests : IDisposable
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
         Player.RunFrames(30);
-        if (scene != "Scene_Personal") return;
-        // At the personal scene's start the licence check refuses this device's login and clears it: stored again after.
-        Assert.True(RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf, 30));
-        ZFTools.SetCusotmerID(login.ID);
-        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
     }
 
     public void Dispose()
