@@ -71,6 +71,8 @@ public class PanelTests : IDisposable
     public void DraggingACatalogueTileIntoThePlanPlacesItsProduct()
     {
         Load("Scene_HouseLayout");
+        // The designer reads the local catalogue that DrawRoomScript names when it opens from the home page (not as a first scene).
+        CUserInterface.userInterface.fnSetDataBase(PCDatabase.pcDBPath);
         // The catalogue page as LeftMenuManger stores it before it makes the tiles.
         GetProductDetailsResponseData page = null;
         PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
