@@ -2,6 +2,7 @@
 // URL), the files it serves, and everything the client saves, kept in memory for later calls.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -141,7 +142,9 @@ namespace HouseLayoutServer
             {
                 int modelID = (int)model["ID"];
                 string path = "files/models/" + modelID + ".unity3d";
-                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id));
+                // The model's prefab: its mesh and the hidden collision proxy (named *_XNT) under one node, in metres.
+                string size = string.Format(CultureInfo.InvariantCulture, ": {0} {1} {2}", (int)p["ModelLength"] / 1000f, (int)p["ModelHeight"] / 1000f, (int)p["ModelWidth"] / 1000f);
+                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id + "\nModel/Furniture" + size + "\nModel/Furniture_XNT" + size));
                 model["Length"] = model["ProductLength"] = p["ModelLength"];
                 model["Width"] = model["ProductWidth"] = p["ModelWidth"];
                 model["Height"] = model["ProductHeight"] = p["ModelHeight"];

@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine: AssetBundle, AssetBundleCreateRequest, AssetBundleRequest.
 // The bundle format belongs to the engine and is not read here. A bundle's main asset is the image the data holds
 // (as a Texture2D) when the data is a PNG or JPG, else a blank prefab named after the bundle; asking for another asset
-// by name gives a blank one of the type asked for. A stand-in bundle may be a text file whose first line is its name.
+// by name gives a blank one of the type asked for. A stand-in bundle may be a text file whose first line is its name;
+// each further line "path[: x y z]" is a part of its prefab (a path under the root), with a box mesh x by y by z
+// standing on the part's origin when sized.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -19,6 +22,26 @@ namespace UnityEngine
             go.m_Listed = false;
             go.m_Asset = true;
             return go;
+        }
+
+        // A part of a stand-in prefab: "path[: x y z]", sized parts with a box mesh and a renderer.
+        public static void AddPart(GameObject prefab, string line)
+        {
+            string[] s = line.Split(':');
+            if (s[0].Trim().Length == 0) return;
+            Transform t = Engine.SceneFill.BlankPath(prefab.transform, s[0].Trim());
+            string[] v = s.Length > 1 ? s[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+            if (v.Length < 3) return;
+            float x = float.Parse(v[0], CultureInfo.InvariantCulture) / 2f, y = float.Parse(v[1], CultureInfo.InvariantCulture), z = float.Parse(v[2], CultureInfo.InvariantCulture) / 2f;
+            Mesh mesh = new Mesh { name = t.name };
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++) corners[i] = new Vector3((i & 1) == 0 ? -x : x, (i & 2) == 0 ? 0f : y, (i & 4) == 0 ? -z : z);
+            mesh.vertices = corners;
+            mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7 };
+            mesh.RecalculateNormals();
+            mesh.RecalculateBounds();
+            t.gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
+            t.gameObject.AddComponent<MeshRenderer>();
         }
     }
 
@@ -37,15 +60,22 @@ namespace UnityEngine
         {
             if (data == null || data.Length == 0) return null;
             string name = string.IsNullOrEmpty(fallbackName) ? "assetbundle" : fallbackName;
+            string[] lines = new string[0];
             if (data.Length < 4096 && Array.IndexOf(data, (byte)0) < 0)
             {
-                string line = Encoding.UTF8.GetString(data).Split('\n')[0].Trim();
+                lines = Encoding.UTF8.GetString(data).Split('\n');
+                string line = lines[0].Trim();
                 if (line.Length > 0) name = line;
             }
             var b = new AssetBundle { name = name };
             Texture2D tex = new Texture2D(2, 2);
             if (tex.LoadImage(data)) { tex.name = name; b.m_Main = tex; }
-            else b.m_Main = StandInAssets.BlankPrefab(name);
+            else
+            {
+                GameObject prefab = StandInAssets.BlankPrefab(name);
+                for (int i = 1; i < lines.Length; i++) StandInAssets.AddPart(prefab, lines[i]);
+                b.m_Main = prefab;
+            }
             b.m_Assets[name] = b.m_Main;
             s_Loaded.Add(b);
             return b;
