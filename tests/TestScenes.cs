@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using HouseLayoutPlayer;
+using HouseLayoutServer;
+using Newtonsoft.Json;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Shared by the job tests: a fresh player with its own data folder against the server stand-in, the login stored as
+// the sign-in callback stores it, frames until a condition holds.
+public static class TestScenes
+{
+    // A fresh player (its PlayerPrefs and files in an empty folder named after the tests) talking to the server.
+    public static void Fresh(string folder, StandInServer server)
+    {
+        Player.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+        Player.EchoLog = false;
+        if (server != null)
+        {
+            server.Start(0);
+            UnityToService.ServerUrl = server.Url;
+        }
+        Scenes.Register();
+    }
+
+    // What SignInPanel.LoginNewCallBack stores for a licensed login.
+    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory)
+    {
+        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1 };
+        ZFTools.SetCusotmerID(login.ID);
+        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
+        ZFTools.SetCutomerIdentity(login.IdentityType);
+        PCController.SetCurrentRangeType(login);
+    }
+
+    // The personal scene as it starts on this device (its licence check refuses the device's login and clears it), then
+    // the login stored again and the home page opened, as after a sign-in.
+    public static void SignedInAtHome(int customer)
+    {
+        StoreLogin(customer);
+        Player.LoadScene("Scene_Personal");
+        Player.RunFrame();
+        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
+        StoreLogin(customer);
+        UIManger.Instance.OpenPanel<SignInPanel>().Close();
+        UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
+    }
+
+    // Frames until the condition holds, with time for replies from other threads (web requests) to arrive.
+    public static void RunUntil(Func<bool> condition, int seconds = 20)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions));
+            Player.RunFrame();
+            Thread.Sleep(2);
+        }
+    }
+
+    public static void NoScriptException()
+    {
+        Assert.True(Player.Exceptions.Count == 0, string.Join("\n", Player.Exceptions.Select(e => e.ToString())));
+    }
+}
