@@ -90,7 +90,7 @@ namespace UnityEngine
         public Vector3 center { get { Fit(); return m_Center; } set { Fit(); m_Center = value; } }
         public Vector3 size { get { Fit(); return m_Size; } set { Fit(); m_Size = value; } }
 
-        public override Bounds bounds { get { return StandInPhysics.WorldBounds(transform, new Bounds(center, size)); } }
+        public override Bounds bounds { get { StandInUI.DriveCanvases(transform); return StandInPhysics.WorldBounds(transform, new Bounds(center, size)); } }
 
         // The ray is taken into the box's own space, where the box is axis-aligned; a ray that starts inside misses.
         internal override bool Hit(Ray ray, float maxDistance, out RaycastHit hit)
@@ -242,6 +242,7 @@ namespace UnityEngine
             {
                 if (!c.enabled || (c.isTrigger && !queriesHitTriggers) || ((1 << c.gameObject.layer) & layerMask) == 0) continue;
                 RaycastHit h;
+                if (c.transform is RectTransform) StandInUI.DriveCanvases(c.transform); // a canvas is placed before it is hit
                 if (c.Hit(ray, maxDistance, out h)) hits.Add(h);
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
