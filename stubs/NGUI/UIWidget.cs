@@ -21,6 +21,10 @@ public class UIWidget : MonoBehaviour
     [HideInInspector][SerializeField] protected int mWidth = 100;
     [HideInInspector][SerializeField] protected int mHeight = 100;
     [HideInInspector][SerializeField] protected int mDepth = 0;
+    /// <summary>
+    /// A box collider on the widget takes the widget's rectangle whenever its size changes (a prefab setting).
+    /// </summary>
+    public bool autoResizeBoxCollider;
 
     public Color color
     {
@@ -37,13 +41,21 @@ public class UIWidget : MonoBehaviour
     public int width
     {
         get { return mWidth; }
-        set { mWidth = Mathf.Max(value, 0); }
+        set { mWidth = Mathf.Max(value, 0); ResizeCollider(); }
     }
 
     public int height
     {
         get { return mHeight; }
-        set { mHeight = Mathf.Max(value, 0); }
+        set { mHeight = Mathf.Max(value, 0); ResizeCollider(); }
+    }
+
+    void ResizeCollider()
+    {
+        BoxCollider box = autoResizeBoxCollider ? GetComponent<BoxCollider>() : null;
+        if (box == null) return;
+        box.center = (LocalCorner(0f, 0f) + LocalCorner(1f, 1f)) * 0.5f + new Vector3(0f, 0f, box.center.z);
+        box.size = new Vector3(mWidth, mHeight, box.size.z);
     }
 
     /// <summary>
