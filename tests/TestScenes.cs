@@ -2,10 +2,13 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -17,6 +20,7 @@ public static class TestScenes
     public static void Fresh(string folder, StandInServer server)
     {
         Player.Reset();
+        FreshStatics();
         string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
@@ -27,6 +31,19 @@ public static class TestScenes
             UnityToService.ServerUrl = server.Url;
         }
         Scenes.Register();
+    }
+
+    // As at a new run of the program: every static field of the project's code back to its first value (a design
+    // drawn by an earlier test is not in memory any more).
+    static void FreshStatics()
+    {
+        // Compiler-made closure classes hold only cached lambdas: left as they are.
+        Type[] types = typeof(ShareMethods).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.FullName.Contains("<")).ToArray();
+        foreach (Type t in types)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        foreach (Type t in types)
+            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
     // What SignInPanel.LoginNewCallBack stores for a licensed login.
@@ -50,6 +67,20 @@ public static class TestScenes
         StoreLogin(customer);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
+    }
+
+    // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
+    // the design button, the client prompt confirmed, the designer waiting on the draw-way choice.
+    public static void NewDesign(StandInServer server, int customer)
+    {
+        JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer, ["Name"] = "业主钱先生" };
+        server.Store.Clients.Add(client);
+        SignedInAtHome(customer);
+        ZFTools.SetCurSelectClientDataJsonStr(client.ToObject<ClientsResponseData>());
+        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && SaveSolutionPanel.Instance.NameText.text == "业主钱先生");
+        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        RunUntil(() => HouseUIManger.Instance.DrawWay != null && HouseUIManger.Instance.DrawWay.State);
     }
 
     // Frames until the condition holds, with time for replies from other threads (web requests) to arrive.
