@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GaiaDrawingEnginee;
+using HouseLayoutPlayer;
+using HouseLayoutServer;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityEngine.StandIn;
+using Xunit;
+using static TestScenes;
+
+// The furnishing jobs (J20-J23) in a new design opened from the home page, driven by the panels' buttons, catalogue
+// tiles and CUserInterface calls as the PC host makes them, against the server stand-in.
+[Collection("Player")]
+public class FurnishJobsTests : IDisposable
+{
+    const int Customer = 30001;
+    readonly StandInServer server = new StandInServer();
+
+    public FurnishJobsTests()
+    {
+        Fresh("furnish-tests", server);
+        // As a fresh install: the shipped files, no local database yet.
+        string shipped = Application.streamingAssetsPath, assets = Path.Combine(Application.persistentDataPath, "StreamingAssets");
+        Directory.CreateDirectory(assets);
+        foreach (string file in new[] { "settings.json", "app.sql", "RoomStyleAndType.json" }) File.Copy(Path.Combine(shipped, file), Path.Combine(assets, file));
+        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
+        NewDesign(server, Customer);
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke(); // the draw way's "design" choice
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        UnityToService.ServerUrl = null;
+        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", null);
+        Player.Reset();
+    }
+
+    static bool Loading() { return LoadingPanel.loadingPanel.BG.gameObject.activeSelf; }
+
+    // The host's one-click rectangle room: a 5 m square round the plan's centre.
+    static GaiaRoom Room()
+    {
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+        return AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+    }
+
+    [Fact]
+    public void J20_ThePlanButtonBuildsTheRoomIn3DAndTakesTheViewBackTo2D()
+    {
+        GaiaRoom room = Room();
+        TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+
+        top.planAndWorldBtn.onClick.Invoke();
+        Assert.True(Loading()); // the loading box stays while the room is built
+        RunUntil(() => !Loading());
+
+        Assert.True(ShareMethods.is3D && top.GoandReturnState && top.worldGame.activeSelf && !top.planGame.activeSelf);
+        Assert.False(GlobalObject.camera2D.enabled);
+        foreach (GaiaWall wall in room.GetWalls())
+            Assert.True(ShareMethods.GetWall3DGObjByWallGUID(wall.GUID).GetComponentsInChildren<MeshFilter>(true).Any(m => m.mesh.vertexCount > 0));
+        Assert.Contains(CHouse3D.all3DFloorParent, f => f != null && f.name == room.GUID + "_3DFloor");
+        Assert.Contains(CHouse3D.all3DCeilingParent, c => c != null && c.name == room.GUID + "_3DCeil");
+
+        top.planAndWorldBtn.onClick.Invoke();
+        Player.RunFrames(3);
+
+        Assert.True(!ShareMethods.is3D && !top.GoandReturnState && top.planGame.activeSelf && !top.worldGame.activeSelf);
+        Assert.True(GlobalObject.camera2D.enabled);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // The 3D view of the room, built through the plan button.
+    static GaiaRoom RoomIn3D()
+    {
+        GaiaRoom room = Room();
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        RunUntil(() => !Loading());
+        return room;
+    }
+
+    static RoomProductDto Placed(string productID)
+    {
+        return ShareMethods.currentProgramData.RoomProductDtoList.Find(p => p != null && p.productID == productID && p.DeleteStatus == 0);
+    }
+
+    // Every placed product built: no loading box left in 2D or 3D.
+    static bool Built()
+    {
+        return DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Count == 0 && DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Count == 0;
+    }
+
+    static PointerEventData At(float x, float y) { return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }; }
+
+    // A catalogue tile dragged from the menu to the screen's centre.
+    static void Drag(DragProductItem tile)
+    {
+        tile.OnBeginDrag(At(100, 500));
+        tile.OnDrag(At(600, 520));
+        tile.OnDrag(At(960, 540));
+        tile.OnEndDrag(At(960, 540));
+    }
+
+    // The menu button of a column (0-2) with this title, once the menu shows it.
+    static Button MenuButton(int column, string title)
+    {
+        Button found = null;
+        RunUntil(() => (found = UIBaseManger.GetWindow<LeftMenuManger>().contentArr[column].GetComponentsInChildren<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == title)) != null);
+        return found;
+    }
+
+    [Fact]
+    public void J21_ASofaFromTheMenuDraggedInto3DStandsInTheRoomAndInThePlan()
+    {
+        GaiaRoom room = RoomIn3D();
+        LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
+
+        MenuButton(0, "家 具").onClick.Invoke();
+        MenuButton(1, "沙发").onClick.Invoke();
+        DragProductItem tile = null;
+        RunUntil(() => (tile = menu.ProductParent.GetComponentsInChildren<DragProductItem>().FirstOrDefault(d => d.ID == 1001)) != null);
+        Drag(tile);
+        RoomProductDto sofa = null;
+        RunUntil(() => (sofa = Placed("1001")) != null && Built());
+
+        Assert.Equal("5001", CSencesController.Instance.fnGetProducts("1001", null, null).ModelList[0].ID); // the page the menu stored
+        Assert.Equal(room.GUID, sofa.RoomDtoGuid);
+        Assert.Equal("2100_900_850", sofa.realSize);
+        GameObject sofa3D = ShareMethods.GetProduct3DGObj(sofa.gUID), sofa2D = ShareMethods.GetProductGObj(sofa.gUID, "Furniture");
+        Assert.Same(GlobalObject.furniturePanel, sofa3D.transform.parent.gameObject);
+        Vector3 plan = sofa2D.transform.localPosition;
+        Assert.Equal(plan.x / ShareMethods.exceptNum, sofa3D.transform.position.x, 3);
+        Assert.Equal(plan.y / ShareMethods.exceptNum, sofa3D.transform.position.z, 3);
+        Bounds size = sofa3D.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>().bounds;
+        Assert.Equal(2.1f, size.size.x, 3);
+        Assert.Equal(0.9f, size.size.z, 3);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // The host's drag of a product into the 3D view, ending at the screen's centre.
+    static void HostDrag3D(string id)
+    {
+        CUserInterface.userInterface.fnDragProduce3DStart(id);
+        CUserInterface.userInterface.fnMoveingProduce3D("960_540");
+        CUserInterface.userInterface.fnDragProduce3DEnd(id + "_960_540");
+    }
+
+    [Fact]
+    public void J21_AProductKeptWithoutItsModelWaitsInLoadingBoxesForTheModelsCallAndOneWithNoModelIsTakenOut()
+    {
+        RoomIn3D();
+        // The catalogue's sofa as the local database holds it without its models, and a product the server has no model for.
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
+        RunUntil(() => page != null);
+        ServiceResponseProductData sofa = page.Result.Products.Find(p => p.ID == 1001);
+        sofa.Models = null;
+        ServiceResponseProductData unknown = JsonConvert.DeserializeObject<ServiceResponseProductData>(JsonConvert.SerializeObject(sofa));
+        unknown.ID = 9001;
+        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(new List<ServiceResponseProductData> { sofa, unknown }, false));
+
+        HostDrag3D("1001");
+        RoomProductDto placed = Placed("1001");
+        Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(placed.gUID));
+        Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(placed.gUID));
+        RunUntil(() => ShareMethods.GetProduct3DGObj(placed.gUID) != null && Built());
+        Assert.Equal("5001", CSencesController.Instance.fnGetProducts("1001", null, null).ModelList[0].ID); // the models call's reply is kept
+
+        HostDrag3D("9001");
+        Assert.NotNull(Placed("9001"));
+        RunUntil(() => Placed("9001") == null && Built());
+        Assert.Equal("产品下载失败", AlertGlobalTipPanel.Instance.text.text);
+        Assert.Empty(Player.Exceptions);
+    }
+}
