@@ -150,7 +150,8 @@ namespace UnityEngine
             get { Mesh m = sharedMesh; return m != null ? StandInPhysics.WorldBounds(transform, m.bounds) : base.bounds; }
         }
 
-        // Front faces only, as in a concave mesh collider; a convex one is hit from either side.
+        // Front faces only, as in a concave mesh collider; a convex one is hit from either side. A mirroring (negative)
+        // scale keeps the mesh's front faces in front, as the engine bakes the collider with its scale.
         internal override bool Hit(Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = default(RaycastHit);
@@ -158,6 +159,7 @@ namespace UnityEngine
             if (mesh == null) return false;
             Vector3[] lv = mesh.RawVertices;
             Matrix4x4 m = transform.localToWorldMatrix;
+            float front = m.determinant < 0f ? -1f : 1f;
             Vector3[] wv = new Vector3[lv.Length];
             for (int i = 0; i < lv.Length; i++) wv[i] = m.MultiplyPoint3x4(lv[i]);
             bool found = false;
@@ -170,7 +172,7 @@ namespace UnityEngine
                     if (tris[i] >= wv.Length || tris[i + 1] >= wv.Length || tris[i + 2] >= wv.Length) continue;
                     Vector3 a = wv[tris[i]], b = wv[tris[i + 1]], c = wv[tris[i + 2]];
                     Vector3 e1 = b - a, e2 = c - a;
-                    Vector3 n = Vector3.Cross(e1, e2);
+                    Vector3 n = Vector3.Cross(e1, e2) * front;
                     if (!convex && Vector3.Dot(n, ray.direction) >= 0f) continue;
                     Vector3 p = Vector3.Cross(ray.direction, e2);
                     float det = Vector3.Dot(e1, p);
