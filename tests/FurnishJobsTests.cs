@@ -178,4 +178,80 @@ public class FurnishJobsTests : IDisposable
         Assert.Equal("产品下载失败", AlertGlobalTipPanel.Instance.text.text);
         Assert.Empty(Player.Exceptions);
     }
+
+    // A sofa from the catalogue placed in the 3D view at the screen's centre and built.
+    RoomProductDto SofaIn3D()
+    {
+        RoomIn3D();
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
+        RunUntil(() => page != null);
+        PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false);
+        HostDrag3D("1001");
+        RoomProductDto sofa = Placed("1001");
+        RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null && Built());
+        return sofa;
+    }
+
+    // A double click of the left button at a screen point.
+    static void DoubleClick(Vector2 at)
+    {
+        Player.SetMousePosition(at);
+        Player.RunFrame();
+        for (int i = 0; i < 2; i++)
+        {
+            Player.SetMouseButton(0, true);
+            Player.RunFrame();
+            Player.SetMouseButton(0, false);
+            Player.RunFrame();
+        }
+        Player.RunFrames(2);
+    }
+
+    static Vector3 OnScreen(GameObject product)
+    {
+        return GlobalObject.camera3D.WorldToScreenPoint(product.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>().bounds.center);
+    }
+
+    [Fact]
+    public void J22_ASofaDoubleClickedIn3DIsTurnedMirroredMovedCopiedResizedAndDeletedFromItsPopup()
+    {
+        RoomProductDto sofa = SofaIn3D();
+        GameObject sofa3D = ShareMethods.GetProduct3DGObj(sofa.gUID), sofa2D = ShareMethods.GetProductGObj(sofa.gUID, "Furniture");
+        Transform model = sofa3D.transform.GetChild(0);
+        float z = sofa3D.transform.position.z;
+
+        DoubleClick(OnScreen(sofa3D));
+        HouseChick3DEventPanel popup = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("2100", popup.lengthInput.text);
+        popup.nineDegressBtn.onClick.Invoke();
+        popup.mirrorBtn.onClick.Invoke();
+        popup.fineTog.isOn = true;
+        popup.upBtn.onClick.Invoke(); // 5 cm
+        popup.copyBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p != null && p.productID == "1001" && p.DeleteStatus == 0) == 2 && Built());
+        popup.lengthInput.text = "2400";
+        popup.sureBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        Assert.Equal(90, sofa.angle);
+        Assert.Equal(90f, model.eulerAngles.y, 3);
+        Assert.Equal(90f, sofa2D.transform.localEulerAngles.z, 3);
+        Assert.Equal("10", sofa.FlipStatus);
+        Assert.Equal(-2400f / 2100f, model.localScale.x, 3); // mirrored, 2.4 m long
+        Assert.Equal("2400_900_850", sofa.realSize);
+        Assert.Equal(z + 0.05f, sofa3D.transform.position.z, 3);
+        RoomProductDto copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p != null && p.productID == "1001" && p.DeleteStatus == 0 && p != sofa);
+        Assert.NotNull(ShareMethods.GetProduct3DGObj(copy.gUID));
+
+        DoubleClick(OnScreen(sofa3D));
+        popup.delBtn.onClick.Invoke();
+        Player.RunFrames(2);
+        Assert.Equal(1, sofa.DeleteStatus);
+        Assert.Null(ShareMethods.GetProduct3DGObj(sofa.gUID));
+        Assert.False(sofa2D.activeSelf);
+        Assert.Equal(0, copy.DeleteStatus);
+        Assert.Empty(Player.Exceptions);
+    }
 }
