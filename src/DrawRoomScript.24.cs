@@ -1067,7 +1067,8 @@ public partial class DrawRoomScript : MonoBehaviour
                     }
                 }
                 // The wall is re-selected and all walls are redrawn, because points of other walls
-                // may have moved.
+                // may have moved; the drawing model is rebuilt from the moved points first.
+                DrawHouseV2SenseController.Instance.CreateAthenaRoomByRoomDto();
                 this.ChooseWallSetState(currentWallObj);
                 DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList);
             }
