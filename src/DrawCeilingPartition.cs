@@ -60,10 +60,10 @@ public class DrawCeilingPartition : MonoBehaviour
         ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(!isOpenDraw);
     }
 
-    //宿主："1" 开始画，其他结束
+    //宿主 "1"、PC 面板 "true"：开始画，其他结束
     public void BeingDrawCeilingPartition(string value)
     {
-        isBeginDrawCeiling = value == "1";
+        isBeginDrawCeiling = value == "1" || value == "true";
         if (isBeginDrawCeiling && !isDrawCeilingState)
         {
             setCeilingOpenDrawState(true, false, false);

@@ -28,6 +28,8 @@ public class EditSculptureFurredCeiling : MonoBehaviour
     Vector3 cameraPos;
     Quaternion cameraRot;
     Vector3 targetPos;
+    //编辑时给没有碰撞体的部件加的网格碰撞体（部件才能被点中），退出编辑时去掉
+    List<Collider> partColliders = new List<Collider>();
 
     void Awake()
     {
@@ -40,7 +42,7 @@ public class EditSculptureFurredCeiling : MonoBehaviour
 
     public bool GetCurIsEditView()
     {
-        return curEditObj != null && !isEditMiniModelMaterial;
+        return curEditObj != null;
     }
 
     public void editCurClickGuiZaoNiShangPin()
@@ -112,6 +114,13 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         isEditMiniModelMaterial = type == 4;
         curEditProDto = productDtoOf(obj);
         subTexBackup = curEditProDto == null ? null : JsonConvert.SerializeObject(ShareMethods.currentProgramData.roomProSubTexs.FindAll(s => s.roomProductGUID == curEditProDto.gUID));
+        foreach (Renderer r in obj.GetComponentsInChildren<Renderer>())
+        {
+            if (r.enabled && r.GetComponent<Collider>() == null)
+            {
+                partColliders.Add(r.gameObject.AddComponent<MeshCollider>());
+            }
+        }
         Camera cam = GlobalObject.camera3D;
         if (cam != null)
         {
@@ -164,6 +173,14 @@ public class EditSculptureFurredCeiling : MonoBehaviour
     void endEdit()
     {
         selectSub(null);
+        foreach (Collider c in partColliders)
+        {
+            if (c != null)
+            {
+                Destroy(c);
+            }
+        }
+        partColliders.Clear();
         Camera cam = GlobalObject.camera3D;
         if (cam != null && curEditObj != null)
         {
@@ -181,11 +198,15 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         subTexBackup = null;
     }
 
-    //保存：修改留在方案中
+    //保存：修改留在方案中（精简模型材质：整个编辑记一步撤销）
     public void saveCurClickEdit()
     {
         if (curEditObj != null)
         {
+            if (isEditMiniModelMaterial)
+            {
+                ShareMethods.shareMethods.miniModelChangMaterial.AddUndoReDo();
+            }
             CHous3D_UndoAndRedo.isRecordHave3D = true;
         }
         endEdit();
@@ -233,8 +254,9 @@ public class EditSculptureFurredCeiling : MonoBehaviour
 
     #region 点选部件
 
-    GameObject hitSub()
+    GameObject hitSub(out RaycastHit bestHit)
     {
+        bestHit = new RaycastHit();
         if (curEditObj == null || GlobalObject.camera3D == null)
         {
             return null;
@@ -244,13 +266,39 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         float bestDistance = float.MaxValue;
         foreach (RaycastHit h in hits)
         {
-            if (h.collider != null && h.collider.transform.IsChildOf(curEditObj.transform) && h.distance < bestDistance && h.collider.GetComponent<Renderer>() != null)
+            if (h.collider != null && h.collider.transform.IsChildOf(curEditObj.transform) && h.distance < bestDistance && h.collider.GetComponent<Renderer>() != null && h.collider.GetComponent<Renderer>().enabled)
             {
                 best = h.collider.gameObject;
                 bestDistance = h.distance;
+                bestHit = h;
             }
         }
         return best;
+    }
+
+    //点中的部件材质：网格有多个子网格时取点中三角形所在子网格的材质
+    static string hitMaterialName(GameObject sub, RaycastHit hit)
+    {
+        Material[] mats = sub.GetComponent<Renderer>().materials;
+        if (mats.Length == 0)
+        {
+            return null;
+        }
+        int index = 0;
+        MeshFilter mf = sub.GetComponent<MeshFilter>();
+        if (mf != null && mf.sharedMesh != null && mf.sharedMesh.subMeshCount > 1)
+        {
+            for (int i = 0, first = 0; i < mf.sharedMesh.subMeshCount; i++)
+            {
+                first += mf.sharedMesh.GetTriangles(i).Length / 3;
+                if (hit.triangleIndex < first)
+                {
+                    index = i;
+                    break;
+                }
+            }
+        }
+        return mats[Mathf.Min(index, mats.Length - 1)].name;
     }
 
     /// <summary>
@@ -258,7 +306,17 @@ public class EditSculptureFurredCeiling : MonoBehaviour
     /// </summary>
     public void onTapFurniture()
     {
-        GameObject sub = hitSub();
+        RaycastHit hit;
+        GameObject sub = hitSub(out hit);
+        //精简模型：选中点中的部件材质，打开它的材质设置
+        if (isEditMiniModelMaterial)
+        {
+            if (sub != null)
+            {
+                ShareMethods.shareMethods.miniModelChangMaterial.selectMiniModeSubMaterial(hitMaterialName(sub, hit));
+            }
+            return;
+        }
         selectSub(sub);
         if (sub == null || curEditProDto == null)
         {

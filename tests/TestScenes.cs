@@ -52,6 +52,18 @@ public static class TestScenes
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
     }
 
+    // The local catalogue as the home page and the catalogue menu store it: categories, their marks, one page of products.
+    public static void StoreCatalogue(int customer)
+    {
+        bool categories = false, marks = false;
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personProductCategoryABCs(customer, 0, string.Empty, (ok, d) => { PCDatabase.pcDatabase.insertProductCategoryByResponseDatas(d.Result); categories = true; });
+        PCController.pcController.personGetCategory((ok, d) => { PCDatabase.pcDatabase.insertCategoryProperties(d.CategoryConfig); marks = true; });
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = customer, PageIndex = 1, PageSize = 20, ToPrice = 999999 }, (ok, d) => page = d);
+        RunUntil(() => categories && marks && page != null);
+        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
+    }
+
     // Frames until the condition holds, with time for replies from other threads (web requests) to arrive.
     public static void RunUntil(Func<bool> condition, int seconds = 20)
     {

@@ -312,7 +312,7 @@ namespace HouseLayoutServer
         }
 
         /// <summary>
-        /// Type 7 lists the materials the customer has used; SearchChar matches a name or an ID.
+        /// Type 6 lists the customer's favourite materials, type 7 the ones used; SearchChar matches a name or an ID.
         /// </summary>
         [Api]
         private JObject GetMaterials(JObject r)
@@ -324,12 +324,13 @@ namespace HouseLayoutServer
             string search = Str(r, "SearchChar");
             if (search.Length > 0)
                 found = found.Where(m => Str(m, "Name").Contains(search) || Str(m, "ID") == search);
-            if (Int(r, "Type") == 7)
-                found = found.Where(m => IsFavorite(customerID, 7, m["ID"]));
+            int type = Int(r, "Type");
+            if (type == 6 || type == 7)
+                found = found.Where(m => IsFavorite(customerID, type, m["ID"]));
             JObject page = Paged(found.Select(m =>
             {
                 JObject copy = (JObject)m.DeepClone();
-                copy["IsCustomerFavorite"] = IsFavorite(customerID, 7, m["ID"]);
+                copy["IsCustomerFavorite"] = IsFavorite(customerID, 6, m["ID"]);
                 return copy;
             }), r, "Materials", 16);
             return Ok(page);

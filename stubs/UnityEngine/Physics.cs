@@ -160,6 +160,8 @@ namespace UnityEngine
             Matrix4x4 m = transform.localToWorldMatrix;
             Vector3[] wv = new Vector3[lv.Length];
             for (int i = 0; i < lv.Length; i++) wv[i] = m.MultiplyPoint3x4(lv[i]);
+            // A mirrored object (negative scale) turns its faces the other way.
+            float facing = m.determinant < 0f ? -1f : 1f;
             bool found = false;
             float best = maxDistance;
             int triBase = 0;
@@ -170,7 +172,7 @@ namespace UnityEngine
                     if (tris[i] >= wv.Length || tris[i + 1] >= wv.Length || tris[i + 2] >= wv.Length) continue;
                     Vector3 a = wv[tris[i]], b = wv[tris[i + 1]], c = wv[tris[i + 2]];
                     Vector3 e1 = b - a, e2 = c - a;
-                    Vector3 n = Vector3.Cross(e1, e2);
+                    Vector3 n = Vector3.Cross(e1, e2) * facing;
                     if (!convex && Vector3.Dot(n, ray.direction) >= 0f) continue;
                     Vector3 p = Vector3.Cross(ray.direction, e2);
                     float det = Vector3.Dot(e1, p);
