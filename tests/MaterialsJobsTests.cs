@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using HouseLayoutServer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using static TestScenes;
+
+// Materials, ceilings, lights and undo in 3D (J24-J27) in the designer the player builds, driven by the 3D view's clicks
+// and drags, the panels' buttons and CUserInterface calls as the host makes them, against the server stand-in.
+[Collection("Player")]
+public class MaterialsJobsTests : IDisposable
+{
+    const int Customer = 30001;
+    readonly StandInServer server = new StandInServer();
+    readonly Camera cam;
+    readonly RoomDto room;
+
+    // Behind the licence check (the login stored as the sign-in callback stores it), with the local catalogue: the host's
+    // one-click room (5 m x 5 m around the origin) entered in 3D by the top bar's 3D button.
+    public MaterialsJobsTests()
+    {
+        Fresh("materials-tests", server);
+        StoreLogin(Customer);
+        Player.LoadScene("Scene_HouseLayout");
+        Player.RunFrames(5);
+        CUserInterface.userInterface.fnSetDataBase(PCDatabase.pcDBPath);
+        StoreCatalogue(Customer);
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.is3D);
+        Player.RunFrames(5);
+        cam = GlobalObject.camera3D;
+        room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        UnityToService.ServerUrl = null;
+        Player.Reset();
+    }
+
+    Vector2 Screen(Vector3 world) { return cam.WorldToScreenPoint(world); }
+
+    // Mouse clicks on the 3D view (two make a double click).
+    static void Click(Vector2 at, int clicks = 1)
+    {
+        for (int i = 0; i < clicks; i++)
+        {
+            Player.SetMousePosition(at);
+            Player.SetMouseButton(0, true);
+            Player.RunFrame();
+            Player.SetMouseButton(0, false);
+            Player.RunFrame();
+        }
+    }
+
+    // A mouse drag: a short first move starts it, then on to the end.
+    static void Drag(Vector2 from, Vector2 to)
+    {
+        Vector2 dir = (to - from).normalized;
+        Player.SetMousePosition(from);
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        foreach (Vector2 p in new[] { from + dir * 6, from + dir * 7, Vector2.Lerp(from, to, 0.5f), to })
+        {
+            Player.SetMousePosition(p);
+            Player.RunFrame();
+        }
+        Player.SetMouseButton(0, false);
+        Player.RunFrame();
+    }
+
+    static PointerEventData At(Vector2 p) { return new PointerEventData(EventSystem.current) { position = p }; }
+
+    // A box mesh whose faces look outward.
+    static Mesh Box(Vector3 min, Vector3 max)
+    {
+        List<Vector3> v = new List<Vector3>();
+        List<int> t = new List<int>();
+        for (int axis = 0; axis < 3; axis++)
+            for (int side = 0; side < 2; side++)
+            {
+                int u = (axis + 1) % 3, w = (axis + 2) % 3, n = v.Count;
+                for (int k = 0; k < 4; k++)
+                {
+                    Vector3 p = side == 0 ? min : max;
+                    p[u] = k == 1 || k == 2 ? max[u] : min[u];
+                    p[w] = k >= 2 ? max[w] : min[w];
+                    v.Add(p);
+                }
+                t.AddRange(side == 1 ? new[] { n, n + 1, n + 2, n, n + 2, n + 3 } : new[] { n, n + 2, n + 1, n, n + 3, n + 2 });
+            }
+        Mesh m = new Mesh { vertices = v.ToArray(), triangles = t.ToArray() };
+        m.RecalculateBounds();
+        return m;
+    }
+
+    static Renderer Part(Transform model, string name, string material, Vector3 min, Vector3 max)
+    {
+        GameObject g = new GameObject(name);
+        g.transform.SetParent(model, false);
+        g.AddComponent<MeshFilter>().sharedMesh = Box(min, max);
+        MeshRenderer r = g.AddComponent<MeshRenderer>();
+        r.sharedMaterial = new Material(Shader.Find("Custom/RotateUVsV2")) { name = material };
+        return r;
+    }
+
+    // The coffee table (a simplified model) in the room's middle, as its product creator leaves it: its model as the
+    // bundle holds it (a hull and two parts, the top's material "Wood", the base's "Stone"), colliders set by the program.
+    RoomProductDto PlaceTable(out Renderer top, out Renderer bottom)
+    {
+        RoomProductDto dto = new RoomProductDto { gUID = Guid.NewGuid().ToString(), RoomDtoGuid = room.gUID, productID = "1007", categoryID = 22, realSize = "1000_600_450",
+            originalSize = "1000_600_450", coordinate = "0_0", FlipStatus = "00", isMiniVersion = true, ModelID = "5007", MakeupID = "6007" };
+        ShareMethods.currentProgramData.RoomProductDtoList.Add(dto);
+        room.RoomProductDtoGUIDList.Add(dto.gUID);
+        GameObject table = new GameObject(dto.gUID);
+        table.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        Transform model = new GameObject("model").transform;
+        model.SetParent(table.transform, false);
+        Part(model, "Furniture_XNT", "XNT", new Vector3(-0.5f, 0, -0.3f), new Vector3(0.5f, 0.45f, 0.3f));
+        top = Part(model, "Top", "Wood", new Vector3(-0.5f, 0.4f, -0.3f), new Vector3(0.5f, 0.45f, 0.3f));
+        bottom = Part(model, "Base", "Stone", new Vector3(-0.45f, 0, -0.25f), new Vector3(0.45f, 0.4f, 0.25f));
+        ShareMethods.ModificationObjCollider(table, true);
+        return dto;
+    }
+
+    [Fact]
+    public void J24_AMaterialPickedForAFurniturePartPaintsThatPartAndIsKeptInThePlanAndAmongTheUsed()
+    {
+        Renderer top, bottom;
+        RoomProductDto table = PlaceTable(out top, out bottom);
+        // A double click on the table: its popup, whose "edit material" opens the material panels.
+        Click(Screen(new Vector3(0, 0.45f, 0)), 2);
+        HouseChick3DEventPanel popup = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
+        Assert.True(popup.gameObject.activeSelf);
+        popup.editMatBtn.onClick.Invoke();
+        ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
+        Transform tiles = panel.MatPageCtl.ParentTrans;
+        RunUntil(() => tiles.childCount > 0);
+        Assert.Equal(new[] { "木纹", "石材", "布艺" }, panel.MatCateContentTrans.Cast<Transform>().Select(c => c.GetComponentInChildren<Text>().text));
+
+        // The table top clicked in the edit view: its material is the one to change.
+        Click(Screen(new Vector3(0, 0.45f, 0)));
+        ChangeMatNodePanel node = UIBaseManger.GetWindow<ChangeMatNodePanel>();
+        Assert.Equal(top.materials[0].name, node.CurSelectMat.materialName);
+        // The stone category, its first material (爵士白) once its picture has come.
+        panel.MatCateContentTrans.GetChild(1).GetComponent<Toggle>().isOn = true;
+        RunUntil(() => tiles.childCount > 0 && tiles.GetChild(0).GetComponent<ChangeMatItem>().ID == 803 && tiles.GetChild(0).GetComponent<ChangeMatItem>().Image.sprite != null);
+        tiles.GetChild(0).GetComponent<ChangeMatItem>().ClickBtn.onClick.Invoke();
+        RunUntil(() => top.materials[0].mainTexture != null);
+
+        RoomProductMiniModelChangeMat change = Assert.Single(ShareMethods.GetProductDataByGUID(table.gUID).miniModelChangeMat);
+        Assert.Equal(top.materials[0].name, change.subModelMatName);
+        Assert.Equal(803, change.matLibraryID);
+        Assert.Same(ShareMethods.shareMethods.textureAssetDic[change.DiffuseUrl], top.materials[0].mainTexture);
+        Assert.Null(bottom.materials[0].mainTexture);
+        RunUntil(() => node.MatText.text == "爵士白");
+        // Done: the panels close, the view returns and the server keeps it among the used materials.
+        panel.completeBtn.onClick.Invoke();
+        Player.RunFrames(10);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.False(EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial);
+        Assert.True(UIBaseManger.GetWindow<SetCameraScalePanel>().gameObject.activeSelf);
+        lock (server.Store)
+            Assert.Contains(server.Store.Favorites, f => (int)f["CustomerID"] == Customer && (int)f["Type"] == 7 && (string)f["ObjectID"] == "803");
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J25_ACeilingPartitionDrawnFromTheCeilingPanelIsKeptInTheRoomUnderItsCeiling()
+    {
+        // The view turned level by a drag (the ceiling then faces it); a double click on the ceiling opens the panel.
+        Drag(new Vector2(960, 300), new Vector2(960, 550));
+        Player.RunFrames(60);
+        Click(Screen(new Vector3(0, 2.8f, 1.5f)), 2);
+        ClickDrawCeilPanel panel = UIBaseManger.GetWindow<ClickDrawCeilPanel>();
+        Assert.True(panel.gameObject.activeSelf);
+
+        // Drawing on, then a drag across the floor from (-1, 0.3) to (1, 1.5) m; complete.
+        panel.drawToggle.isOn = true;
+        Drag(Screen(new Vector3(-1, 0, 0.3f)), Screen(new Vector3(1, 0, 1.5f)));
+        Assert.False(panel.drawToggle.isOn);
+        panel.completeBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        CeilingPartitionDto partition = Assert.Single(room.CeilingPartitionList);
+        List<CeilingPartitionPointDto> corners = partition.CeilingPartitionPointList;
+        // The drag begins a few pixels after the press.
+        Assert.InRange(corners.Min(p => p.x), -1.1, -0.9);
+        Assert.InRange(corners.Max(p => p.x), 0.9, 1.1);
+        Assert.InRange(corners.Min(p => p.y), 0.2, 0.4);
+        Assert.InRange(corners.Max(p => p.y), 1.4, 1.6);
+        GameObject ceiling = GlobalObject.CeilingPartitionParent.transform.Find(partition.GUID + "/Ceiling").gameObject;
+        Assert.Equal("CeilingPartition", ceiling.tag);
+        Bounds b = ceiling.GetComponent<Renderer>().bounds;
+        Assert.InRange(b.center.x, -0.1f, 0.1f);
+        Assert.InRange(b.center.z, 0.8f, 1f);
+        Assert.InRange(b.center.y, 2f, 2.8f);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>().gameObject.activeSelf);
+        Assert.False(DrawCeilingPartition.current.isDrawCeilingState);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J26_APanelLightAddedInTheRoomTakesTheSizeHeightAndBrightnessSetInItsPopup()
+    {
+        // The host opens the light setting and drops a panel light over the floor at (1, 1) m.
+        CUserInterface.userInterface.fnOpenOrCloseAddLight("Open");
+        Vector2 drop = Screen(new Vector3(1, 0, 1));
+        CUserInterface.userInterface.fnAddLight(LitJson.JsonMapper.ToJson(new AddLightDto { LightType = "201", intensityType = "1", brightness = 80, color = "255_255_255", pos = drop.x + "_" + drop.y }));
+        LightDto light = room.addLightList.Last();
+        Assert.Equal("201", light.lightType);
+        Assert.Equal(2790, light.marginFloor);
+        Transform marker = GlobalObject.lightsParent.transform.Find(light.GUID);
+        Assert.Equal(1, marker.position.x, 1);
+        Assert.Equal(1, marker.position.z, 1);
+        Assert.Equal(2.79, marker.position.y, 2);
+
+        // A double click on it opens its popup with its values; new ones set and confirmed.
+        Click(Screen(marker.GetChild(0).position), 2);
+        ClickMianGuangPanel popup = UIBaseManger.GetWindow<ClickMianGuangPanel>();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal(new[] { "1000", "1000", "2790" }, new[] { popup.lengthInput.text, popup.widthInput.text, popup.disInput.text });
+        Assert.Equal(80, popup.lightSlider.value);
+        popup.lengthInput.text = "1500";
+        popup.widthInput.text = "600";
+        popup.disInput.text = "2500";
+        popup.lightSlider.value = 30;
+        popup.sureBtn.onClick.Invoke();
+
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal("1500_600", light.size);
+        Assert.Equal(2500, light.marginFloor);
+        Assert.Equal(30, light.brightness);
+        Assert.Equal(new Vector3(1.5f, 1, 0.6f), marker.GetChild(0).localScale);
+        Assert.Equal(2.5, marker.position.y, 2);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J27_UndoAndRedoIn3DTakeADroppedFloorMaterialOffAndPutItBack()
+    {
+        // The oak floor (a material product) dragged from the catalogue onto the room's floor.
+        Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
+        Vector2 at = Screen(new Vector3(0.5f, 0, 0.5f));
+        DragProductItem tile = new GameObject("1004").AddComponent<DragProductItem>();
+        tile.ID = 1004;
+        tile.canShow = true;
+        tile.OnBeginDrag(At(new Vector2(100, 100)));
+        tile.OnDrag(At(at));
+        tile.OnEndDrag(At(at));
+        RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
+        TopOpratePanel bar = UIBaseManger.GetWindow<TopOpratePanel>();
+        Assert.True(bar._3DCanUnDo);
+        Assert.False(bar._3DCanReDo);
+
+        bar._3dLastBtn.onClick.Invoke();
+        Player.RunFrames(2);
+        Assert.True(string.IsNullOrEmpty(room.floorTextureID));
+        Assert.Null(floor.material.mainTexture);
+        Assert.False(bar._3DCanUnDo);
+        Assert.True(bar._3DCanReDo);
+
+        bar._3dNextBtn.onClick.Invoke();
+        RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
+        Assert.True(bar._3DCanUnDo);
+        Assert.False(bar._3DCanReDo);
+        NoScriptException();
+    }
+}
