@@ -30,6 +30,8 @@ public class EditSculptureFurredCeiling : MonoBehaviour
     Vector3 targetPos;
     //编辑时给没有碰撞体的部件加的网格碰撞体（部件才能被点中），退出编辑时去掉
     List<Collider> partColliders = new List<Collider>();
+    //进入精简模型材质编辑时的材质替换记录，保存时有变化才记撤销
+    string miniMatBackup;
 
     void Awake()
     {
@@ -114,6 +116,7 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         isEditMiniModelMaterial = type == 4;
         curEditProDto = productDtoOf(obj);
         subTexBackup = curEditProDto == null ? null : JsonConvert.SerializeObject(ShareMethods.currentProgramData.roomProSubTexs.FindAll(s => s.roomProductGUID == curEditProDto.gUID));
+        miniMatBackup = type == 4 ? JsonConvert.SerializeObject(miniMats(obj)) : null;
         foreach (Renderer r in obj.GetComponentsInChildren<Renderer>())
         {
             if (r.enabled && r.GetComponent<Collider>() == null)
@@ -149,6 +152,28 @@ public class EditSculptureFurredCeiling : MonoBehaviour
             return info.GetMyProductDto();
         }
         return ShareMethods.GetProductDataByGUID(obj.name.Split('_')[0]);
+    }
+
+    //精简模型（产品、门、窗、洞）的材质替换记录
+    static List<RoomProductMiniModelChangeMat> miniMats(GameObject obj)
+    {
+        RoomProductDto p = ShareMethods.GetProductDataByGUID(obj.name);
+        if (p != null)
+        {
+            return p.miniModelChangeMat;
+        }
+        RoomWallDoorDto d = ShareMethods.GetDoorDataByGUID(obj.name);
+        if (d != null)
+        {
+            return d.miniModelChangeMat;
+        }
+        RoomWallWindowDto w = ShareMethods.GetWindowDataByGUID(obj.name);
+        if (w != null)
+        {
+            return w.miniModelChangeMat;
+        }
+        RoomWallHoleDto h = ShareMethods.GetHoleDataByGUID(obj.name);
+        return h == null ? null : h.miniModelChangeMat;
     }
 
     static bool boundsOf(GameObject obj, out Bounds b)
@@ -198,12 +223,12 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         subTexBackup = null;
     }
 
-    //保存：修改留在方案中（精简模型材质：整个编辑记一步撤销）
+    //保存：修改留在方案中（精简模型材质：整个编辑有变化时记一步撤销）
     public void saveCurClickEdit()
     {
         if (curEditObj != null)
         {
-            if (isEditMiniModelMaterial)
+            if (isEditMiniModelMaterial && JsonConvert.SerializeObject(miniMats(curEditObj)) != miniMatBackup)
             {
                 ShareMethods.shareMethods.miniModelChangMaterial.AddUndoReDo();
             }

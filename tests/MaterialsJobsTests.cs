@@ -112,7 +112,7 @@ public class MaterialsJobsTests : IDisposable
     }
 
     // The coffee table (a simplified model) in the room's middle, as its product creator leaves it: its model as the
-    // bundle holds it (a hull and two parts, the top's material "Wood", the base's "Stone"), colliders set by the program.
+    // bundle holds it (a hull and two untextured parts, the top's material "Wood", the base's "Stone"), set up by the program.
     RoomProductDto PlaceTable(out Renderer top, out Renderer bottom)
     {
         RoomProductDto dto = new RoomProductDto { gUID = Guid.NewGuid().ToString(), RoomDtoGuid = room.gUID, productID = "1007", categoryID = 22, realSize = "1000_600_450",
@@ -127,15 +127,15 @@ public class MaterialsJobsTests : IDisposable
         top = Part(model, "Top", "Wood", new Vector3(-0.5f, 0.4f, -0.3f), new Vector3(0.5f, 0.45f, 0.3f));
         bottom = Part(model, "Base", "Stone", new Vector3(-0.45f, 0, -0.25f), new Vector3(0.45f, 0.4f, 0.25f));
         ShareMethods.ModificationObjCollider(table, true);
+        CHouse3D_DragObject.current.SetMiniVersion3DProTexture(table, CSencesController.Instance.fnGetProducts("1007"));
         return dto;
     }
 
-    [Fact]
-    public void J24_AMaterialPickedForAFurniturePartPaintsThatPartAndIsKeptInThePlanAndAmongTheUsed()
+    // A double click on the table: its popup, whose "edit material" opens the material panels (the first category's
+    // materials listed); the table top clicked in the edit view; the stone category's marble (803) clicked once its
+    // picture has come.
+    ChangeMatPanel MarbleOnTheTableTop(Renderer top)
     {
-        Renderer top, bottom;
-        RoomProductDto table = PlaceTable(out top, out bottom);
-        // A double click on the table: its popup, whose "edit material" opens the material panels.
         Click(Screen(new Vector3(0, 0.45f, 0)), 2);
         HouseChick3DEventPanel popup = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
         Assert.True(popup.gameObject.activeSelf);
@@ -144,16 +144,37 @@ public class MaterialsJobsTests : IDisposable
         Transform tiles = panel.MatPageCtl.ParentTrans;
         RunUntil(() => tiles.childCount > 0);
         Assert.Equal(new[] { "木纹", "石材", "布艺" }, panel.MatCateContentTrans.Cast<Transform>().Select(c => c.GetComponentInChildren<Text>().text));
-
-        // The table top clicked in the edit view: its material is the one to change.
         Click(Screen(new Vector3(0, 0.45f, 0)));
-        ChangeMatNodePanel node = UIBaseManger.GetWindow<ChangeMatNodePanel>();
-        Assert.Equal(top.materials[0].name, node.CurSelectMat.materialName);
-        // The stone category, its first material (爵士白) once its picture has come.
+        Assert.Equal(top.materials[0].name, UIBaseManger.GetWindow<ChangeMatNodePanel>().CurSelectMat.materialName);
         panel.MatCateContentTrans.GetChild(1).GetComponent<Toggle>().isOn = true;
         RunUntil(() => tiles.childCount > 0 && tiles.GetChild(0).GetComponent<ChangeMatItem>().ID == 803 && tiles.GetChild(0).GetComponent<ChangeMatItem>().Image.sprite != null);
         tiles.GetChild(0).GetComponent<ChangeMatItem>().ClickBtn.onClick.Invoke();
         RunUntil(() => top.materials[0].mainTexture != null);
+        return panel;
+    }
+
+    // The oak floor (a material product) dragged from the catalogue onto the room's floor.
+    Renderer OakFloor()
+    {
+        Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
+        Vector2 at = Screen(new Vector3(0.5f, 0, 0.5f));
+        DragProductItem tile = new GameObject("1004").AddComponent<DragProductItem>();
+        tile.ID = 1004;
+        tile.canShow = true;
+        tile.OnBeginDrag(At(new Vector2(100, 100)));
+        tile.OnDrag(At(at));
+        tile.OnEndDrag(At(at));
+        RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
+        return floor;
+    }
+
+    [Fact]
+    public void J24_AMaterialPickedForAFurniturePartPaintsThatPartAndIsKeptInThePlanAndAmongTheUsed()
+    {
+        Renderer top, bottom;
+        RoomProductDto table = PlaceTable(out top, out bottom);
+        ChangeMatPanel panel = MarbleOnTheTableTop(top);
+        ChangeMatNodePanel node = UIBaseManger.GetWindow<ChangeMatNodePanel>();
 
         RoomProductMiniModelChangeMat change = Assert.Single(ShareMethods.GetProductDataByGUID(table.gUID).miniModelChangeMat);
         Assert.Equal(top.materials[0].name, change.subModelMatName);
@@ -167,6 +188,7 @@ public class MaterialsJobsTests : IDisposable
         Assert.False(panel.gameObject.activeSelf);
         Assert.False(EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial);
         Assert.True(UIBaseManger.GetWindow<SetCameraScalePanel>().gameObject.activeSelf);
+        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
         lock (server.Store)
             Assert.Contains(server.Store.Favorites, f => (int)f["CustomerID"] == Customer && (int)f["Type"] == 7 && (string)f["ObjectID"] == "803");
         NoScriptException();
@@ -247,16 +269,7 @@ public class MaterialsJobsTests : IDisposable
     [Fact]
     public void J27_UndoAndRedoIn3DTakeADroppedFloorMaterialOffAndPutItBack()
     {
-        // The oak floor (a material product) dragged from the catalogue onto the room's floor.
-        Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
-        Vector2 at = Screen(new Vector3(0.5f, 0, 0.5f));
-        DragProductItem tile = new GameObject("1004").AddComponent<DragProductItem>();
-        tile.ID = 1004;
-        tile.canShow = true;
-        tile.OnBeginDrag(At(new Vector2(100, 100)));
-        tile.OnDrag(At(at));
-        tile.OnEndDrag(At(at));
-        RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
+        Renderer floor = OakFloor();
         TopOpratePanel bar = UIBaseManger.GetWindow<TopOpratePanel>();
         Assert.True(bar._3DCanUnDo);
         Assert.False(bar._3DCanReDo);
@@ -272,6 +285,68 @@ public class MaterialsJobsTests : IDisposable
         RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
         Assert.True(bar._3DCanUnDo);
         Assert.False(bar._3DCanReDo);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J24_MaterialChangesNotSavedOnCancelLeaveTheFurnitureAsItWasWithNoUndoStep()
+    {
+        Renderer top, bottom;
+        RoomProductDto table = PlaceTable(out top, out bottom);
+        ChangeMatPanel panel = MarbleOnTheTableTop(top);
+
+        // Cancel asks whether to keep the changes: no.
+        panel.CancelBtn.onClick.Invoke();
+        Assert.True(GlobalAlterPanel.Instance.gameObject.activeSelf);
+        GlobalAlterPanel.Instance.cancelBtn.onClick.Invoke();
+        Player.RunFrames(10);
+
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Empty(ShareMethods.GetProductDataByGUID(table.gUID).miniModelChangeMat);
+        Assert.Null(top.materials[0].mainTexture);
+        Assert.False(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J24_TheTileSizeSetForAFloorMaterialRetilesTheFloor()
+    {
+        Renderer floor = OakFloor();
+        // A double click on the floor opens the tile panel with the floor's product and tile size.
+        Click(Screen(new Vector3(-1, 0, -1)), 2);
+        CiZhuanViewMessagePanel panel = UIBaseManger.GetWindow<CiZhuanViewMessagePanel>();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("1004", panel.text.text);
+        Assert.Equal(room.FloorTex.TexSize, panel.lengthInput.text + "_" + panel.widthInput.text);
+
+        panel.lengthInput.text = "600";
+        panel.widthInput.text = "500";
+        panel.sureBtn.onClick.Invoke();
+
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal("600_500", room.FloorTex.TexSize);
+        // The 5 m floor now holds 5000 / 600 tiles across and 5000 / 500 deep.
+        Vector2[] uv = floor.GetComponent<MeshFilter>().sharedMesh.uv;
+        Assert.Equal(5000 / 600f, uv.Max(p => p.x) - uv.Min(p => p.x), 2);
+        Assert.Equal(10, uv.Max(p => p.y) - uv.Min(p => p.y), 2);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J26_QuittingTheLightSettingDropsTheLightsAddedSinceItOpened()
+    {
+        CUserInterface.userInterface.fnOpenOrCloseAddLight("Open");
+        List<string> before = room.addLightList.Select(l => l.GUID).ToList();
+        Vector2 drop = Screen(new Vector3(1, 0, 1));
+        CUserInterface.userInterface.fnAddLight(LitJson.JsonMapper.ToJson(new AddLightDto { LightType = "203", intensityType = "1", brightness = 50, color = "255_255_255", pos = drop.x + "_" + drop.y }));
+        Assert.Equal(before.Count + 1, room.addLightList.Count);
+
+        CUserInterface.userInterface.fnQuitAddLight();
+        Player.RunFrame();
+
+        Assert.Equal(before, room.addLightList.Select(l => l.GUID));
+        Assert.Equal(0, GlobalObject.lightsParent.transform.childCount);
+        Assert.False(GlobalObject.lightRange.activeSelf);
         NoScriptException();
     }
 }
