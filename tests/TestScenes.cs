@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
@@ -17,6 +18,7 @@ public static class TestScenes
     public static void Fresh(string folder, StandInServer server)
     {
         Player.Reset();
+        FreshStatics();
         string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
@@ -27,6 +29,19 @@ public static class TestScenes
             UnityToService.ServerUrl = server.Url;
         }
         Scenes.Register();
+    }
+
+    // The project's static fields as a new run has them: cleared, then set by their classes' initializers (twice, for
+    // initializers that read another class's fields). The compiler's lambda caches stay.
+    public static void FreshStatics()
+    {
+        Type[] types = typeof(ShareMethods).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<")).ToArray();
+        foreach (Type t in types)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        for (int pass = 0; pass < 2; pass++)
+            foreach (Type t in types)
+                if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
     // What SignInPanel.LoginNewCallBack stores for a licensed login.
