@@ -33,17 +33,17 @@ public static class TestScenes
         Scenes.Register();
     }
 
-    // As at a new run of the program: every static field of the project's code back to its first value (a design
-    // drawn by an earlier test is not in memory any more).
-    static void FreshStatics()
+    // The project's static fields as a new run has them: cleared, then set by their classes' initializers (twice, for
+    // initializers that read another class's fields). The compiler's lambda caches stay.
+    public static void FreshStatics()
     {
-        // Compiler-made closure classes hold only cached lambdas: left as they are.
-        Type[] types = typeof(ShareMethods).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.FullName.Contains("<")).ToArray();
+        Type[] types = typeof(ShareMethods).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<")).ToArray();
         foreach (Type t in types)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        foreach (Type t in types)
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+        for (int pass = 0; pass < 2; pass++)
+            foreach (Type t in types)
+                if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
     // What SignInPanel.LoginNewCallBack stores for a licensed login.
