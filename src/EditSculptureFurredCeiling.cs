@@ -323,7 +323,8 @@ public class EditSculptureFurredCeiling : MonoBehaviour
                 }
             }
         }
-        return mats[Mathf.Min(index, mats.Length - 1)].name;
+        Material mat = mats[Mathf.Min(index, mats.Length - 1)];
+        return mat == null ? null : mat.name;
     }
 
     /// <summary>

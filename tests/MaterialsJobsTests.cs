@@ -19,8 +19,8 @@ public class MaterialsJobsTests : IDisposable
     readonly Camera cam;
     readonly RoomDto room;
 
-    // Behind the licence check (the login stored as the sign-in callback stores it), with the local catalogue: the host's
-    // one-click room (5 m x 5 m around the origin) entered in 3D by the top bar's 3D button.
+    // Behind the licence check (the login stored as the sign-in callback stores it), with the local catalogue that the
+    // home page names and stores: the host's one-click room (5 m x 5 m around the origin) entered in 3D by the top bar.
     public MaterialsJobsTests()
     {
         Fresh("materials-tests", server);
