@@ -768,6 +768,8 @@ public partial class PCController : MonoBehaviour
         backExitDesign = false;
         saveStatus = 0;
         curHouseLayoutJson = string.Empty;
+        // An empty plan with the loader's defaults for a new design (2.8 m high), under a new GUID.
+        ShareMethods.currentProgramData = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
         SceneManager.LoadScene("Scene_HouseLayout");
     }
 
