@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using HouseLayoutServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 using static TestScenes;
@@ -91,6 +92,13 @@ public class Plan2DJobsTests : IDisposable
     static string Area(RoomDto room)
     {
         return ShareMethods.GetFloorGObj(room.gUID).transform.Find("AreaLabel").GetComponent<UILabel>().text;
+    }
+
+    // The live wall that runs along plan y.
+    static RoomWallDto WallAlong(float y)
+    {
+        return ShareMethods.currentProgramData.WallList.Single(w => w != null && w.DeleteStatus == 0
+            && Math.Abs(ShareMethods.GetPointDataByGUID(w.BeginPointGUID).y - y) < 1 && Math.Abs(ShareMethods.GetPointDataByGUID(w.EndPointGUID).y - y) < 1);
     }
 
     static string WallLabel(string wallGUID)
@@ -187,6 +195,81 @@ public class Plan2DJobsTests : IDisposable
         Drag(960, 290, 960, 190);
 
         Assert.Equal("-250,-250 250,-250 250,250 -250,250", Corners(room));
+        NoScriptException();
+    }
+
+    // A catalogue tile of the product dragged from the left menu and dropped at a screen point (the local catalogue
+    // stored as the home page and the menu store it).
+    static void DropProduct(int id, float x, float y)
+    {
+        StoreCatalogue(Customer);
+        DragProductItem tile = new GameObject(id.ToString()).AddComponent<DragProductItem>();
+        tile.ID = id;
+        tile.canShow = true;
+        tile.OnBeginDrag(At(100, 100));
+        tile.OnDrag(At(700, 500));
+        tile.OnDrag(At(x, y));
+        tile.OnEndDrag(At(x, y));
+        RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0);
+    }
+
+    static PointerEventData At(float x, float y)
+    {
+        return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
+    }
+
+    [Fact]
+    public void J18_ADoorDroppedOnAWallIsEditedInItsPopup()
+    {
+        DrawSquareRoom();
+        RoomWallDto wall = WallAlong(-250);
+        DropProduct(1009, 900, 290); // the door onto the wall at plan y -250, 1.9 m from its start
+
+        RoomWallDoorDto door = wall.WallDoorList.Single();
+        Assert.Equal("1009", door.doorProductID);
+        Assert.Equal(190, door.distanceFromStart, 0);
+        GameObject door2D = ShareMethods.GetWinAndDoor2DGObj(door.gUID);
+        Assert.Equal("Door", door2D.tag);
+        Assert.Equal("-60,-250", Math.Round(door2D.transform.localPosition.x) + "," + Math.Round(door2D.transform.localPosition.y));
+
+        DoubleClick(900, 290);
+        ClickDoorPanel doorPanel = UIBaseManger.GetWindow<ClickDoorPanel>();
+        Assert.True(doorPanel.gameObject.activeSelf);
+        Assert.Equal("900", doorPanel.widthInput.text);
+        Assert.Equal("2100", doorPanel.heightIput.text);
+        doorPanel.mirrorBtn.onClick.Invoke();
+        Assert.Equal("10", door.FlipStatus);
+        Assert.Equal(-1f, door2D.transform.localScale.x);
+        doorPanel.widthInput.text = "800";
+        doorPanel.sureBtn.onClick.Invoke();
+        Assert.Equal("800_240_2100", door.realSize);
+
+        DoubleClick(900, 290);
+        doorPanel.delBtn.onClick.Invoke();
+        Assert.Equal(1, door.DeleteStatus);
+        Assert.False(door2D.activeSelf);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J19_TheDistanceRulerMeasuresFromASofaToAWall()
+    {
+        DrawSquareRoom();
+        DropProduct(1001, 960, 440); // the sofa (2.1 m x 0.9 m) centred 1.5 m from the wall at plan y -250
+        RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1001");
+        Top.planedisBtn.isOn = true;
+
+        Click(960, 440); // the sofa, then the wall
+        Click(960, 290);
+
+        BiaoChi ruler = ShareMethods.currentProgramData.preceptBiaoChiDto.Single();
+        Assert.Equal(sofa.gUID, ruler.OBJ1GUID);
+        Assert.Equal(WallAlong(-250).gUID, ruler.WallGUID);
+        GameObject line = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, ruler.BiaoChiGUID1);
+        Assert.Equal("1050", line.GetComponentInChildren<UILabel>().text); // from the sofa's back (plan y -145) to the wall's line
+
+        Top.planedisBtn.isOn = false;
+        Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
         NoScriptException();
     }
 

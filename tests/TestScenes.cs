@@ -16,12 +16,13 @@ using Xunit;
 // the sign-in callback stores it, frames until a condition holds.
 public static class TestScenes
 {
-    // A fresh player (its PlayerPrefs and files in an empty folder named after the tests) talking to the server.
+    // A fresh player (its PlayerPrefs and files in an empty folder named after the tests, one a test run: runs in other
+    // worktrees share the temp folder) talking to the server.
     public static void Fresh(string folder, StandInServer server)
     {
         Player.Reset();
         FreshStatics();
-        string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
+        string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder + "-" + Process.GetCurrentProcess().Id);
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
