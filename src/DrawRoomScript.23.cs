@@ -482,7 +482,8 @@ public partial class DrawRoomScript : MonoBehaviour {
 
                 clearWallSelectedStatusGObj();
 
-                // The split point is selected one frame later, after its object has been created.
+                // The split point's object is created; it is selected one frame later.
+                DrawHouseImage.current.CreatePointGObj(atHPoint, new Vector3(atHPoint.X, atHPoint.Z, -15), true);
                 StartCoroutine(selectSplitePoint(atHPoint, null));
             }
 
