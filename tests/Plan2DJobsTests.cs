@@ -145,6 +145,34 @@ public class Plan2DJobsTests : IDisposable
     }
 
     [Fact]
+    public void J16_APreciselyDrawnRoomAsksForEachWallsMeasuredLengthInTurn()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        // The host's free drawing on the precise engine, then its precise (measured) mode.
+        CUserInterface.userInterface.fnCreateOneRoomByType("0");
+        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+
+        GaiaDrawingEnginee.GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+        Assert.True(room.IsClosed);
+        ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
+        foreach (string length in new[] { "4000", "3000", "4000", "3000" })
+        {
+            Assert.True(AccurateDrawShareMathods.current.isForceSetwalllength);
+            Assert.True(wallPanel.gameObject.activeSelf); // the next wall's popup
+            wallPanel.lengthInput.text = length;
+            wallPanel.saveBtn.onClick.Invoke();
+            Player.RunFrames(2);
+        }
+
+        Assert.False(AccurateDrawShareMathods.current.isForceSetwalllength);
+        Assert.Equal(new[] { 4000, 3000, 4000, 3000 }, room.GetWalls().Select(w => (int)AccurateDrawCreateGObj.WallDisplayLength(w)));
+        Assert.All(room.GetWalls(), w => Assert.True(w.isSetted));
+        NoScriptException();
+    }
+
+    [Fact]
     public void J17_AClickedWallTakesATypedLengthAndADraggedWallMovesTheRoom()
     {
         RoomDto room = DrawSquareRoom();
@@ -163,6 +191,28 @@ public class Plan2DJobsTests : IDisposable
         Assert.Equal("-250,-250 350,-250 350,350 -250,350", Corners(room));
         Assert.Equal("34.81㎡", Area(room));
         Assert.Equal(new[] { "6000", "6000", "6000", "6000" }, room.WallGUIDList.Select(WallLabel));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J17_AWallSplitInItsPopupAndAHalfDeletedOpensTheRoom()
+    {
+        DrawSquareRoom();
+        ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
+        Click(960, 290);
+        wallPanel.splitBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        RoomDto room = Rooms.Single(); // the room again, with a corner at the split point
+        Assert.Equal("-250,-250 0,-250 250,-250 250,250 -250,250", Corners(room));
+        Click(860, 290);
+        Assert.Equal("2500", wallPanel.lengthInput.text);
+        wallPanel.delBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        Assert.Empty(Rooms);
+        Assert.Equal(4, ShareMethods.currentProgramData.WallList.Count(w => w != null && w.DeleteStatus == 0));
+        Assert.Equal(0, GlobalObject.flools.transform.childCount);
         NoScriptException();
     }
 
