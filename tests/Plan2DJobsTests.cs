@@ -324,6 +324,47 @@ public class Plan2DJobsTests : IDisposable
     }
 
     [Fact]
+    public void J19_AFloorMarkDraggedIntoAMeasuredRoomIsResizedAndDeleted()
+    {
+        // A room drawn by the host's precise drawing, each wall taken as drawn, then drawing ended.
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        CUserInterface.userInterface.fnCreateOneRoomByType("0");
+        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+        while (AccurateDrawShareMathods.current.isForceSetwalllength)
+        {
+            UIBaseManger.GetWindow<ClickWindowAndDoor>().saveBtn.onClick.Invoke();
+            Player.RunFrames(2);
+        }
+        CUserInterface.userInterface.fnCommonFromIOS("EedDrawHouse");
+        GaiaDrawingEnginee.DrawingEnginee engine = AccurateDrawCreateGObj.current.drawingEnginee;
+
+        // The host's mark drag: a toilet position (40 cm) dropped at plan (40, 60).
+        CUserInterface.userInterface.fnMarkDragBegin("{\"Name\":\"马桶位\",\"Length\":40,\"Width\":40,\"Height\":1}");
+        CUserInterface.userInterface.fnMarkDragUpDate("900_500");
+        CUserInterface.userInterface.fnMarkDragUpDate("1000_600");
+        CUserInterface.userInterface.fnMarkDragEnd("1000_600");
+        GaiaDrawingEnginee.Attachment.RoomFloorMark mark = engine.Result.DataContext.RoomFloorMarks.Single();
+        Assert.Equal(engine.Result.Rooms.Single().GUID, mark.RoomGUID);
+        Assert.Equal("40,60", Math.Round(mark.Position.x) + "," + Math.Round(mark.Position.z));
+        GameObject mark2D = ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, mark.GUID);
+        Assert.Equal(40, mark2D.GetComponent<UITexture>().width);
+
+        Click(1000, 600); // selects it; the host's size panel sends 500 mm (a round fitting: both sides)
+        CUserInterface.userInterface.fnChangeFloorOrWallMarkSize("{\"name\":\"马桶位\",\"length\":500,\"width\":300,\"height\":10,\"isSure\":true}");
+        mark = engine.Result.DataContext.RoomFloorMarks.Single();
+        Assert.Equal("50x50", mark.Specification.Length + "x" + mark.Specification.Width);
+        Assert.Equal(50, mark2D.GetComponent<UITexture>().width);
+
+        CUserInterface.userInterface.fnDeleteFloorOrWallMark();
+        Player.RunFrames(2);
+        Assert.Empty(engine.Result.DataContext.RoomFloorMarks);
+        Assert.Null(ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, mark.GUID));
+        NoScriptException();
+    }
+
+    [Fact]
     public void J27_UndoAndRedoStepAWallMoveBackAndForth()
     {
         RoomDto room = DrawSquareRoom();
