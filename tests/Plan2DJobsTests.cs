@@ -1,0 +1,389 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using HouseLayoutServer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+using static TestScenes;
+
+// The 2D plan jobs (J16-J19, J27 in 2D) in a new design opened from the home page, driven by the panels' buttons and
+// fields, mouse clicks and drags through the gesture recognizers, and CUserInterface calls as the PC host makes them.
+// The plan's centre is the screen's centre; one screen pixel is one plan unit (cm), plan y is screen y less 540.
+[Collection("Player")]
+public class Plan2DJobsTests : IDisposable
+{
+    const int Customer = 30001;
+    readonly StandInServer server = new StandInServer();
+
+    public Plan2DJobsTests()
+    {
+        Fresh("plan2d-tests", server);
+        NewDesign(server, Customer);
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        UnityToService.ServerUrl = null;
+        Player.Reset();
+    }
+
+    static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
+
+    static List<RoomDto> Rooms { get { return ShareMethods.currentProgramData.RoomList.Where(r => r != null && r.DeleteStatus == 0).ToList(); } }
+
+    // A left click: the mouse moves there, goes down and comes up.
+    static void Click(float x, float y)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        Player.SetMouseButton(0, false);
+        Player.RunFrames(2);
+    }
+
+    static void DoubleClick(float x, float y)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        for (int i = 0; i < 2; i++)
+        {
+            Player.SetMouseButton(0, true);
+            Player.RunFrame();
+            Player.SetMouseButton(0, false);
+            Player.RunFrame();
+        }
+        Player.RunFrames(2);
+    }
+
+    // A left-button drag, moved in steps over frames.
+    static void Drag(float x, float y, float toX, float toY)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        for (int i = 1; i <= 8; i++)
+        {
+            Player.SetMousePosition(Vector2.Lerp(new Vector2(x, y), new Vector2(toX, toY), i / 8f));
+            Player.RunFrame();
+        }
+        Player.SetMouseButton(0, false);
+        Player.RunFrames(2);
+    }
+
+    // The draw-way choice "design" turns wall drawing on; five clicks draw a 5 m square round the centre and close it.
+    static RoomDto DrawSquareRoom()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+        return Rooms.Single();
+    }
+
+    static string Corners(RoomDto room)
+    {
+        return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
+    }
+
+    static string Area(RoomDto room)
+    {
+        return ShareMethods.GetFloorGObj(room.gUID).transform.Find("AreaLabel").GetComponent<UILabel>().text;
+    }
+
+    // The live wall that runs along plan y.
+    static RoomWallDto WallAlong(float y)
+    {
+        return ShareMethods.currentProgramData.WallList.Single(w => w != null && w.DeleteStatus == 0
+            && Math.Abs(ShareMethods.GetPointDataByGUID(w.BeginPointGUID).y - y) < 1 && Math.Abs(ShareMethods.GetPointDataByGUID(w.EndPointGUID).y - y) < 1);
+    }
+
+    static string WallLabel(string wallGUID)
+    {
+        return ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGUID)).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text;
+    }
+
+    [Fact]
+    public void J16_ARoomDrawnFromClicksClosesWithItsArea()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        Assert.True(Top.drawWallBtn.isOn);
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790) })
+            Click(c.x, c.y);
+        Assert.Empty(Rooms);
+        Click(710, 290); // the first corner again
+
+        RoomDto room = Rooms.Single();
+        Assert.Equal("-250,-250 250,-250 250,250 -250,250", Corners(room));
+        // 25 m² within the walls' centre lines, less their 5 cm wide footprint (1 m²), as the floor's label shows it.
+        Assert.Equal("24.01㎡", Area(room));
+        Assert.Equal(4, room.WallGUIDList.Count);
+        Assert.All(room.WallGUIDList, w => Assert.Equal("5000", WallLabel(w)));
+        Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+        Assert.True(UIBaseManger.GetWindow<SaveRoomPanel>().gameObject.activeSelf); // the new room's function and style
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J16_ARectangleDraggedOutBecomesARoom()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        Top.drawRoomBtn.isOn = true;
+        Assert.False(Top.drawWallBtn.isOn);
+
+        Drag(710, 290, 1110, 690);
+
+        RoomDto room = Rooms.Single();
+        Assert.Equal("-250,-250 150,-250 150,150 -250,150", Corners(room));
+        Assert.Equal("15.21㎡", Area(room));
+        Assert.False(DrawRoomScript.drawRoomScript.isDrawRectRoom);
+        Assert.True(UIBaseManger.GetWindow<SaveRoomPanel>().gameObject.activeSelf);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J16_APreciselyDrawnRoomAsksForEachWallsMeasuredLengthInTurn()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        // The host's free drawing on the precise engine, then its precise (measured) mode.
+        CUserInterface.userInterface.fnCreateOneRoomByType("0");
+        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+
+        GaiaDrawingEnginee.GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+        Assert.True(room.IsClosed);
+        ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
+        foreach (string length in new[] { "4000", "3000", "4000", "3000" })
+        {
+            Assert.True(AccurateDrawShareMathods.current.isForceSetwalllength);
+            Assert.True(wallPanel.gameObject.activeSelf); // the next wall's popup
+            wallPanel.lengthInput.text = length;
+            wallPanel.saveBtn.onClick.Invoke();
+            Player.RunFrames(2);
+        }
+
+        Assert.False(AccurateDrawShareMathods.current.isForceSetwalllength);
+        Assert.Equal(new[] { 4000, 3000, 4000, 3000 }, room.GetWalls().Select(w => (int)AccurateDrawCreateGObj.WallDisplayLength(w)));
+        Assert.All(room.GetWalls(), w => Assert.True(w.isSetted));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J17_AClickedWallTakesATypedLengthAndADraggedWallMovesTheRoom()
+    {
+        RoomDto room = DrawSquareRoom();
+        Click(960, 290); // the wall at plan y -250
+        ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
+        Assert.True(wallPanel.gameObject.activeSelf);
+        Assert.Equal("5000", wallPanel.lengthInput.text);
+
+        wallPanel.lengthInput.text = "6000";
+        wallPanel.saveBtn.onClick.Invoke();
+        Assert.Equal("-250,-250 350,-250 350,250 -250,250", Corners(room));
+
+        Click(1060, 790); // the wall at plan y 250, then dragged 1 m out
+        Drag(1060, 790, 1060, 890);
+
+        Assert.Equal("-250,-250 350,-250 350,350 -250,350", Corners(room));
+        Assert.Equal("34.81㎡", Area(room));
+        Assert.Equal(new[] { "6000", "6000", "6000", "6000" }, room.WallGUIDList.Select(WallLabel));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J17_AWallSplitInItsPopupAndAHalfDeletedOpensTheRoom()
+    {
+        DrawSquareRoom();
+        ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
+        Click(960, 290);
+        wallPanel.splitBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        RoomDto room = Rooms.Single(); // the room again, with a corner at the split point
+        Assert.Equal("-250,-250 0,-250 250,-250 250,250 -250,250", Corners(room));
+        Click(860, 290);
+        Assert.Equal("2500", wallPanel.lengthInput.text);
+        wallPanel.delBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        Assert.Empty(Rooms);
+        Assert.Equal(4, ShareMethods.currentProgramData.WallList.Count(w => w != null && w.DeleteStatus == 0));
+        Assert.Equal(0, GlobalObject.flools.transform.childCount);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J17_TheRoomPopupNamesTheRoomAndSetsItsHeight()
+    {
+        RoomDto room = DrawSquareRoom();
+        DoubleClick(960, 540); // the floor
+        RoomChickMessage2DPanel roomPanel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
+        Assert.True(roomPanel.gameObject.activeSelf);
+        RunUntil(() => roomPanel.functionDrop.options.Count > 1); // the room types from the server
+
+        roomPanel.functionDrop.value = roomPanel.functionDrop.options.FindIndex(o => o.text == "主卧");
+        roomPanel.heigtInput.text = "3000";
+        roomPanel.sureBtn.onClick.Invoke();
+
+        Assert.Equal("主卧", room.name);
+        Assert.Equal(3f, ShareMethods.returnRoomHeight(room));
+        Assert.Equal("主卧", ShareMethods.GetFloorGObj(room.gUID).transform.Find("NameLabel").GetComponent<UILabel>().text);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J17_ALockedPlanKeepsItsWalls()
+    {
+        RoomDto room = DrawSquareRoom();
+        Top.planeLockBtn.onClick.Invoke();
+
+        Click(960, 290);
+        Drag(960, 290, 960, 190);
+
+        Assert.Equal("-250,-250 250,-250 250,250 -250,250", Corners(room));
+        NoScriptException();
+    }
+
+    // A catalogue tile of the product dragged from the left menu and dropped at a screen point (the local catalogue
+    // stored as the home page and the menu store it).
+    static void DropProduct(int id, float x, float y)
+    {
+        StoreCatalogue(Customer);
+        DragProductItem tile = new GameObject(id.ToString()).AddComponent<DragProductItem>();
+        tile.ID = id;
+        tile.canShow = true;
+        tile.OnBeginDrag(At(100, 100));
+        tile.OnDrag(At(700, 500));
+        tile.OnDrag(At(x, y));
+        tile.OnEndDrag(At(x, y));
+        RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0);
+    }
+
+    static PointerEventData At(float x, float y)
+    {
+        return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
+    }
+
+    [Fact]
+    public void J18_ADoorDroppedOnAWallIsEditedInItsPopup()
+    {
+        DrawSquareRoom();
+        RoomWallDto wall = WallAlong(-250);
+        DropProduct(1009, 900, 290); // the door onto the wall at plan y -250, 1.9 m from its start
+
+        RoomWallDoorDto door = wall.WallDoorList.Single();
+        Assert.Equal("1009", door.doorProductID);
+        Assert.Equal(190, door.distanceFromStart, 0);
+        GameObject door2D = ShareMethods.GetWinAndDoor2DGObj(door.gUID);
+        Assert.Equal("Door", door2D.tag);
+        Assert.Equal("-60,-250", Math.Round(door2D.transform.localPosition.x) + "," + Math.Round(door2D.transform.localPosition.y));
+
+        DoubleClick(900, 290);
+        ClickDoorPanel doorPanel = UIBaseManger.GetWindow<ClickDoorPanel>();
+        Assert.True(doorPanel.gameObject.activeSelf);
+        Assert.Equal("900", doorPanel.widthInput.text);
+        Assert.Equal("2100", doorPanel.heightIput.text);
+        doorPanel.mirrorBtn.onClick.Invoke();
+        Assert.Equal("10", door.FlipStatus);
+        Assert.Equal(-1f, door2D.transform.localScale.x);
+        doorPanel.widthInput.text = "800";
+        doorPanel.sureBtn.onClick.Invoke();
+        Assert.Equal("800_240_2100", door.realSize);
+
+        DoubleClick(900, 290);
+        doorPanel.delBtn.onClick.Invoke();
+        Assert.Equal(1, door.DeleteStatus);
+        Assert.False(door2D.activeSelf);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J19_TheDistanceRulerMeasuresFromASofaToAWall()
+    {
+        DrawSquareRoom();
+        DropProduct(1001, 960, 440); // the sofa (2.1 m x 0.9 m) centred 1.5 m from the wall at plan y -250
+        RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1001");
+        Top.planedisBtn.isOn = true;
+
+        Click(960, 440); // the sofa, then the wall
+        Click(960, 290);
+
+        BiaoChi ruler = ShareMethods.currentProgramData.preceptBiaoChiDto.Single();
+        Assert.Equal(sofa.gUID, ruler.OBJ1GUID);
+        Assert.Equal(WallAlong(-250).gUID, ruler.WallGUID);
+        GameObject line = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, ruler.BiaoChiGUID1);
+        Assert.Equal("1050", line.GetComponentInChildren<UILabel>().text); // from the sofa's back (plan y -145) to the wall's line
+
+        Top.planedisBtn.isOn = false;
+        Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J19_AFloorMarkDraggedIntoAMeasuredRoomIsResizedAndDeleted()
+    {
+        // A room drawn by the host's precise drawing, each wall taken as drawn, then drawing ended.
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        CUserInterface.userInterface.fnCreateOneRoomByType("0");
+        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+        while (AccurateDrawShareMathods.current.isForceSetwalllength)
+        {
+            UIBaseManger.GetWindow<ClickWindowAndDoor>().saveBtn.onClick.Invoke();
+            Player.RunFrames(2);
+        }
+        CUserInterface.userInterface.fnCommonFromIOS("EedDrawHouse");
+        GaiaDrawingEnginee.DrawingEnginee engine = AccurateDrawCreateGObj.current.drawingEnginee;
+
+        // The host's mark drag: a toilet position (40 cm) dropped at plan (40, 60).
+        CUserInterface.userInterface.fnMarkDragBegin("{\"Name\":\"马桶位\",\"Length\":40,\"Width\":40,\"Height\":1}");
+        CUserInterface.userInterface.fnMarkDragUpDate("900_500");
+        CUserInterface.userInterface.fnMarkDragUpDate("1000_600");
+        CUserInterface.userInterface.fnMarkDragEnd("1000_600");
+        GaiaDrawingEnginee.Attachment.RoomFloorMark mark = engine.Result.DataContext.RoomFloorMarks.Single();
+        Assert.Equal(engine.Result.Rooms.Single().GUID, mark.RoomGUID);
+        Assert.Equal("40,60", Math.Round(mark.Position.x) + "," + Math.Round(mark.Position.z));
+        GameObject mark2D = ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, mark.GUID);
+        Assert.Equal(40, mark2D.GetComponent<UITexture>().width);
+
+        Click(1000, 600); // selects it; the host's size panel sends 500 mm (a round fitting: both sides)
+        CUserInterface.userInterface.fnChangeFloorOrWallMarkSize("{\"name\":\"马桶位\",\"length\":500,\"width\":300,\"height\":10,\"isSure\":true}");
+        mark = engine.Result.DataContext.RoomFloorMarks.Single();
+        Assert.Equal("50x50", mark.Specification.Length + "x" + mark.Specification.Width);
+        Assert.Equal(50, mark2D.GetComponent<UITexture>().width);
+
+        CUserInterface.userInterface.fnDeleteFloorOrWallMark();
+        Player.RunFrames(2);
+        Assert.Empty(engine.Result.DataContext.RoomFloorMarks);
+        Assert.Null(ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, mark.GUID));
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J27_UndoAndRedoStepAWallMoveBackAndForth()
+    {
+        RoomDto room = DrawSquareRoom();
+        Click(960, 290);
+        Drag(960, 290, 960, 190);
+        Assert.Equal("28.91㎡", Area(room));
+        Assert.False(Top.CanReDo);
+
+        Top.lastBtn.onClick.Invoke();
+        Player.RunFrames(2);
+        Assert.Equal("-250,-250 250,-250 250,250 -250,250", Corners(room));
+        Assert.Equal("24.01㎡", Area(room));
+        Assert.True(Top.CanReDo);
+
+        Top.nextBtn.onClick.Invoke();
+        Player.RunFrames(2);
+        Assert.Equal("-250,-350 250,-350 250,250 -250,250", Corners(room));
+        Assert.Equal("28.91㎡", Area(room));
+        Assert.False(Top.CanReDo);
+        NoScriptException();
+    }
+}
