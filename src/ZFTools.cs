@@ -593,7 +593,8 @@ public static class ZFTools
     /// </summary>
     public static void FavrioutGroups(string groupsJson, Action<bool, FavoriteGroupsResultData> callback)
     {
-        RequestFavoriteGroupsData groups = JsonConvert.DeserializeObject<RequestFavoriteGroupsData>(groupsJson);
+        // The group's products are the plan's RoomProductDto: their empty fields (a null id) stay at the request's defaults.
+        RequestFavoriteGroupsData groups = JsonConvert.DeserializeObject<RequestFavoriteGroupsData>(groupsJson, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
         groups.CustomerID = GetCustomerID();
         PCController.pcController.personFavoriteGroups(groups, (ok, data) =>
         {
