@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// A catalogue tile that places its product by drag and drop: the drag goes to CUserInterface as
 /// the host's drag messages would, in 2D or 3D after the view showing when it began. Start and 3D
 /// moves send the ID alone and "&lt;x&gt;_&lt;y&gt;"; 2D moves and the drop send
-/// "&lt;id&gt;_&lt;x&gt;_&lt;y&gt;" in screen pixels.
+/// "&lt;id&gt;_&lt;x&gt;_&lt;y&gt;" in screen pixels. A dropped group is then reported downloaded.
 /// </summary>
 public class DragProductItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
@@ -90,6 +90,11 @@ public class DragProductItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         else
         {
             CUserInterface.userInterface.fnDragProduce2DEnd(message);
+        }
+        // A favourite group's data is in the local database since it was favoured: ready, as the host reports it.
+        if (!string.IsNullOrEmpty(guid))
+        {
+            CUserInterface.userInterface.GruopDownloaded(guid);
         }
         if (DragImage.Instance != null)
         {
