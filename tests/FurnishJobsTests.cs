@@ -183,10 +183,7 @@ public class FurnishJobsTests : IDisposable
     RoomProductDto SofaIn3D()
     {
         RoomIn3D();
-        GetProductDetailsResponseData page = null;
-        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
-        RunUntil(() => page != null);
-        PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false);
+        StoreCatalogue(Customer);
         HostDrag3D("1001");
         RoomProductDto sofa = Placed("1001");
         RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null && Built());
@@ -252,6 +249,64 @@ public class FurnishJobsTests : IDisposable
         Assert.Null(ShareMethods.GetProduct3DGObj(sofa.gUID));
         Assert.False(sofa2D.activeSelf);
         Assert.Equal(0, copy.DeleteStatus);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // The host's drag of a product into the plan, ending at a screen point.
+    static RoomProductDto HostDrag2D(string id, float x, float y)
+    {
+        CUserInterface.userInterface.fnDragProduce2DStart(id);
+        CUserInterface.userInterface.fnMoveingProduce2D(id + "_" + x + "_" + y);
+        CUserInterface.userInterface.fnDragProduce2DEnd(id + "_" + x + "_" + y);
+        RoomProductDto placed = Placed(id);
+        RunUntil(() => ShareMethods.GetProductGObj(placed.gUID, "Furniture") != null && Built());
+        return placed;
+    }
+
+    static void Click(float x, float y)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        Player.SetMouseButton(0, false);
+        Player.RunFrames(2);
+    }
+
+    [Fact]
+    public void J23_TwoProductsGroupedInThePlanAreFavouredAndTheFavouriteGroupIsPlacedAgainFromTheMenu()
+    {
+        Room();
+        StoreCatalogue(Customer);
+        RoomProductDto sofa = HostDrag2D("1001", 960, 640), table = HostDrag2D("1007", 960, 480);
+
+        UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn.onClick.Invoke();
+        Click(960, 640);
+        Click(960, 480);
+        UIBaseManger.GetWindow<CombinePanel>().transform.Find("bottom/completeBtn").GetComponent<Button>().onClick.Invoke();
+        HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single();
+        Assert.Equal(new[] { sofa.gUID, table.gUID }, group.Products.Split(',').OrderBy(g => g == table.gUID));
+
+        DoubleClick(new Vector2(960, 640));
+        UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().favroiteBtn.onClick.Invoke();
+        RunUntil(() => server.Store.FavoriteGroups.Count == 1);
+        Assert.Equal(new[] { 1001, 1007 }, server.Store.FavoriteGroups[0]["Products"].Select(p => (int)p["productID"]).OrderBy(id => id));
+
+        LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
+        MenuButton(0, "收 藏").onClick.Invoke();
+        menu.favrioutGroBtn.isOn = true;
+        DragProductItem tile = null;
+        RunUntil(() => (tile = menu.ProductParent.GetComponentsInChildren<DragProductItem>().FirstOrDefault(d => !string.IsNullOrEmpty(d.guid))) != null);
+        tile.OnBeginDrag(At(100, 500));
+        tile.OnDrag(At(800, 300));
+        tile.OnEndDrag(At(800, 300)); // plan (-160, -240)
+        HouseGroupProduct placed = null;
+        RunUntil(() => (placed = ShareMethods.currentProgramData.groupProductList.FirstOrDefault(g => g != group)) != null && Built());
+
+        Assert.Equal("-160_-240", string.Join("_", placed.coordinate.Split('_').Take(2).Select(c => Math.Round(float.Parse(c)))));
+        List<RoomProductDto> copies = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.GroupGUID == placed.GUID).ToList();
+        Assert.Equal(new[] { "1001", "1007" }, copies.Select(p => p.productID).OrderBy(id => id));
+        Assert.All(copies, p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID, "Furniture")));
         Assert.Empty(Player.Exceptions);
     }
 }
