@@ -389,7 +389,7 @@ public partial class ShareMethods : MonoBehaviour
 				if(IsHaveModifyRecord())
 				{
 					//保存时会重置为false
-					StartCoroutine(DrawRoomScript.drawRoomScript.SaveProgramDataToJson(true));
+					StartCoroutine(DrawRoomScript.drawRoomScript.SaveProgramDataToJson(false, true));
 				}else{
 					AutoSave.autoSaving = false;
 				}
