@@ -20,6 +20,7 @@ public class DesignIOJobsTests : IDisposable
 {
     const int Customer = 30001;
     readonly StandInServer server = new StandInServer();
+    readonly int autosaveInterval = AutoSave.autoSaveTimer;
 
     public DesignIOJobsTests()
     {
@@ -30,7 +31,24 @@ public class DesignIOJobsTests : IDisposable
     {
         server.Stop();
         UnityToService.ServerUrl = null;
+        AutoSave.autoSaveTimer = autosaveInterval;
         Player.Reset();
+    }
+
+    // A mouse drag on the plan with the left button.
+    static void Drag(Vector2 from, Vector2 to)
+    {
+        Player.SetMousePosition(from);
+        Player.RunFrame();
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        for (int i = 1; i <= 10; i++)
+        {
+            Player.SetMousePosition(Vector2.Lerp(from, to, i / 10f));
+            Player.RunFrame();
+        }
+        Player.SetMouseButton(0, false);
+        Player.RunFrame();
     }
 
     static void Click(GameObject go) { EventTriggerListener.Get(go).OnPointerClick(new PointerEventData(EventSystem.current)); }
@@ -40,10 +58,9 @@ public class DesignIOJobsTests : IDisposable
     {
         SignedInAtHome(Customer);
         UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
-        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1);
+        Loaded(1);
         SaveSolutionPanel save = SaveSolutionPanel.Instance;
-        RunUntil(() => save.gameObject.activeSelf);
-        Player.RunFrames(2); // shown
+        Assert.True(save.gameObject.activeSelf);
         Assert.Equal("请选择客户", save.NameText.text);
 
         save.saveBtn.onClick.Invoke(); // no client yet: refused
@@ -71,6 +88,148 @@ public class DesignIOJobsTests : IDisposable
         Assert.False(save.gameObject.activeSelf);
         Assert.True(HouseUIManger.Instance.DrawWay.gameObject.activeSelf);
         Assert.Equal("赵宅效果图", ShareMethods.currentProgramData.name);
+        NoScriptException();
+    }
+
+    // A client of this account, remembered on this device as the last one picked.
+    JObject RememberedClient(string name)
+    {
+        JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = Customer, ["Name"] = name, ["UpdatedOn"] = "2024-01-01 00:00:00" };
+        server.Store.Clients.Add(client);
+        ZFTools.SetCurSelectClientDataJsonStr(new ClientsResponseData { ID = (int)client["ID"], GUID = (string)client["GUID"], Name = name, CustomerID = Customer });
+        return client;
+    }
+
+    // A new design from the home page for the client remembered, drawn as one rectangular room from the host's menu.
+    static void NewDesignWithARoom()
+    {
+        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
+        Loaded(1);
+        RunUntil(() => SaveSolutionPanel.Instance.NameText.text != "请选择客户"); // the remembered client is still on the server
+        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
+        Player.RunFrame();
+        //Drag(new Vector2(760, 340), new Vector2(1160, 740));
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+    }
+
+    [Fact]
+    public void J32_ASavedPlanReachesTheServerForItsClientAndReopeningItRebuildsThePlan()
+    {
+        SignedInAtHome(Customer);
+        JObject client = RememberedClient("业主钱女士");
+        NewDesignWithARoom();
+        Console.WriteLine("DBG rooms=" + ShareMethods.currentProgramData.RoomList.Count + " pv=" + ShareMethods.currentProgramData.ProviderVersion + " walls=" + ShareMethods.currentProgramData.WallList.Count);
+        foreach (var l in Player.Exceptions) Console.WriteLine("DBG exc " + l);
+        string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
+
+        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+        SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
+        RunUntil(() => save.gameObject.activeSelf);
+        Assert.Equal("业主钱女士", save.titleInput.text);
+        save.effectInput.text = "钱宅方案";
+        save.saveBtn.onClick.Invoke();
+        RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
+
+        JObject saved = server.Store.Solutions.Single();
+        Assert.Equal("钱宅方案", (string)saved["Summary"]["SolutionName"]);
+        Assert.Equal((string)client["GUID"], (string)saved["Summary"]["ClientGUID"]);
+        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
+
+        // Back home (saved: no prompt), then the solution reopened from my solutions.
+        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
+        Loaded(0);
+        PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();
+        home.solutionBtn.onClick.Invoke();
+        SolutionButtonNode item = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().solutionParent.GetChild(0).GetComponent<SolutionButtonNode>();
+        RunUntil(() => item.gameObject.activeSelf && item.nameText.text == "钱宅方案");
+        Player.RunFrame();
+        item.button.onClick.Invoke();
+        ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+        RunUntil(() => details.gameObject.activeSelf && details.NameText.text == "钱宅方案");
+        details.enterBtn.onClick.Invoke();
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.RoomList.Count > 0, 30);
+
+        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
+        Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J33_LeavingAnUnsavedDesignAsksToSaveAndNotSavingReturnsHomeWithNothingKept()
+    {
+        SignedInAtHome(Customer);
+        RememberedClient("业主孙先生");
+        NewDesignWithARoom();
+
+        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
+        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
+        Assert.True(prompt.gameObject.activeSelf);
+        Assert.Equal("是否保存当前方案？", prompt.contentText.text);
+        prompt.noSaveBtn.onClick.Invoke();
+        Loaded(0);
+
+        Assert.True(UIManger.Instance.OpenPanel<PersonHomePanel>().gameObject.activeSelf);
+        Assert.Empty(server.Store.Solutions);
+        Assert.Empty(ShareMethods.currentProgramData.RoomList);
+        NoScriptException();
+    }
+
+    // The window closed with unsaved changes: the quit waits for the answer; cancel stays, not saving quits.
+    [Fact]
+    public void J33_ClosingTheWindowWithUnsavedChangesAsksFirst()
+    {
+        SignedInAtHome(Customer);
+        RememberedClient("业主孙先生");
+        NewDesignWithARoom();
+        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
+
+        Application.Quit();
+        Player.RunFrame();
+        Assert.False(Player.HasQuit);
+        Assert.True(prompt.gameObject.activeSelf);
+        prompt.cancelBtn.onClick.Invoke();
+        Player.RunFrame();
+        Assert.False(Player.HasQuit);
+
+        Application.Quit();
+        Player.RunFrame();
+        prompt.noSaveBtn.onClick.Invoke();
+        Player.RunFrame();
+        Assert.True(Player.HasQuit);
+        Assert.Empty(server.Store.Solutions);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J13_ADesignAutosavedBeforeTheProgramEndedIsOfferedAtTheNextStartAndRestored()
+    {
+        SignedInAtHome(Customer);
+        RememberedClient("业主周先生");
+        NewDesignWithARoom();
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke(); // seen in 3D: the design has loaded
+        RunUntil(() => AutoSave.beginAutoSaveTime);
+        string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
+        string temporary = PCController.pcController.pcTemporaryPath;
+        AutoSave.autoSaveTimer = 100; // two seconds of fixed steps instead of three minutes
+        RunUntil(() => File.Exists(temporary));
+
+        // The program ends without leaving the designer; at the next start this licensed device signs in by itself.
+        Player.Reset();
+        Scenes.Register();
+        Player.LoadScene("Scene_Personal");
+        Player.RunFrame();
+        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf); // (the stand-in refuses the device)
+        UIManger.Instance.myNewDeviceAutoLoginCallback(true, new MutilDeviceLoginReponseData { IsOperationSuccess = true, Result = Login(Customer) });
+        PersonAlertPanel offer = UIManger.Instance.OpenPanel<PersonAlertPanel>();
+        RunUntil(() => offer.gameObject.activeSelf);
+        Assert.Equal("是否恢复到您刚才的设计?", offer.contentText.text);
+        offer.rightBtn.onClick.Invoke();
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && ShareMethods.currentProgramData.RoomList.Count > 0, 30);
+
+        Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
         NoScriptException();
     }
 }

@@ -29,10 +29,15 @@ public static class TestScenes
         Scenes.Register();
     }
 
-    // What SignInPanel.LoginNewCallBack stores for a licensed login.
+    // A licensed login as the server's sign-in reply carries it, and what SignInPanel.LoginNewCallBack stores of it.
+    public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory)
+    {
+        return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 } };
+    }
+
     public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory)
     {
-        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1 };
+        MutilDeviceLoginReponseResultData login = Login(customer, identity);
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
         ZFTools.SetCutomerIdentity(login.IdentityType);
@@ -58,10 +63,17 @@ public static class TestScenes
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions));
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions) + "\n" + string.Join("\n", Player.Logs.Skip(Math.Max(0, Player.Logs.Count - 12)).Select(l => l.Value)));
             Player.RunFrame();
             Thread.Sleep(2);
         }
+    }
+
+    // Frames until the scene of that build index has loaded and started (its first frames shown).
+    public static void Loaded(int buildIndex)
+    {
+        RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == buildIndex);
+        Player.RunFrames(2);
     }
 
     public static void NoScriptException()
