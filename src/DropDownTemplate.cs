@@ -27,7 +27,7 @@ public class DropDownTemplate : MonoBehaviour
             GameObject item = Instantiate(itemTemplate, content);
             item.name = option;
             item.SetActive(true);
-            item.GetComponentInChildren<Text>().text = option;
+            item.GetComponentInChildren<Text>(true).text = option; // the list is still hidden here
             string value = option;
             item.GetComponent<Button>().onClick.AddListener(() =>
             {

@@ -232,4 +232,41 @@ public class DesignIOJobsTests : IDisposable
         Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
         NoScriptException();
     }
+
+    [Fact]
+    public void J14_AHouseTypeFoundForACommunityOpensAsANewDesign()
+    {
+        SignedInAtHome(Customer);
+        RememberedClient("业主吴女士");
+        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
+        Loaded(1);
+        RunUntil(() => SaveSolutionPanel.Instance.NameText.text == "业主吴女士");
+        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        DrawWayPanel drawWay = HouseUIManger.Instance.DrawWay;
+        Assert.True(drawWay.houseTypeBtn.gameObject.activeSelf); // the civil range searches house types
+
+        drawWay.houseTypeBtn.onClick.Invoke();
+        HouseTypeSearchPanel search = HouseUIManger.Instance.HouseTypeSearch;
+        Click(search.localInput.gameObject); // the city picker
+        OptionSelector city = search.cityPanel.GetComponentInChildren<OptionSelector>(true);
+        city.provinceDrop.value = city.provinceDrop.options.FindIndex(o => o.text == "浙江省");
+        city.cityDrop.value = city.cityDrop.options.FindIndex(o => o.text == "杭州市");
+        search.sureCityBtn.onClick.Invoke();
+        search.searchInput.text = "西溪";
+        DropDownTemplate names = search.GetComponentInChildren<DropDownTemplate>(true);
+        RunUntil(() => names.gameObject.activeSelf);
+        names.content.Find("西溪花园").GetComponent<Button>().onClick.Invoke();
+        search.searchBtn.onClick.Invoke();
+        HouseSearchResultPanel found = HouseUIManger.Instance.HouseResult;
+        Transform item = null;
+        RunUntil(() => (item = found.content.Cast<Transform>().FirstOrDefault(t => t.gameObject.activeSelf)) != null);
+        Assert.Equal("1", item.name);
+        Assert.Equal("两室一厅 89.5㎡", item.Find("Text").GetComponent<Text>().text);
+        item.GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => !found.gameObject.activeSelf && ShareMethods.currentProgramData.name == "客厅", 30);
+        Console.WriteLine("DBG " + JsonConvert.SerializeObject(ShareMethods.currentProgramData).Substring(0, 300));
+
+        Assert.Equal(0, ShareMethods.currentProgramData.id);
+        NoScriptException();
+    }
 }
