@@ -885,14 +885,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             wallDto = ShareMethods.GetWallDataByGUID(wall.GUID);
         }
         AccurateDrawShareMathods.current.CreateRoomWallDoorWinHoleByGaiaData(wall);
-        //还没贴过图的墙面按 1 米见方铺
-        foreach (MyTextureDto tex in new MyTextureDto[] { wallDto.WallMeshATex, wallDto.WallMeshBTex })
-        {
-            if (string.IsNullOrEmpty(tex.TexSize))
-            {
-                tex.TexSize = "1000_1000";
-            }
-        }
+        Go3DScript.DefaultWallTexSize(wallDto);
         List<Vector2> beginUv, endUv;
         RoomPointDto bP, eP;
         List<Vector2> v2 = ShareMethods.GetWallVertexs(wallDto, out beginUv, out endUv, out bP, out eP);

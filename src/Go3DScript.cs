@@ -79,12 +79,27 @@ public static class Go3DScript
             {
                 continue;
             }
+            DefaultWallTexSize(wall);
             List<Vector2> beginUv, endUv;
             RoomPointDto beginP, endP;
             List<Vector2> v2 = ShareMethods.GetWallVertexs(wall, out beginUv, out endUv, out beginP, out endP);
             if (v2.Count > 0)
             {
                 CHouse3D.cHouse3D.Create3DWall(wall, v2, beginUv, endUv, false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 还没贴过图的墙面按 1 米见方铺
+    /// </summary>
+    public static void DefaultWallTexSize(RoomWallDto wall)
+    {
+        foreach (MyTextureDto tex in new MyTextureDto[] { wall.WallMeshATex, wall.WallMeshBTex })
+        {
+            if (string.IsNullOrEmpty(tex.TexSize))
+            {
+                tex.TexSize = "1000_1000";
             }
         }
     }

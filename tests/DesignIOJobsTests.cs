@@ -91,44 +91,27 @@ public class DesignIOJobsTests : IDisposable
         NoScriptException();
     }
 
-    // A client of this account, remembered on this device as the last one picked.
-    JObject RememberedClient(string name)
+    // A new design from the home page for the client picked last time, with a room dragged out by the top bar's rectangle tool.
+    void NewDesignWithARoom()
     {
-        JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = Customer, ["Name"] = name, ["UpdatedOn"] = "2024-01-01 00:00:00" };
-        server.Store.Clients.Add(client);
-        ZFTools.SetCurSelectClientDataJsonStr(new ClientsResponseData { ID = (int)client["ID"], GUID = (string)client["GUID"], Name = name, CustomerID = Customer });
-        return client;
-    }
-
-    // A new design from the home page for the client remembered, drawn as one rectangular room from the host's menu.
-    static void NewDesignWithARoom()
-    {
-        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
-        Loaded(1);
-        RunUntil(() => SaveSolutionPanel.Instance.NameText.text != "请选择客户"); // the remembered client is still on the server
-        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        NewDesign(server, Customer);
         HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
         UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
-        Player.RunFrame();
-        //Drag(new Vector2(760, 340), new Vector2(1160, 740));
-        CUserInterface.userInterface.fnCreateOneRoomByType("1");
-        Player.RunFrames(2);
+        Drag(new Vector2(710, 290), new Vector2(1110, 690));
+        Assert.Single(ShareMethods.currentProgramData.RoomList);
     }
 
     [Fact]
     public void J32_ASavedPlanReachesTheServerForItsClientAndReopeningItRebuildsThePlan()
     {
-        SignedInAtHome(Customer);
-        JObject client = RememberedClient("业主钱女士");
         NewDesignWithARoom();
-        Console.WriteLine("DBG rooms=" + ShareMethods.currentProgramData.RoomList.Count + " pv=" + ShareMethods.currentProgramData.ProviderVersion + " walls=" + ShareMethods.currentProgramData.WallList.Count);
-        foreach (var l in Player.Exceptions) Console.WriteLine("DBG exc " + l);
+        JObject client = server.Store.Clients.Single();
         string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
 
         UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
         SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
         RunUntil(() => save.gameObject.activeSelf);
-        Assert.Equal("业主钱女士", save.titleInput.text);
+        Assert.Equal("业主钱先生", save.titleInput.text);
         save.effectInput.text = "钱宅方案";
         save.saveBtn.onClick.Invoke();
         RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
@@ -160,8 +143,6 @@ public class DesignIOJobsTests : IDisposable
     [Fact]
     public void J33_LeavingAnUnsavedDesignAsksToSaveAndNotSavingReturnsHomeWithNothingKept()
     {
-        SignedInAtHome(Customer);
-        RememberedClient("业主孙先生");
         NewDesignWithARoom();
 
         UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
@@ -181,8 +162,6 @@ public class DesignIOJobsTests : IDisposable
     [Fact]
     public void J33_ClosingTheWindowWithUnsavedChangesAsksFirst()
     {
-        SignedInAtHome(Customer);
-        RememberedClient("业主孙先生");
         NewDesignWithARoom();
         NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
 
@@ -206,8 +185,6 @@ public class DesignIOJobsTests : IDisposable
     [Fact]
     public void J13_ADesignAutosavedBeforeTheProgramEndedIsOfferedAtTheNextStartAndRestored()
     {
-        SignedInAtHome(Customer);
-        RememberedClient("业主周先生");
         NewDesignWithARoom();
         UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke(); // seen in 3D: the design has loaded
         RunUntil(() => AutoSave.beginAutoSaveTime);
@@ -236,12 +213,7 @@ public class DesignIOJobsTests : IDisposable
     [Fact]
     public void J14_AHouseTypeFoundForACommunityOpensAsANewDesign()
     {
-        SignedInAtHome(Customer);
-        RememberedClient("业主吴女士");
-        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
-        Loaded(1);
-        RunUntil(() => SaveSolutionPanel.Instance.NameText.text == "业主吴女士");
-        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        NewDesign(server, Customer);
         DrawWayPanel drawWay = HouseUIManger.Instance.DrawWay;
         Assert.True(drawWay.houseTypeBtn.gameObject.activeSelf); // the civil range searches house types
 
