@@ -21,6 +21,7 @@ public class DesignIOJobsTests : IDisposable
     const int Customer = 30001;
     readonly StandInServer server = new StandInServer();
     readonly int autosaveInterval = AutoSave.autoSaveTimer;
+    static readonly string ServerData = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandInServer).Assembly.CodeBase).LocalPath), "data");
 
     public DesignIOJobsTests()
     {
@@ -49,6 +50,37 @@ public class DesignIOJobsTests : IDisposable
         }
         Player.SetMouseButton(0, false);
         Player.RunFrame();
+    }
+
+    // Every wall of the plan has its 2D object.
+    static bool PlanDrawn()
+    {
+        return ShareMethods.currentProgramData.WallList.Where(w => w.DeleteStatus == 0).All(w => ShareMethods.GetWallGObj(w) != null);
+    }
+
+    static string Corners(RoomDto room)
+    {
+        return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
+    }
+
+    // Frames until a design opened from the home page is in the designer with its plan drawn.
+    static void Opened()
+    {
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && ShareMethods.currentProgramData.RoomList.Count > 0 && PlanDrawn(), 30);
+    }
+
+    // The details of a solution of mine, from the home page's list.
+    static ViewSolutionsDetailsPanel MySolution(string name)
+    {
+        PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();
+        home.solutionBtn.onClick.Invoke();
+        SolutionButtonNode item = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().solutionParent.GetChild(0).GetComponent<SolutionButtonNode>();
+        RunUntil(() => item.gameObject.activeSelf && item.nameText.text == name);
+        Player.RunFrame(); // shown: it takes clicks
+        item.button.onClick.Invoke();
+        ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+        RunUntil(() => details.gameObject.activeSelf && details.NameText.text == name);
+        return details;
     }
 
     static void Click(GameObject go) { EventTriggerListener.Get(go).OnPointerClick(new PointerEventData(EventSystem.current)); }
@@ -102,11 +134,42 @@ public class DesignIOJobsTests : IDisposable
     }
 
     [Fact]
+    public void J12_SavingAsOpensACopyOfASolutionThatIsSavedAsANewOneBesideIt()
+    {
+        SignedInAtHome(Customer);
+        HouseLayoutSolutionDto earlier = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(Path.Combine(ServerData, "layouts", "xixi-2room.json")));
+        earlier.gUID = Guid.NewGuid().ToString();
+        earlier.name = "李宅方案";
+        PCController.pcController.saveHouseLayoutSolution(earlier, null, null); // saved earlier in the designer
+        RunUntil(() => server.Store.Solutions.Count == 1);
+
+        MySolution("李宅方案").saveAsBtn.onClick.Invoke();
+        Opened();
+        HouseLayoutSolutionDto copy = ShareMethods.currentProgramData;
+        Assert.Equal(new[] { "客厅", "卧室" }, copy.RoomList.Select(r => r.name));
+        Assert.Equal(0, copy.id);
+        Assert.NotEqual(earlier.gUID, copy.gUID);
+
+        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+        SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
+        RunUntil(() => save.gameObject.activeSelf);
+        save.titleInput.text = "业主李先生";
+        save.effectInput.text = "李宅方案二";
+        save.saveBtn.onClick.Invoke();
+        RunUntil(() => server.Store.Solutions.Count == 2);
+
+        Assert.Equal(new[] { "李宅方案", "李宅方案二" }, server.Store.Solutions.Select(x => (string)x["Summary"]["SolutionName"]));
+        Assert.Equal(copy.gUID, (string)server.Store.Solutions[1]["SolutionGUID"]);
+        NoScriptException();
+    }
+
+    [Fact]
     public void J32_ASavedPlanReachesTheServerForItsClientAndReopeningItRebuildsThePlan()
     {
         NewDesignWithARoom();
         JObject client = server.Store.Clients.Single();
         string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
+        string corners = Corners(ShareMethods.currentProgramData.RoomList.Single());
 
         UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
         SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
@@ -124,19 +187,12 @@ public class DesignIOJobsTests : IDisposable
         // Back home (saved: no prompt), then the solution reopened from my solutions.
         UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
         Loaded(0);
-        PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();
-        home.solutionBtn.onClick.Invoke();
-        SolutionButtonNode item = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().solutionParent.GetChild(0).GetComponent<SolutionButtonNode>();
-        RunUntil(() => item.gameObject.activeSelf && item.nameText.text == "钱宅方案");
-        Player.RunFrame();
-        item.button.onClick.Invoke();
-        ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
-        RunUntil(() => details.gameObject.activeSelf && details.NameText.text == "钱宅方案");
-        details.enterBtn.onClick.Invoke();
-        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.RoomList.Count > 0, 30);
+        MySolution("钱宅方案").enterBtn.onClick.Invoke();
+        Opened();
 
         Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
         Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
+        Assert.Equal(corners, Corners(ShareMethods.currentProgramData.RoomList.Single()));
         NoScriptException();
     }
 
@@ -204,7 +260,7 @@ public class DesignIOJobsTests : IDisposable
         RunUntil(() => offer.gameObject.activeSelf);
         Assert.Equal("是否恢复到您刚才的设计?", offer.contentText.text);
         offer.rightBtn.onClick.Invoke();
-        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && ShareMethods.currentProgramData.RoomList.Count > 0, 30);
+        Opened();
 
         Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
         NoScriptException();
@@ -235,10 +291,14 @@ public class DesignIOJobsTests : IDisposable
         Assert.Equal("1", item.name);
         Assert.Equal("两室一厅 89.5㎡", item.Find("Text").GetComponent<Text>().text);
         item.GetComponent<Button>().onClick.Invoke();
-        RunUntil(() => !found.gameObject.activeSelf && ShareMethods.currentProgramData.name == "客厅", 30);
-        Console.WriteLine("DBG " + JsonConvert.SerializeObject(ShareMethods.currentProgramData).Substring(0, 300));
+        RunUntil(() => !found.gameObject.activeSelf && ShareMethods.currentProgramData.RoomList.Count > 0 && PlanDrawn(), 30);
 
-        Assert.Equal(0, ShareMethods.currentProgramData.id);
+        // The layout's rooms, drawn in the plan, as a new design of this account.
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        Assert.Equal(new[] { "客厅", "卧室" }, plan.RoomList.Select(r => r.name));
+        Assert.Equal(7, plan.WallList.Count(w => w.DeleteStatus == 0));
+        Assert.Equal(0, plan.id);
+        Assert.NotEqual("b2c4e6f8-0002-4a6b-9c00-000000000001", plan.gUID); // the seed layout's
         NoScriptException();
     }
 }
