@@ -513,8 +513,8 @@ public class PictureLibraryPanel : UIBase {
     public override void Close() {
         RenderParent.SetActive(true);
         ShotParent.SetActive(false);
-        RenderBtn.GetComponentInChildren<Text>().color = ZFTools.BrandGreen;
-        ShotBtn.GetComponentInChildren<Text>().color = TextColor;
+        RenderBtn.GetComponentInChildren<Text>(true).color = ZFTools.BrandGreen;
+        ShotBtn.GetComponentInChildren<Text>(true).color = TextColor;
         GreenLine.DOLocalMoveX(-72.8f, 0.2f);
         base.Close();
         mainImageSmallURL = string.Empty;

@@ -63,6 +63,11 @@ public class DesignIOJobsTests : IDisposable
         return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
     }
 
+    static string WallLabel(string wallGUID)
+    {
+        return ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGUID)).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text;
+    }
+
     // Frames until a design opened from the home page is in the designer with its plan drawn.
     static void Opened()
     {
@@ -299,6 +304,47 @@ public class DesignIOJobsTests : IDisposable
         Assert.Equal(7, plan.WallList.Count(w => w.DeleteStatus == 0));
         Assert.Equal(0, plan.id);
         Assert.NotEqual("b2c4e6f8-0002-4a6b-9c00-000000000001", plan.gUID); // the seed layout's
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J15_AFloorPlanImageTracedAtItsRealScaleIsScannedIntoWalls()
+    {
+        NewDesign(server, Customer);
+        string image = Path.Combine(Application.persistentDataPath, "plan.png");
+        Texture2D plan = new Texture2D(800, 600);
+        File.WriteAllBytes(image, plan.EncodeToPNG());
+        SFB.StandaloneFileBrowser.QueuePath(image);
+
+        HouseUIManger.Instance.DrawWay.facsimileBtn.onClick.Invoke();
+        RunUntil(() => GlobalObject.quavirioObj.activeSelf && DrawRoomScript.drawRoomScript.facsimileStart);
+        FacsimilePanel tracing = UIBaseManger.GetWindow<FacsimilePanel>();
+        Assert.True(tracing.gameObject.activeSelf);
+
+        // The ruler's length label is clicked and the real length typed on the number pad.
+        Transform label = GlobalObject.quavirioObj.transform.Find("lenthbg");
+        Player.Click(GlobalObject.camera2D.WorldToScreenPoint(label.position));
+        Player.RunFrames(2);
+        Assert.True(InputNumberPanel.Instance.gameObject.activeSelf);
+        foreach (KeyCode key in new[] { KeyCode.Alpha4, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return })
+        {
+            Player.PressKey(key);
+            Player.RunFrames(2); // pressed, released
+        }
+        RunUntil(() => tracing.endUI.activeSelf); // uploaded and scanned: accept, scan again or clear
+        tracing.sureBtn.onClick.Invoke();
+        Player.RunFrames(2);
+
+        // The image went up at the scale typed (4 m over the ruler's 320 units: 800 px become 10 m), and the scan's
+        // outline, 80% of the image each way, is the plan's room.
+        Texture2D uploaded = new Texture2D(2, 2);
+        uploaded.LoadImage(server.Store.Files.Single(f => f.Key.StartsWith("files/uploads/")).Value);
+        Assert.Equal(new[] { 1000, 750 }, new[] { uploaded.width, uploaded.height });
+        RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+        Assert.Equal("-400,300 -400,-300 400,-300 400,300", Corners(room));
+        Assert.Equal(new[] { "8000", "6000", "8000", "6000" }, room.WallGUIDList.Select(WallLabel));
+        Assert.False(tracing.gameObject.activeSelf);
+        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>().drawWallBtn.isOn); // back to drawing
         NoScriptException();
     }
 }
