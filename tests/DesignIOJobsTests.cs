@@ -88,6 +88,27 @@ public class DesignIOJobsTests : IDisposable
         return details;
     }
 
+    // A new design from the home page for the client picked last time, with a room dragged out by the top bar's rectangle tool.
+    void NewDesignWithARoom()
+    {
+        NewDesign(server, Customer);
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
+        Drag(new Vector2(710, 290), new Vector2(1110, 690));
+        Assert.Single(ShareMethods.currentProgramData.RoomList);
+    }
+
+    // A solution of mine saved earlier in the designer: the community's two-room layout.
+    HouseLayoutSolutionDto SavedEarlier(string name)
+    {
+        HouseLayoutSolutionDto design = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(Path.Combine(ServerData, "layouts", "xixi-2room.json")));
+        design.gUID = Guid.NewGuid().ToString();
+        design.name = name;
+        PCController.pcController.saveHouseLayoutSolution(design, null, null);
+        RunUntil(() => server.Store.Solutions.Count == 1);
+        return design;
+    }
+
     static void Click(GameObject go) { EventTriggerListener.Get(go).OnPointerClick(new PointerEventData(EventSystem.current)); }
 
     [Fact]
@@ -128,25 +149,27 @@ public class DesignIOJobsTests : IDisposable
         NoScriptException();
     }
 
-    // A new design from the home page for the client picked last time, with a room dragged out by the top bar's rectangle tool.
-    void NewDesignWithARoom()
+    // The client picked last time is checked on the server: one deleted since is asked for again.
+    [Fact]
+    public void J11_ARememberedClientNoLongerOnTheServerIsAskedForAgain()
     {
-        NewDesign(server, Customer);
-        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
-        UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
-        Drag(new Vector2(710, 290), new Vector2(1110, 690));
-        Assert.Single(ShareMethods.currentProgramData.RoomList);
+        SignedInAtHome(Customer);
+        ZFTools.SetCurSelectClientDataJsonStr(new ClientsResponseData { ID = 777, GUID = Guid.NewGuid().ToString(), Name = "业主郑先生", CustomerID = Customer });
+        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
+        Loaded(1);
+        RunUntil(() => SaveSolutionPanel.Instance.NameText.text == "请选择客户");
+
+        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        Assert.Equal("请先选择或创建客户", AlertGlobalTipPanel.Instance.text.text);
+        Assert.True(SaveSolutionPanel.Instance.gameObject.activeSelf); // still asking
+        NoScriptException();
     }
 
     [Fact]
     public void J12_SavingAsOpensACopyOfASolutionThatIsSavedAsANewOneBesideIt()
     {
         SignedInAtHome(Customer);
-        HouseLayoutSolutionDto earlier = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(Path.Combine(ServerData, "layouts", "xixi-2room.json")));
-        earlier.gUID = Guid.NewGuid().ToString();
-        earlier.name = "李宅方案";
-        PCController.pcController.saveHouseLayoutSolution(earlier, null, null); // saved earlier in the designer
-        RunUntil(() => server.Store.Solutions.Count == 1);
+        HouseLayoutSolutionDto earlier = SavedEarlier("李宅方案");
 
         MySolution("李宅方案").saveAsBtn.onClick.Invoke();
         Opened();
@@ -165,81 +188,6 @@ public class DesignIOJobsTests : IDisposable
 
         Assert.Equal(new[] { "李宅方案", "李宅方案二" }, server.Store.Solutions.Select(x => (string)x["Summary"]["SolutionName"]));
         Assert.Equal(copy.gUID, (string)server.Store.Solutions[1]["SolutionGUID"]);
-        NoScriptException();
-    }
-
-    [Fact]
-    public void J32_ASavedPlanReachesTheServerForItsClientAndReopeningItRebuildsThePlan()
-    {
-        NewDesignWithARoom();
-        JObject client = server.Store.Clients.Single();
-        string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
-        string corners = Corners(ShareMethods.currentProgramData.RoomList.Single());
-
-        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
-        SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
-        RunUntil(() => save.gameObject.activeSelf);
-        Assert.Equal("业主钱先生", save.titleInput.text);
-        save.effectInput.text = "钱宅方案";
-        save.saveBtn.onClick.Invoke();
-        RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
-
-        JObject saved = server.Store.Solutions.Single();
-        Assert.Equal("钱宅方案", (string)saved["Summary"]["SolutionName"]);
-        Assert.Equal((string)client["GUID"], (string)saved["Summary"]["ClientGUID"]);
-        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
-
-        // Back home (saved: no prompt), then the solution reopened from my solutions.
-        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
-        Loaded(0);
-        MySolution("钱宅方案").enterBtn.onClick.Invoke();
-        Opened();
-
-        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
-        Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
-        Assert.Equal(corners, Corners(ShareMethods.currentProgramData.RoomList.Single()));
-        NoScriptException();
-    }
-
-    [Fact]
-    public void J33_LeavingAnUnsavedDesignAsksToSaveAndNotSavingReturnsHomeWithNothingKept()
-    {
-        NewDesignWithARoom();
-
-        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
-        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
-        Assert.True(prompt.gameObject.activeSelf);
-        Assert.Equal("是否保存当前方案？", prompt.contentText.text);
-        prompt.noSaveBtn.onClick.Invoke();
-        Loaded(0);
-
-        Assert.True(UIManger.Instance.OpenPanel<PersonHomePanel>().gameObject.activeSelf);
-        Assert.Empty(server.Store.Solutions);
-        Assert.Empty(ShareMethods.currentProgramData.RoomList);
-        NoScriptException();
-    }
-
-    // The window closed with unsaved changes: the quit waits for the answer; cancel stays, not saving quits.
-    [Fact]
-    public void J33_ClosingTheWindowWithUnsavedChangesAsksFirst()
-    {
-        NewDesignWithARoom();
-        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
-
-        Application.Quit();
-        Player.RunFrame();
-        Assert.False(Player.HasQuit);
-        Assert.True(prompt.gameObject.activeSelf);
-        prompt.cancelBtn.onClick.Invoke();
-        Player.RunFrame();
-        Assert.False(Player.HasQuit);
-
-        Application.Quit();
-        Player.RunFrame();
-        prompt.noSaveBtn.onClick.Invoke();
-        Player.RunFrame();
-        Assert.True(Player.HasQuit);
-        Assert.Empty(server.Store.Solutions);
         NoScriptException();
     }
 
@@ -345,6 +293,121 @@ public class DesignIOJobsTests : IDisposable
         Assert.Equal(new[] { "8000", "6000", "8000", "6000" }, room.WallGUIDList.Select(WallLabel));
         Assert.False(tracing.gameObject.activeSelf);
         Assert.True(UIBaseManger.GetWindow<TopOpratePanel>().drawWallBtn.isOn); // back to drawing
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J32_ASavedPlanReachesTheServerForItsClientAndReopeningItRebuildsThePlan()
+    {
+        NewDesignWithARoom();
+        JObject client = server.Store.Clients.Single();
+        string room = ShareMethods.currentProgramData.RoomList.Single().gUID;
+        string corners = Corners(ShareMethods.currentProgramData.RoomList.Single());
+
+        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+        SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
+        RunUntil(() => save.gameObject.activeSelf);
+        Assert.Equal("业主钱先生", save.titleInput.text);
+        save.effectInput.text = "钱宅方案";
+        save.saveBtn.onClick.Invoke();
+        RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
+
+        JObject saved = server.Store.Solutions.Single();
+        Assert.Equal("钱宅方案", (string)saved["Summary"]["SolutionName"]);
+        Assert.Equal((string)client["GUID"], (string)saved["Summary"]["ClientGUID"]);
+        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
+
+        // Back home (saved: no prompt), then the solution reopened from my solutions.
+        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
+        Loaded(0);
+        MySolution("钱宅方案").enterBtn.onClick.Invoke();
+        Opened();
+
+        Assert.Equal((int)saved["SolutionID"], ShareMethods.currentProgramData.id);
+        Assert.Equal(room, ShareMethods.currentProgramData.RoomList.Single().gUID);
+        Assert.Equal(corners, Corners(ShareMethods.currentProgramData.RoomList.Single()));
+        NoScriptException();
+    }
+
+    // A design already on the server is saved again from the top bar at once, over the same solution.
+    [Fact]
+    public void J32_SavingAgainADesignOpenedFromTheServerUpdatesItWithoutAsking()
+    {
+        SignedInAtHome(Customer);
+        SavedEarlier("周宅方案");
+        MySolution("周宅方案").enterBtn.onClick.Invoke();
+        Opened();
+        UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
+        Drag(new Vector2(1500, 300), new Vector2(1800, 600)); // a third room, right of the two
+        Assert.Equal(3, ShareMethods.currentProgramData.RoomList.Count);
+
+        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+        JObject saved = server.Store.Solutions.Single();
+        Func<JObject> json = () => JObject.Parse(System.Text.Encoding.UTF8.GetString(server.Store.Files[(string)saved["JsonPath"]]));
+        RunUntil(() => json()["RoomList"].Count() == 3);
+
+        Assert.False(UIBaseManger.GetWindow<SaveClientSolutionPanel>().gameObject.activeSelf);
+        Assert.Single(server.Store.Solutions);
+        Assert.Equal("周宅方案", (string)saved["Summary"]["SolutionName"]);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J33_LeavingAnUnsavedDesignAsksToSaveAndNotSavingReturnsHomeWithNothingKept()
+    {
+        NewDesignWithARoom();
+
+        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
+        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
+        Assert.True(prompt.gameObject.activeSelf);
+        Assert.Equal("是否保存当前方案？", prompt.contentText.text);
+        prompt.noSaveBtn.onClick.Invoke();
+        Loaded(0);
+
+        Assert.True(UIManger.Instance.OpenPanel<PersonHomePanel>().gameObject.activeSelf);
+        Assert.Empty(server.Store.Solutions);
+        Assert.Empty(ShareMethods.currentProgramData.RoomList);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J33_SavingFromTheLeavePromptSavesTheDesignThenReturnsHome()
+    {
+        NewDesignWithARoom();
+        UIBaseManger.GetWindow<LeftMenuManger>().backBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<NewBuildPanel>().saveBtn.onClick.Invoke();
+        SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
+        RunUntil(() => save.gameObject.activeSelf);
+        save.effectInput.text = "钱宅方案";
+        save.saveBtn.onClick.Invoke();
+        Loaded(0);
+
+        Assert.Equal("钱宅方案", (string)server.Store.Solutions.Single()["Summary"]["SolutionName"]);
+        Assert.True(UIManger.Instance.OpenPanel<PersonHomePanel>().gameObject.activeSelf);
+        NoScriptException();
+    }
+
+    // The window closed with unsaved changes: the quit waits for the answer; cancel stays, not saving quits.
+    [Fact]
+    public void J33_ClosingTheWindowWithUnsavedChangesAsksFirst()
+    {
+        NewDesignWithARoom();
+        NewBuildPanel prompt = UIBaseManger.GetWindow<NewBuildPanel>();
+
+        Application.Quit();
+        Player.RunFrame();
+        Assert.False(Player.HasQuit);
+        Assert.True(prompt.gameObject.activeSelf);
+        prompt.cancelBtn.onClick.Invoke();
+        Player.RunFrame();
+        Assert.False(Player.HasQuit);
+
+        Application.Quit();
+        Player.RunFrame();
+        prompt.noSaveBtn.onClick.Invoke();
+        Player.RunFrame();
+        Assert.True(Player.HasQuit);
+        Assert.Empty(server.Store.Solutions);
         NoScriptException();
     }
 }
