@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
@@ -202,13 +203,16 @@ public class DesignIOJobsTests : IDisposable
         AutoSave.autoSaveTimer = 100; // two seconds of fixed steps instead of three minutes
         RunUntil(() => File.Exists(temporary));
 
-        // The program ends without leaving the designer; at the next start this licensed device signs in by itself.
+        // The program ends without leaving the designer; at the next start the licence check refuses the device's login,
+        // and behind it the login is stored as the auto-login callback stores it, then its next call runs.
         Player.Reset();
         Scenes.Register();
         Player.LoadScene("Scene_Personal");
         Player.RunFrame();
-        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf); // (the stand-in refuses the device)
-        UIManger.Instance.myNewDeviceAutoLoginCallback(true, new MutilDeviceLoginReponseData { IsOperationSuccess = true, Result = Login(Customer) });
+        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
+        StoreLogin(Customer);
+        PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), UIManger.Instance,
+            typeof(UIManger).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic)));
         PersonAlertPanel offer = UIManger.Instance.OpenPanel<PersonAlertPanel>();
         RunUntil(() => offer.gameObject.activeSelf);
         Assert.Equal("是否恢复到您刚才的设计?", offer.contentText.text);

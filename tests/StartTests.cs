@@ -80,8 +80,9 @@ public class StartTests
             Assert.True(RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf, 20));
             // Behind the licence check: signed in as SignInPanel's login callback stores it; the designer has a client.
             MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = 30001, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = (int)CustomerIdentity.Factory };
-            typeof(SignInPanel).GetMethod("LoginNewCallBack", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(UIManger.Instance.OpenPanel<SignInPanel>(), new object[] { true, new MutilDeviceLoginReponseData { IsOperationSuccess = true, Result = login } });
+            TestScenes.StoreLogin(login.ID);
+            UIManger.Instance.OpenPanel<SignInPanel>().Close();
+            UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
             CreateCustomResponseData client = null;
             PCController.pcController.personCreateCustomer(login.ID, new ClientData { GUID = Guid.NewGuid().ToString(), Name = "王先生", PhoneNumber = "13800000000" }, (ok, d) => client = d);
             PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();

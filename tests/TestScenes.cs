@@ -46,7 +46,7 @@ public static class TestScenes
                 if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
-    // A licensed login as the server's sign-in reply carries it, and what SignInPanel.LoginNewCallBack stores of it.
+    // The login a sign-in reply carries, and (StoreLogin) what SignInPanel.LoginNewCallBack stores of it.
     public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory)
     {
         return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 } };
