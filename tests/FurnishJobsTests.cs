@@ -29,8 +29,6 @@ public class FurnishJobsTests : IDisposable
         Directory.CreateDirectory(assets);
         foreach (string file in new[] { "settings.json", "app.sql", "RoomStyleAndType.json" }) File.Copy(Path.Combine(shipped, file), Path.Combine(assets, file));
         Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
-        NewDesign(server, Customer);
-        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke(); // the draw way's "design" choice
     }
 
     public void Dispose()
@@ -43,9 +41,12 @@ public class FurnishJobsTests : IDisposable
 
     static bool Loading() { return LoadingPanel.loadingPanel.BG.gameObject.activeSelf; }
 
-    // The host's one-click rectangle room: a 5 m square round the plan's centre.
-    static GaiaRoom Room()
+    // A new design (with the catalogue kept as the sign-in keeps it), then the host's one-click rectangle room: a 5 m
+    // square round the plan's centre.
+    GaiaRoom Room(bool catalogue = true)
     {
+        NewDesign(server, Customer, catalogue);
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke(); // the draw way's "design" choice
         CUserInterface.userInterface.fnCreateOneRoomByType("1");
         Player.RunFrames(2);
         return AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
@@ -77,9 +78,9 @@ public class FurnishJobsTests : IDisposable
     }
 
     // The 3D view of the room, built through the plan button.
-    static GaiaRoom RoomIn3D()
+    GaiaRoom RoomIn3D(bool catalogue = true)
     {
-        GaiaRoom room = Room();
+        GaiaRoom room = Room(catalogue);
         UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
         RunUntil(() => !Loading());
         return room;
@@ -154,7 +155,7 @@ public class FurnishJobsTests : IDisposable
     [Fact]
     public void J21_AProductKeptWithoutItsModelWaitsInLoadingBoxesForTheModelsCallAndOneWithNoModelIsTakenOut()
     {
-        RoomIn3D();
+        RoomIn3D(false);
         // The catalogue's sofa as the local database holds it without its models, and a product the server has no model for.
         GetProductDetailsResponseData page = null;
         PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
@@ -183,7 +184,6 @@ public class FurnishJobsTests : IDisposable
     RoomProductDto SofaIn3D()
     {
         RoomIn3D();
-        StoreCatalogue(Customer);
         HostDrag3D("1001");
         RoomProductDto sofa = Placed("1001");
         RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null && Built());
@@ -277,7 +277,6 @@ public class FurnishJobsTests : IDisposable
     public void J23_TwoProductsGroupedInThePlanAreFavouredAndTheFavouriteGroupIsPlacedAgainFromTheMenu()
     {
         Room();
-        StoreCatalogue(Customer);
         RoomProductDto sofa = HostDrag2D("1001", 960, 640), table = HostDrag2D("1007", 960, 480);
 
         UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn.onClick.Invoke();

@@ -88,12 +88,14 @@ public static class TestScenes
     }
 
     // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
-    // the design button, the client prompt confirmed, the designer waiting on the draw-way choice.
-    public static void NewDesign(StandInServer server, int customer)
+    // the design button, the client prompt confirmed, the designer waiting on the draw-way choice. With catalogue, the
+    // local catalogue is kept as the sign-in keeps it, before the designer reads the local database.
+    public static void NewDesign(StandInServer server, int customer, bool catalogue = false)
     {
         JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer, ["Name"] = "业主钱先生" };
         server.Store.Clients.Add(client);
         SignedInAtHome(customer);
+        if (catalogue) StoreCatalogue(customer);
         ZFTools.SetCurSelectClientDataJsonStr(client.ToObject<ClientsResponseData>());
         UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
         RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && SaveSolutionPanel.Instance.NameText.text == "业主钱先生");
