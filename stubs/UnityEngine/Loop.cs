@@ -174,6 +174,9 @@ namespace UnityEngine
             Time.s_DeltaTime = step * Time.s_TimeScale;
             Time.s_Time += Time.s_DeltaTime;
 
+            // What the driver did between frames (a click, a call as the host makes it) ends with the frame before: the
+            // objects it destroyed are gone before this frame's scripts run.
+            ProcessDestroys();
             Action a;
             while (s_Posted.TryDequeue(out a))
             {
