@@ -308,4 +308,36 @@ public class FurnishJobsTests : IDisposable
         Assert.All(copies, p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID, "Furniture")));
         Assert.Empty(Player.Exceptions);
     }
+
+    // Chairs (three a side, 10 cm apart and from the table) put round a round table of 1.2 m from its popup in the plan.
+    [Fact]
+    public void J23_ChairsPutAroundATableFromItsPopupStandInRowsOnTheChosenSidesFacingIt()
+    {
+        Room();
+        RoomProductDto table = HostDrag2D("1003", 960, 540);
+        DoubleClick(new Vector2(960, 540));
+        HouseClickMessagePanel popup = UIBaseManger.GetWindow<HouseClickMessagePanel>();
+        Assert.True(popup.putChiarBtn.gameObject.activeSelf); // a table the catalogue marks as one to sit round
+        popup.putChiarBtn.onClick.Invoke();
+        PutTheChairPanel chairs = UIBaseManger.GetWindow<PutTheChairPanel>();
+        Assert.Equal("1200×1200", chairs.sizeText.text);
+        chairs.chairIdInput.text = "1011";
+        chairs.countInput.text = "3";
+        chairs.sureBtn.onClick.Invoke(); // top and bottom, as the panel starts
+        RunUntil(() => ShareMethods.currentProgramData.groupProductList.Count == 2 && Built());
+
+        List<RoomProductDto> set = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == "1011").ToList();
+        Assert.Equal(6, set.Count);
+        Assert.Equal(2, ShareMethods.currentProgramData.proAroundList.Count(a => a.MainProductGUID == table.gUID));
+        foreach (RoomProductDto chair in set)
+        {
+            Transform chair2D = ShareMethods.GetProductGObj(chair.gUID, "Furniture").transform;
+            Vector3 at = GlobalObject.houseAnchor.transform.InverseTransformPoint(chair2D.position);
+            bool top = at.y > 0;
+            Assert.Equal(95f, Mathf.Abs(at.y), 0); // 60 + 10 + half the chair's 50 cm depth
+            Assert.Contains(Mathf.Round(at.x), new[] { -55f, 0f, 55f });
+            Assert.True(Mathf.Abs(Mathf.DeltaAngle(chair2D.eulerAngles.z, top ? 0f : 180f)) < 1f); // facing the table (the row bows a little)
+        }
+        Assert.Empty(Player.Exceptions);
+    }
 }
