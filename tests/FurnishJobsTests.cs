@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GaiaDrawingEnginee;
-using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -119,7 +118,7 @@ public class FurnishJobsTests : IDisposable
     [Fact]
     public void J21_ASofaFromTheMenuDraggedInto3DStandsInTheRoomAndInThePlan()
     {
-        GaiaRoom room = RoomIn3D();
+        GaiaRoom room = RoomIn3D(false); // the local database knows no product yet
         LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
 
         MenuButton(0, "家 具").onClick.Invoke();
