@@ -393,7 +393,8 @@ namespace HouseLayoutServer
         private JObject GetAIRooms(JObject r)
         {
             bool anyStyle = r["StyleID"] == null || r["StyleID"].Type == JTokenType.Null;
-            var rooms = store.Service["AIRooms"].Where(a => Int(a, "RoomType") == Int(r, "RoomType") && (anyStyle || Int(a, "StyleID") == Int(r, "StyleID")));
+            int type = Int(r, "RoomType"); // 0: every room type
+            var rooms = store.Service["AIRooms"].Where(a => (type == 0 || Int(a, "RoomType") == type) && (anyStyle || Int(a, "StyleID") == Int(r, "StyleID")));
             return Ok(Paged(rooms, r, "Rooms", 4));
         }
     }
