@@ -675,7 +675,7 @@ public class AIRoomPanel : LeftSingleBase
                 StartCoroutine(LoadSprite(ReturnData.SmallImageUrl, aiUsedProductPanel.transform.Find("contentImage").GetComponent<Image>(), false));
             }
 
-            aiUsedProductPanel.transform.Find("contentImage").GetComponentInChildren<Text>().text = JointStyleAndType(ReturnData.StyleID, int.Parse(ReturnData.RoomType));
+            aiUsedProductPanel.transform.Find("contentImage").GetComponentInChildren<Text>(true).text = JointStyleAndType(ReturnData.StyleID, int.Parse(ReturnData.RoomType));
 
             CreatSolutionNode(pdata);//创建具体的列表
         }
