@@ -606,11 +606,12 @@ public class UnityToPC : MonoBehaviour
         OntapRoomJson = JsonMapper.ToObject<OntapRoomJson>(json);
     }
 
-    //已用和未用的产品
+    //已用和未用的产品；可取消使用样板间
     public void _UserReturnUnuserdProducts(string json)
     {
         ReturnData = JsonMapper.ToObject<returnUnuserdProducts>(json);
         UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>().ShowUsedPanel();
+        AiRoomCancelPanel.Instance.Open();
     }
 
     //不能放样板间："0" 缺门窗，"2" 没放在地面上，"3" 没有数据
