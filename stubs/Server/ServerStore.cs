@@ -141,7 +141,8 @@ namespace HouseLayoutServer
             {
                 int modelID = (int)model["ID"];
                 string path = "files/models/" + modelID + ".unity3d";
-                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id));
+                // The model's prefab: its mesh and, beside it, the collision mesh the client looks for ("Furniture_XNT").
+                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id + "\nFurniture/Furniture01\nFurniture/Furniture_XNT"));
                 model["Length"] = model["ProductLength"] = p["ModelLength"];
                 model["Width"] = model["ProductWidth"] = p["ModelWidth"];
                 model["Height"] = model["ProductHeight"] = p["ModelHeight"];

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: AssetBundle, AssetBundleCreateRequest, AssetBundleRequest.
 // The bundle format belongs to the engine and is not read here. A bundle's main asset is the image the data holds
 // (as a Texture2D) when the data is a PNG or JPG, else a blank prefab named after the bundle; asking for another asset
-// by name gives a blank one of the type asked for. A stand-in bundle may be a text file whose first line is its name.
+// by name gives a blank one of the type asked for. A stand-in bundle may be a text file whose first line is its name and
+// whose further lines are the paths of its prefab's children ("Model/Mesh01").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,15 +38,23 @@ namespace UnityEngine
         {
             if (data == null || data.Length == 0) return null;
             string name = string.IsNullOrEmpty(fallbackName) ? "assetbundle" : fallbackName;
+            string[] lines = new string[0];
             if (data.Length < 4096 && Array.IndexOf(data, (byte)0) < 0)
             {
-                string line = Encoding.UTF8.GetString(data).Split('\n')[0].Trim();
+                lines = Encoding.UTF8.GetString(data).Split('\n');
+                string line = lines[0].Trim();
                 if (line.Length > 0) name = line;
             }
             var b = new AssetBundle { name = name };
             Texture2D tex = new Texture2D(2, 2);
             if (tex.LoadImage(data)) { tex.name = name; b.m_Main = tex; }
-            else b.m_Main = StandInAssets.BlankPrefab(name);
+            else
+            {
+                GameObject prefab = StandInAssets.BlankPrefab(name);
+                for (int i = 1; i < lines.Length; i++)
+                    if (lines[i].Trim().Length > 0) Engine.SceneFill.BlankPath(prefab.transform, lines[i].Trim());
+                b.m_Main = prefab;
+            }
             b.m_Assets[name] = b.m_Main;
             s_Loaded.Add(b);
             return b;
