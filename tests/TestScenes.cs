@@ -29,12 +29,13 @@ public static class TestScenes
         Scenes.Register();
     }
 
-    // What SignInPanel.LoginNewCallBack stores for a licensed login.
-    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory)
+    // What SignInPanel.LoginNewCallBack stores for a licensed login (of a product model tester where qcTester).
+    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
-        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1 };
+        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, IsProductModelQCTester = qcTester };
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
+        ZFTools.IsProductModerTester = login.IsProductModelQCTester;
         ZFTools.SetCutomerIdentity(login.IdentityType);
         PCController.SetCurrentRangeType(login);
     }

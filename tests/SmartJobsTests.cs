@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GaiaDrawingEnginee;
+using HouseLayoutPlayer;
+using HouseLayoutServer;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// The smart and host-driven jobs (J34-J37) in the designer scene the player builds, signed in the way the sign-in
+// callback stores the login, against the server stand-in: the PC panels driven by their buttons and drags, the host-only
+// services through CUserInterface as the host calls them.
+[Collection("Player")]
+public class SmartJobsTests : IDisposable
+{
+    const int Customer = 30001;
+    const string ChildrenScheme = "a1f0c2de-0003-4a6b-9c00-000000000003";
+    readonly StandInServer server = new StandInServer();
+
+    public SmartJobsTests()
+    {
+        TestScenes.Fresh("smart-tests", server);
+    }
+
+    public void Dispose()
+    {
+        // The 2D view and no 3D products, as a fresh run starts (leaving the designer clears them the same way).
+        ShareMethods.is3D = false;
+        CHouse3D.FurnitureInfoList.Clear();
+        server.Stop();
+        UnityToService.ServerUrl = null;
+        Player.Reset();
+    }
+
+    // The designer opened with the login stored as the sign-in callback stores it.
+    static void Designer(bool qcTester = false)
+    {
+        TestScenes.StoreLogin(Customer, qcTester: qcTester);
+        Player.LoadScene("Scene_HouseLayout");
+        Player.RunFrames(30);
+    }
+
+    // The catalogue's products as LeftMenuManger keeps the pages it shows.
+    void CataloguePages()
+    {
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 20, ToPrice = 999999 }, (ok, d) => page = d);
+        TestScenes.RunUntil(() => page != null);
+        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
+    }
+
+    // The host's one-click rectangle (5 m x 5 m, centred on the screen), with the marks given dragged onto its walls 0, 1, ...
+    static RoomDto DrawnRoom(params string[] marks)
+    {
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+        GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+        for (int i = 0; i < marks.Length; i++)
+        {
+            GaiaWall wall = room.GetWalls()[i];
+            Vector2 mid = (new Vector2(wall.StartingPoint.X, wall.StartingPoint.Z) + new Vector2(wall.EndingPoint.X, wall.EndingPoint.Z)) / 2;
+            Vector2 at = GlobalObject.camera2D.WorldToScreenPoint(AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.TransformPoint(mid));
+            CUserInterface.userInterface.fnMarkDragBegin("{\"Name\":\"" + marks[i] + "\"}");
+            CUserInterface.userInterface.fnMarkDragUpDate(at.x + "_" + at.y);
+            CUserInterface.userInterface.fnMarkDragEnd(at.x + "_" + at.y);
+            Player.RunFrames(2);
+        }
+        return ShareMethods.GetRoomDtoDataByGUID(room.GUID);
+    }
+
+    // The top bar's 2D/3D button, then frames until the 3D room stands.
+    static void To3D()
+    {
+        TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+        top.planAndWorldBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => ShareMethods.is3D && top.Is3DState);
+        Player.RunFrames(10);
+    }
+
+    static void Drag(MonoBehaviour tile, Vector2 to)
+    {
+        PointerEventData e = new PointerEventData(EventSystem.current) { position = new Vector2(100, 100) };
+        ((IBeginDragHandler)tile).OnBeginDrag(e);
+        e.position = to;
+        ((IDragHandler)tile).OnDrag(e);
+        ((IEndDragHandler)tile).OnEndDrag(e);
+    }
+
+    static List<RoomProductDto> ProductsIn(RoomDto room)
+    {
+        return ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0 && p.RoomDtoGuid == room.gUID).ToList();
+    }
+
+    [Fact]
+    public void J34_AChildrensRoomSchemeDroppedOnADrawnRoomFurnishesItAndItsCancelPutsTheRoomBack()
+    {
+        Designer();
+        RoomDto room = DrawnRoom("门", "平开窗");
+        To3D();
+        CataloguePages();
+        LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
+        menu.contentArr[0].transform.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == "智 能").GetComponent<Button>().onClick.Invoke();
+        AIRoomPanel panel = menu.OpenSinglePanel<AIRoomPanel>();
+        TestScenes.RunUntil(() => panel.itemParent.GetComponentsInChildren<DragAIRoomImage>().Any(d => d.guid == ChildrenScheme));
+
+        // The scheme is dragged onto the room's floor; the room is another type, so the user is asked first.
+        Drag(panel.itemParent.GetComponentsInChildren<DragAIRoomImage>().Single(d => d.guid == ChildrenScheme), GlobalObject.camera3D.WorldToScreenPoint(Vector3.zero));
+        Assert.Equal("智能样板间与当前房间类型不同，使用后将改变房间类型，是否继续？", GlobalAlterPanel.Instance.contentText.text);
+        GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => UnityToPC.unityToPC.ReturnData != null);
+
+        room = ShareMethods.GetRoomDtoDataByGUID(room.gUID);
+        Assert.Equal("115", room.romeTypeCode);
+        Assert.Equal("儿童房", room.name);
+        List<RoomProductDto> placed = ProductsIn(room);
+        Assert.Equal(new[] { "1011", "1012", "1013", "1014" }, placed.Select(p => p.productID).OrderBy(id => id));
+        Assert.All(placed, p => Assert.True(ShareMethods.GetProduct3DGObj(p.gUID) != null));
+        // The panel lists what the scheme placed, and on its other tab the painting that found no place.
+        Assert.True(panel.aiUsedProductPanel.activeSelf);
+        Assert.Equal(new[] { "1008" }, UnityToPC.unityToPC.ReturnData.NoLoad);
+        panel.unUsedBtn.onClick.Invoke();
+        Assert.Single(panel.usedandUnParent.Cast<Transform>().Where(t => t.gameObject.activeSelf));
+
+        // Not wanted after all: the cancel button drops the scheme and the room is as it was.
+        Assert.True(AiRoomCancelPanel.Instance.gameObject.activeSelf);
+        AiRoomCancelPanel.Instance.cancelBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => ProductsIn(ShareMethods.GetRoomDtoDataByGUID(room.gUID)).Count == 0);
+        Player.RunFrames(10);
+        Assert.NotEqual("115", ShareMethods.GetRoomDtoDataByGUID(room.gUID).romeTypeCode);
+        Assert.All(placed, p => Assert.True(ShareMethods.GetProduct3DGObj(p.gUID) == null));
+        TestScenes.NoScriptException();
+    }
+}
