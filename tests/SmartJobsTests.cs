@@ -137,4 +137,43 @@ public class SmartJobsTests : IDisposable
         Assert.All(placed, p => Assert.True(ShareMethods.GetProduct3DGObj(p.gUID) == null));
         TestScenes.NoScriptException();
     }
+
+    // A showroom's group as the host's library holds it: a sofa and a coffee table grouped in the showroom's living room.
+    static RoomGroupDto Showroom()
+    {
+        RoomGroupDto showroom = new RoomGroupDto { CeilingTex = new MyTextureDto { ProductID = "" }, FloorTex = new MyTextureDto { ProductID = "" } };
+        showroom.groupList.Add(new HouseGroupProduct { GUID = "g-sofa-set", key = "_", Level = 1, RoomDtoGUID = "showroom", Products = "p-sofa,p-table", coordinate = "0_0", realSize = "2100_1600_850", FlipStatus = "00" });
+        showroom.groupProList.Add(new RoomProductDto { gUID = "p-sofa", productID = "1001", categoryID = 20, GroupGUID = "g-sofa-set", RoomDtoGuid = "showroom", realSize = "2100_900_850", originalSize = "2100_900_850", coordinate = "0_-35", ModelID = "5001", MakeupID = "6001", productPriceID = "7001" });
+        showroom.groupProList.Add(new RoomProductDto { gUID = "p-table", productID = "1007", categoryID = 22, GroupGUID = "g-sofa-set", RoomDtoGuid = "showroom", realSize = "1000_600_450", originalSize = "1000_600_450", coordinate = "0_50", ModelID = "5007", MakeupID = "6007", productPriceID = "7007" });
+        return showroom;
+    }
+
+    [Fact]
+    public void J35_AShowroomGroupTheHostDropsInARoomIsCopiedIntoItWhereDropped()
+    {
+        Designer();
+        CataloguePages();
+        RoomDto room = DrawnRoom();
+
+        // The host drags the showroom over the plan and lets go in the room, then sends the showroom's group.
+        CUserInterface.userInterface.fnQuickCopyShowroomDragUpDate("700_500");
+        CUserInterface.userInterface.fnQuickCopyShowroomDragUpDate("1060_590");
+        CUserInterface.userInterface.fnQuickCopyShowroomDragEnd("1060_590");
+        CUserInterface.userInterface.fnLoadQuickCopy(LitJson.JsonMapper.ToJson(Showroom()));
+        List<RoomProductDto> copied = ProductsIn(room);
+        TestScenes.RunUntil(() => copied.All(p => ShareMethods.GetProductGObj(p.gUID) != null));
+        // The host's change is complete: the copied room is shown in 3D.
+        CUserInterface.userInterface.fnQuickCopyShowroomChangeComplete();
+        TestScenes.RunUntil(() => ShareMethods.is3D && copied.All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null));
+
+        Assert.Equal(new[] { "1001", "1007" }, copied.Select(p => p.productID).OrderBy(id => id));
+        Assert.DoesNotContain(copied, p => p.gUID == "p-sofa" || p.gUID == "p-table");
+        HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single(g => g.RoomDtoGUID == room.gUID);
+        Assert.NotEqual("g-sofa-set", group.GUID);
+        Assert.All(copied, p => Assert.Equal(group.GUID, p.GroupGUID));
+        float[] at = group.coordinate.Split('_').Select(float.Parse).ToArray();
+        Assert.Equal(100f, at[0], 2); // the drop, 100 px right of and 50 up from the plan's centre
+        Assert.Equal(50f, at[1], 2);
+        TestScenes.NoScriptException();
+    }
 }
