@@ -7,6 +7,8 @@ using System.Threading;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -66,6 +68,20 @@ public static class TestScenes
         StoreLogin(customer);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
+    }
+
+    // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
+    // the design button, the client prompt confirmed, the designer waiting on the draw-way choice.
+    public static void NewDesign(StandInServer server, int customer)
+    {
+        JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer, ["Name"] = "业主钱先生" };
+        server.Store.Clients.Add(client);
+        SignedInAtHome(customer);
+        ZFTools.SetCurSelectClientDataJsonStr(client.ToObject<ClientsResponseData>());
+        UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && SaveSolutionPanel.Instance.NameText.text == "业主钱先生");
+        SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
+        RunUntil(() => HouseUIManger.Instance.DrawWay != null && HouseUIManger.Instance.DrawWay.State);
     }
 
     // Frames until the condition holds, with time for replies from other threads (web requests) to arrive.
