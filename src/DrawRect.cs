@@ -65,18 +65,11 @@ namespace DORBERIX
         }
 
         /// <summary>
-        /// 删除没有连墙的孤立点（正在画的上一个点与矩形的角除外）
+        /// 退出矩形的选中状态（正方形吸附的角不再记着）；草图中的点不动：扫描的门窗端点之后还要用
         /// </summary>
         public static void ClearOnePoint()
         {
-            for (int i = Points.Count - 1; i >= 0; i--)
-            {
-                AthenaPoint p = Points[i];
-                if (p == null || (p.getRelationWalls().Count == 0 && !p.Equals(DrawRoom.lastPoint) && !p.Equals(point1) && !p.Equals(point2) && !p.Equals(point3) && !p.Equals(point4)))
-                {
-                    Points.RemoveAt(i);
-                }
-            }
+            SetPointNull();
         }
 
         /// <summary>
