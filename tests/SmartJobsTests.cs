@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using GaiaDrawingEnginee;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
@@ -31,20 +34,16 @@ public class SmartJobsTests : IDisposable
 
     public void Dispose()
     {
-        // The 2D view and no 3D products, as a fresh run starts (leaving the designer clears them the same way).
-        ShareMethods.is3D = false;
-        CHouse3D.FurnitureInfoList.Clear();
         server.Stop();
         UnityToService.ServerUrl = null;
         Player.Reset();
+        TestScenes.FreshStatics(); // the 2D view and no 3D products for the tests after, as a new run starts
     }
 
-    // The designer opened with the login stored as the sign-in callback stores it.
-    static void Designer(bool qcTester = false)
+    // A new design from the home page, signed in as the sign-in callback stores the login.
+    void Designer(bool qcTester = false)
     {
-        TestScenes.StoreLogin(Customer, qcTester: qcTester);
-        Player.LoadScene("Scene_HouseLayout");
-        Player.RunFrames(30);
+        TestScenes.NewDesign(server, Customer, qcTester);
     }
 
     // The catalogue's products as LeftMenuManger keeps the pages it shows.
@@ -174,6 +173,52 @@ public class SmartJobsTests : IDisposable
         float[] at = group.coordinate.Split('_').Select(float.Parse).ToArray();
         Assert.Equal(100f, at[0], 2); // the drop, 100 px right of and 50 up from the plan's centre
         Assert.Equal(50f, at[1], 2);
+        TestScenes.NoScriptException();
+    }
+
+    // A scanner's plan of a 400 x 300 px room at 10 mm a pixel, a door on its bottom wall and a window on its top wall.
+    static ScanningDtoV2 Scan()
+    {
+        ScanningDtoV2 scan = new ScanningDtoV2 { rulerperPixel = 10 };
+        double[,] xy = { { 0, 0 }, { 400, 0 }, { 400, 300 }, { 0, 300 }, { 50, 0 }, { 140, 0 }, { 150, 300 }, { 300, 300 } };
+        for (int i = 0; i < 8; i++) scan.PointList.Add(new ScanningPointDtoV2 { gUID = "s" + i, x = xy[i, 0], y = xy[i, 1] });
+        for (int i = 0; i < 4; i++) scan.WallList.Add(new ScanningWallDtoV2 { Type = "墙", BeginPointGUID = "s" + i, EndPointGUID = "s" + (i + 1) % 4 });
+        scan.DoorWindowList.Add(new ScanningWallDtoV2 { Type = "门", BeginPointGUID = "s4", EndPointGUID = "s5" });
+        scan.DoorWindowList.Add(new ScanningWallDtoV2 { Type = "窗", BeginPointGUID = "s6", EndPointGUID = "s7" });
+        return scan;
+    }
+
+    [Fact]
+    public void J36_AScannedPlanIsBuiltIntoAHouseItsJsonAndPictureWrittenAndTheResultSentOverTcp()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Designer();
+        // Where the scan job's sender listens (settings.json's ScanResultHost and ScanResultPort).
+        DrawRoomScript.drawRoomScript.tcpScriptV2.host = "127.0.0.1";
+        DrawRoomScript.drawRoomScript.tcpScriptV2.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        string folder = Path.Combine(Path.GetTempPath(), "houselayout-smart-scan");
+        Directory.CreateDirectory(folder);
+        string picture = Path.Combine(folder, "a-result-unity.jpg"), json = Path.Combine(folder, "a-result-unity.json");
+        File.Delete(picture);
+        File.Delete(json);
+
+        DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.readScanningDataByDto(Scan(), picture, json));
+        Task<TcpClient> accepted = listener.AcceptTcpClientAsync();
+        TestScenes.RunUntil(() => accepted.IsCompleted);
+        string result = new StreamReader(accepted.Result.GetStream()).ReadLine();
+        listener.Stop();
+
+        Assert.Equal("{\"IsSuccess\":true,\"ErrorMessage\":\"\"}", result);
+        HouseLayoutSolutionDto house = LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(File.ReadAllText(json));
+        RoomDto room = house.RoomList.Single(r => r.DeleteStatus == 0);
+        Assert.Equal(4, room.WallGUIDList.Count);
+        Assert.Single(house.WallList.Where(w => w.DeleteStatus == 0).SelectMany(w => w.WallDoorList));
+        Assert.Single(house.WallList.Where(w => w.DeleteStatus == 0).SelectMany(w => w.WallWindowList));
+        List<RoomPointDto> corners = house.PointList.Where(p => room.PointGUIDList.Contains(p.gUID)).ToList();
+        Assert.Equal(400, corners.Max(p => p.x) - corners.Min(p => p.x), 1); // 400 px at 10 mm: 4 m
+        Assert.Equal(300, corners.Max(p => p.y) - corners.Min(p => p.y), 1);
+        Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(picture))); // the plan's picture, a JPG
         TestScenes.NoScriptException();
     }
 }

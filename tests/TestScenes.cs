@@ -59,24 +59,24 @@ public static class TestScenes
 
     // The personal scene as it starts on this device (its licence check refuses the device's login and clears it), then
     // the login stored again and the home page opened, as after a sign-in.
-    public static void SignedInAtHome(int customer)
+    public static void SignedInAtHome(int customer, bool qcTester = false)
     {
-        StoreLogin(customer);
+        StoreLogin(customer, qcTester: qcTester);
         Player.LoadScene("Scene_Personal");
         Player.RunFrame();
         RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
-        StoreLogin(customer);
+        StoreLogin(customer, qcTester: qcTester);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
     }
 
     // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
     // the design button, the client prompt confirmed, the designer waiting on the draw-way choice.
-    public static void NewDesign(StandInServer server, int customer)
+    public static void NewDesign(StandInServer server, int customer, bool qcTester = false)
     {
         JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer, ["Name"] = "业主钱先生" };
         server.Store.Clients.Add(client);
-        SignedInAtHome(customer);
+        SignedInAtHome(customer, qcTester);
         ZFTools.SetCurSelectClientDataJsonStr(client.ToObject<ClientsResponseData>());
         UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
         RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && SaveSolutionPanel.Instance.NameText.text == "业主钱先生");
