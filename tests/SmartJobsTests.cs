@@ -11,6 +11,7 @@ using GaiaDrawingEnginee;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -37,6 +38,7 @@ public class SmartJobsTests : IDisposable
         server.Stop();
         UnityToService.ServerUrl = null;
         Player.Reset();
+        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", null);
         TestScenes.FreshStatics(); // the 2D view and no 3D products for the tests after, as a new run starts
     }
 
@@ -194,9 +196,15 @@ public class SmartJobsTests : IDisposable
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         Designer();
-        // Where the scan job's sender listens (settings.json's ScanResultHost and ScanResultPort).
-        DrawRoomScript.drawRoomScript.tcpScriptV2.host = "127.0.0.1";
-        DrawRoomScript.drawRoomScript.tcpScriptV2.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        // The scan job's sender listens where the program's settings.json says (ScanResultHost, ScanResultPort).
+        string assets = Path.Combine(Path.GetTempPath(), "houselayout-smart-assets");
+        Directory.CreateDirectory(assets);
+        foreach (string file in Directory.GetFiles(Application.streamingAssetsPath)) File.Copy(file, Path.Combine(assets, Path.GetFileName(file)), true);
+        JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(assets, "settings.json")));
+        settings["ScanResultHost"] = "127.0.0.1";
+        settings["ScanResultPort"] = ((IPEndPoint)listener.LocalEndpoint).Port;
+        File.WriteAllText(Path.Combine(assets, "settings.json"), settings.ToString());
+        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
         string folder = Path.Combine(Path.GetTempPath(), "houselayout-smart-scan");
         Directory.CreateDirectory(folder);
         string picture = Path.Combine(folder, "a-result-unity.jpg"), json = Path.Combine(folder, "a-result-unity.json");
