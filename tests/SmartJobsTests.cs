@@ -163,11 +163,11 @@ public class SmartJobsTests : IDisposable
         CUserInterface.userInterface.fnLoadQuickCopy(LitJson.JsonMapper.ToJson(Showroom()));
         List<RoomProductDto> copied = ProductsIn(room);
         TestScenes.RunUntil(() => copied.All(p => ShareMethods.GetProductGObj(p.gUID) != null));
-        // The host's change is complete: the copied room is shown in 3D.
+        // The host's change is complete: the room with its copy is shown in 3D.
         CUserInterface.userInterface.fnQuickCopyShowroomChangeComplete();
-        TestScenes.RunUntil(() => ShareMethods.is3D && copied.All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null));
+        TestScenes.RunUntil(() => ShareMethods.is3D && UIBaseManger.GetWindow<TopOpratePanel>().Is3DState);
 
-        Assert.Equal(new[] { "1001", "1007" }, copied.Select(p => p.productID).OrderBy(id => id));
+        Assert.Equal(new[] { "1001", "1007" }, ProductsIn(room).Select(p => p.productID).OrderBy(id => id));
         Assert.DoesNotContain(copied, p => p.gUID == "p-sofa" || p.gUID == "p-table");
         HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single(g => g.RoomDtoGUID == room.gUID);
         Assert.NotEqual("g-sofa-set", group.GUID);
@@ -227,6 +227,56 @@ public class SmartJobsTests : IDisposable
         Assert.Equal(400, corners.Max(p => p.x) - corners.Min(p => p.x), 1); // 400 px at 10 mm: 4 m
         Assert.Equal(300, corners.Max(p => p.y) - corners.Min(p => p.y), 1);
         Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(picture))); // the plan's picture, a JPG
+        TestScenes.NoScriptException();
+    }
+
+    // The quality-check tile of a product in the left menu's list.
+    static ShowProductTip QcTile(int product)
+    {
+        return UIBaseManger.GetWindow<LeftMenuManger>().ProductParent.GetComponentsInChildren<ShowProductTip>()
+            .FirstOrDefault(t => t.showTestBtn && t.transform.Find("recordID").GetChild(0).name == product.ToString());
+    }
+
+    static void Hover(ShowProductTip tile)
+    {
+        tile.OnPointerEnter(new PointerEventData(EventSystem.current));
+        Assert.True(tile.testPassBtn.gameObject.activeSelf && tile.testNotPassBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J37_AModelTesterPassesOneModelAndRejectsAnotherWithItsReasonFromTheQualityCheckTab()
+    {
+        Designer(qcTester: true);
+        Transform menu = UIBaseManger.GetWindow<LeftMenuManger>().contentArr[0].transform;
+        TestScenes.RunUntil(() => menu.Cast<Transform>().Any(t => t.name == "tester")); // the menu from the server, with the tester's tab
+        Transform tab = menu.Find("tester");
+        Assert.Equal("质 检", tab.GetComponentInChildren<Text>().text);
+        tab.GetComponent<Button>().onClick.Invoke();
+        TestScenes.RunUntil(() => QcTile(1003) != null && QcTile(1007) != null); // the models waiting for their check
+        Player.RunFrame();
+
+        Hover(QcTile(1007));
+        QcTile(1007).testPassBtn.onClick.Invoke();
+        Assert.Equal("确定完成检测？", GlobalAlterPanel.Instance.contentText.text);
+        GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检通过成功！" && QcTile(1007) == null && QcTile(1003) != null);
+        Player.RunFrame(); // the list is loaded again: only the model still waiting
+
+        Hover(QcTile(1003));
+        QcTile(1003).testNotPassBtn.onClick.Invoke();
+        Transform reason = NotPassCommitPanel.Instance.transform;
+        reason.Find("Alert/SureBtn").GetComponent<Button>().onClick.Invoke(); // no reason given: asked for one
+        Assert.Equal("请输入否决原因", AlertGlobalTipPanel.Instance.text.text);
+        Assert.True(reason.gameObject.activeSelf);
+        reason.Find("Alert/InputField").GetComponent<InputField>().text = "贴图拉伸变形";
+        reason.Find("Alert/SureBtn").GetComponent<Button>().onClick.Invoke();
+        TestScenes.RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检否决成功！" && QcTile(1003) == null);
+
+        Assert.Equal(1, (int)server.Store.Products.Single(p => (int)p["ID"] == 1007)["ModelQCStatus"]);
+        JObject rejected = server.Store.Products.Single(p => (int)p["ID"] == 1003);
+        Assert.Equal(2, (int)rejected["ModelQCStatus"]);
+        Assert.Equal("贴图拉伸变形", (string)rejected["ModelQCReason"]);
+        Assert.False(reason.gameObject.activeSelf);
         TestScenes.NoScriptException();
     }
 }
