@@ -53,6 +53,7 @@ public class TCPScriptV2 : MonoBehaviour
         string line = JsonConvert.SerializeObject(new { IsSuccess = isSuccess, ErrorMessage = errorMessage ?? string.Empty }) + "\n";
         string toHost = host;
         int toPort = port;
+        Loom.Initialize(); // a failure is logged back on the main thread
         new Thread(() =>
         {
             try
