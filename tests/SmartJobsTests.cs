@@ -190,28 +190,34 @@ public class SmartJobsTests : IDisposable
         return scan;
     }
 
+    // A scan job whose result goes to the port given, as the program's settings.json names it (ScanResultHost, ScanResultPort).
+    static void ScanJob(int port, out string picture, out string json)
+    {
+        string assets = Path.Combine(Path.GetTempPath(), "houselayout-smart-assets");
+        Directory.CreateDirectory(assets);
+        foreach (string file in Directory.GetFiles(Application.streamingAssetsPath)) File.Copy(file, Path.Combine(assets, Path.GetFileName(file)), true);
+        JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(assets, "settings.json")));
+        settings["ScanResultHost"] = "127.0.0.1";
+        settings["ScanResultPort"] = port;
+        File.WriteAllText(Path.Combine(assets, "settings.json"), settings.ToString());
+        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
+        string folder = Path.Combine(Path.GetTempPath(), "houselayout-smart-scan");
+        Directory.CreateDirectory(folder);
+        picture = Path.Combine(folder, "a-result-unity.jpg");
+        json = Path.Combine(folder, "a-result-unity.json");
+        File.Delete(picture);
+        File.Delete(json);
+        DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.readScanningDataByDto(Scan(), picture, json));
+    }
+
     [Fact]
     public void J36_AScannedPlanIsBuiltIntoAHouseItsJsonAndPictureWrittenAndTheResultSentOverTcp()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         Designer();
-        // The scan job's sender listens where the program's settings.json says (ScanResultHost, ScanResultPort).
-        string assets = Path.Combine(Path.GetTempPath(), "houselayout-smart-assets");
-        Directory.CreateDirectory(assets);
-        foreach (string file in Directory.GetFiles(Application.streamingAssetsPath)) File.Copy(file, Path.Combine(assets, Path.GetFileName(file)), true);
-        JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(assets, "settings.json")));
-        settings["ScanResultHost"] = "127.0.0.1";
-        settings["ScanResultPort"] = ((IPEndPoint)listener.LocalEndpoint).Port;
-        File.WriteAllText(Path.Combine(assets, "settings.json"), settings.ToString());
-        Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
-        string folder = Path.Combine(Path.GetTempPath(), "houselayout-smart-scan");
-        Directory.CreateDirectory(folder);
-        string picture = Path.Combine(folder, "a-result-unity.jpg"), json = Path.Combine(folder, "a-result-unity.json");
-        File.Delete(picture);
-        File.Delete(json);
-
-        DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.readScanningDataByDto(Scan(), picture, json));
+        string picture, json;
+        ScanJob(((IPEndPoint)listener.LocalEndpoint).Port, out picture, out json);
         Task<TcpClient> accepted = listener.AcceptTcpClientAsync();
         TestScenes.RunUntil(() => accepted.IsCompleted);
         string result = new StreamReader(accepted.Result.GetStream()).ReadLine();
@@ -278,5 +284,33 @@ public class SmartJobsTests : IDisposable
         Assert.Equal("贴图拉伸变形", (string)rejected["ModelQCReason"]);
         Assert.False(reason.gameObject.activeSelf);
         TestScenes.NoScriptException();
+    }
+
+    [Fact]
+    public void J36_WithLoggingOnTheTimeToEnter3DReachesTheServerAndAnUndeliveredScanResultIsKeptInTheCrashFile()
+    {
+        Designer();
+        bool asked = false;
+        PCController.pcController.callAPIGetIsLogEnabled(() => asked = true); // as the sign-in callback asks
+        TestScenes.RunUntil(() => asked);
+        DrawnRoom();
+        To3D();
+        TestScenes.RunUntil(() => server.Store.Logs.Any(l => (string)l["MethodName"] == "U3DGoSingleRoom"));
+        JObject timing = server.Store.Logs.Single(l => (string)l["MethodName"] == "U3DGoSingleRoom");
+        Assert.Equal(Customer, (int)timing["CustomerID"]);
+        Assert.True((DateTime)timing["CallerEndTime"] >= (DateTime)timing["CallerStartTime"]);
+
+        // Nobody listens for the scan result: the error is the program's first, kept in its crash file.
+        TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        string picture, json, crash = Path.Combine(Application.persistentDataPath, "APP/Ultimate/errorLog.txt");
+        ScanJob(port, out picture, out json);
+        TestScenes.RunUntil(() => File.Exists(crash));
+        LogData error = JsonConvert.DeserializeObject<LogData>(File.ReadAllText(crash));
+        Assert.Equal("error", error.affairType);
+        Assert.StartsWith("TCPScriptV2:_send_failed", error.affair);
+        Assert.True(File.Exists(json)); // the plan was made all the same
     }
 }
