@@ -313,4 +313,21 @@ public class SmartJobsTests : IDisposable
         Assert.StartsWith("TCPScriptV2:_send_failed", error.affair);
         Assert.True(File.Exists(json)); // the plan was made all the same
     }
+
+    // A PC is no iPad: the memory the host reports is kept but lowers no texture; the host's quality choice sets the limit.
+    [Fact]
+    public void J36_TheHostsTextureQualitySetsTheTextureLimitAndReportedMemoryAloneLowersNothingOnAPc()
+    {
+        Designer();
+        CUserInterface.userInterface.fnGetMemoryFromIOS("35");
+        Assert.Equal(35f, ShareMethods.useMemoryInPadValue);
+        Assert.Equal(PlatformDefaultValue.highTextureQuality, QualitySettings.masterTextureLimit);
+
+        CUserInterface.userInterface.fnSetTextureQuality("Low_iOSSet");
+        Assert.Equal(PlatformDefaultValue.lowTextureQuality, QualitySettings.masterTextureLimit);
+        TestScenes.RunUntil(() => !LoadingPanel.loadingPanel.transform.GetChild(0).gameObject.activeSelf); // the wait box closes after a second
+        CUserInterface.userInterface.fnSetTextureQuality("High_iOSSet");
+        Assert.Equal(PlatformDefaultValue.highTextureQuality, QualitySettings.masterTextureLimit);
+        TestScenes.NoScriptException();
+    }
 }
