@@ -99,20 +99,49 @@ public class SmartJobsTests : IDisposable
         return ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0 && p.RoomDtoGuid == room.gUID).ToList();
     }
 
-    [Fact]
-    public void J34_AChildrensRoomSchemeDroppedOnADrawnRoomFurnishesItAndItsCancelPutsTheRoomBack()
+    // A new design's room with the marks given, seen in 3D, with the left menu's AI tab open on the server's schemes.
+    RoomDto DrawnRoomIn3DWithTheAIPanel(params string[] marks)
     {
         Designer();
-        RoomDto room = DrawnRoom("门", "平开窗");
+        RoomDto room = DrawnRoom(marks);
         To3D();
         CataloguePages();
         LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
         menu.contentArr[0].transform.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == "智 能").GetComponent<Button>().onClick.Invoke();
-        AIRoomPanel panel = menu.OpenSinglePanel<AIRoomPanel>();
-        TestScenes.RunUntil(() => panel.itemParent.GetComponentsInChildren<DragAIRoomImage>().Any(d => d.guid == ChildrenScheme));
+        TestScenes.RunUntil(() => SchemeTile() != null);
+        return room;
+    }
+
+    static DragAIRoomImage SchemeTile()
+    {
+        return UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>().itemParent.GetComponentsInChildren<DragAIRoomImage>().FirstOrDefault(d => d.guid == ChildrenScheme);
+    }
+
+    [Fact]
+    public void J34_ASchemeDroppedOffAFloorOrOnARoomWithNoDoorAndWindowIsRefusedAndNothingPlaced()
+    {
+        RoomDto room = DrawnRoomIn3DWithTheAIPanel("门");
+
+        Drag(SchemeTile(), new Vector2(5, 5)); // the screen's corner, off every floor
+        Assert.Equal("请把智能样板间拖到房间的地面上", AlertGlobalTipPanel.Instance.text.text);
+        Drag(SchemeTile(), GlobalObject.camera3D.WorldToScreenPoint(Vector3.zero));
+        Assert.Equal("房间需要有门，并有窗户或门洞，才能使用智能样板间", AlertGlobalTipPanel.Instance.text.text);
+
+        Player.RunFrames(30);
+        Assert.Empty(ProductsIn(room));
+        Assert.NotEqual("115", ShareMethods.GetRoomDtoDataByGUID(room.gUID).romeTypeCode);
+        Assert.Null(UnityToPC.unityToPC.ReturnData);
+        TestScenes.NoScriptException();
+    }
+
+    [Fact]
+    public void J34_AChildrensRoomSchemeDroppedOnADrawnRoomFurnishesItAndItsCancelPutsTheRoomBack()
+    {
+        RoomDto room = DrawnRoomIn3DWithTheAIPanel("门", "平开窗");
+        AIRoomPanel panel = UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>();
 
         // The scheme is dragged onto the room's floor; the room is another type, so the user is asked first.
-        Drag(panel.itemParent.GetComponentsInChildren<DragAIRoomImage>().Single(d => d.guid == ChildrenScheme), GlobalObject.camera3D.WorldToScreenPoint(Vector3.zero));
+        Drag(SchemeTile(), GlobalObject.camera3D.WorldToScreenPoint(Vector3.zero));
         Assert.Equal("智能样板间与当前房间类型不同，使用后将改变房间类型，是否继续？", GlobalAlterPanel.Instance.contentText.text);
         GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
         TestScenes.RunUntil(() => UnityToPC.unityToPC.ReturnData != null);
