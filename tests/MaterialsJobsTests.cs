@@ -153,17 +153,23 @@ public class MaterialsJobsTests : IDisposable
         return panel;
     }
 
-    // The oak floor (a material product) dragged from the catalogue onto the room's floor.
-    Renderer OakFloor()
+    // A catalogue tile dragged into the 3D view and dropped over a point.
+    void Drop(int product, Vector3 on)
     {
-        Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
-        Vector2 at = Screen(new Vector3(0.5f, 0, 0.5f));
-        DragProductItem tile = new GameObject("1004").AddComponent<DragProductItem>();
-        tile.ID = 1004;
+        Vector2 at = Screen(on);
+        DragProductItem tile = new GameObject(product.ToString()).AddComponent<DragProductItem>();
+        tile.ID = product;
         tile.canShow = true;
         tile.OnBeginDrag(At(new Vector2(100, 100)));
         tile.OnDrag(At(at));
         tile.OnEndDrag(At(at));
+    }
+
+    // The oak floor (a material product) dropped on the room's floor.
+    Renderer OakFloor()
+    {
+        Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
+        Drop(1004, new Vector3(0.5f, 0, 0.5f));
         RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
         return floor;
     }
@@ -305,6 +311,24 @@ public class MaterialsJobsTests : IDisposable
         Assert.Empty(ShareMethods.GetProductDataByGUID(table.gUID).miniModelChangeMat);
         Assert.Null(top.materials[0].mainTexture);
         Assert.False(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
+        NoScriptException();
+    }
+
+    [Fact]
+    public void J24_AWallTileDroppedOnAWallCoversOnlyTheRoomSideOfThatWall()
+    {
+        // The marble wall tile dropped on the far wall (z = 2.5 m), whose room side faces the view.
+        Drop(1005, new Vector3(0, 1.4f, 2.45f));
+        RoomWallDto far = null;
+        RunUntil(() => (far = ShareMethods.currentProgramData.WallList.Find(w => w.WallmeshBTextureID == "1005")) != null);
+        Func<string, Renderer> face = side => GameObject.FindGameObjectsWithTag("Wall").First(g => g.name == side && g.transform.parent.name == far.gUID).GetComponent<Renderer>();
+        RunUntil(() => face("WallMesh_B").material.mainTexture != null);
+
+        Assert.Equal("1005", far.WallMeshBTex.ProductID);
+        Assert.True(string.IsNullOrEmpty(far.WallmeshATextureID));
+        Assert.Null(face("WallMesh_A").material.mainTexture);
+        Assert.Single(ShareMethods.currentProgramData.WallList, w => !string.IsNullOrEmpty(w.WallmeshATextureID + w.WallmeshBTextureID));
+        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
         NoScriptException();
     }
 
