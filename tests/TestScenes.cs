@@ -22,7 +22,12 @@ public static class TestScenes
         Player.Reset();
         FreshStatics();
         string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        // The previous test's background work may still be writing its last file: the delete is tried again shortly.
+        for (int i = 0; Directory.Exists(data); i++)
+        {
+            try { Directory.Delete(data, true); }
+            catch (IOException) { if (i >= 5) throw; Thread.Sleep(100); }
+        }
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
         if (server != null)
