@@ -239,8 +239,11 @@ public class MaterialsJobsTests : IDisposable
     [Fact]
     public void J26_APanelLightAddedInTheRoomTakesTheSizeHeightAndBrightnessSetInItsPopup()
     {
-        // The host opens the light setting and drops a panel light over the floor at (1, 1) m.
+        // The host opens the light setting (the room gets its default lights, each with its marker) and drops a panel
+        // light over the floor at (1, 1) m.
         CUserInterface.userInterface.fnOpenOrCloseAddLight("Open");
+        Assert.NotEmpty(room.addLightList);
+        Assert.True(room.addLightList.All(l => GlobalObject.lightsParent.transform.Find(l.GUID) != null));
         Vector2 drop = Screen(new Vector3(1, 0, 1));
         CUserInterface.userInterface.fnAddLight(LitJson.JsonMapper.ToJson(new AddLightDto { LightType = "201", intensityType = "1", brightness = 80, color = "255_255_255", pos = drop.x + "_" + drop.y }));
         LightDto light = room.addLightList.Last();
