@@ -48,15 +48,6 @@ public class SmartJobsTests : IDisposable
         TestScenes.NewDesign(server, Customer, qcTester);
     }
 
-    // The catalogue's products as LeftMenuManger keeps the pages it shows.
-    void CataloguePages()
-    {
-        GetProductDetailsResponseData page = null;
-        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 20, ToPrice = 999999 }, (ok, d) => page = d);
-        TestScenes.RunUntil(() => page != null);
-        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
-    }
-
     // The host's one-click rectangle (5 m x 5 m, centred on the screen), with the marks given dragged onto its walls 0, 1, ...
     static RoomDto DrawnRoom(params string[] marks)
     {
@@ -105,7 +96,7 @@ public class SmartJobsTests : IDisposable
         Designer();
         RoomDto room = DrawnRoom(marks);
         To3D();
-        CataloguePages();
+        TestScenes.StoreCatalogue(Customer);
         LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
         menu.contentArr[0].transform.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == "智 能").GetComponent<Button>().onClick.Invoke();
         TestScenes.RunUntil(() => SchemeTile() != null);
@@ -182,7 +173,7 @@ public class SmartJobsTests : IDisposable
     public void J35_AShowroomGroupTheHostDropsInARoomIsCopiedIntoItWhereDropped()
     {
         Designer();
-        CataloguePages();
+        TestScenes.StoreCatalogue(Customer);
         RoomDto room = DrawnRoom();
 
         // The host drags the showroom over the plan and lets go in the room, then sends the showroom's group.

@@ -22,7 +22,12 @@ public static class TestScenes
         Player.Reset();
         FreshStatics();
         string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder);
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        // The previous test's background work may still be writing its last file: the delete is tried again shortly.
+        for (int i = 0; Directory.Exists(data); i++)
+        {
+            try { Directory.Delete(data, true); }
+            catch (IOException) { if (i >= 5) throw; Thread.Sleep(100); }
+        }
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
         if (server != null)
@@ -46,10 +51,16 @@ public static class TestScenes
                 if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
-    // What SignInPanel.LoginNewCallBack stores for a licensed login (of a product model tester where qcTester).
+    // The login a sign-in reply carries (of a product model tester where qcTester), and (StoreLogin) what
+    // SignInPanel.LoginNewCallBack stores of it.
+    public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
+    {
+        return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 }, IsProductModelQCTester = qcTester };
+    }
+
     public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
-        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, IsProductModelQCTester = qcTester };
+        MutilDeviceLoginReponseResultData login = Login(customer, identity, qcTester);
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
         ZFTools.IsProductModerTester = login.IsProductModelQCTester;
@@ -68,6 +79,18 @@ public static class TestScenes
         StoreLogin(customer, qcTester: qcTester);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
+    }
+
+    // The local catalogue as the home page and the catalogue menu store it: categories, their marks, one page of products.
+    public static void StoreCatalogue(int customer)
+    {
+        bool categories = false, marks = false;
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personProductCategoryABCs(customer, 0, string.Empty, (ok, d) => { PCDatabase.pcDatabase.insertProductCategoryByResponseDatas(d.Result); categories = true; });
+        PCController.pcController.personGetCategory((ok, d) => { PCDatabase.pcDatabase.insertCategoryProperties(d.CategoryConfig); marks = true; });
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = customer, PageIndex = 1, PageSize = 20, ToPrice = 999999 }, (ok, d) => page = d);
+        RunUntil(() => categories && marks && page != null);
+        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
     }
 
     // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
@@ -90,10 +113,17 @@ public static class TestScenes
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions));
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions) + "\n" + string.Join("\n", Player.Logs.Skip(Math.Max(0, Player.Logs.Count - 12)).Select(l => l.Value)));
             Player.RunFrame();
             Thread.Sleep(2);
         }
+    }
+
+    // Frames until the scene of that build index has loaded and started (its first frames shown).
+    public static void Loaded(int buildIndex)
+    {
+        RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == buildIndex);
+        Player.RunFrames(2);
     }
 
     public static void NoScriptException()
