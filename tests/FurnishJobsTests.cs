@@ -44,7 +44,7 @@ public class FurnishJobsTests : IDisposable
     // square round the plan's centre.
     GaiaRoom Room(bool catalogue = true)
     {
-        NewDesign(server, Customer, catalogue);
+        NewDesign(server, Customer, catalogue: catalogue);
         HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke(); // the draw way's "design" choice
         CUserInterface.userInterface.fnCreateOneRoomByType("1");
         Player.RunFrames(2);

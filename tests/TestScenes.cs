@@ -23,7 +23,12 @@ public static class TestScenes
         Player.Reset();
         FreshStatics();
         string data = Path.Combine(Path.GetTempPath(), "houselayout-" + folder + "-" + Process.GetCurrentProcess().Id);
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        // The previous test's background work may still be writing its last file: the delete is tried again shortly.
+        for (int i = 0; Directory.Exists(data); i++)
+        {
+            try { Directory.Delete(data, true); }
+            catch (IOException) { if (i >= 5) throw; Thread.Sleep(100); }
+        }
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         Player.EchoLog = false;
         if (server != null)
@@ -47,30 +52,32 @@ public static class TestScenes
                 if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
-    // The login a sign-in reply carries, and (StoreLogin) what SignInPanel.LoginNewCallBack stores of it.
-    public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory)
+    // The login a sign-in reply carries (of a product model tester where qcTester), and (StoreLogin) what
+    // SignInPanel.LoginNewCallBack stores of it.
+    public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
-        return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 } };
+        return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 }, IsProductModelQCTester = qcTester };
     }
 
-    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory)
+    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
-        MutilDeviceLoginReponseResultData login = Login(customer, identity);
+        MutilDeviceLoginReponseResultData login = Login(customer, identity, qcTester);
         ZFTools.SetCusotmerID(login.ID);
         ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
+        ZFTools.IsProductModerTester = login.IsProductModelQCTester;
         ZFTools.SetCutomerIdentity(login.IdentityType);
         PCController.SetCurrentRangeType(login);
     }
 
     // The personal scene as it starts on this device (its licence check refuses the device's login and clears it), then
     // the login stored again and the home page opened, as after a sign-in.
-    public static void SignedInAtHome(int customer)
+    public static void SignedInAtHome(int customer, bool qcTester = false)
     {
-        StoreLogin(customer);
+        StoreLogin(customer, qcTester: qcTester);
         Player.LoadScene("Scene_Personal");
         Player.RunFrame();
         RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
-        StoreLogin(customer);
+        StoreLogin(customer, qcTester: qcTester);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
     }
@@ -90,11 +97,11 @@ public static class TestScenes
     // A new design from the home page for the client picked last time (kept on the server, remembered on this device):
     // the design button, the client prompt confirmed, the designer waiting on the draw-way choice. With catalogue, the
     // local catalogue is kept as the sign-in keeps it, before the designer reads the local database.
-    public static void NewDesign(StandInServer server, int customer, bool catalogue = false)
+    public static void NewDesign(StandInServer server, int customer, bool qcTester = false, bool catalogue = false)
     {
         JObject client = new JObject { ["ID"] = server.Store.NewID(), ["GUID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer, ["Name"] = "业主钱先生" };
         server.Store.Clients.Add(client);
-        SignedInAtHome(customer);
+        SignedInAtHome(customer, qcTester);
         if (catalogue) StoreCatalogue(customer);
         ZFTools.SetCurSelectClientDataJsonStr(client.ToObject<ClientsResponseData>());
         UIManger.Instance.OpenPanel<PersonHomePanel>().designBtn.isOn = true;
