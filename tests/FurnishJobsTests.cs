@@ -320,12 +320,12 @@ public class FurnishJobsTests : IDisposable
         popup.putChiarBtn.onClick.Invoke();
         PutTheChairPanel chairs = UIBaseManger.GetWindow<PutTheChairPanel>();
         Assert.Equal("1200×1200", chairs.sizeText.text);
-        chairs.chairIdInput.text = "1011";
+        chairs.chairIdInput.text = "1015";
         chairs.countInput.text = "3";
         chairs.sureBtn.onClick.Invoke(); // top and bottom, as the panel starts
         RunUntil(() => ShareMethods.currentProgramData.groupProductList.Count == 2 && Built());
 
-        List<RoomProductDto> set = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == "1011").ToList();
+        List<RoomProductDto> set = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == "1015").ToList();
         Assert.Equal(6, set.Count);
         Assert.Equal(2, ShareMethods.currentProgramData.proAroundList.Count(a => a.MainProductGUID == table.gUID));
         foreach (RoomProductDto chair in set)
