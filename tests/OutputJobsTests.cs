@@ -194,7 +194,7 @@ public class OutputJobsTests : IDisposable
         RunUntil(() => GlobalAlterPanel.Instance.contentText.text == "已发送到您的邮箱");
         Assert.Equal((string)order["GUID"], (string)server.Store.Exports.Single()["GUID"]);
 
-        string pdf = Path.Combine(Path.GetTempPath(), "houselayout-output-tests", "quotation.pdf");
+        string pdf = Path.Combine(Application.persistentDataPath, "quotation.pdf"); // in the test's own data folder
         SFB.StandaloneFileBrowser.QueuePath(pdf); // the path the save dialog returns
         quote.exportPdf.onClick.Invoke();
         RunUntil(() => File.Exists(pdf));
