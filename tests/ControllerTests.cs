@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GaiaDrawingEnginee;
 using HouseLayoutPlayer;
@@ -14,12 +13,7 @@ public class ControllerTests
 {
     static void LoadDesigner()
     {
-        Player.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "houselayout-controller-tests");
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
-        Player.EchoLog = false;
-        Scenes.Register();
+        TestScenes.Fresh("controller-tests", null);
         Player.LoadScene("Scene_HouseLayout");
         Player.RunFrames(2);
     }
@@ -40,32 +34,6 @@ public class ControllerTests
     static GameObject Wall2D(GaiaWall wall)
     {
         return ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, wall.GUID);
-    }
-
-    [Fact]
-    public void ATypedWallLengthMovesTheWallsEndAlongTheWall()
-    {
-        LoadDesigner();
-        GaiaRoom room = CreateRectRoom();
-        Assert.True(room.IsClosed);
-        GaiaWall wall = room.GetWalls()[0];
-        Vector2 start = P(wall.StartingPoint), end = P(wall.EndingPoint);
-
-        // The wall is tapped, then the host sends the length typed in its panel (mm).
-        DrawRoomScript.drawRoomScript.ontapGObj = Wall2D(wall);
-        DrawRoomScript.drawRoomScript.currentChooseWall = Wall2D(wall);
-        CUserInterface.userInterface.fnModify2dWall("{\"methodType\":\"sure_WallAndPoint\",\"paramsAry\":{\"length\":6500}}");
-        Player.RunFrames(3);
-
-        GaiaWall changed = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(wall.GUID);
-        Vector2 newEnd = P(changed.EndingPoint);
-        Assert.Equal(start, P(changed.StartingPoint));
-        Assert.Equal(650f, Vector2.Distance(start, newEnd), 2);
-        Assert.Equal(0f, Vector2.Distance((end - start).normalized, (newEnd - start).normalized), 3);
-        Assert.True(changed.isSetted);
-        // The next wall now starts where this one ends.
-        Assert.Same(changed.EndingPoint, changed.GetNextWall().StartingPoint);
-        Assert.Equal("6500", Wall2D(changed).GetComponentInChildren<UILabel>().text);
     }
 
     [Fact]

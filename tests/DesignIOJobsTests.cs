@@ -356,6 +356,23 @@ public class DesignIOJobsTests : IDisposable
         NoScriptException();
     }
 
+    // Saved from the 3D menu, a new design is named in the edit save panel rather than the client save panel.
+    [Fact]
+    public void TheSaveDataOfThe3DMenuOpensTheEditSavePanel()
+    {
+        NewDesignWithARoom();
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.is3D);
+        UIBaseManger.GetWindow<RightBottomPanel>().transform.Find("RightBottom3DPanel").GetComponent<RightBottom3DPanel>().saveBtn.onClick.Invoke();
+        SaveWithEditPanel panel = UIBaseManger.GetWindow<SaveWithEditPanel>();
+        RunUntil(() => panel.gameObject.activeSelf);
+
+        Assert.StartsWith("效果图", ShareMethods.currentProgramData.name); // the name the new design was given
+        Assert.Equal(ShareMethods.currentProgramData.name, panel.NameField.text);
+        Assert.False(UIBaseManger.GetWindow<SaveClientSolutionPanel>().gameObject.activeSelf);
+        NoScriptException();
+    }
+
     [Fact]
     public void J33_LeavingAnUnsavedDesignAsksToSaveAndNotSavingReturnsHomeWithNothingKept()
     {

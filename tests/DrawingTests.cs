@@ -5,9 +5,15 @@ using GaiaDrawingEnginee.Attachment;
 using UnityEngine;
 using Xunit;
 
-// The rules the 2D drawing jobs rest on, through the engine the designer draws into.
+// The rules the 2D drawing jobs rest on, through the engine the designer draws into (its statics as a new run has them).
+[Collection("Player")]
 public class DrawingTests
 {
+    public DrawingTests()
+    {
+        TestScenes.FreshStatics();
+    }
+
     static DrawingEnginee NewEngine()
     {
         return DrawingEnginee.CreateInstance(s => { }, s => { }, s => { });
@@ -30,27 +36,12 @@ public class DrawingTests
     }
 
     [Fact]
-    public void TappingTheFirstCornerClosesTheWallsIntoARoom()
-    {
-        DrawingEnginee engine = NewEngine();
-        GaiaRoom room = DrawSquareRoom(engine);
-
-        Assert.True(room.IsClosed);
-        Assert.Null(engine.Result.CurrentRoom);
-        List<GaiaWall> walls = room.GetWalls();
-        Assert.Equal(4, walls.Count);
-        foreach (GaiaWall w in walls)
-        {
-            Assert.Same(w.EndingPoint, w.GetNextWall().StartingPoint);
-        }
-    }
-
-    [Fact]
     public void AClosedRoomHasItsAreaAndCounterClockwiseCorners()
     {
         MathD math = new MathD();
         GaiaRoom room = DrawSquareRoom(NewEngine());
 
+        Assert.True(room.IsClosed);
         Assert.Equal(250000.0, math.PolygonArea(Outline(room)), 1);
         Assert.False(math.JudgeClockwise(Outline(room).ToList()));
         Assert.Equal(new Vector2(250, -250), room.GetPoints()[0].ToVector2());

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using HouseLayoutPlayer;
 using UnityEngine;
@@ -13,12 +12,7 @@ public class Objects3DTests
 {
     static void LoadDesigner()
     {
-        Player.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "houselayout-objects3d-tests");
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
-        Player.EchoLog = false;
-        Scenes.Register();
+        TestScenes.Fresh("objects3d-tests", null);
         Player.LoadScene("Scene_HouseLayout");
         Player.RunFrames(2);
     }

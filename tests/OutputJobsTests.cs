@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -41,7 +42,6 @@ public class OutputJobsTests : IDisposable
         server.Stop();
         UnityToService.ServerUrl = null;
         Player.Reset();
-        FreshStatics(); // the designer left in 3D leaves nothing for the next tests
     }
 
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
@@ -57,7 +57,7 @@ public class OutputJobsTests : IDisposable
         Player.RunFrames(10);
     }
 
-    // The catalogue's sofa dragged into a one-click room (as in PanelTests), then the room seen in 3D.
+    // The catalogue's sofa dragged from its tile into a one-click room, then the room seen in 3D.
     static void FurnishedIn3D()
     {
         GetProductDetailsResponseData page = null;
@@ -148,6 +148,31 @@ public class OutputJobsTests : IDisposable
         Player.RunFrames(30);
         Assert.Empty(server.Store.RenderTasks);
         Assert.Empty(render.renderTaskIDs);
+        NoScriptException();
+    }
+
+    // The members-only prompt of a render offers the purchase: its pay code is shown and polled, but a payment never
+    // completes, so nothing is granted; giving up closes it.
+    [Fact]
+    public void TheMembersOnlyPromptOffersThePurchaseAndGrantsNothing()
+    {
+        RoomIn3D();
+        Top.worldRenderBtn.onClick.Invoke();
+        VipPanel.Instance.buyBtn.onClick.Invoke();
+        PayOrderPanel pay = PayOrderPanel.Instance;
+        Assert.True(pay.gameObject.activeSelf);
+        RunUntil(() => pay.openBtn.gameObject.activeSelf); // the offer's picture has come
+        pay.openBtn.onClick.Invoke();
+        RunUntil(() => pay.QcGame.activeSelf && server.Store.PaymentOrders.Count == 1); // the order's pay code, then polled
+        Stopwatch polling = Stopwatch.StartNew();
+        RunUntil(() => polling.Elapsed.TotalSeconds > 4);
+
+        Assert.False(ZFTools.IsVip);
+        pay.giveUpBtn.onClick.Invoke();
+        Assert.False(pay.gameObject.activeSelf);
+        Assert.False(VipPanel.Instance.gameObject.activeSelf);
+        Assert.False(ZFTools.IsVip);
+        Assert.False(UIBaseManger.GetWindow<RenderImagePanel>().gameObject.activeSelf);
         NoScriptException();
     }
 

@@ -13,6 +13,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static TestScenes;
 
 // The account and home jobs of Scene_Personal (J1-J10) through the player's scene, its panels' buttons and fields,
 // against the server stand-in. The licence check refuses every sign-in: the jobs after it begin with the login stored
@@ -24,18 +25,10 @@ public class PersonalJobsTests : IDisposable
     const int Customer = 30001;
     const string Licence = "LIC-2024-0001";
     readonly StandInServer server = new StandInServer();
-    readonly string data = Path.Combine(Path.GetTempPath(), "houselayout-personal-" + Guid.NewGuid().ToString("N")); // a device with nothing stored
 
     public PersonalJobsTests()
     {
-        Player.Reset();
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
-        Player.EchoLog = false;
-        // As a fresh run: the login's notices not yet shown, no log-out that reopens the catalogue, no licence switch.
-        PCController.ActivityState = PCController.isOpenSingleItem = PCController.IsSwitchCode = false;
-        server.Start(0);
-        UnityToService.ServerUrl = server.Url;
-        Scenes.Register();
+        Fresh("personal-tests", server); // a device with nothing stored
     }
 
     public void Dispose()
@@ -43,30 +36,11 @@ public class PersonalJobsTests : IDisposable
         server.Stop();
         UnityToService.ServerUrl = null;
         Player.Reset();
-        try { Directory.Delete(data, true); }
-        catch (IOException) { } // a file the last frames still had open: left in the temporary folder
     }
 
     static T Panel<T>() where T : UIView { return UIManger.Instance.OpenPanel<T>(); }
 
     static Transform Child(Component panel, string path) { return panel.transform.Find(path); }
-
-    // Frames until the condition holds, with time for the server's replies to arrive.
-    static void RunUntil(Func<bool> condition, int seconds = 20)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!condition())
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out\n" + string.Join("\n", Player.Exceptions));
-            Player.RunFrame();
-            Thread.Sleep(2);
-        }
-    }
-
-    static void NoScriptException()
-    {
-        Assert.True(Player.Exceptions.Count == 0, string.Join("\n", Player.Exceptions.Select(e => e.ToString())));
-    }
 
     // The scene as it starts on this device: the stored login is tried and the device's login is refused.
     static void Start()
@@ -82,19 +56,11 @@ public class PersonalJobsTests : IDisposable
     void SignedIn<T>(int? identity = (int)CustomerIdentity.Factory) where T : UIView
     {
         Start();
-        MutilDeviceLoginReponseResultData login = new MutilDeviceLoginReponseResultData
-        {
-            ID = Customer, NickName = "设计师", PhoneNumber = Phone, LicenseCode = Licence, IdentityType = identity,
-            CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 }
-        };
         JObject account = server.Store.Customer(Customer); // the account as that sign-in left it
         account["LicenseCode"] = Licence;
         account["IdentityType"] = identity;
         account["MobilePhoneNumber"] = Phone;
-        ZFTools.SetCusotmerID(login.ID);
-        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(login));
-        ZFTools.IsProductModerTester = login.IsProductModelQCTester;
-        PCController.SetCurrentRangeType(login);
+        StoreLogin(Customer, identity);
         MethodInfo opened = typeof(T).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic);
         PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), Panel<T>(), opened));
         RunUntil(() => !Panel<SignInPanel>().gameObject.activeSelf || Panel<CustomerIdentityPanel>().gameObject.activeSelf);
@@ -129,8 +95,7 @@ public class PersonalJobsTests : IDisposable
     [Fact]
     public void J2_AtStartTheVersionIsCurrentAndARefusedAutoLoginClearsTheStoredLoginForSignIn()
     {
-        ZFTools.SetCusotmerID(Customer); // the login a previous run stored
-        ZFTools.SetLoginD3UserDataJsonStr(JsonConvert.SerializeObject(new MutilDeviceLoginReponseResultData { ID = Customer, LicenseCode = Licence }));
+        StoreLogin(Customer); // the login a previous run stored
 
         Start();
 
@@ -140,6 +105,21 @@ public class PersonalJobsTests : IDisposable
         Assert.False(Panel<PersonHomePanel>().gameObject.activeSelf);
         Assert.False(Panel<PersonAlertPanel>().gameObject.activeSelf);
         Assert.Empty(Player.OpenedUrls);
+        NoScriptException();
+    }
+
+    // A call that cannot reach the server still answers, with a failed reply: the start goes on to sign-in with its error.
+    [Fact]
+    public void WithTheServerDownACallStillAnswersWithAFailedReply()
+    {
+        StoreLogin(Customer); // the login a previous run stored
+        server.Stop();
+
+        Start();
+
+        Assert.StartsWith("网络请求失败：", AlertGlobalTipPanel.Instance.text.text);
+        Assert.Equal(0, ZFTools.GetCustomerID());
+        Assert.False(Panel<PersonHomePanel>().gameObject.activeSelf);
         NoScriptException();
     }
 

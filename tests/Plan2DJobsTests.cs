@@ -242,9 +242,13 @@ public class Plan2DJobsTests : IDisposable
         Top.planeLockBtn.onClick.Invoke();
 
         Click(960, 290);
-        Drag(960, 290, 960, 190);
-
+        Drag(960, 290, 960, 190); // pans the plan instead (by 80: the drag begins after its first step)
         Assert.Equal("-250,-250 250,-250 250,250 -250,250", Corners(room));
+
+        Top.planeLockBtn.onClick.Invoke(); // unlocked again: the wall, now at screen y 210, moves
+        Click(960, 210);
+        Drag(960, 210, 960, 110);
+        Assert.Equal("-250,-350 250,-350 250,250 -250,250", Corners(room));
         NoScriptException();
     }
 

@@ -37,7 +37,6 @@ public class SmartJobsTests : IDisposable
         UnityToService.ServerUrl = null;
         Player.Reset();
         Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", null);
-        TestScenes.FreshStatics(); // the 2D view and no 3D products for the tests after, as a new run starts
     }
 
     // A new design from the home page, signed in as the sign-in callback stores the login.
@@ -211,7 +210,7 @@ public class SmartJobsTests : IDisposable
     // A scan job whose result goes to the port given, as the program's settings.json names it (ScanResultHost, ScanResultPort).
     static void ScanJob(int port, out string picture, out string json)
     {
-        string assets = Path.Combine(Path.GetTempPath(), "houselayout-smart-assets");
+        string assets = Path.Combine(Application.persistentDataPath, "ScanAssets"); // in the test's own data folder
         Directory.CreateDirectory(assets);
         foreach (string file in Directory.GetFiles(Application.streamingAssetsPath)) File.Copy(file, Path.Combine(assets, Path.GetFileName(file)), true);
         JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(assets, "settings.json")));
@@ -219,12 +218,10 @@ public class SmartJobsTests : IDisposable
         settings["ScanResultPort"] = port;
         File.WriteAllText(Path.Combine(assets, "settings.json"), settings.ToString());
         Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", assets);
-        string folder = Path.Combine(Path.GetTempPath(), "houselayout-smart-scan");
+        string folder = Path.Combine(Application.persistentDataPath, "scan");
         Directory.CreateDirectory(folder);
         picture = Path.Combine(folder, "a-result-unity.jpg");
         json = Path.Combine(folder, "a-result-unity.json");
-        File.Delete(picture);
-        File.Delete(json);
         DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.readScanningDataByDto(Scan(), picture, json));
     }
 

@@ -12,6 +12,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
+// Tests that drive the player loop share its state: they run one at a time.
+[CollectionDefinition("Player", DisableParallelization = true)]
+public class PlayerCollection { }
+
 // Shared by the job tests: a fresh player with its own data folder against the server stand-in, the login stored as
 // the sign-in callback stores it, frames until a condition holds.
 public static class TestScenes
@@ -52,14 +56,14 @@ public static class TestScenes
                 if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
     }
 
-    // The login a sign-in reply carries (of a product model tester where qcTester), and (StoreLogin) what
-    // SignInPanel.LoginNewCallBack stores of it.
-    public static MutilDeviceLoginReponseResultData Login(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
+    // The login a sign-in reply carries (of a product model tester where qcTester; identity null: not chosen yet), and
+    // (StoreLogin) what SignInPanel.LoginNewCallBack stores of it.
+    public static MutilDeviceLoginReponseResultData Login(int customer, int? identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
         return new MutilDeviceLoginReponseResultData { ID = customer, NickName = "设计师", LicenseCode = "LIC-1", IdentityType = identity, CustomerCurrentRangeType = 1, CustomerSupportRangeTypes = new[] { 0, 1 }, IsProductModelQCTester = qcTester };
     }
 
-    public static void StoreLogin(int customer, int identity = (int)CustomerIdentity.Factory, bool qcTester = false)
+    public static void StoreLogin(int customer, int? identity = (int)CustomerIdentity.Factory, bool qcTester = false)
     {
         MutilDeviceLoginReponseResultData login = Login(customer, identity, qcTester);
         ZFTools.SetCusotmerID(login.ID);
