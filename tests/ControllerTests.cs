@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GaiaDrawingEnginee;
-using HouseLayoutPlayer;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;

@@ -6,7 +6,6 @@ using GaiaDrawingEnginee;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
@@ -95,8 +94,6 @@ public class FurnishJobsTests : IDisposable
     {
         return DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Count == 0 && DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Count == 0;
     }
-
-    static PointerEventData At(float x, float y) { return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }; }
 
     // A catalogue tile dragged from the menu to the screen's centre.
     static void Drag(DragProductItem tile)
@@ -189,21 +186,6 @@ public class FurnishJobsTests : IDisposable
         return sofa;
     }
 
-    // A double click of the left button at a screen point.
-    static void DoubleClick(Vector2 at)
-    {
-        Player.SetMousePosition(at);
-        Player.RunFrame();
-        for (int i = 0; i < 2; i++)
-        {
-            Player.SetMouseButton(0, true);
-            Player.RunFrame();
-            Player.SetMouseButton(0, false);
-            Player.RunFrame();
-        }
-        Player.RunFrames(2);
-    }
-
     static Vector3 OnScreen(GameObject product)
     {
         return GlobalObject.camera3D.WorldToScreenPoint(product.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>().bounds.center);
@@ -217,7 +199,7 @@ public class FurnishJobsTests : IDisposable
         Transform model = sofa3D.transform.GetChild(0);
         float z = sofa3D.transform.position.z;
 
-        DoubleClick(OnScreen(sofa3D));
+        Click(OnScreen(sofa3D).x, OnScreen(sofa3D).y, 2);
         HouseChick3DEventPanel popup = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal("2100", popup.lengthInput.text);
@@ -241,7 +223,7 @@ public class FurnishJobsTests : IDisposable
         RoomProductDto copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p != null && p.productID == "1001" && p.DeleteStatus == 0 && p != sofa);
         Assert.NotNull(ShareMethods.GetProduct3DGObj(copy.gUID));
 
-        DoubleClick(OnScreen(sofa3D));
+        Click(OnScreen(sofa3D).x, OnScreen(sofa3D).y, 2);
         popup.delBtn.onClick.Invoke();
         Player.RunFrames(2);
         Assert.Equal(1, sofa.DeleteStatus);
@@ -262,16 +244,6 @@ public class FurnishJobsTests : IDisposable
         return placed;
     }
 
-    static void Click(float x, float y)
-    {
-        Player.SetMousePosition(new Vector2(x, y));
-        Player.RunFrame();
-        Player.SetMouseButton(0, true);
-        Player.RunFrame();
-        Player.SetMouseButton(0, false);
-        Player.RunFrames(2);
-    }
-
     [Fact]
     public void J23_TwoProductsGroupedInThePlanAreFavouredAndTheFavouriteGroupIsPlacedAgainFromTheMenu()
     {
@@ -285,7 +257,7 @@ public class FurnishJobsTests : IDisposable
         HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single();
         Assert.Equal(new[] { sofa.gUID, table.gUID }, group.Products.Split(',').OrderBy(g => g == table.gUID));
 
-        DoubleClick(new Vector2(960, 640));
+        Click(960, 640, 2);
         UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().favroiteBtn.onClick.Invoke();
         RunUntil(() => server.Store.FavoriteGroups.Count == 1);
         Assert.Equal(new[] { 1001, 1007 }, server.Store.FavoriteGroups[0]["Products"].Select(p => (int)p["productID"]).OrderBy(id => id));
@@ -314,7 +286,7 @@ public class FurnishJobsTests : IDisposable
     {
         Room();
         RoomProductDto table = HostDrag2D("1003", 960, 540);
-        DoubleClick(new Vector2(960, 540));
+        Click(960, 540, 2);
         HouseClickMessagePanel popup = UIBaseManger.GetWindow<HouseClickMessagePanel>();
         Assert.True(popup.putChiarBtn.gameObject.activeSelf); // a table the catalogue marks as one to sit round
         popup.putChiarBtn.onClick.Invoke();

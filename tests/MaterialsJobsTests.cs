@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HouseLayoutServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -75,8 +74,6 @@ public class MaterialsJobsTests : IDisposable
         Player.SetMouseButton(0, false);
         Player.RunFrame();
     }
-
-    static PointerEventData At(Vector2 p) { return new PointerEventData(EventSystem.current) { position = p }; }
 
     // A box mesh whose faces look outward.
     static Mesh Box(Vector3 min, Vector3 max)
@@ -153,23 +150,11 @@ public class MaterialsJobsTests : IDisposable
         return panel;
     }
 
-    // A catalogue tile dragged into the 3D view and dropped over a point.
-    void Drop(int product, Vector3 on)
-    {
-        Vector2 at = Screen(on);
-        DragProductItem tile = new GameObject(product.ToString()).AddComponent<DragProductItem>();
-        tile.ID = product;
-        tile.canShow = true;
-        tile.OnBeginDrag(At(new Vector2(100, 100)));
-        tile.OnDrag(At(at));
-        tile.OnEndDrag(At(at));
-    }
-
     // The oak floor (a material product) dropped on the room's floor.
     Renderer OakFloor()
     {
         Renderer floor = GameObject.Find(room.gUID + "_3DFloor").GetComponent<Renderer>();
-        Drop(1004, new Vector3(0.5f, 0, 0.5f));
+        DragTile(1004, Screen(new Vector3(0.5f, 0, 0.5f))); // from its catalogue tile
         RunUntil(() => room.floorTextureID == "1004" && floor.material.mainTexture != null);
         return floor;
     }
@@ -321,7 +306,7 @@ public class MaterialsJobsTests : IDisposable
     public void J24_AWallTileDroppedOnAWallCoversOnlyTheRoomSideOfThatWall()
     {
         // The marble wall tile dropped on the far wall (z = 2.5 m), whose room side faces the view.
-        Drop(1005, new Vector3(0, 1.4f, 2.45f));
+        DragTile(1005, Screen(new Vector3(0, 1.4f, 2.45f)));
         RoomWallDto far = null;
         RunUntil(() => (far = ShareMethods.currentProgramData.WallList.Find(w => w.WallmeshBTextureID == "1005")) != null);
         Func<string, Renderer> face = side => GameObject.FindGameObjectsWithTag("Wall").First(g => g.name == side && g.transform.parent.name == far.gUID).GetComponent<Renderer>();

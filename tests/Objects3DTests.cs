@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HouseLayoutPlayer;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;

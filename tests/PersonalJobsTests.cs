@@ -1,10 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
-using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HouseLayoutServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 using static TestScenes;
@@ -33,31 +32,6 @@ public class Plan2DJobsTests : IDisposable
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
 
     static List<RoomDto> Rooms { get { return ShareMethods.currentProgramData.RoomList.Where(r => r != null && r.DeleteStatus == 0).ToList(); } }
-
-    // A left click: the mouse moves there, goes down and comes up.
-    static void Click(float x, float y)
-    {
-        Player.SetMousePosition(new Vector2(x, y));
-        Player.RunFrame();
-        Player.SetMouseButton(0, true);
-        Player.RunFrame();
-        Player.SetMouseButton(0, false);
-        Player.RunFrames(2);
-    }
-
-    static void DoubleClick(float x, float y)
-    {
-        Player.SetMousePosition(new Vector2(x, y));
-        Player.RunFrame();
-        for (int i = 0; i < 2; i++)
-        {
-            Player.SetMouseButton(0, true);
-            Player.RunFrame();
-            Player.SetMouseButton(0, false);
-            Player.RunFrame();
-        }
-        Player.RunFrames(2);
-    }
 
     // A left-button drag, moved in steps over frames.
     static void Drag(float x, float y, float toX, float toY)
@@ -220,7 +194,7 @@ public class Plan2DJobsTests : IDisposable
     public void J17_TheRoomPopupNamesTheRoomAndSetsItsHeight()
     {
         RoomDto room = DrawSquareRoom();
-        DoubleClick(960, 540); // the floor
+        Click(960, 540, 2); // the floor
         RoomChickMessage2DPanel roomPanel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
         Assert.True(roomPanel.gameObject.activeSelf);
         RunUntil(() => roomPanel.functionDrop.options.Count > 1); // the room types from the server
@@ -257,19 +231,8 @@ public class Plan2DJobsTests : IDisposable
     static void DropProduct(int id, float x, float y)
     {
         StoreCatalogue(Customer);
-        DragProductItem tile = new GameObject(id.ToString()).AddComponent<DragProductItem>();
-        tile.ID = id;
-        tile.canShow = true;
-        tile.OnBeginDrag(At(100, 100));
-        tile.OnDrag(At(700, 500));
-        tile.OnDrag(At(x, y));
-        tile.OnEndDrag(At(x, y));
+        DragTile(id, new Vector2(700, 500), new Vector2(x, y));
         RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0);
-    }
-
-    static PointerEventData At(float x, float y)
-    {
-        return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
     }
 
     [Fact]
@@ -286,7 +249,7 @@ public class Plan2DJobsTests : IDisposable
         Assert.Equal("Door", door2D.tag);
         Assert.Equal("-60,-250", Math.Round(door2D.transform.localPosition.x) + "," + Math.Round(door2D.transform.localPosition.y));
 
-        DoubleClick(900, 290);
+        Click(900, 290, 2);
         ClickDoorPanel doorPanel = UIBaseManger.GetWindow<ClickDoorPanel>();
         Assert.True(doorPanel.gameObject.activeSelf);
         Assert.Equal("900", doorPanel.widthInput.text);
@@ -298,7 +261,7 @@ public class Plan2DJobsTests : IDisposable
         doorPanel.sureBtn.onClick.Invoke();
         Assert.Equal("800_240_2100", door.realSize);
 
-        DoubleClick(900, 290);
+        Click(900, 290, 2);
         doorPanel.delBtn.onClick.Invoke();
         Assert.Equal(1, door.DeleteStatus);
         Assert.False(door2D.activeSelf);

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using GaiaDrawingEnginee;
-using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -8,6 +8,8 @@ using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -112,6 +114,38 @@ public static class TestScenes
         RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && SaveSolutionPanel.Instance.NameText.text == "业主钱先生");
         SaveSolutionPanel.Instance.saveBtn.onClick.Invoke();
         RunUntil(() => HouseUIManger.Instance.DrawWay != null && HouseUIManger.Instance.DrawWay.State);
+    }
+
+    // Left clicks at a screen point (two: a double click): the mouse moves there, then goes down and comes up.
+    public static void Click(float x, float y, int clicks = 1)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        for (int i = 0; i < clicks; i++)
+        {
+            Player.SetMouseButton(0, true);
+            Player.RunFrame();
+            Player.SetMouseButton(0, false);
+            Player.RunFrame();
+        }
+        Player.RunFrames(clicks);
+    }
+
+    public static PointerEventData At(float x, float y)
+    {
+        return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
+    }
+
+    // A catalogue tile of the product, as the left menu makes it, dragged from the menu over the screen points given and
+    // dropped at the last.
+    public static void DragTile(int product, params Vector2[] path)
+    {
+        DragProductItem tile = new GameObject(product.ToString()).AddComponent<DragProductItem>();
+        tile.ID = product;
+        tile.canShow = true;
+        tile.OnBeginDrag(At(100, 100));
+        foreach (Vector2 p in path) tile.OnDrag(At(p.x, p.y));
+        tile.OnEndDrag(At(path[path.Length - 1].x, path[path.Length - 1].y));
     }
 
     // Frames until the condition holds, with time for replies from other threads (web requests) to arrive.
