@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using HouseLayoutPlayer;
 using HouseLayoutServer;
 using Newtonsoft.Json;
@@ -207,12 +206,9 @@ public class DesignIOJobsTests : IDisposable
         // and behind it the login is stored as the auto-login callback stores it, then its next call runs.
         Player.Reset();
         Scenes.Register();
-        Player.LoadScene("Scene_Personal");
-        Player.RunFrame();
-        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
+        StartPersonal();
         StoreLogin(Customer);
-        PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), UIManger.Instance,
-            typeof(UIManger).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic)));
+        LogEnabledCall(UIManger.Instance);
         PersonAlertPanel offer = UIManger.Instance.OpenPanel<PersonAlertPanel>();
         RunUntil(() => offer.gameObject.activeSelf);
         Assert.Equal("是否恢复到您刚才的设计?", offer.contentText.text);

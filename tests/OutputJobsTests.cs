@@ -46,28 +46,19 @@ public class OutputJobsTests : IDisposable
 
     static RightBottom3DPanel Menu3D { get { return UIBaseManger.GetWindow<RightBottomPanel>().transform.Find("RightBottom3DPanel").GetComponent<RightBottom3DPanel>(); } }
 
-    // A one-click room, seen in 3D.
-    static void RoomIn3D()
+    // A one-click room (with the catalogue's sofa dragged in from its tile), seen in 3D.
+    static void RoomIn3D(bool sofa = false)
     {
+        if (sofa) StoreCatalogue(Customer);
         CUserInterface.userInterface.fnCreateOneRoomByType("1");
         Player.RunFrames(2);
+        if (sofa)
+        {
+            DragTile(1001, new Vector2(960, 540));
+            RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Exists(p => p != null && p.productID == "1001" && p.DeleteStatus == 0), 60);
+        }
         Top.planAndWorldBtn.onClick.Invoke();
-        Player.RunFrames(10);
-    }
-
-    // The catalogue's sofa dragged from its tile into a one-click room, then the room seen in 3D.
-    static void FurnishedIn3D()
-    {
-        GetProductDetailsResponseData page = null;
-        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 10, ToPrice = 999999 }, (ok, d) => page = d);
-        RunUntil(() => page != null);
-        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(page.Result.Products, false));
-        CUserInterface.userInterface.fnCreateOneRoomByType("1");
-        Player.RunFrames(2);
-        DragTile(1001, new Vector2(960, 540));
-        RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Exists(p => p != null && p.productID == "1001" && p.DeleteStatus == 0), 60);
-        Top.planAndWorldBtn.onClick.Invoke();
-        Player.RunFrames(10);
+        RunUntil(() => ShareMethods.is3D && !LoadingPanel.loadingPanel.BG.gameObject.activeSelf);
     }
 
     [Fact]
@@ -190,7 +181,7 @@ public class OutputJobsTests : IDisposable
     [Fact]
     public void J31_TheQuotationOfTheFurnishedPlanReachesTheServerAndIsExportedByMailAndAsPdf()
     {
-        FurnishedIn3D();
+        RoomIn3D(sofa: true);
         Menu3D.quotaionBtn.onClick.Invoke();
         QuotationOrderPanel quote = QuotationOrderPanel.Instance;
         RunUntil(() => quote.gameObject.activeSelf && quote.amountText.text.Length > 0); // with the sale prices
@@ -223,7 +214,7 @@ public class OutputJobsTests : IDisposable
     [Fact]
     public void J31_DiscountAndDepositSetTheTotalsAndAMailExportNeedsTheSheetGeneratedSinceAndAValidAddress()
     {
-        FurnishedIn3D();
+        RoomIn3D(sofa: true);
         Menu3D.quotaionBtn.onClick.Invoke();
         QuotationOrderPanel quote = QuotationOrderPanel.Instance;
         RunUntil(() => quote.gameObject.activeSelf && quote.amountText.text.Length > 0);

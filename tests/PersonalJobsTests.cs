@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using HouseLayoutServer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -42,9 +41,7 @@ public class PersonalJobsTests : IDisposable
     // The scene as it starts on this device: the stored login is tried and the device's login is refused.
     static void Start()
     {
-        Player.LoadScene("Scene_Personal");
-        Player.RunFrame(); // Start closes every panel and asks for the device's login
-        RunUntil(() => Panel<SignInPanel>().gameObject.activeSelf);
+        StartPersonal();
         Player.RunFrames(10); // the panels' closing slides have ended
     }
 
@@ -58,8 +55,7 @@ public class PersonalJobsTests : IDisposable
         account["IdentityType"] = identity;
         account["MobilePhoneNumber"] = Phone;
         StoreLogin(Customer, identity);
-        MethodInfo opened = typeof(T).GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic);
-        PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), Panel<T>(), opened));
+        LogEnabledCall(Panel<T>());
         RunUntil(() => !Panel<SignInPanel>().gameObject.activeSelf || Panel<CustomerIdentityPanel>().gameObject.activeSelf);
     }
     void SignedIn(int? identity = (int)CustomerIdentity.Factory) { SignedIn<SignInPanel>(identity); }

@@ -14,6 +14,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static TestScenes;
 
 // The smart and host-driven jobs (J34-J37) in the designer scene the player builds, signed in the way the sign-in
 // callback stores the login, against the server stand-in: the PC panels driven by their buttons and drags, the host-only
@@ -27,7 +28,7 @@ public class SmartJobsTests : IDisposable
 
     public SmartJobsTests()
     {
-        TestScenes.Fresh("smart-tests", server);
+        Fresh("smart-tests", server);
     }
 
     public void Dispose()
@@ -41,7 +42,7 @@ public class SmartJobsTests : IDisposable
     // A new design from the home page, signed in as the sign-in callback stores the login.
     void Designer(bool qcTester = false)
     {
-        TestScenes.NewDesign(server, Customer, qcTester);
+        NewDesign(server, Customer, qcTester);
     }
 
     // The host's one-click rectangle (5 m x 5 m, centred on the screen), with the marks given dragged onto its walls 0, 1, ...
@@ -68,7 +69,7 @@ public class SmartJobsTests : IDisposable
     {
         TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
         top.planAndWorldBtn.onClick.Invoke();
-        TestScenes.RunUntil(() => ShareMethods.is3D && top.Is3DState);
+        RunUntil(() => ShareMethods.is3D && top.Is3DState);
         Player.RunFrames(10);
     }
 
@@ -92,10 +93,10 @@ public class SmartJobsTests : IDisposable
         Designer();
         RoomDto room = DrawnRoom(marks);
         To3D();
-        TestScenes.StoreCatalogue(Customer);
+        StoreCatalogue(Customer);
         LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
         menu.contentArr[0].transform.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == "智 能").GetComponent<Button>().onClick.Invoke();
-        TestScenes.RunUntil(() => SchemeTile() != null);
+        RunUntil(() => SchemeTile() != null);
         return room;
     }
 
@@ -118,7 +119,7 @@ public class SmartJobsTests : IDisposable
         Assert.Empty(ProductsIn(room));
         Assert.NotEqual("115", ShareMethods.GetRoomDtoDataByGUID(room.gUID).romeTypeCode);
         Assert.Null(UnityToPC.unityToPC.ReturnData);
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 
     [Fact]
@@ -131,7 +132,7 @@ public class SmartJobsTests : IDisposable
         Drag(SchemeTile(), GlobalObject.camera3D.WorldToScreenPoint(Vector3.zero));
         Assert.Equal("智能样板间与当前房间类型不同，使用后将改变房间类型，是否继续？", GlobalAlterPanel.Instance.contentText.text);
         GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
-        TestScenes.RunUntil(() => UnityToPC.unityToPC.ReturnData != null);
+        RunUntil(() => UnityToPC.unityToPC.ReturnData != null);
 
         room = ShareMethods.GetRoomDtoDataByGUID(room.gUID);
         Assert.Equal("115", room.romeTypeCode);
@@ -148,11 +149,11 @@ public class SmartJobsTests : IDisposable
         // Not wanted after all: the cancel button drops the scheme and the room is as it was.
         Assert.True(AiRoomCancelPanel.Instance.gameObject.activeSelf);
         AiRoomCancelPanel.Instance.cancelBtn.onClick.Invoke();
-        TestScenes.RunUntil(() => ProductsIn(ShareMethods.GetRoomDtoDataByGUID(room.gUID)).Count == 0);
+        RunUntil(() => ProductsIn(ShareMethods.GetRoomDtoDataByGUID(room.gUID)).Count == 0);
         Player.RunFrames(10);
         Assert.NotEqual("115", ShareMethods.GetRoomDtoDataByGUID(room.gUID).romeTypeCode);
         Assert.All(placed, p => Assert.True(ShareMethods.GetProduct3DGObj(p.gUID) == null));
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 
     // A showroom's group as the host's library holds it: a sofa and a coffee table grouped in the showroom's living room.
@@ -169,7 +170,7 @@ public class SmartJobsTests : IDisposable
     public void J35_AShowroomGroupTheHostDropsInARoomIsCopiedIntoItWhereDropped()
     {
         Designer();
-        TestScenes.StoreCatalogue(Customer);
+        StoreCatalogue(Customer);
         RoomDto room = DrawnRoom();
 
         // The host drags the showroom over the plan and lets go in the room, then sends the showroom's group.
@@ -178,10 +179,10 @@ public class SmartJobsTests : IDisposable
         CUserInterface.userInterface.fnQuickCopyShowroomDragEnd("1060_590");
         CUserInterface.userInterface.fnLoadQuickCopy(LitJson.JsonMapper.ToJson(Showroom()));
         List<RoomProductDto> copied = ProductsIn(room);
-        TestScenes.RunUntil(() => copied.All(p => ShareMethods.GetProductGObj(p.gUID) != null));
+        RunUntil(() => copied.All(p => ShareMethods.GetProductGObj(p.gUID) != null));
         // The host's change is complete: the room with its copy is shown in 3D.
         CUserInterface.userInterface.fnQuickCopyShowroomChangeComplete();
-        TestScenes.RunUntil(() => ShareMethods.is3D && UIBaseManger.GetWindow<TopOpratePanel>().Is3DState);
+        RunUntil(() => ShareMethods.is3D && UIBaseManger.GetWindow<TopOpratePanel>().Is3DState);
 
         Assert.Equal(new[] { "1001", "1007" }, ProductsIn(room).Select(p => p.productID).OrderBy(id => id));
         Assert.DoesNotContain(copied, p => p.gUID == "p-sofa" || p.gUID == "p-table");
@@ -191,7 +192,7 @@ public class SmartJobsTests : IDisposable
         float[] at = group.coordinate.Split('_').Select(float.Parse).ToArray();
         Assert.Equal(100f, at[0], 2); // the drop, 100 px right of and 50 up from the plan's centre
         Assert.Equal(50f, at[1], 2);
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 
     // A scanner's plan of a 400 x 300 px room at 10 mm a pixel, a door on its bottom wall and a window on its top wall.
@@ -233,7 +234,7 @@ public class SmartJobsTests : IDisposable
         string picture, json;
         ScanJob(((IPEndPoint)listener.LocalEndpoint).Port, out picture, out json);
         Task<TcpClient> accepted = listener.AcceptTcpClientAsync();
-        TestScenes.RunUntil(() => accepted.IsCompleted);
+        RunUntil(() => accepted.IsCompleted);
         string result = new StreamReader(accepted.Result.GetStream()).ReadLine();
         listener.Stop();
 
@@ -247,7 +248,7 @@ public class SmartJobsTests : IDisposable
         Assert.Equal(400, corners.Max(p => p.x) - corners.Min(p => p.x), 1); // 400 px at 10 mm: 4 m
         Assert.Equal(300, corners.Max(p => p.y) - corners.Min(p => p.y), 1);
         Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(picture))); // the plan's picture, a JPG
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 
     // The quality-check tile of a product in the left menu's list.
@@ -268,18 +269,18 @@ public class SmartJobsTests : IDisposable
     {
         Designer(qcTester: true);
         Transform menu = UIBaseManger.GetWindow<LeftMenuManger>().contentArr[0].transform;
-        TestScenes.RunUntil(() => menu.Cast<Transform>().Any(t => t.name == "tester")); // the menu from the server, with the tester's tab
+        RunUntil(() => menu.Cast<Transform>().Any(t => t.name == "tester")); // the menu from the server, with the tester's tab
         Transform tab = menu.Find("tester");
         Assert.Equal("质 检", tab.GetComponentInChildren<Text>().text);
         tab.GetComponent<Button>().onClick.Invoke();
-        TestScenes.RunUntil(() => QcTile(1003) != null && QcTile(1007) != null); // the models waiting for their check
+        RunUntil(() => QcTile(1003) != null && QcTile(1007) != null); // the models waiting for their check
         Player.RunFrame();
 
         Hover(QcTile(1007));
         QcTile(1007).testPassBtn.onClick.Invoke();
         Assert.Equal("确定完成检测？", GlobalAlterPanel.Instance.contentText.text);
         GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
-        TestScenes.RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检通过成功！" && QcTile(1007) == null && QcTile(1003) != null);
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检通过成功！" && QcTile(1007) == null && QcTile(1003) != null);
         Player.RunFrame(); // the list is loaded again: only the model still waiting
 
         Hover(QcTile(1003));
@@ -290,14 +291,14 @@ public class SmartJobsTests : IDisposable
         Assert.True(reason.gameObject.activeSelf);
         reason.Find("Alert/InputField").GetComponent<InputField>().text = "贴图拉伸变形";
         reason.Find("Alert/SureBtn").GetComponent<Button>().onClick.Invoke();
-        TestScenes.RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检否决成功！" && QcTile(1003) == null);
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "质检否决成功！" && QcTile(1003) == null);
 
         Assert.Equal(1, (int)server.Store.Products.Single(p => (int)p["ID"] == 1007)["ModelQCStatus"]);
         JObject rejected = server.Store.Products.Single(p => (int)p["ID"] == 1003);
         Assert.Equal(2, (int)rejected["ModelQCStatus"]);
         Assert.Equal("贴图拉伸变形", (string)rejected["ModelQCReason"]);
         Assert.False(reason.gameObject.activeSelf);
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 
     [Fact]
@@ -306,10 +307,10 @@ public class SmartJobsTests : IDisposable
         Designer();
         bool asked = false;
         PCController.pcController.callAPIGetIsLogEnabled(() => asked = true); // as the sign-in callback asks
-        TestScenes.RunUntil(() => asked);
+        RunUntil(() => asked);
         DrawnRoom();
         To3D();
-        TestScenes.RunUntil(() => server.Store.Logs.Any(l => (string)l["MethodName"] == "U3DGoSingleRoom"));
+        RunUntil(() => server.Store.Logs.Any(l => (string)l["MethodName"] == "U3DGoSingleRoom"));
         JObject timing = server.Store.Logs.Single(l => (string)l["MethodName"] == "U3DGoSingleRoom");
         Assert.Equal(Customer, (int)timing["CustomerID"]);
         Assert.True((DateTime)timing["CallerEndTime"] >= (DateTime)timing["CallerStartTime"]);
@@ -321,7 +322,7 @@ public class SmartJobsTests : IDisposable
         closed.Stop();
         string picture, json, crash = Path.Combine(Application.persistentDataPath, "APP/Ultimate/errorLog.txt");
         ScanJob(port, out picture, out json);
-        TestScenes.RunUntil(() => File.Exists(crash));
+        RunUntil(() => File.Exists(crash));
         LogData error = JsonConvert.DeserializeObject<LogData>(File.ReadAllText(crash));
         Assert.Equal("error", error.affairType);
         Assert.StartsWith("TCPScriptV2:_send_failed", error.affair);
@@ -339,9 +340,9 @@ public class SmartJobsTests : IDisposable
 
         CUserInterface.userInterface.fnSetTextureQuality("Low_iOSSet");
         Assert.Equal(PlatformDefaultValue.lowTextureQuality, QualitySettings.masterTextureLimit);
-        TestScenes.RunUntil(() => !LoadingPanel.loadingPanel.transform.GetChild(0).gameObject.activeSelf); // the wait box closes after a second
+        RunUntil(() => !LoadingPanel.loadingPanel.transform.GetChild(0).gameObject.activeSelf); // the wait box closes after a second
         CUserInterface.userInterface.fnSetTextureQuality("High_iOSSet");
         Assert.Equal(PlatformDefaultValue.highTextureQuality, QualitySettings.masterTextureLimit);
-        TestScenes.NoScriptException();
+        NoScriptException();
     }
 }

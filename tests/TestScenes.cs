@@ -75,14 +75,29 @@ public static class TestScenes
         PCController.SetCurrentRangeType(login);
     }
 
-    // The personal scene as it starts on this device (its licence check refuses the device's login and clears it), then
-    // the login stored again and the home page opened, as after a sign-in.
+    // What the sign-in callback of the script given calls after storing the login: the log-enabled call, whose callback
+    // (the script's own) fetches the base data and opens the home page or the identity choice.
+    public static void LogEnabledCall(MonoBehaviour signedInBy)
+    {
+        MethodInfo callback = signedInBy.GetType().GetMethod("myCallAPIGetIsLogEnabledCallback", BindingFlags.Instance | BindingFlags.NonPublic);
+        PCController.pcController.callAPIGetIsLogEnabled((Action)Delegate.CreateDelegate(typeof(Action), signedInBy, callback));
+    }
+
+    // The personal scene as it starts on this device: the stored login is tried, the licence check refuses the device's
+    // login and clears it, and the sign-in panel opens.
+    public static void StartPersonal()
+    {
+        Player.LoadScene("Scene_Personal");
+        Player.RunFrame(); // Start closes every panel and asks for the device's login
+        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
+    }
+
+    // The personal scene started with a stored login, then the login stored again and the home page opened, as after
+    // a sign-in.
     public static void SignedInAtHome(int customer, bool qcTester = false)
     {
         StoreLogin(customer, qcTester: qcTester);
-        Player.LoadScene("Scene_Personal");
-        Player.RunFrame();
-        RunUntil(() => UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeSelf);
+        StartPersonal();
         StoreLogin(customer, qcTester: qcTester);
         UIManger.Instance.OpenPanel<SignInPanel>().Close();
         UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
