@@ -36,36 +36,10 @@ public class DesignIOJobsTests : IDisposable
         Player.Reset();
     }
 
-    // A mouse drag on the plan with the left button.
-    static void Drag(Vector2 from, Vector2 to)
-    {
-        Player.SetMousePosition(from);
-        Player.RunFrame();
-        Player.SetMouseButton(0, true);
-        Player.RunFrame();
-        for (int i = 1; i <= 10; i++)
-        {
-            Player.SetMousePosition(Vector2.Lerp(from, to, i / 10f));
-            Player.RunFrame();
-        }
-        Player.SetMouseButton(0, false);
-        Player.RunFrame();
-    }
-
     // Every wall of the plan has its 2D object.
     static bool PlanDrawn()
     {
         return ShareMethods.currentProgramData.WallList.Where(w => w.DeleteStatus == 0).All(w => ShareMethods.GetWallGObj(w) != null);
-    }
-
-    static string Corners(RoomDto room)
-    {
-        return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
-    }
-
-    static string WallLabel(string wallGUID)
-    {
-        return ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGUID)).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text;
     }
 
     // Frames until a design opened from the home page is in the designer with its plan drawn.
@@ -94,7 +68,7 @@ public class DesignIOJobsTests : IDisposable
         NewDesign(server, Customer);
         HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
         UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
-        Drag(new Vector2(710, 290), new Vector2(1110, 690));
+        Drag(710, 290, 1110, 690);
         Assert.Single(ShareMethods.currentProgramData.RoomList);
     }
 
@@ -338,7 +312,7 @@ public class DesignIOJobsTests : IDisposable
         MySolution("周宅方案").enterBtn.onClick.Invoke();
         Opened();
         UIBaseManger.GetWindow<TopOpratePanel>().drawRoomBtn.isOn = true;
-        Drag(new Vector2(1500, 300), new Vector2(1800, 600)); // a third room, right of the two
+        Drag(1500, 300, 1800, 600); // a third room, right of the two
         Assert.Equal(3, ShareMethods.currentProgramData.RoomList.Count);
 
         UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();

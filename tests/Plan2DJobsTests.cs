@@ -33,34 +33,27 @@ public class Plan2DJobsTests : IDisposable
 
     static List<RoomDto> Rooms { get { return ShareMethods.currentProgramData.RoomList.Where(r => r != null && r.DeleteStatus == 0).ToList(); } }
 
-    // A left-button drag, moved in steps over frames.
-    static void Drag(float x, float y, float toX, float toY)
-    {
-        Player.SetMousePosition(new Vector2(x, y));
-        Player.RunFrame();
-        Player.SetMouseButton(0, true);
-        Player.RunFrame();
-        for (int i = 1; i <= 8; i++)
-        {
-            Player.SetMousePosition(Vector2.Lerp(new Vector2(x, y), new Vector2(toX, toY), i / 8f));
-            Player.RunFrame();
-        }
-        Player.SetMouseButton(0, false);
-        Player.RunFrames(2);
-    }
+    // Five clicks that draw a 5 m square round the plan's centre and close it.
+    static readonly Vector2[] Square = new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) };
 
-    // The draw-way choice "design" turns wall drawing on; five clicks draw a 5 m square round the centre and close it.
+    // The draw-way choice "design" turns wall drawing on; the square is drawn.
     static RoomDto DrawSquareRoom()
     {
         HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
-        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+        foreach (Vector2 c in Square)
             Click(c.x, c.y);
         return Rooms.Single();
     }
 
-    static string Corners(RoomDto room)
+    // The square drawn by the host's free drawing on the precise engine, then its precise (measured) mode.
+    static GaiaDrawingEnginee.GaiaRoom DrawPreciseSquare()
     {
-        return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        CUserInterface.userInterface.fnCreateOneRoomByType("0");
+        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
+        foreach (Vector2 c in Square)
+            Click(c.x, c.y);
+        return AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
     }
 
     static string Area(RoomDto room)
@@ -75,17 +68,12 @@ public class Plan2DJobsTests : IDisposable
             && Math.Abs(ShareMethods.GetPointDataByGUID(w.BeginPointGUID).y - y) < 1 && Math.Abs(ShareMethods.GetPointDataByGUID(w.EndPointGUID).y - y) < 1);
     }
 
-    static string WallLabel(string wallGUID)
-    {
-        return ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGUID)).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text;
-    }
-
     [Fact]
     public void J16_ARoomDrawnFromClicksClosesWithItsArea()
     {
         HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
         Assert.True(Top.drawWallBtn.isOn);
-        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790) })
+        foreach (Vector2 c in Square.Take(4))
             Click(c.x, c.y);
         Assert.Empty(Rooms);
         Click(710, 290); // the first corner again
@@ -121,14 +109,7 @@ public class Plan2DJobsTests : IDisposable
     [Fact]
     public void J16_APreciselyDrawnRoomAsksForEachWallsMeasuredLengthInTurn()
     {
-        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
-        // The host's free drawing on the precise engine, then its precise (measured) mode.
-        CUserInterface.userInterface.fnCreateOneRoomByType("0");
-        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
-        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
-            Click(c.x, c.y);
-
-        GaiaDrawingEnginee.GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single();
+        GaiaDrawingEnginee.GaiaRoom room = DrawPreciseSquare();
         Assert.True(room.IsClosed);
         ClickWindowAndDoor wallPanel = UIBaseManger.GetWindow<ClickWindowAndDoor>();
         foreach (string length in new[] { "4000", "3000", "4000", "3000" })
@@ -293,12 +274,8 @@ public class Plan2DJobsTests : IDisposable
     [Fact]
     public void J19_AFloorMarkDraggedIntoAMeasuredRoomIsResizedAndDeleted()
     {
-        // A room drawn by the host's precise drawing, each wall taken as drawn, then drawing ended.
-        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
-        CUserInterface.userInterface.fnCreateOneRoomByType("0");
-        CUserInterface.userInterface.fnCreateAccurateDrawRoom("0");
-        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
-            Click(c.x, c.y);
+        // The square drawn precisely, each wall taken as drawn, then drawing ended.
+        DrawPreciseSquare();
         while (AccurateDrawShareMathods.current.isForceSetwalllength)
         {
             UIBaseManger.GetWindow<ClickWindowAndDoor>().saveBtn.onClick.Invoke();

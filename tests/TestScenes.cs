@@ -146,6 +146,34 @@ public static class TestScenes
         Player.RunFrames(clicks);
     }
 
+    // A left-button drag from a screen point to another, moved in steps over frames.
+    public static void Drag(float x, float y, float toX, float toY)
+    {
+        Player.SetMousePosition(new Vector2(x, y));
+        Player.RunFrame();
+        Player.SetMouseButton(0, true);
+        Player.RunFrame();
+        for (int i = 1; i <= 8; i++)
+        {
+            Player.SetMousePosition(Vector2.Lerp(new Vector2(x, y), new Vector2(toX, toY), i / 8f));
+            Player.RunFrame();
+        }
+        Player.SetMouseButton(0, false);
+        Player.RunFrames(2);
+    }
+
+    // A room's corners in the plan (cm), as "x,y x,y ...".
+    public static string Corners(RoomDto room)
+    {
+        return string.Join(" ", room.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Select(p => Math.Round(p.x) + "," + Math.Round(p.y)));
+    }
+
+    // The length a wall's label in the plan shows (mm).
+    public static string WallLabel(string wallGUID)
+    {
+        return ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGUID)).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text;
+    }
+
     public static PointerEventData At(float x, float y)
     {
         return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
