@@ -101,6 +101,27 @@ public class PersonalJobsTests : IDisposable
         NoScriptException();
     }
 
+    // A newer version the server marks as forced is offered with no way to decline; accepting opens its download page.
+    [Fact]
+    public void J2_ANewerForcedVersionIsOfferedWithoutCancelAndAcceptingOpensItsDownload()
+    {
+        JObject latest = (JObject)server.Store.Service["LatestVersion"];
+        latest["InternalVersion"] = UnityToService.InternalVersion + 1;
+        latest["Version"] = "1.0.1";
+        latest["IsFocedUpgrade"] = true;
+
+        Start();
+
+        PersonAlertPanel alert = Panel<PersonAlertPanel>();
+        Assert.True(alert.gameObject.activeSelf);
+        Assert.Equal("有新版本(1.0.1)", alert.contentText.text);
+        Assert.False(alert.leftBtn.gameObject.activeSelf);
+        alert.rightBtn.onClick.Invoke();
+        Assert.Equal(new[] { (string)latest["DownloadUrl"] }, Player.OpenedUrls);
+        Assert.False(alert.gameObject.activeSelf);
+        NoScriptException();
+    }
+
     // A call that cannot reach the server still answers, with a failed reply: the start goes on to sign-in with its error.
     [Fact]
     public void WithTheServerDownACallStillAnswersWithAFailedReply()
