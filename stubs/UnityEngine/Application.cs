@@ -47,20 +47,10 @@ namespace UnityEngine
         internal static LogCallback s_LogHandler, s_LogHandlerThreaded;
 
         public static RuntimePlatform platform { get { return s_Platform; } }
-        public static bool isEditor { get { return s_Platform == RuntimePlatform.WindowsEditor || s_Platform == RuntimePlatform.OSXEditor; } }
-        public static bool isMobilePlatform { get { return s_Platform == RuntimePlatform.Android || s_Platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return true; } }
-        public static bool isBatchMode { get { return false; } }
         public static string identifier { get { return "com.standin.houselayout"; } }
         public static string productName { get { return "HouseLayout"; } }
-        public static string companyName { get { return "DefaultCompany"; } }
         public static string version { get { return "1.0.0"; } }
-        public static string unityVersion { get { return "2018.4.36f1"; } }
         public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Store; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         static string BaseDir { get { return AppDomain.CurrentDomain.BaseDirectory.Replace('\\', '/').TrimEnd('/'); } }
@@ -75,7 +65,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return PathFrom("UNITY_STREAMING_ASSETS_PATH", BaseDir + "/StreamingAssets", false); } }
         public static string persistentDataPath { get { return CaseBlind(PathFrom("UNITY_PERSISTENT_DATA_PATH", BaseDir + "/PersistentData", true)); } }
 
-        // The Windows player's file system ignores case, and the project names its folder there both "App" and "APP": where
+        // The PC player's file system ignores case, and the project names its folder there both "App" and "APP": where
         // case counts, the second name is a link to the first, so both reach one folder.
         static string CaseBlind(string p)
         {
@@ -87,8 +77,6 @@ namespace UnityEngine
         }
         [DllImport("libc", SetLastError = true)]
         static extern int symlink(string target, string link);
-        public static string temporaryCachePath { get { return PathFrom("UNITY_TEMPORARY_CACHE_PATH", BaseDir + "/Temp", true); } }
-        public static string absoluteURL { get { return string.Empty; } }
 
         // The stand-in opens no browser: it prints the address (and the player keeps it for tests).
         public static void OpenURL(string url)
@@ -99,7 +87,6 @@ namespace UnityEngine
 
         // Quit ends the player loop at the end of the frame (after OnApplicationQuit, which may CancelQuit).
         public static void Quit() { s_QuitRequested = true; }
-        public static void Quit(int exitCode) { s_QuitRequested = true; }
         [Obsolete("CancelQuit is deprecated. Use the wantsToQuit event instead.")]
         public static void CancelQuit() { s_QuitCancelled = true; }
         public static event Func<bool> wantsToQuit;
@@ -133,22 +120,6 @@ namespace UnityEngine
         // Levels (the old scene API): by name or build index, through SceneManager.
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        [Obsolete("Use SceneManager.LoadScene")]
-        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-        [Obsolete("Use SceneManager.LoadSceneAsync")]
-        public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName); }
-        [Obsolete("Use SceneManager.LoadSceneAsync")]
-        public static AsyncOperation LoadLevelAsync(int index) { return SceneManagement.SceneManager.LoadSceneAsync(index); }
-        [Obsolete("Use SceneManager.LoadScene")]
-        public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
-        [Obsolete("Use SceneManager.GetActiveScene")]
-        public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        [Obsolete("Use SceneManager.GetActiveScene")]
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-        [Obsolete("Use SceneManager.sceneCountInBuildSettings")]
-        public static int levelCount { get { return SceneManagement.SceneManager.sceneCountInBuildSettings; } }
-        [Obsolete("This property is deprecated, please use LoadLevelAsync to detect if a specific scene is currently loading.")]
-        public static bool isLoadingLevel { get { return Engine.s_PendingLoad != null; } }
 
         internal static void Reset()
         {
@@ -205,25 +176,7 @@ namespace UnityEngine
 
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
-        public static float dpi { get { return 96f; } }
         public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-        public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; }
-        public static ScreenOrientation orientation { get { return ScreenOrientation.Landscape; } set { } }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreen = fullscreen;
-        }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
     }
 
     public enum DeviceType
@@ -234,12 +187,10 @@ namespace UnityEngine
         Desktop = 3
     }
 
-    // The machine as a Windows PC player would describe it; no graphics device is present.
+    // The machine as the PC player would describe it; no graphics device is present.
     public sealed class SystemInfo
     {
         public static string deviceModel { get { return "System Product Name (System manufacturer)"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string deviceUniqueIdentifier
         {
             get
@@ -267,7 +218,6 @@ namespace UnityEngine
                 return "Unknown processor";
             }
         }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int systemMemorySize
         {
             get
@@ -285,19 +235,11 @@ namespace UnityEngine
         public static string graphicsDeviceName { get { return "Null Device"; } }
         public static string graphicsDeviceVersion { get { return "NULL 1.0 [1.0]"; } }
         public static int graphicsShaderLevel { get { return 50; } }
-        public static int graphicsMemorySize { get { return 0; } }
-        public static bool supportsImageEffects { get { return true; } }
     }
 
     public sealed class QualitySettings
     {
         public static int masterTextureLimit { get; set; }
-        public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; }
-        public static int GetQualityLevel() { return s_Level; }
-        public static void SetQualityLevel(int index) { s_Level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
-        static int s_Level;
     }
 }
 
@@ -325,8 +267,6 @@ namespace UnityEngine
         internal static Texture2D s_Texture;
         internal static Vector2 s_Hotspot;
 
-        public static bool visible { get; set; }
-        public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             s_Texture = texture;

@@ -81,83 +81,21 @@ namespace UnityEngine
             return b;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) { return Load(binary, null); }
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return Load(binary, null); }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(() => Load(binary, null)); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) { return LoadFromMemoryAsync(binary); }
 
-        public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0, 0); }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0); }
 
-        public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
-        {
-            if (string.IsNullOrEmpty(path) || !File.Exists(path))
-            {
-                Debug.LogError("Unable to open archive file: " + path);
-                return null;
-            }
-            byte[] data = File.ReadAllBytes(path);
-            if (offset > 0 && offset < (ulong)data.Length)
-            {
-                byte[] rest = new byte[data.Length - (int)offset];
-                Array.Copy(data, (int)offset, rest, 0, rest.Length);
-                data = rest;
-            }
-            return Load(data, Path.GetFileNameWithoutExtension(path));
-        }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(() => LoadFromFile(path)); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return LoadFromFileAsync(path); }
 
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
-        {
-            s_Loaded.RemoveAll(b => b == null);
-            return s_Loaded.ToArray();
-        }
 
         public Object mainAsset { get { return m_Main; } }
-        public bool isStreamedSceneAssetBundle { get { return false; } }
 
-        public bool Contains(string name) { return m_Assets.ContainsKey(name); }
-        public string[] GetAllAssetNames() { return new List<string>(m_Assets.Keys).ToArray(); }
 
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
-        // The main asset answers when it has the type asked for; any other name gets a blank asset of that type.
-        public Object LoadAsset(string name, Type type)
-        {
-            if (name == null) throw new NullReferenceException("The input asset name cannot be null.");
-            if (type == null) throw new NullReferenceException("The input type cannot be null.");
-            Object a;
-            if (m_Assets.TryGetValue(name, out a) && a != null && (type.IsInstanceOfType(a) || (typeof(Component).IsAssignableFrom(type) && a is GameObject)))
-                return a is GameObject && typeof(Component).IsAssignableFrom(type) ? ((GameObject)a).GetComponent(type) : a;
-            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) a = StandInAssets.BlankPrefab(name);
-            else if (type == typeof(Texture2D) || type == typeof(Texture)) a = new Texture2D(2, 2);
-            else if (type == typeof(Material)) a = new Material(Shader.Find("Standard"));
-            else if (type == typeof(Mesh)) a = new Mesh();
-            else return null;
-            a.name = name;
-            m_Assets[name] = a;
-            return a is GameObject && typeof(Component).IsAssignableFrom(type) ? ((GameObject)a).GetComponent(type) : a;
-        }
 
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(() => new[] { LoadAsset(name, type) }); }
 
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-        public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
 
-        public Object[] LoadAllAssets(Type type)
-        {
-            var r = new List<Object>();
-            foreach (Object a in m_Assets.Values) if (a != null && type.IsInstanceOfType(a)) r.Add(a);
-            return r.ToArray();
-        }
 
-        public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest(() => LoadAllAssets()); }
 
         // Unload(true) also destroys the assets taken from the bundle.
         public void Unload(bool unloadAllLoadedObjects)
@@ -198,6 +136,5 @@ namespace UnityEngine
         protected internal override void Update() { if (Time.frameCount > m_Frame) { m_All = allAssets; Complete(); } }
 
         public Object[] allAssets { get { return m_All ?? (m_All = m_Load()); } }
-        public Object asset { get { Object[] a = allAssets; return a.Length > 0 ? a[0] : null; } }
     }
 }

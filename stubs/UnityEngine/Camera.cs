@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
 
     public sealed class Camera : Behaviour
     {
@@ -46,7 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         private Vector2 TargetSize
         {
@@ -63,8 +61,6 @@ namespace UnityEngine
             set { Vector2 s = TargetSize; rect = new Rect(value.x / s.x, value.y / s.y, value.width / s.x, value.height / s.y); }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public float aspect
         {
@@ -72,7 +68,6 @@ namespace UnityEngine
             set { m_Aspect = value; }
         }
 
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
         private Vector2 HalfExtent
@@ -140,7 +135,6 @@ namespace UnityEngine
         public float intensity = 1f;
         public float range = 10f;
         public float spotAngle = 30f;
-        public LightShadows shadows;
         public float shadowStrength = 1f;
         public float bounceIntensity = 1f;
         public int cullingMask = -1;
@@ -150,8 +144,6 @@ namespace UnityEngine
     {
         public static Color ambientLight = new Color(0.212f, 0.227f, 0.259f, 1f);
         public static float ambientIntensity = 1f;
-        public static Material skybox;
-        public static bool fog;
         public static Color fogColor = Color.gray;
         public static float fogDensity = 0.01f;
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
         [ThreadStatic] static bool s_InCallback;
 
         public static bool isDebugBuild { get { return StandIn.Player.DebugBuild; } }
-        public static bool developerConsoleVisible { get; set; }
 
         internal static void Write(LogType type, string message, string stackTrace)
         {
@@ -41,29 +40,13 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, Text(message), Trace()); }
         public static void Log(object message, Object context) { Write(LogType.Log, Text(message), Trace()); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), Trace()); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), Trace()); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), Trace()); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, Text(message), Trace()); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), Trace()); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), Trace()); }
         public static void LogError(object message, Object context) { Write(LogType.Error, Text(message), Trace()); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), Trace()); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogAssertion(object message) { Write(LogType.Assert, Text(message), Trace()); }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", Trace()); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Text(message), Trace()); }
-        public static void Break() { }
 
-        // Gizmo lines are drawn by the editor's scene view only; the player draws nothing.
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 }

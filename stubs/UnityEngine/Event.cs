@@ -26,11 +26,7 @@ namespace UnityEngine
         public Vector2 mousePosition { get; set; }
         public Vector2 delta { get; set; }
         public int button { get; set; }
-        public KeyCode keyCode { get; set; }
-        public char character { get; set; }
         public bool isScrollWheel { get { return type == EventType.ScrollWheel; } }
-        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
         public void Use() { type = EventType.Used; }
     }
 }

@@ -25,13 +25,7 @@ namespace UnityEngine.EventSystems
         protected EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
         public bool used { get; private set; }
-        public void Use() { used = true; }
         public void Reset() { used = false; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -40,26 +34,17 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId;
         public InputButton button;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
         public Vector2 scrollDelta;
-        public int clickCount;
-        public float clickTime;
         public bool dragging;
         public GameObject pointerEnter;
-        public GameObject pointerDrag;
         public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
-        private GameObject m_PointerPress;
 
-        public GameObject pointerPress { get { return m_PointerPress; } set { m_PointerPress = value; } }
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 
     public struct RaycastResult
@@ -73,8 +58,6 @@ namespace UnityEngine.EventSystems
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public bool isValid { get { return module != null && gameObject != null; } }
-        public void Clear() { this = default(RaycastResult); }
     }
 
     // The scene's event system. Nothing is rendered, so whether the pointer is over the UI is the
@@ -117,8 +100,6 @@ namespace UnityEngine.EventSystems
 
         public EventSystem() { s_Systems.Add(this); }
 
-        private GameObject m_FirstSelected;
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public bool sendNavigation = true;
         public int pixelDragThreshold = 10;
         public bool alreadySelecting { get { return m_Selecting; } }

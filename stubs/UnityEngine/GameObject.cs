@@ -33,8 +33,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy { get { return !m_Asset && ActiveInTree; } }
-        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool isStatic { get; set; }
         public int layer { get { return m_Layer; } set { m_Layer = value; } }
         public string tag { get { return m_Tag; } set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
@@ -52,12 +50,6 @@ namespace UnityEngine
         }
 
         public void SetActive(bool value) { Engine.SetActive(this, value); }
-        [Obsolete("gameObject.SetActiveRecursively() is obsolete. Use GameObject.SetActive(), which is now inherited by children.")]
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform c in m_Transform.m_Children.ToArray()) c.m_GameObject.SetActiveRecursively(state);
-            SetActive(state);
-        }
 
         public bool CompareTag(string tag) { return m_Tag == tag; }
 
@@ -81,13 +73,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (c.GetType().Name == type || c.GetType().FullName == type) return c;
-            Type t = Engine.FindType(type);
-            return t != null && typeof(Component).IsAssignableFrom(t) ? GetComponent(t) : null;
-        }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -95,7 +80,6 @@ namespace UnityEngine
             if (c == null && m_SceneObject && !m_Destroyed && (includeInactive || ActiveInTree)) c = Engine.SceneFill.BlankComponent(this, type);
             return c;
         }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
@@ -137,16 +121,8 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (c is T) results.Add((T)(object)c);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> r = new List<Component>();
-            CollectInChildren(m_Transform, type, includeInactive, r);
-            return r.ToArray();
-        }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); GetComponentsInChildren(includeInactive, r); return r.ToArray(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -161,55 +137,15 @@ namespace UnityEngine
             foreach (Transform child in t.m_Children.ToArray()) CollectInChildren(child, type, includeInactive, r);
         }
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> r = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.ActiveInTree) continue;
-                foreach (Component c in t.m_GameObject.m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
-            }
-            return r.ToArray();
-        }
-        public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            Component[] a = GetComponentsInParent(typeof(T), includeInactive);
-            T[] r = new T[a.Length];
-            for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i];
-            return r;
-        }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 
         // ---- messages ----
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, options, false); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                any |= Engine.SendMessage(t.m_GameObject, methodName, value, SendMessageOptions.DontRequireReceiver, false);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = Broadcast(m_Transform, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
         static bool Broadcast(Transform t, string methodName, object parameter)
         {
             bool any = Engine.SendMessage(t.m_GameObject, methodName, parameter, SendMessageOptions.DontRequireReceiver, false);
             foreach (Transform c in t.m_Children.ToArray()) any |= Broadcast(c, methodName, parameter);
             return any;
         }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         // ---- finding ----
         public static GameObject Find(string name)
@@ -233,13 +169,6 @@ namespace UnityEngine
                 if (ok && rooted && t.m_Parent != null) ok = false;
                 if (ok) return go;
             }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveGameObjects())
-                if (go.activeInHierarchy && go.m_Tag == tag) return go;
             return null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)

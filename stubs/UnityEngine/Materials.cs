@@ -29,12 +29,6 @@ namespace UnityEngine
             return s;
         }
 
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!s_Ids.TryGetValue(name, out id)) s_Ids[name] = id = s_Ids.Count + 1;
-            return id;
-        }
 
         public bool isSupported { get { return true; } }
 
@@ -105,8 +99,6 @@ namespace UnityEngine
         }
         public void SetInt(string name, int value) { Set(name, (float)value); }
         public int GetInt(string name) { return (int)GetFloat(name); }
-        public void SetVector(string name, Vector4 value) { Set(name, value); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
         public void SetTexture(string name, Texture value) { Set(name, value); }
         public Texture GetTexture(string name) { Texture t = Get<Texture>(name, null); return t != null ? t : null; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Networking (UnityWebRequest, upload and download handlers), WWW and WWWForm.
+// Stand-in for the Unity engine: UnityEngine.Networking (UnityWebRequest, upload and download handlers) and WWW.
 // Requests really go over HTTP with System.Net on a worker thread; file:// URLs read the file. A request is done at
 // the earliest in the frame after it was sent, and its results are read on the main thread.
 using System;
@@ -45,7 +45,6 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www) { return www.downloadHandler != null ? www.downloadHandler.text : null; }
     }
 
     // Decodes the image on the worker thread; the texture itself is made on the main thread when first asked for.
@@ -80,11 +79,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            DownloadHandlerTexture h = www.downloadHandler as DownloadHandlerTexture;
-            return h != null ? h.texture : null;
-        }
 
         public override void Dispose() { base.Dispose(); m_Pixels = null; }
     }
@@ -139,7 +133,6 @@ namespace UnityEngine.Networking
         public string method = kHttpVerbGET;
         public int timeout;
         public int redirectLimit = 32;
-        public bool chunkedTransfer;
         public bool useHttpContinue = true;
         public bool disposeDownloadHandlerOnDispose = true;
         public bool disposeUploadHandlerOnDispose = true;
@@ -163,36 +156,10 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
         public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
-        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
-        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty)); }
 
-        // The string goes as it is, as a url-encoded form.
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var up = new UploadHandlerRaw(string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData)) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
-        }
 
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            var up = new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
-        }
 
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var sb = new StringBuilder();
-            foreach (var kv in formFields)
-            {
-                if (sb.Length > 0) sb.Append('&');
-                sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value ?? string.Empty));
-            }
-            return Post(uri, sb.ToString());
-        }
 
-        public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
         public void SetRequestHeader(string name, string value)
         {
@@ -201,17 +168,9 @@ namespace UnityEngine.Networking
             m_RequestHeaders[name] = value;
         }
 
-        public string GetRequestHeader(string name) { string v; return m_RequestHeaders.TryGetValue(name, out v) ? v : string.Empty; }
 
-        public string GetResponseHeader(string name)
-        {
-            string v;
-            return isDone && m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out v) ? v : null;
-        }
 
-        public Dictionary<string, string> GetResponseHeaders() { return isDone ? m_ResponseHeaders : null; }
 
-        public bool isModifiable { get { return m_SendFrame < 0; } }
         internal bool Finished { get { return m_Finished; } }
         internal int SendFrame { get { return m_SendFrame; } }
         public bool isDone { get { return m_Op != null && m_Op.isDone; } }
@@ -220,7 +179,6 @@ namespace UnityEngine.Networking
         public string error { get { return isDone ? m_Error : null; } }
         public long responseCode { get { return isDone ? m_ResponseCode : 0; } }
         public ulong downloadedBytes { get { return (ulong)Interlocked.Read(ref m_Received); } }
-        public ulong uploadedBytes { get { return (ulong)Interlocked.Read(ref m_Uploaded); } }
 
         public float downloadProgress
         {
@@ -233,16 +191,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public float uploadProgress
-        {
-            get
-            {
-                if (m_SendFrame < 0) return -1f;
-                if (isDone) return 1f;
-                byte[] body = uploadHandler != null ? uploadHandler.data : null;
-                return body == null || body.Length == 0 ? 0f : Mathf.Clamp01(Interlocked.Read(ref m_Uploaded) / (float)body.Length);
-            }
-        }
 
         [Obsolete("Use SendWebRequest. It returns a UnityWebRequestAsyncOperation which contains a reference to the WebRequest object.")]
         public AsyncOperation Send() { return SendWebRequest(); }
@@ -397,86 +345,12 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    // A form: url-encoded fields, or multipart once binary data is added.
-    public class WWWForm
-    {
-        private readonly List<string> m_Names = new List<string>(), m_FileNames = new List<string>(), m_Types = new List<string>();
-        private readonly List<byte[]> m_Data = new List<byte[]>();
-        private bool m_ContainsFiles;
-        private readonly string m_Boundary = "----StandInFormBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
-
-        public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-        public void AddField(string fieldName, string value, Encoding e) { Add(fieldName, e.GetBytes(value ?? string.Empty), null, "text/plain; charset=\"" + e.WebName + "\""); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_ContainsFiles = true;
-            bool png = contents != null && contents.Length > 8 && contents[0] == 0x89 && contents[1] == 0x50 && contents[2] == 0x4E && contents[3] == 0x47;
-            Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? (png ? "image/png" : "application/octet-stream"));
-        }
-
-        private void Add(string name, byte[] data, string file, string type)
-        {
-            m_Names.Add(name); m_Data.Add(data); m_FileNames.Add(file); m_Types.Add(type);
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                return new Dictionary<string, string>
-                {
-                    { "Content-Type", m_ContainsFiles ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded" }
-                };
-            }
-        }
-
-        public byte[] data
-        {
-            get
-            {
-                var ms = new MemoryStream();
-                if (m_ContainsFiles)
-                {
-                    for (int i = 0; i < m_Names.Count; i++)
-                    {
-                        var sb = new StringBuilder();
-                        sb.Append("--").Append(m_Boundary).Append("\r\n");
-                        sb.Append("Content-Type: ").Append(m_Types[i]).Append("\r\n");
-                        sb.Append("Content-disposition: form-data; name=\"").Append(m_Names[i]).Append('"');
-                        if (m_FileNames[i] != null) sb.Append("; filename=\"").Append(m_FileNames[i]).Append('"');
-                        sb.Append("\r\n\r\n");
-                        Write(ms, Encoding.UTF8.GetBytes(sb.ToString()));
-                        Write(ms, m_Data[i]);
-                        Write(ms, Encoding.ASCII.GetBytes("\r\n"));
-                    }
-                    Write(ms, Encoding.ASCII.GetBytes("--" + m_Boundary + "--\r\n"));
-                }
-                else
-                {
-                    for (int i = 0; i < m_Names.Count; i++)
-                    {
-                        if (i > 0) ms.WriteByte((byte)'&');
-                        Write(ms, Encoding.ASCII.GetBytes(Uri.EscapeDataString(m_Names[i]) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(m_Data[i]))));
-                    }
-                }
-                return ms.ToArray();
-            }
-        }
-
-        private static void Write(Stream s, byte[] b) { s.Write(b, 0, b.Length); }
-    }
-
     // Waits (as a coroutine yield) until the download is done.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly Networking.UnityWebRequest m_Request;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
@@ -490,8 +364,6 @@ namespace UnityEngine
         public string url { get { return m_Request.url; } }
         public bool isDone { get { return m_Request.isDone; } }
         public float progress { get { float p = m_Request.downloadProgress; return p < 0f ? 0f : p; } }
-        public float uploadProgress { get { float p = m_Request.uploadProgress; return p < 0f ? 0f : p; } }
-        public int bytesDownloaded { get { return (int)m_Request.downloadedBytes; } }
 
         // "404 Not Found" for an HTTP error, the network error otherwise; null on success.
         public string error
@@ -512,15 +384,6 @@ namespace UnityEngine
         public byte[] bytes { get { return isDone && m_Request.downloadHandler.data != null ? m_Request.downloadHandler.data : new byte[0]; } }
         public string text { get { return isDone ? m_Request.downloadHandler.text : string.Empty; } }
 
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                var h = isDone && m_Request.GetResponseHeaders() != null ? new Dictionary<string, string>(m_Request.GetResponseHeaders()) : new Dictionary<string, string>();
-                if (isDone && !m_Request.isNetworkError) h["STATUS"] = "HTTP/1.1 " + m_Request.responseCode;
-                return h;
-            }
-        }
 
         // A new texture on each read; data that is no image gives a small blank one.
         public Texture2D texture
@@ -533,22 +396,9 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D textureNonReadable { get { Texture2D t = texture; t.Apply(false, true); return t; } }
 
-        public void LoadImageIntoTexture(Texture2D tex) { if (isDone) tex.LoadImage(bytes); }
 
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (!isDone) return null;
-                string name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url);
-                return AssetBundle.Load(bytes, name);
-            }
-        }
 
-        public static string EscapeURL(string s) { return Networking.UnityWebRequest.EscapeURL(s); }
-        public static string UnEscapeURL(string s) { return Networking.UnityWebRequest.UnEscapeURL(s); }
 
         public override bool keepWaiting { get { return !isDone; } }
 

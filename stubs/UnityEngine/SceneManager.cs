@@ -25,16 +25,7 @@ namespace UnityEngine.SceneManagement
         public string path { get { string n = name; return n == null ? string.Empty : "Assets/Scenes/" + n + ".unity"; } }
         public int buildIndex { get { Engine.SceneInfo i = Info; return i != null ? i.buildIndex : -1; } }
         public bool isLoaded { get { Engine.SceneInfo i = Info; return i != null && i.loaded; } }
-        public bool IsValid() { return Info != null || m_Handle == -1; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveGameObjects())
-                if (go.m_Transform.m_Parent == null && go.scene.m_Handle == m_Handle) r.Add(go);
-            return r.ToArray();
-        }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Handle == rhs.m_Handle; }
         public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Handle != rhs.m_Handle; }
@@ -48,36 +39,13 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { int n = 0; foreach (Engine.SceneInfo i in Engine.s_Scenes.Values) if (i.loaded) n++; return n; } }
-        public static int sceneCountInBuildSettings { get { return Engine.s_Registered.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(Engine.s_ActiveSceneHandle); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            Engine.s_ActiveSceneHandle = scene.handle;
-            RaiseActiveSceneChanged(old, scene);
-            return true;
-        }
         public static Scene GetSceneByName(string name)
         {
             foreach (Engine.SceneInfo i in Engine.s_Scenes.Values)
                 if (i.loaded && (i.name == name || "Assets/Scenes/" + i.name + ".unity" == name)) return new Scene(i.handle);
             return new Scene(0);
-        }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (Engine.SceneInfo i in Engine.s_Scenes.Values)
-                if (i.loaded && i.buildIndex == buildIndex) return new Scene(i.handle);
-            return new Scene(0);
-        }
-        public static Scene GetSceneAt(int index)
-        {
-            int n = 0;
-            foreach (Engine.SceneInfo i in Engine.s_Scenes.Values)
-                if (i.loaded && n++ == index) return new Scene(i.handle);
-            throw new ArgumentException("Invalid scene index");
         }
 
         // As in Unity, the load happens at the end of the current frame.
@@ -86,10 +54,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Engine.RequestLoad(Engine.FindRegistered(null, sceneBuildIndex), mode, null); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadAsync(Engine.FindRegistered(sceneName, -1), mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadAsync(Engine.FindRegistered(null, sceneBuildIndex), mode); }
 
         static AsyncOperation LoadAsync(Engine.RegisteredScene scene, LoadSceneMode mode)
         {
@@ -98,9 +62,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return Unload(GetSceneByBuildIndex(sceneBuildIndex)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(scene); }
         static AsyncOperation Unload(Scene scene)
         {
             if (!scene.isLoaded) return null;
@@ -118,16 +79,6 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null;
             sceneUnloaded = null;
             activeSceneChanged = null;
-        }
-    }
-
-    public static class SceneUtility
-    {
-        public static int GetBuildIndexByScenePath(string scenePath)
-        {
-            foreach (Engine.RegisteredScene r in Engine.s_Registered)
-                if (scenePath == r.name || scenePath == "Assets/Scenes/" + r.name + ".unity") return r.buildIndex;
-            return -1;
         }
     }
 }

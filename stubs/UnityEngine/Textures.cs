@@ -23,7 +23,6 @@ namespace UnityEngine
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
         public int anisoLevel = 1;
-        public float mipMapBias;
 
         // The pixels, bottom row first, as Unity holds them.
         internal Color32[] m_Pixels = new Color32[0];
@@ -71,10 +70,9 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private static Texture2D s_White, s_Black;
+        private static Texture2D s_White;
         private TextureFormat m_Format;
         private int m_MipCount;
-        private bool m_Readable = true;
 
         // A blank for what a scene held (StandIn.Blanks).
         private Texture2D() : this(2, 2, TextureFormat.RGBA32, false) { }
@@ -92,7 +90,6 @@ namespace UnityEngine
         private static int MipCount(int w, int h) { int n = 1; for (int s = Math.Max(w, h); s > 1; s >>= 1) n++; return n; }
 
         public static Texture2D whiteTexture { get { return s_White ?? (s_White = Filled(new Color32(255, 255, 255, 255), "UnityWhite")); } }
-        public static Texture2D blackTexture { get { return s_Black ?? (s_Black = Filled(new Color32(0, 0, 0, 255), "UnityBlack")); } }
 
         private static Texture2D Filled(Color32 c, string name)
         {
@@ -102,8 +99,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get { return m_Format; } }
-        public int mipmapCount { get { return m_MipCount; } }
-        public bool isReadable { get { return m_Readable; } }
 
         // What the format keeps of a colour: no alpha in RGB formats, only alpha in Alpha8.
         private Color32 Store(Color32 c)
@@ -116,14 +111,8 @@ namespace UnityEngine
             return c;
         }
 
-        public Color GetPixel(int x, int y) { return m_Width * m_Height == 0 ? Color.clear : (Color)Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)]; }
         public Color GetPixelBilinear(float u, float v) { return Sample(u, v); }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-            Pixels[y * m_Width + x] = Store(color);
-        }
 
         public Color[] GetPixels() { return GetPixels(0); }
 
@@ -154,8 +143,6 @@ namespace UnityEngine
             return r;
         }
 
-        public Color32[] GetPixels32() { return GetPixels32(0); }
-        public Color32[] GetPixels32(int miplevel) { return (Color32[])Pixels.Clone(); }
 
         public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors, 0); }
         public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) SetPixels(0, 0, m_Width, m_Height, colors, 0); }
@@ -187,8 +174,7 @@ namespace UnityEngine
 
         // The pixels are the texture here, so there is no upload to do; only the readable flag changes.
         public void Apply() { Apply(true, false); }
-        public void Apply(bool updateMipmaps) { Apply(updateMipmaps, false); }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { if (makeNoLongerReadable) m_Readable = false; }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         public bool Resize(int width, int height) { return Resize(width, height, m_Format, m_MipCount > 1); }
 
@@ -351,7 +337,6 @@ namespace UnityEngine
     {
         private static readonly List<RenderTexture> s_Free = new List<RenderTexture>();
         private static RenderTexture s_Active;
-        private bool m_Created;
         public int depth;
         public RenderTextureFormat format;
         public int antiAliasing = 1;
@@ -370,12 +355,8 @@ namespace UnityEngine
 
         public static RenderTexture active { get { return s_Active != null ? s_Active : null; } set { s_Active = value; } }
 
-        public bool Create() { m_Created = true; return true; }
-        public void Release() { m_Created = false; m_Pixels = new Color32[0]; }
-        public bool IsCreated() { return m_Created; }
-        public void DiscardContents() { m_Pixels = new Color32[0]; }
+        public bool Create() { return true; }
 
-        public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default); }
 
         // A released texture of the same size and kind is handed out again.
@@ -439,10 +420,6 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
-        public Vector2 pivot { get { return m_Pivot; } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-        public Vector4 border { get { return m_Border; } }
 
         public Bounds bounds
         {
@@ -456,8 +433,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        // Copies the source into the target, scaled bilinearly; a shader's effect cannot be run here.
-        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)

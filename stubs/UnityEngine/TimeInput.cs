@@ -14,20 +14,8 @@ namespace UnityEngine
 
         public static float time { get { return s_InFixedStep ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledTime { get { return s_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
-        public static float fixedTime { get { return s_FixedTime; } }
-        public static float fixedUnscaledTime { get { return s_FixedTime; } }
-        public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = Math.Max(0.0001f, value); } }
-        public static float maximumDeltaTime { get; set; }
-        public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static int renderedFrameCount { get { return s_FrameCount; } }
         public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-        public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep { get { return s_InFixedStep; } }
 
         internal static void Reset()
         {
@@ -53,8 +41,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -75,16 +61,10 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         internal static Vector3 s_MousePosition, s_NextMousePosition, s_MouseDelta;
         internal static Vector2 s_ScrollDelta, s_NextScrollDelta;
-        internal static string s_InputString = string.Empty, s_NextInputString = string.Empty;
         internal static Touch[] s_Touches = new Touch[0];
         internal static Touch[] s_NextTouches;
 
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return s_ScrollDelta; } }
-        public static bool mousePresent { get { return true; } }
-        public static bool touchSupported { get { return false; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool simulateMouseWithTouches { get; set; }
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Touch GetTouch(int index)
@@ -92,23 +72,10 @@ namespace UnityEngine
             if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
             return s_Touches[index];
         }
-        public static string inputString { get { return s_InputString; } }
-        public static string compositionString { get { return string.Empty; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown
-        {
-            get { foreach (int f in s_DownFrame.Values) if (f == Time.frameCount) return true; return false; }
-        }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { int f; return s_DownFrame.TryGetValue(key, out f) && f == Time.frameCount; }
         public static bool GetKeyUp(KeyCode key) { int f; return s_UpFrame.TryGetValue(key, out f) && f == Time.frameCount; }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
@@ -160,14 +127,6 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-        public static float GetAxisRaw(string axisName)
-        {
-            float v = GetAxis(axisName);
-            return axisName.StartsWith("Mouse") ? v : Math.Sign(v);
-        }
-        public static bool GetButton(string buttonName) { return ButtonKeys(buttonName, GetKey); }
-        public static bool GetButtonDown(string buttonName) { return ButtonKeys(buttonName, GetKeyDown); }
-        public static bool GetButtonUp(string buttonName) { return ButtonKeys(buttonName, GetKeyUp); }
         static bool ButtonKeys(string name, Func<KeyCode, bool> test)
         {
             switch (name)
@@ -180,11 +139,6 @@ namespace UnityEngine
                 case "Cancel": return test(KeyCode.Escape);
                 default: return false;
             }
-        }
-        public static void ResetInputAxes()
-        {
-            s_Axes.Clear();
-            s_Held.Clear();
         }
 
         // ---- driven by the player loop ----
@@ -202,8 +156,6 @@ namespace UnityEngine
             s_MousePosition = s_NextMousePosition;
             s_ScrollDelta = s_NextScrollDelta;
             s_NextScrollDelta = Vector2.zero;
-            s_InputString = s_NextInputString;
-            s_NextInputString = string.Empty;
             if (s_NextTouches != null)
             {
                 s_Touches = s_NextTouches;
@@ -241,7 +193,6 @@ namespace UnityEngine
             s_Axes.Clear();
             s_MousePosition = s_NextMousePosition = s_MouseDelta = Vector3.zero;
             s_ScrollDelta = s_NextScrollDelta = Vector2.zero;
-            s_InputString = s_NextInputString = string.Empty;
             s_Touches = new Touch[0];
             s_NextTouches = null;
         }

@@ -42,7 +42,6 @@ namespace UnityEngine.UI
     {
         private bool m_Interactable = true;
         private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        private Graphic m_TargetGraphic;
         protected bool isPointerInside, isPointerDown;
 
         public bool interactable
@@ -56,7 +55,6 @@ namespace UnityEngine.UI
             }
         }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
         public virtual bool IsInteractable() { return m_Interactable; }
 
@@ -100,7 +98,6 @@ namespace UnityEngine.UI
 
         private ToggleGroup m_Group;
         private bool m_IsOn;
-        private Graphic m_Graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
@@ -113,7 +110,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Graphic graphic { get { return m_Graphic; } set { m_Graphic = value; } }
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 
@@ -132,7 +128,6 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            if (m_Graphic != null) m_Graphic.enabled = m_IsOn;
             if (sendCallback && m_IsOn == value) onValueChanged.Invoke(m_IsOn);
         }
 
@@ -171,32 +166,21 @@ namespace UnityEngine.UI
 
         public IEnumerable<Toggle> ActiveToggles() { return Live().FindAll(t => t.isOn); }
 
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in Live()) t.isOn = false;
-            allowSwitchOff = old;
-        }
     }
 
     public class InputField : Selectable, IPointerClickHandler
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         private string m_Text = string.Empty;
-        private int m_CharacterLimit;
         private bool m_Focused;
         [SerializeField] private Text m_TextComponent;
         [SerializeField] private Text m_Placeholder;
         private Graphic m_OtherPlaceholder;
         public ContentType contentType;
-        public LineType lineType;
         public TouchScreenKeyboardType keyboardType;
-        public bool readOnly;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
 
@@ -207,7 +191,6 @@ namespace UnityEngine.UI
             set { m_Placeholder = value as Text; m_OtherPlaceholder = value; Show(); }
         }
 
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
 
         // Setting the text (cut to the character limit) shows it and raises onValueChanged when it changed.
         public string text
@@ -216,7 +199,6 @@ namespace UnityEngine.UI
             set
             {
                 string v = value ?? string.Empty;
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (v == m_Text) return;
                 m_Text = v;
                 Show();
@@ -265,14 +247,12 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         private float m_MinValue, m_MaxValue = 1f, m_Value;
-        private bool m_WholeNumbers;
         public Direction direction;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
-        public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
+        public virtual float value { get { return m_Value; } set { Set(value, true); } }
 
         public float normalizedValue
         {
@@ -280,13 +260,11 @@ namespace UnityEngine.UI
             set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
         }
 
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
-        // The value is kept within min and max (rounded when whole numbers); a change raises onValueChanged.
+        // The value is kept within min and max ; a change raises onValueChanged.
         protected virtual void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);
@@ -313,17 +291,13 @@ namespace UnityEngine.UI
         private int m_Value;
         private bool m_Shown;
         [SerializeField] private Text m_CaptionText;
-        private Image m_CaptionImage;
         public DropdownEvent onValueChanged = new DropdownEvent();
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
-        public bool IsExpanded { get { return m_Shown; } }
 
         public int value { get { return m_Value; } set { Set(value, true); } }
 
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
 
         private void Set(int input, bool sendCallback)
         {
@@ -340,16 +314,9 @@ namespace UnityEngine.UI
         {
             OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null ? data.text ?? string.Empty : string.Empty;
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
 
         public void ClearOptions()
         {
@@ -371,7 +338,6 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] private RectTransform m_Content;
-        private RectTransform m_Viewport;
         private Vector2 m_Normalized = new Vector2(0f, 1f);
         private bool m_Dragging;
         public bool horizontal = true;
@@ -383,13 +349,9 @@ namespace UnityEngine.UI
         public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
+        protected RectTransform viewRect { get { return transform as RectTransform; } }
 
-        public Vector2 normalizedPosition { get { return m_Normalized; } set { SetNormalized(value); } }
         public float horizontalNormalizedPosition { get { return m_Normalized.x; } set { SetNormalized(new Vector2(value, m_Normalized.y)); } }
-        public float verticalNormalizedPosition { get { return m_Normalized.y; } set { SetNormalized(new Vector2(m_Normalized.x, value)); } }
 
         // How far the content reaches past the view on each axis.
         private Vector2 Hidden()
@@ -454,6 +416,5 @@ namespace UnityEngine.UI
             MoveBy(d * scrollSensitivity);
         }
 
-        public virtual void StopMovement() { velocity = Vector2.zero; }
     }
 }

@@ -7,7 +7,6 @@ using UnityEngine.Rendering;
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
         public string[] fontNames = new string[0];
         public int fontSize;
-        public bool dynamic { get { return true; } }
 
         public static Font CreateDynamicFontFromOSFont(string fontname, int size)
         {
@@ -61,32 +59,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return StandInUI.InParents<Canvas>(transform); } }
 
-        // Draw order under the canvas: later in the hierarchy is drawn on top.
-        public int depth
-        {
-            get
-            {
-                Canvas c = canvas;
-                if (c == null) return -1;
-                Graphic[] all = c.GetComponentsInChildren<Graphic>();
-                return Array.IndexOf(all, this);
-            }
-        }
 
-        // The material after every IMaterialModifier on the object (masks, stencils) has had its say.
-        public virtual Material materialForRendering
-        {
-            get
-            {
-                Material m = material;
-                foreach (Component c in GetComponents<Component>())
-                {
-                    IMaterialModifier mod = c as IMaterialModifier;
-                    if (mod != null) m = mod.GetModifiedMaterial(m);
-                }
-                return m;
-            }
-        }
 
         // A hit when the object is active and every raycast filter on it and its parents lets the point through.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
@@ -144,7 +117,6 @@ namespace UnityEngine.UI
         private string m_Text = string.Empty;
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
         public float lineSpacing = 1f;
         public bool supportRichText = true;
@@ -195,8 +167,6 @@ namespace UnityEngine.UI
         public Type type;
         public FillMethod fillMethod = FillMethod.Radial360;
         public bool fillClockwise = true;
-        public int fillOrigin;
-        public bool preserveAspect;
         public float alphaHitTestMinimumThreshold;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
@@ -214,11 +184,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetNativeSize()
-        {
-            Sprite s = overrideSprite;
-            if (s != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
-        }
 
         // With a hit-test threshold, the sprite's alpha under the point decides.
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)

@@ -29,7 +29,6 @@ namespace UnityEngine
         public float planeDistance = 100f;
         public int sortingOrder;
         public bool overrideSorting;
-        public bool pixelPerfect;
         public float referencePixelsPerUnit = 100f;
 
         public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
@@ -46,19 +45,6 @@ namespace UnityEngine
 
         public bool isRootCanvas { get { return transform.parent == null || StandInUI.InParents<Canvas>(transform.parent) == null; } }
 
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = StandInUI.Existing<Canvas>(t.gameObject);
-                    if (c != null) root = c;
-                }
-                return root;
-            }
-        }
 
         public Rect pixelRect
         {
@@ -138,10 +124,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
@@ -316,76 +298,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true;
-        public bool childControlWidth = true, childControlHeight = true;
-
-        protected abstract int mainAxis { get; }
-
-        private float Pref(RectTransform c, int axis, int main)
-        {
-            bool control = axis == 0 ? childControlWidth : childControlHeight;
-            return control ? LayoutRebuilder.Preferred(c, axis) : LayoutRebuilder.Size(c, axis);
-        }
-
-        public override float GetPreferred(int axis)
-        {
-            List<RectTransform> kids = rectChildren;
-            float pad = axis == 0 ? padding.horizontal : padding.vertical, total = 0f;
-            foreach (RectTransform c in kids)
-            {
-                float p = Pref(c, axis, mainAxis);
-                total = axis == mainAxis ? total + p : Mathf.Max(total, p);
-            }
-            if (axis == mainAxis && kids.Count > 1) total += spacing * (kids.Count - 1);
-            return total + pad;
-        }
-
-        // Along the main axis the children follow each other, sharing what is left over when they expand;
-        // across it each fills the group or is aligned within it.
-        public override void SetLayout()
-        {
-            List<RectTransform> kids = rectChildren;
-            if (kids.Count == 0) return;
-            Rect r = rectTransform.rect;
-            for (int axis = 0; axis < 2; axis++)
-            {
-                bool control = axis == 0 ? childControlWidth : childControlHeight;
-                bool expand = axis == 0 ? childForceExpandWidth : childForceExpandHeight;
-                float inner = (axis == 0 ? r.width - padding.horizontal : r.height - padding.vertical);
-                float start = axis == 0 ? padding.left : padding.top;
-                if (axis == mainAxis)
-                {
-                    float used = 0f;
-                    foreach (RectTransform c in kids) used += Pref(c, axis, mainAxis);
-                    float free = inner - used - spacing * (kids.Count - 1);
-                    float extra = expand && free > 0f ? free / kids.Count : 0f;
-                    float pos = start + (expand || free <= 0f ? 0f : free * Align(axis));
-                    foreach (RectTransform c in kids)
-                    {
-                        float size = Pref(c, axis, mainAxis);
-                        if (control) { Place(c, axis, pos, size + extra); }
-                        else { Place(c, axis, pos + extra * Align(axis), size); }
-                        pos += size + extra + spacing;
-                    }
-                }
-                else
-                {
-                    foreach (RectTransform c in kids)
-                    {
-                        float size = control ? (expand ? inner : Mathf.Min(inner, Pref(c, axis, mainAxis))) : LayoutRebuilder.Size(c, axis);
-                        Place(c, axis, start + (inner - size) * Align(axis), size);
-                    }
-                }
-            }
-        }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int mainAxis { get { return 0; } } }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int mainAxis { get { return 1; } } }
-
     public class GridLayoutGroup : LayoutGroup
     {
         public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
@@ -461,7 +373,6 @@ namespace UnityEngine.UI
             Rebuild(layoutRoot);
         }
 
-        public static void MarkLayoutForRebuild(RectTransform rect) { ForceRebuildLayoutImmediate(rect); }
 
         private static void Rebuild(RectTransform rt)
         {

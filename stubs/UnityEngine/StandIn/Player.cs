@@ -8,10 +8,10 @@
 //                                            frames of FrameStep seconds (default 1/30); RealTime paces them by the clock
 //   Reset()                                  everything back to the start (objects, time, input, scenes loaded, logs)
 //   Post(action)                             run on the main thread at the next frame (thread safe)
-//   Driver: SetMousePosition, SetMouseButton, SetKey, PressKey, SetAxis, ClearAxis, SetTouches, Scroll, TypeText,
-//           PointerOverUI (EventSystem.IsPointerOverGameObject answers it), SetScreenSize, Platform, DebugBuild
+//   Driver: SetMousePosition, SetMouseButton, SetKey, PressKey, Click, SetAxis, SetTouches, Scroll,
+//           PointerOverUI (EventSystem.IsPointerOverGameObject answers it), DebugBuild
 //   Checks: HasQuit, Exceptions (thrown by scripts and logged), Logs, OpenedUrls
-// UnityEngine.StandIn.Blanks - blank assets for scene objects (Texture2D, Sprite, Material...): Register / Create.
+// UnityEngine.StandIn.Blanks - blank assets for scene objects (Texture2D, Sprite, Material...): Create.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -92,13 +92,9 @@ namespace UnityEngine.StandIn
         public static void PressKey(KeyCode key) { Input.SetKey(key, true); Input.SetKey(key, false); }
         public static void Click(Vector2 position, int button = 0) { SetMousePosition(position); PressKey(KeyCode.Mouse0 + button); }
         public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
-        public static void ClearAxis(string name) { Input.s_Axes.Remove(name); }
         // The touches of the next frame; after it, began touches turn stationary and ended ones go.
         public static void SetTouches(params Touch[] touches) { Input.s_NextTouches = touches ?? new Touch[0]; }
         public static void Scroll(float delta) { Input.s_NextScrollDelta = new Vector2(0f, delta); }
-        public static void TypeText(string text) { Input.s_NextInputString += text; }
-        public static void SetScreenSize(int width, int height) { Screen.s_Width = width; Screen.s_Height = height; }
-        public static RuntimePlatform Platform { get { return Application.s_Platform; } set { Application.s_Platform = value; } }
 
         // ---- checks ----
         public static IList<Exception> Exceptions { get { return s_Exceptions; } }
@@ -136,27 +132,18 @@ namespace UnityEngine.StandIn
         }
     }
 
-    // Blank assets for what a scene or prefab held (Texture2D, Sprite, Material, Mesh...): a registered factory, else the
-    // type's parameterless constructor (private ones too). Abstract types get their first concrete engine type by name.
+    // Blank assets for what a scene or prefab held (Texture2D, Sprite, Material, Mesh...): the type's parameterless
+    // constructor (private ones too). Abstract types get their first concrete engine type by name.
     public static class Blanks
     {
-        static readonly Dictionary<Type, Func<Object>> s_Factories = new Dictionary<Type, Func<Object>>();
-
-        public static void Register(Type type, Func<Object> factory) { s_Factories[type] = factory; }
-
         public static Object Create(Type type, string name)
         {
             Type t = Engine.SceneFill.Concrete(type);
             if (t == null) return null;
             Object o = null;
-            Func<Object> f;
-            if (s_Factories.TryGetValue(t, out f)) o = f();
-            else if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) return null;
-            else
-            {
-                try { o = (Object)Activator.CreateInstance(t, true); }
-                catch (Exception) { return null; }
-            }
+            if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) return null;
+            try { o = (Object)Activator.CreateInstance(t, true); }
+            catch (Exception) { return null; }
             if ((object)o != null) o.name = name;
             return o;
         }
