@@ -36,13 +36,13 @@ public class LeftMenuCtor : MonoBehaviour {
             if (value)
             {
                 transform.Find("Image1").GetComponent<Image>().color = Color.white;
-                GetComponentInChildren<Text>().color = new Color(1f, 1f, 1f, 1f);
+                GetComponentInChildren<Text>(true).color = new Color(1f, 1f, 1f, 1f);
                 image.gameObject.SetActive(true);
             }
             else
             {
                 transform.Find("Image1").GetComponent<Image>().color = PCController.textGreenColor;
-                GetComponentInChildren<Text>().color = TextColor;
+                GetComponentInChildren<Text>(true).color = TextColor;
                 image.gameObject.SetActive(false);
             }
             // The backing field is stored after the visuals, so a throw above leaves state

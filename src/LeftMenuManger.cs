@@ -744,7 +744,7 @@ public class LeftMenuManger : UIBase
             obj.transform.localScale = Vector3.one;
             obj.name = "tester";
             obj.SetActive(true);
-            obj.GetComponentInChildren<Text>().text = "质 检";
+            obj.GetComponentInChildren<Text>(true).text = "质 检";
             obj.transform.Find("Image1").GetComponent<Image>().sprite = ModelTesterIcon;
             obj.GetComponent<Image>().sprite = TopBg;
             obj.transform.GetChild(0).GetComponent<Image>().sprite = TopBg;
@@ -791,11 +791,11 @@ public class LeftMenuManger : UIBase
             // button.
             if (clientMenuData[i].Title.Length > 4)
             {
-                obj.GetComponentInChildren<Text>().text = clientMenuData[i].Title.Substring(0, 4);
+                obj.GetComponentInChildren<Text>(true).text = clientMenuData[i].Title.Substring(0, 4);
             }
             else
             {
-                obj.GetComponentInChildren<Text>().text = clientMenuData[i].Title;
+                obj.GetComponentInChildren<Text>(true).text = clientMenuData[i].Title;
             }
 
             // Entries titled "拼花" are created but hidden, and never become the last visible

@@ -75,6 +75,37 @@ public class FurnishJobsTests : IDisposable
         Assert.Empty(Player.Exceptions);
     }
 
+    // The bird's-eye view has no button of the designer's own: the PC host's button calls fnChangeFrom2DTo3DEnterHome.
+    [Fact]
+    public void J20_TheBirdsEyeViewBuildsTheHouseWithoutCeilingsAndItsHalfWallButtonLowersAWall()
+    {
+        GaiaRoom room = Room();
+        TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+
+        CUserInterface.userInterface.fnChangeFrom2DTo3DEnterHome();
+        RunUntil(() => !Loading());
+
+        Assert.True(ShareMethods.is3D && DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode);
+        Assert.True(top.birdGame.activeSelf && !top.worldGame.activeSelf && !top.planGame.activeSelf);
+        Assert.False(UIBaseManger.GetWindow<LeftMenuManger>().gameObject.activeSelf);
+        Assert.False(CHouse3D.all3DCeilingParent.Single(c => c != null && c.name == room.GUID + "_3DCeil").GetComponent<MeshRenderer>().enabled);
+        List<GameObject> walls = room.GetWalls().Select(w => ShareMethods.GetWall3DGObjByWallGUID(w.GUID)).ToList();
+        Func<GameObject, float> height = w => w.GetComponentInChildren<Renderer>().bounds.size.y;
+
+        top.setwallBtn.onClick.Invoke();
+        top.halfwallBtn.onClick.Invoke(); // the wall taken as facing the camera drops to 0.3 of its 2.8 m
+        Assert.Equal(new[] { 0.84f, 2.8f, 2.8f, 2.8f }, walls.Select(w => (float)Math.Round(height(w), 3)).OrderBy(h => h));
+
+        top.setwallBtn.onClick.Invoke();
+        top.fullwallBtn.onClick.Invoke();
+        Assert.All(walls, w => Assert.Equal(2.8f, height(w), 3));
+
+        top.planAndWorldBtn.onClick.Invoke();
+        Player.RunFrames(3);
+        Assert.True(!ShareMethods.is3D && top.planGame.activeSelf && !top.birdGame.activeSelf && UIBaseManger.GetWindow<LeftMenuManger>().gameObject.activeSelf);
+        Assert.Empty(Player.Exceptions);
+    }
+
     // The 3D view of the room, built through the plan button.
     GaiaRoom RoomIn3D(bool catalogue = true)
     {
