@@ -179,10 +179,11 @@ public class SmartJobsTests : IDisposable
         CUserInterface.userInterface.fnQuickCopyShowroomDragEnd("1060_590");
         CUserInterface.userInterface.fnLoadQuickCopy(LitJson.JsonMapper.ToJson(Showroom()));
         List<RoomProductDto> copied = ProductsIn(room);
-        RunUntil(() => copied.All(p => ShareMethods.GetProductGObj(p.gUID) != null));
-        // The host's change is complete: the room with its copy is shown in 3D.
+        RunUntil(() => !ShareMethods.shareMethods.isBeginLoadSuDa); // the copy's load is over, the host told
+        Assert.All(copied, p => Assert.True(ShareMethods.GetProductGObj(p.gUID, "Furniture") != null, "not on the plan: " + p.productID));
+        // The host's change is complete: the room with its copy is shown in 3D, every product of the copy built there.
         CUserInterface.userInterface.fnQuickCopyShowroomChangeComplete();
-        RunUntil(() => ShareMethods.is3D && UIBaseManger.GetWindow<TopOpratePanel>().Is3DState);
+        RunUntil(() => ShareMethods.is3D && UIBaseManger.GetWindow<TopOpratePanel>().Is3DState && copied.All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null));
 
         Assert.Equal(new[] { "1001", "1007" }, ProductsIn(room).Select(p => p.productID).OrderBy(id => id));
         Assert.DoesNotContain(copied, p => p.gUID == "p-sofa" || p.gUID == "p-table");

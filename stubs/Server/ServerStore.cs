@@ -108,8 +108,12 @@ namespace HouseLayoutServer
             int id = (int)p["ID"];
             string image = TextureUrl("product");
             p["Title"] = p["Name"];
-            foreach (string field in new[] { "ImageURL", "MiddleImageURL", "SmallImageURL", "ButtonImageUrl" })
+            foreach (string field in new[] { "ImageURL", "MiddleImageURL", "SmallImageURL" })
                 p[field] = image;
+            // The button picture is a file of its own, as in a real catalogue: the client only saves it to disk, and a
+            // texture at the same address (the model's plan image) would wait on that download and get no texture.
+            Files["files/buttons/" + id + ".png"] = Files["files/textures/product.png"];
+            p["ButtonImageUrl"] = FileUrl("files/buttons/" + id + ".png");
             p["Unit"] = p["Unit"] ?? "件";
             p["Length"] = p["ModelLength"];
             p["Width"] = p["ModelWidth"];
