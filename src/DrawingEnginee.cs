@@ -314,42 +314,6 @@ namespace GaiaDrawingEnginee
             });
         }
 
-        /// <summary>
-        /// 按给定角点直接生成一个闭合房间
-        /// </summary>
-        public GaiaRoom AddRoom(List<Vector2> corners)
-        {
-            if (corners == null || corners.Count < 3)
-            {
-                return null;
-            }
-            GaiaRoom room = null;
-            bool ok = Apply("AddRoom", () =>
-            {
-                room = new GaiaRoom();
-                room.Context = data;
-                foreach (Vector2 c in corners)
-                {
-                    GaiaPoint p = new GaiaPoint(c.x, c.y);
-                    p.Room = room;
-                    room.Points.Add(p);
-                }
-                for (int i = 0; i < room.Points.Count; i++)
-                {
-                    room.Walls.Add(NewWall(room, room.Points[i], room.Points[(i + 1) % room.Points.Count]));
-                }
-                if (SelfIntersecting(room))
-                {
-                    return false;
-                }
-                room.IsClosed = true;
-                MakeCounterClockwise(room);
-                data.Rooms.Add(room);
-                return true;
-            });
-            return ok ? data.GetRoom(room.GUID) : null;
-        }
-
         //删除房间及其墙上的附着物
         public bool DeleteRoom(GaiaRoom room)
         {
@@ -426,23 +390,6 @@ namespace GaiaDrawingEnginee
         #endregion
 
         #region 改点与墙
-
-        //移动角点；闭合房间因此自交时不动
-        public bool MovePoint(GaiaPoint point, double x, double z)
-        {
-            if (point == null || point.Room == null)
-            {
-                return false;
-            }
-            string guid = point.GUID;
-            return Apply("MovePoint", () =>
-            {
-                GaiaPoint p = data.GetPoint(guid);
-                p.X = (float)x;
-                p.Z = (float)z;
-                return !SelfIntersecting(p.Room);
-            });
-        }
 
         /// <summary>
         /// 设墙长：沿墙方向移动终点，墙标记为已设置
@@ -703,19 +650,6 @@ namespace GaiaDrawingEnginee
                 return true;
             });
             return ok ? data.GetBeam(b.GUID) : null;
-        }
-
-        public Comment AddComment(Vector3 position, string text)
-        {
-            Comment c = new Comment();
-            c.Position = position;
-            c.Text = text;
-            bool ok = Apply("AddComment", () =>
-            {
-                data.Comments.Add(c);
-                return true;
-            });
-            return ok ? data.GetComment(c.GUID) : null;
         }
 
         //移动地面标记、房梁或备注

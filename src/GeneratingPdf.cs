@@ -184,7 +184,7 @@ public class GeneratingPdf : MonoBehaviour
                 xobjects.Append("/Im").Append(img).Append(' ').Append(firstImage + img).Append(" 0 R ");
             }
             byte[] content = Encoding.ASCII.GetBytes(pages[i].content.ToString());
-            obj(firstPage + i * 2, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> /XObject << " + xobjects
+            obj(firstPage + i * 2, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 " + PageW + " " + PageH + "] /Resources << /Font << /F1 3 0 R >> /XObject << " + xobjects
                 + ">> >> /Contents " + (firstPage + i * 2 + 1) + " 0 R >>", null);
             obj(firstPage + i * 2 + 1, "<< /Length " + content.Length + " >>", content);
         }

@@ -6,11 +6,6 @@ using UnityEngine;
 /// </summary>
 public class LeftSingleBase : MonoBehaviour
 {
-    public bool State
-    {
-        get { return gameObject.activeSelf; }
-    }
-
     public virtual void Init()
     {
     }

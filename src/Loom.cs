@@ -17,15 +17,6 @@ public class Loom : MonoBehaviour
     static readonly List<Action> _actions = new List<Action>();
     readonly List<Action> _currentActions = new List<Action>();
 
-    public static Loom Current
-    {
-        get
-        {
-            Initialize();
-            return _current;
-        }
-    }
-
     /// <summary>
     /// Must first run on the main thread, since it makes the scene object.
     /// </summary>

@@ -10,11 +10,6 @@ public class MobileUIBase : MonoBehaviour
         get; set;
     }
 
-    public bool State
-    {
-        get { return gameObject.activeSelf; }
-    }
-
     public virtual void Init()
     {
     }
