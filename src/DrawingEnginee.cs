@@ -414,111 +414,6 @@ namespace GaiaDrawingEnginee
         }
 
         /// <summary>
-        /// 在距起点 offset 处加点把墙拆成两面；墙上的附着物随所在位置分到两段。返回新角点
-        /// </summary>
-        public GaiaPoint SplitWall(GaiaWall wall, double offset)
-        {
-            if (wall == null || wall.isArcWall || offset <= 1e-3 || offset >= wall.GetWallRealDistance() - 1e-3)
-            {
-                return null;
-            }
-            string guid = wall.GUID;
-            string pointGUID = null;
-            bool ok = Apply("SplitWall", () =>
-            {
-                GaiaWall w = data.GetWall(guid);
-                GaiaRoom r = w.Room;
-                Vector2 at = w.PointAt(offset);
-                GaiaPoint p = new GaiaPoint(at.x, at.y);
-                p.Room = r;
-                pointGUID = p.GUID;
-                r.Points.Insert(r.Points.IndexOf(w.EndingPoint) > 0 ? r.Points.IndexOf(w.EndingPoint) : r.Points.Count, p);
-                GaiaWall second = NewWall(r, p, w.EndingPoint);
-                w.EndingPoint = p;
-                w.isSetted = false;
-                r.Walls.Insert(r.Walls.IndexOf(w) + 1, second);
-                //附着物与墙标记分到所在的那一段
-                foreach (DoubleFaceAttachment a in data.DoubleFaceAttachments)
-                {
-                    if (a.AttachedWallFaceGUID == guid && a.OffsetOfFaceWallLineStartingPoint > offset)
-                    {
-                        a.AttachedWallFaceGUID = second.GUID;
-                        a.OffsetOfFaceWallLineStartingPoint -= offset;
-                    }
-                    if (a.AttachedWallBackGUID == guid && a.OffsetOfBackWallLineStartingPoint > offset)
-                    {
-                        a.AttachedWallBackGUID = second.GUID;
-                        a.OffsetOfBackWallLineStartingPoint -= offset;
-                    }
-                }
-                foreach (WallMark m in data.WallMarks)
-                {
-                    if (m.WallGUID == guid && m.OffsetOfWallLineStartingPoint > offset)
-                    {
-                        m.WallGUID = second.GUID;
-                        m.OffsetOfWallLineStartingPoint -= offset;
-                    }
-                }
-                return true;
-            });
-            return ok ? data.GetPoint(pointGUID) : null;
-        }
-
-        /// <summary>
-        /// 去掉角点，把它两侧的墙合成一面（前一面墙延伸到后一面墙的终点）；房间至少留 3 个角点
-        /// </summary>
-        public GaiaWall JoinWalls(GaiaPoint point)
-        {
-            if (point == null || point.Room == null)
-            {
-                return null;
-            }
-            string guid = point.GUID;
-            string wallGUID = null;
-            bool ok = Apply("JoinWalls", () =>
-            {
-                GaiaPoint p = data.GetPoint(guid);
-                GaiaRoom r = p.Room;
-                GaiaWall before = p.GetEndPointWall();
-                GaiaWall after = r.Walls.Find(w => w.StartingPoint == p);
-                if (before == null || after == null || (r.IsClosed && r.Points.Count <= 3) || before.isArcWall || after.isArcWall)
-                {
-                    return false;
-                }
-                double length = before.GetWallRealDistance();
-                Vector2 a = before.StartingPoint.ToVector2();
-                before.EndingPoint = after.EndingPoint;
-                before.isSetted = false;
-                foreach (DoubleFaceAttachment att in data.DoubleFaceAttachments)
-                {
-                    if (att.AttachedWallFaceGUID == after.GUID)
-                    {
-                        att.AttachedWallFaceGUID = before.GUID;
-                        att.OffsetOfFaceWallLineStartingPoint = Along(a, before, after.PointAt(att.OffsetOfFaceWallLineStartingPoint));
-                    }
-                    if (att.AttachedWallBackGUID == after.GUID)
-                    {
-                        att.AttachedWallBackGUID = before.GUID;
-                        att.OffsetOfBackWallLineStartingPoint = Along(a, before, after.PointAt(att.OffsetOfBackWallLineStartingPoint));
-                    }
-                }
-                foreach (WallMark m in data.WallMarks)
-                {
-                    if (m.WallGUID == after.GUID)
-                    {
-                        m.WallGUID = before.GUID;
-                        m.OffsetOfWallLineStartingPoint = Along(a, before, after.PointAt(m.OffsetOfWallLineStartingPoint));
-                    }
-                }
-                r.Walls.Remove(after);
-                r.Points.Remove(p);
-                wallGUID = before.GUID;
-                return r.Walls.Count > 0 && !SelfIntersecting(r);
-            });
-            return ok ? data.GetWall(wallGUID) : null;
-        }
-
-        /// <summary>
         /// 设为弧墙：arcHeight 为弦中点到弧的距离（墙方向左侧为正），为 0 时恢复直墙
         /// </summary>
         public bool SetArcWall(GaiaWall wall, double arcHeight)
@@ -848,13 +743,6 @@ namespace GaiaDrawingEnginee
                 }
             }
             return false;
-        }
-
-        //点 p 在墙方向上距 a 的距离
-        static double Along(Vector2 a, GaiaWall wall, Vector2 p)
-        {
-            Vector2 dir = (wall.EndingPoint.ToVector2() - wall.StartingPoint.ToVector2()).normalized;
-            return Vector2.Dot(p - a, dir);
         }
 
         static double Distance(GaiaPoint p, double x, double z)

@@ -48,27 +48,6 @@ public class DrawingTests
     }
 
     [Fact]
-    public void SplittingAWallAtAPointAndJoiningItAgainKeepsTheDoorInPlace()
-    {
-        DrawingEnginee engine = NewEngine();
-        GaiaRoom room = DrawSquareRoom(engine);
-        GaiaWall wall = room.GetWalls()[0];
-        DoubleFaceAttachment door = engine.AddDoubleFaceAttachment(AttachmentType.Door, wall, 400, new Specification3(90, 24, 210), 0f);
-
-        GaiaPoint point = engine.SplitWall(wall, 150);
-        Assert.Equal(5, room.GetWalls().Count);
-        Assert.Equal(new Vector2(250, -100), point.ToVector2());
-        Assert.Equal(point.GetEndPointWall().GetNextWall().GUID, door.AttachedWallFaceGUID);
-        Assert.Equal(250, door.OffsetOfFaceWallLineStartingPoint, 3);
-
-        GaiaWall joined = engine.JoinWalls(point);
-        Assert.Equal(4, room.GetWalls().Count);
-        Assert.Equal(500, joined.GetWallRealDistance(), 3);
-        Assert.Same(joined, door.faceWall);
-        Assert.Equal(400, door.OffsetOfFaceWallLineStartingPoint, 3);
-    }
-
-    [Fact]
     public void TheSavedPlanComesBackWhole()
     {
         DrawingEnginee engine = NewEngine();
