@@ -27,11 +27,6 @@ namespace HouseLayoutServer
                 .Where(m => m.IsDefined(typeof(ApiAttribute), false)).ToDictionary(m => m.Name);
         }
 
-        public IEnumerable<string> Routes
-        {
-            get { return routes.Keys; }
-        }
-
         /// <summary>
         /// Null when no route has that name.
         /// </summary>

@@ -227,26 +227,19 @@ namespace HouseLayoutServer
             customer = new JObject
             {
                 ["CustomerID"] = id,
-                ["Username"] = "user" + id,
                 ["NickName"] = "设计师" + id,
                 ["MobilePhoneNumber"] = string.Empty,
                 ["ImageUrl"] = TextureUrl("logo"),
                 ["CompanyID"] = 1,
-                ["CompanyName"] = "木言家居",
-                ["CompanyType"] = 1,
-                ["CompanyRangeType"] = 1,
+                ["CompanyName"] = "示例家居",
                 ["PersonalCompanyName"] = string.Empty,
                 ["PersonalCompanyLogoUrl"] = TextureUrl("logo"),
                 ["AddressDetail"] = string.Empty,
                 ["LicenseCode"] = null,
                 ["MemberShipExpiredOn"] = null,
-                ["IsMemberShipExpired"] = true,
-                ["YZAppMemberShipExpiredOn"] = null,
-                ["IsYZAppMemberShipExpired"] = true,
                 ["CustomerSupportRangeTypes"] = new JArray(0, 1),
                 ["CurrentRangeType"] = 1,
                 ["IdentityType"] = null,
-                ["IsProductModelQCTester"] = false,
                 ["IsReadRegisterGiftPack"] = false
             };
             Customers[id] = customer;
