@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
-    public enum StencilOp { Keep, Zero, Replace, IncrementSaturate, DecrementSaturate, Invert, IncrementWrap, DecrementWrap }
-    [Flags] public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
+    public enum ShadowCastingMode { On = 1 }
+    public enum CompareFunction { Equal = 3, NotEqual = 6, Always = 8 }
+    public enum StencilOp { Keep, Replace = 2 }
+    [Flags] public enum ColorWriteMask { All = 15 }
 }
 
 namespace UnityEngine

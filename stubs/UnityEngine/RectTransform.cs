@@ -15,8 +15,7 @@ namespace UnityEngine
 
         public enum Axis
         {
-            Horizontal = 0,
-            Vertical = 1
+            Horizontal = 0
         }
 
 

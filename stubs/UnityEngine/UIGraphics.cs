@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum VerticalWrapMode { Overflow = 1 }
 
     public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
@@ -117,7 +117,6 @@ namespace UnityEngine.UI
         private string m_Text = string.Empty;
         public Font font;
         public int fontSize = 14;
-        public TextAnchor alignment;
         public float lineSpacing = 1f;
         public bool supportRichText = true;
         public HorizontalWrapMode horizontalOverflow;
@@ -158,14 +157,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic, ICanvasRaycastFilter
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         private Sprite m_Sprite;
         private Sprite m_OverrideSprite;
         private float m_FillAmount = 1f;
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
         public bool fillClockwise = true;
         public float alphaHitTestMinimumThreshold;
 

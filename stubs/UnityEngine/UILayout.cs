@@ -171,8 +171,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public enum ScaleMode { ScaleWithScreenSize = 1 }
+        public enum ScreenMatchMode { Expand = 1, Shrink }
 
         private float m_ScaleFactor = 1f;
         public ScaleMode uiScaleMode;
@@ -300,9 +300,9 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Corner { UpperRight = 1, LowerLeft, LowerRight }
+        public enum Axis { Horizontal }
+        public enum Constraint { FixedColumnCount = 1, FixedRowCount }
 
         public Corner startCorner;
         public Axis startAxis;
@@ -357,7 +357,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, MinSize }
         public FitMode horizontalFit;
         public FitMode verticalFit;
     }
