@@ -187,12 +187,12 @@ public class PersonalJobsTests : IDisposable
 
         Click(Child(choice, "Bg/FactoryBtn"));
         UltimateIdentityName name = Panel<UltimateIdentityName>();
-        Child(name, "BG/nameInput").GetComponent<InputField>().text = "木言家居工厂";
+        Child(name, "BG/nameInput").GetComponent<InputField>().text = "示例家居工厂";
         Click(Child(name, "BG/sureBtn"));
         RunUntil(() => Panel<PersonHomePanel>().gameObject.activeSelf);
 
         Assert.Equal((int)CustomerIdentity.Factory, (int)server.Store.Customers[Customer]["IdentityType"]);
-        Assert.Equal("木言家居工厂", (string)server.Store.Customers[Customer]["CustomerBasicInfoName"]);
+        Assert.Equal("示例家居工厂", (string)server.Store.Customers[Customer]["CustomerBasicInfoName"]);
         Assert.False(name.gameObject.activeSelf);
         NoScriptException();
     }
