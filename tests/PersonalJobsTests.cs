@@ -17,7 +17,7 @@ using static TestScenes;
 [Collection("Player")]
 public class PersonalJobsTests : IDisposable
 {
-    const string Phone = "13800138000";
+    const string Phone = "13800000001";
     const int Customer = 30001;
     const string Licence = "LIC-2024-0001";
     readonly StandInServer server = new StandInServer();
