@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool m_SceneObject;   // stands for an object of a scene or prefab (see Engine.SceneFill)
         internal bool m_Asset;         // a prefab asset (Resources.Load): outside the world, no messages
         internal bool m_Listed;        // made by the scene builder, which names every script of the project it holds
+        internal readonly List<Type> m_MadeUp = new List<Type>(); // the components SceneFill made up for it, as the prefab held them
         internal bool m_DontDestroyOnLoad;
         internal int m_SceneHandle;
 

@@ -73,6 +73,7 @@ namespace UnityEngine
             go.hideFlags = src.hideFlags;
             go.m_SceneObject = src.m_SceneObject;
             go.m_Listed = src.m_Listed;
+            go.m_MadeUp.AddRange(src.m_MadeUp);
             map[src] = go;
             Transform st = src.m_Transform;
             if (st is RectTransform)

@@ -138,9 +138,12 @@ namespace UnityEngine
             {
                 if (type == typeof(RectTransform)) return ToRectTransform(go);
                 if (!typeof(Component).IsAssignableFrom(type) || (go.m_Listed && !IsEngineType(type))) return null;
+                // The prefab's component is made up once: once the code has destroyed it, the object holds none of its kind.
+                if (go.m_MadeUp.Exists(t => type.IsAssignableFrom(t))) return null;
                 Type concrete = Concrete(type);
                 if (concrete == null) return null;
                 if (IsUIType(concrete)) ToRectTransform(go);
+                go.m_MadeUp.Add(concrete);
                 BeginDefer();
                 try { return AddComponent(go, concrete, true); }
                 finally { EndDefer(); }
