@@ -75,56 +75,17 @@ public class MaterialsJobsTests : IDisposable
         Player.RunFrame();
     }
 
-    // A box mesh whose faces look outward.
-    static Mesh Box(Vector3 min, Vector3 max)
-    {
-        List<Vector3> v = new List<Vector3>();
-        List<int> t = new List<int>();
-        for (int axis = 0; axis < 3; axis++)
-            for (int side = 0; side < 2; side++)
-            {
-                int u = (axis + 1) % 3, w = (axis + 2) % 3, n = v.Count;
-                for (int k = 0; k < 4; k++)
-                {
-                    Vector3 p = side == 0 ? min : max;
-                    p[u] = k == 1 || k == 2 ? max[u] : min[u];
-                    p[w] = k >= 2 ? max[w] : min[w];
-                    v.Add(p);
-                }
-                t.AddRange(side == 1 ? new[] { n, n + 1, n + 2, n, n + 2, n + 3 } : new[] { n, n + 2, n + 1, n, n + 3, n + 2 });
-            }
-        Mesh m = new Mesh { vertices = v.ToArray(), triangles = t.ToArray() };
-        m.RecalculateBounds();
-        return m;
-    }
-
-    static Renderer Part(Transform model, string name, string material, Vector3 min, Vector3 max)
-    {
-        GameObject g = new GameObject(name);
-        g.transform.SetParent(model, false);
-        g.AddComponent<MeshFilter>().sharedMesh = Box(min, max);
-        MeshRenderer r = g.AddComponent<MeshRenderer>();
-        r.sharedMaterial = new Material(Shader.Find("Custom/RotateUVsV2")) { name = material };
-        return r;
-    }
-
-    // The coffee table (a simplified model) in the room's middle, as its product creator leaves it: its model as the
-    // bundle holds it (a hull and two untextured parts, the top's material "Wood", the base's "Stone"), set up by the program.
+    // The coffee table (1007, a simplified model: a top and a base, their materials "Wood" and "Stone") dragged from its
+    // catalogue tile to the room's middle and built in 3D by its product creator.
     RoomProductDto PlaceTable(out Renderer top, out Renderer bottom)
     {
-        RoomProductDto dto = new RoomProductDto { gUID = Guid.NewGuid().ToString(), RoomDtoGuid = room.gUID, productID = "1007", categoryID = 22, realSize = "1000_600_450",
-            originalSize = "1000_600_450", coordinate = "0_0", FlipStatus = "00", isMiniVersion = true, ModelID = "5007", MakeupID = "6007" };
-        ShareMethods.currentProgramData.RoomProductDtoList.Add(dto);
-        room.RoomProductDtoGUIDList.Add(dto.gUID);
-        GameObject table = new GameObject(dto.gUID);
-        table.transform.SetParent(GlobalObject.furniturePanel.transform, false);
-        Transform model = new GameObject("model").transform;
-        model.SetParent(table.transform, false);
-        Part(model, "Furniture_XNT", "XNT", new Vector3(-0.5f, 0, -0.3f), new Vector3(0.5f, 0.45f, 0.3f));
-        top = Part(model, "Top", "Wood", new Vector3(-0.5f, 0.4f, -0.3f), new Vector3(0.5f, 0.45f, 0.3f));
-        bottom = Part(model, "Base", "Stone", new Vector3(-0.45f, 0, -0.25f), new Vector3(0.45f, 0.4f, 0.25f));
-        ShareMethods.ModificationObjCollider(table, true);
-        CHouse3D_DragObject.current.SetMiniVersion3DProTexture(table, CSencesController.Instance.fnGetProducts("1007"));
+        DragTile(1007, Screen(Vector3.zero));
+        RoomProductDto dto = null;
+        RunUntil(() => (dto = ShareMethods.currentProgramData.RoomProductDtoList.Find(p => p.productID == "1007")) != null && ShareMethods.GetProduct3DGObj(dto.gUID) != null
+            && DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Count == 0);
+        Renderer[] parts = ShareMethods.GetProduct3DGObj(dto.gUID).GetComponentsInChildren<Renderer>(true);
+        top = parts.Single(r => r.name == "Top");
+        bottom = parts.Single(r => r.name == "Base");
         return dto;
     }
 
@@ -142,7 +103,7 @@ public class MaterialsJobsTests : IDisposable
         RunUntil(() => tiles.childCount > 0);
         Assert.Equal(new[] { "木纹", "石材", "布艺" }, panel.MatCateContentTrans.Cast<Transform>().Select(c => c.GetComponentInChildren<Text>().text));
         Click(Screen(new Vector3(0, 0.45f, 0)));
-        Assert.Equal(top.materials[0].name, UIBaseManger.GetWindow<ChangeMatNodePanel>().CurSelectMat.materialName);
+        Assert.Equal(top.materials[0].name, UIBaseManger.GetWindow<ChangeMatNodePanel>().CurSelectMat?.materialName); // the part clicked is selected
         panel.MatCateContentTrans.GetChild(1).GetComponent<Toggle>().isOn = true;
         RunUntil(() => tiles.childCount > 0 && tiles.GetChild(0).GetComponent<ChangeMatItem>().ID == 803 && tiles.GetChild(0).GetComponent<ChangeMatItem>().Image.sprite != null);
         tiles.GetChild(0).GetComponent<ChangeMatItem>().ClickBtn.onClick.Invoke();
@@ -164,6 +125,7 @@ public class MaterialsJobsTests : IDisposable
     {
         Renderer top, bottom;
         RoomProductDto table = PlaceTable(out top, out bottom);
+        int placed = CHous3D_UndoAndRedo.Instance.threeDUndoRedoList.Count;
         ChangeMatPanel panel = MarbleOnTheTableTop(top);
         ChangeMatNodePanel node = UIBaseManger.GetWindow<ChangeMatNodePanel>();
 
@@ -179,7 +141,7 @@ public class MaterialsJobsTests : IDisposable
         Assert.False(panel.gameObject.activeSelf);
         Assert.False(EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial);
         Assert.True(UIBaseManger.GetWindow<SetCameraScalePanel>().gameObject.activeSelf);
-        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
+        Assert.Equal(placed + 1, CHous3D_UndoAndRedo.Instance.threeDUndoRedoList.Count);
         lock (server.Store)
             Assert.Contains(server.Store.Favorites, f => (int)f["CustomerID"] == Customer && (int)f["Type"] == 7 && (string)f["ObjectID"] == "803");
         NoScriptException();
@@ -287,6 +249,7 @@ public class MaterialsJobsTests : IDisposable
     {
         Renderer top, bottom;
         RoomProductDto table = PlaceTable(out top, out bottom);
+        int placed = CHous3D_UndoAndRedo.Instance.threeDUndoRedoList.Count;
         ChangeMatPanel panel = MarbleOnTheTableTop(top);
 
         // Cancel asks whether to keep the changes: no.
@@ -298,7 +261,7 @@ public class MaterialsJobsTests : IDisposable
         Assert.False(panel.gameObject.activeSelf);
         Assert.Empty(ShareMethods.GetProductDataByGUID(table.gUID).miniModelChangeMat);
         Assert.Null(top.materials[0].mainTexture);
-        Assert.False(UIBaseManger.GetWindow<TopOpratePanel>()._3DCanUnDo);
+        Assert.Equal(placed, CHous3D_UndoAndRedo.Instance.threeDUndoRedoList.Count);
         NoScriptException();
     }
 

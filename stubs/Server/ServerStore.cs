@@ -146,9 +146,12 @@ namespace HouseLayoutServer
             {
                 int modelID = (int)model["ID"];
                 string path = "files/models/" + modelID + ".unity3d";
-                // The model's prefab: its mesh and the hidden collision proxy (named *_XNT) under one node, in metres.
+                // The model's prefab: its mesh (or the parts the seed names) and the hidden collision proxy (named *_XNT)
+                // under one node, in metres.
                 string size = string.Format(CultureInfo.InvariantCulture, ": {0} {1} {2}", (int)p["ModelLength"] / 1000f, (int)p["ModelHeight"] / 1000f, (int)p["ModelWidth"] / 1000f);
-                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id + "\nModel/Furniture" + size + "\nModel/Furniture_XNT" + size));
+                string parts = model["Parts"] != null ? string.Join("\n", model["Parts"].Select(part => "Model/" + part)) : "Model/Furniture" + size;
+                model.Remove("Parts");
+                Files[path] = ModelCipher.Encrypt(Encoding.UTF8.GetBytes("UnityFS stand-in bundle: model " + modelID + " of product " + id + "\n" + parts + "\nModel/Furniture_XNT" + size));
                 model["Length"] = model["ProductLength"] = p["ModelLength"];
                 model["Width"] = model["ProductWidth"] = p["ModelWidth"];
                 model["Height"] = model["ProductHeight"] = p["ModelHeight"];

@@ -2,8 +2,8 @@
 // The bundle format belongs to the engine and is not read here. A bundle's main asset is the image the data holds
 // (as a Texture2D) when the data is a PNG or JPG, else a blank prefab named after the bundle; asking for another asset
 // by name gives a blank one of the type asked for. A stand-in bundle may be a text file whose first line is its name;
-// each further line "path[: x y z]" is a part of its prefab (a path under the root), with a box mesh x by y by z
-// standing on the part's origin when sized.
+// each further line "path[: x y z [material]]" is a part of its prefab (a path under the root), with a box mesh x by y
+// by z standing on the part's origin when sized, painted with a material of that name when one is named.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,7 +24,7 @@ namespace UnityEngine
             return go;
         }
 
-        // A part of a stand-in prefab: "path[: x y z]", sized parts with a box mesh and a renderer.
+        // A part of a stand-in prefab: "path[: x y z [material]]", sized parts with a box mesh and a renderer.
         public static void AddPart(GameObject prefab, string line)
         {
             string[] s = line.Split(':');
@@ -41,7 +41,8 @@ namespace UnityEngine
             mesh.RecalculateNormals();
             mesh.RecalculateBounds();
             t.gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
-            t.gameObject.AddComponent<MeshRenderer>();
+            MeshRenderer r = t.gameObject.AddComponent<MeshRenderer>();
+            if (v.Length > 3) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = v[3] };
         }
     }
 
