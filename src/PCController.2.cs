@@ -53,6 +53,10 @@ public partial class PCController
         if (!inDesigner)
             return;
         CUserInterface.userInterface.fnSaveProgramDataSuccess();
+        // The dialog the save was sent from closes (a failed save leaves it open to try again).
+        foreach (UIBase dialog in new UIBase[] { UIBaseManger.GetWindow<SaveClientSolutionPanel>(), UIBaseManger.GetWindow<SaveWithEditPanel>() })
+            if (dialog.gameObject.activeSelf)
+                dialog.Close();
         if (backExitDesign)
             CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
     }

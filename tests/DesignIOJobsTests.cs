@@ -285,6 +285,7 @@ public class DesignIOJobsTests : IDisposable
         save.effectInput.text = "钱宅方案";
         save.saveBtn.onClick.Invoke();
         RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
+        Assert.False(save.gameObject.activeSelf); // the dialog closes once saved
 
         JObject saved = server.Store.Solutions.Single();
         Assert.Equal("钱宅方案", (string)saved["Summary"]["SolutionName"]);
