@@ -506,7 +506,7 @@ public class SingleItemFiltter : UIView
         content.name = name;
         content.transform.SetParent(contentParent, true);
         content.transform.localScale = Vector3.one;
-        content.GetComponentInChildren<Text>().text = name;
+        content.GetComponentInChildren<Text>(true).text = name;
         content.GetComponent<Button>().onClick.AddListener(() =>
         {
             ClickContent(content.name);

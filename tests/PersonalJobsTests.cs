@@ -350,6 +350,36 @@ public class PersonalJobsTests : IDisposable
         NoScriptException();
     }
 
+    // A filter group's title opens its options under it and a second click closes them; a style picked narrows the
+    // catalogue to the products of that style.
+    [Fact]
+    public void J8_AFilterGroupOpensAndClosesOnItsTitleAndAStylePickedNarrowsTheCatalogue()
+    {
+        SignedIn();
+        Panel<PersonHomePanel>().singleItemBtn.isOn = true;
+        ShowSingleProduct catalogue = Panel<ShowSingleProduct>();
+        RunUntil(() => catalogue.productSummariesParent.GetChild(0).gameObject.activeSelf);
+        catalogue.filtBtn.onClick.Invoke();
+        SingleItemFiltter filter = Panel<SingleItemFiltter>();
+        RunUntil(() => filter.titleParent.Find("风格") != null);
+        Button title = filter.titleParent.Find("风格").GetComponent<Button>();
+
+        title.onClick.Invoke();
+        Assert.True(filter.contentParent.gameObject.activeSelf);
+        title.onClick.Invoke();
+        Assert.False(filter.contentParent.gameObject.activeSelf);
+        title.onClick.Invoke();
+        Click(filter.contentParent.Find("北欧"));
+        int[] nordic = server.Store.Products.Where(p => (string)p["Style"] == "北欧").Select(p => (int)p["ID"]).ToArray();
+        Func<int[]> shown = () => catalogue.productSummariesParent.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+            .Select(t => int.Parse(t.Find("idText").GetComponent<Text>().text.Substring(1).Split(']')[0])).ToArray();
+        RunUntil(() => shown().Length == nordic.Length);
+
+        Assert.Equal(nordic.OrderBy(i => i), shown().OrderBy(i => i));
+        Assert.Equal("北欧", title.transform.Find("Text").GetComponent<Text>().text);
+        NoScriptException();
+    }
+
     [Fact]
     public void J9_TheNoticeDueAtLoginPopsUpAndTheNoticesListOpensTheFirstPage()
     {
