@@ -61,18 +61,21 @@ namespace DG.Tweening
         protected abstract void Apply(float f);
     }
 
-    class FloatTweener : Tweener
+    // A tween of one value of type T; lerp gives the value at the fraction f from a to b.
+    class ValueTweener<T> : Tweener
     {
-        readonly Func<float> getter;
-        readonly Action<float> setter;
-        readonly float end;
-        float start;
+        readonly Func<T> getter;
+        readonly Action<T> setter;
+        readonly T end;
+        readonly Func<T, T, float, T> lerp;
+        T start;
 
-        internal FloatTweener(UnityEngine.Object target, Func<float> getter, Action<float> setter, float end, float duration) : base(target, duration)
+        internal ValueTweener(UnityEngine.Object target, Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp) : base(target, duration)
         {
             this.getter = getter;
             this.setter = setter;
             this.end = end;
+            this.lerp = lerp;
         }
 
         protected override void Capture()
@@ -82,57 +85,25 @@ namespace DG.Tweening
 
         protected override void Apply(float f)
         {
-            setter(start + (end - start) * f);
+            setter(lerp(start, end, f));
         }
     }
 
-    class Vector3Tweener : Tweener
+    class FloatTweener : ValueTweener<float>
     {
-        readonly Func<Vector3> getter;
-        readonly Action<Vector3> setter;
-        readonly Vector3 end;
-        Vector3 start;
-
-        internal Vector3Tweener(UnityEngine.Object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 end, float duration) : base(target, duration)
-        {
-            this.getter = getter;
-            this.setter = setter;
-            this.end = end;
-        }
-
-        protected override void Capture()
-        {
-            start = getter();
-        }
-
-        protected override void Apply(float f)
-        {
-            setter(start + (end - start) * f);
-        }
+        internal FloatTweener(UnityEngine.Object target, Func<float> getter, Action<float> setter, float end, float duration)
+            : base(target, getter, setter, end, duration, (a, b, f) => a + (b - a) * f) { }
     }
 
-    class ColorTweener : Tweener
+    class Vector3Tweener : ValueTweener<Vector3>
     {
-        readonly Func<Color> getter;
-        readonly Action<Color> setter;
-        readonly Color end;
-        Color start;
+        internal Vector3Tweener(UnityEngine.Object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 end, float duration)
+            : base(target, getter, setter, end, duration, (a, b, f) => a + (b - a) * f) { }
+    }
 
-        internal ColorTweener(UnityEngine.Object target, Func<Color> getter, Action<Color> setter, Color end, float duration) : base(target, duration)
-        {
-            this.getter = getter;
-            this.setter = setter;
-            this.end = end;
-        }
-
-        protected override void Capture()
-        {
-            start = getter();
-        }
-
-        protected override void Apply(float f)
-        {
-            setter(new Color(start.r + (end.r - start.r) * f, start.g + (end.g - start.g) * f, start.b + (end.b - start.b) * f, start.a + (end.a - start.a) * f));
-        }
+    class ColorTweener : ValueTweener<Color>
+    {
+        internal ColorTweener(UnityEngine.Object target, Func<Color> getter, Action<Color> setter, Color end, float duration)
+            : base(target, getter, setter, end, duration, (a, b, f) => new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f)) { }
     }
 }
