@@ -3,10 +3,9 @@ using UnityEngine;
 
 public enum ContinuousGesturePhase
 {
-    None,
-    Started,
-    Updated,
-    Ended,
+    Started = 1,
+    Updated = 2,
+    Ended = 3,
 }
 
 public class TapGesture

@@ -5,15 +5,9 @@ public class UIWidget : MonoBehaviour
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
-        Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
+        Left = 3,
+        Center = 4,
+        Right = 5,
     }
 
     [HideInInspector][SerializeField] protected Color mColor = Color.white;
