@@ -19,7 +19,6 @@ namespace UnityEngine
         public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
-        public float depth;
         private RenderTexture m_TargetTexture;
 
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }

@@ -39,9 +39,7 @@ namespace UnityEngine.EventSystems
         public Vector2 delta;
         public Vector2 pressPosition;
         public Vector2 scrollDelta;
-        public bool dragging;
         public GameObject pointerEnter;
-        public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
 
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
