@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return s_Platform; } }
         public static string identifier { get { return "com.standin.houselayout"; } }
-        public static string productName { get { return "HouseLayout"; } }
         public static string version { get { return "1.0.0"; } }
         public static int targetFrameRate { get; set; }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }

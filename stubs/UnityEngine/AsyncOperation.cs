@@ -9,7 +9,6 @@ namespace UnityEngine
         static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
 
         internal bool m_IsDone;
-        internal float m_Progress;
 
         public AsyncOperation()
         {
@@ -18,20 +17,16 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : m_Progress; } }
         public bool allowSceneActivation { get; set; }
 
         // Subclasses: the player loop calls this once a frame on the main thread until the operation is done.
         protected internal virtual void Update() { }
-
-        protected internal void SetProgress(float value) { m_Progress = value; }
 
         // Marks the operation done. Main thread only (from a worker: StandIn.Player.Post).
         protected internal void Complete()
         {
             if (m_IsDone) return;
             m_IsDone = true;
-            m_Progress = 1f;
         }
 
         internal static void UpdateAll()

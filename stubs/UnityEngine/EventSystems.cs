@@ -22,10 +22,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        protected EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Reset() { used = false; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

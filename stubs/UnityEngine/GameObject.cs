@@ -37,7 +37,6 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public int layer { get { return m_Layer; } set { m_Layer = value; } }
         public string tag { get { return m_Tag; } set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(m_DontDestroyOnLoad ? -1 : m_SceneHandle); } }
 
         // Active state of this object and its parents, whether or not it lies in the world.
         internal bool ActiveInTree
@@ -109,12 +108,6 @@ namespace UnityEngine
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> r = new List<Component>();
-            foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
         public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
         public void GetComponents<T>(List<T> results)
         {

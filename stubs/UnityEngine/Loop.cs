@@ -67,7 +67,6 @@ namespace UnityEngine
 
             protected internal override void Update()
             {
-                SetProgress(0.9f);
                 if (allowSceneActivation && !m_Requested)
                 {
                     m_Requested = true;

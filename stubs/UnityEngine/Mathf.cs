@@ -49,10 +49,8 @@ namespace UnityEngine
         }
     }
 
+    // Named only by the code's using-aliases (Random = UnityEngine.Random); nothing calls a member.
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 }

@@ -110,7 +110,6 @@ namespace UnityEngine.Networking
         protected internal override void Update()
         {
             if (webRequest.Finished && Time.frameCount > webRequest.SendFrame) Complete();
-            else SetProgress(Mathf.Clamp01(webRequest.downloadProgress));
         }
     }
 
@@ -125,7 +124,7 @@ namespace UnityEngine.Networking
         private string m_Error;
         private long m_ResponseCode;
         private bool m_NetworkError;
-        private long m_Total = -1, m_Received, m_Uploaded;
+        private long m_Received, m_Uploaded;
         private HttpWebRequest m_Http;
         private UnityWebRequestAsyncOperation m_Op;
 
@@ -178,17 +177,6 @@ namespace UnityEngine.Networking
         public string error { get { return isDone ? m_Error : null; } }
         public long responseCode { get { return isDone ? m_ResponseCode : 0; } }
         public ulong downloadedBytes { get { return (ulong)Interlocked.Read(ref m_Received); } }
-
-        public float downloadProgress
-        {
-            get
-            {
-                if (m_SendFrame < 0) return -1f;
-                if (isDone) return 1f;
-                long total = Interlocked.Read(ref m_Total);
-                return total > 0 ? Mathf.Clamp01(Interlocked.Read(ref m_Received) / (float)total) : 0f;
-            }
-        }
 
 
         [Obsolete("Use SendWebRequest. It returns a UnityWebRequestAsyncOperation which contains a reference to the WebRequest object.")]
@@ -245,7 +233,6 @@ namespace UnityEngine.Networking
             string path = uri.LocalPath;
             if (!File.Exists(path)) { Fail("Cannot connect to destination host"); return; }
             byte[] body = File.ReadAllBytes(path);
-            Interlocked.Exchange(ref m_Total, body.Length);
             Interlocked.Exchange(ref m_Received, body.Length);
             m_ResponseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "Content-Length", body.Length.ToString() } };
             if (downloadHandler != null) downloadHandler.Receive(body);
@@ -298,7 +285,6 @@ namespace UnityEngine.Networking
                 var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 foreach (string k in resp.Headers.AllKeys) headers[k] = resp.Headers[k];
                 m_ResponseHeaders = headers;
-                Interlocked.Exchange(ref m_Total, resp.ContentLength);
                 var ms = new MemoryStream();
                 using (Stream s = resp.GetResponseStream())
                 {
@@ -360,9 +346,7 @@ namespace UnityEngine
             m_Request.SendWebRequest();
         }
 
-        public string url { get { return m_Request.url; } }
         public bool isDone { get { return m_Request.isDone; } }
-        public float progress { get { float p = m_Request.downloadProgress; return p < 0f ? 0f : p; } }
 
         // "404 Not Found" for an HTTP error, the network error otherwise; null on success.
         public string error

@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Handle; } }
         public string name { get { Engine.SceneInfo i = Info; return i != null ? i.name : (m_Handle == -1 ? "DontDestroyOnLoad" : null); } }
-        public string path { get { string n = name; return n == null ? string.Empty : "Assets/Scenes/" + n + ".unity"; } }
         public int buildIndex { get { Engine.SceneInfo i = Info; return i != null ? i.buildIndex : -1; } }
         public bool isLoaded { get { Engine.SceneInfo i = Info; return i != null && i.loaded; } }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
     public enum RenderTextureFormat { Default = 7 }
     public enum FilterMode { Bilinear = 1, Trilinear }
     public enum TextureWrapMode { Repeat, Mirror = 2 }
-    public enum SpriteMeshType { Tight = 1 }
 
     public class Texture : Object
     {
@@ -386,28 +385,17 @@ namespace UnityEngine
     {
         private Texture2D m_Texture;
         private Rect m_Rect;
-        private Vector2 m_Pivot;
-        private float m_PixelsPerUnit;
-        private Vector4 m_Border;
 
-        private Sprite() : this(new Texture2D(2, 2, TextureFormat.RGBA32, false), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f), 100f, Vector4.zero) { }
+        private Sprite() : this(new Texture2D(2, 2, TextureFormat.RGBA32, false), new Rect(0f, 0f, 2f, 2f)) { }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, Vector4 border)
+        private Sprite(Texture2D texture, Rect rect)
         {
             m_Texture = texture;
             m_Rect = rect;
-            m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            m_PixelsPerUnit = pixelsPerUnit <= 0f ? 100f : pixelsPerUnit;
-            m_Border = border;
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero); }
-
-        // The rectangle must lie within the texture; the pivot is given as a fraction of it.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+        // The rectangle must lie within the texture (the pivot only places the sprite in the world, which nothing draws).
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) return null;
             if (rect.xMin < 0f || rect.yMin < 0f || rect.xMax > texture.width || rect.yMax > texture.height)
@@ -415,20 +403,11 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite(texture, rect, pivot, pixelsPerUnit, border);
+            return new Sprite(texture, rect);
         }
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = m_Rect.size / m_PixelsPerUnit, c = (m_Rect.size * 0.5f - m_Pivot) / m_PixelsPerUnit;
-                return new Bounds(new Vector3(c.x, c.y, 0f), new Vector3(size.x, size.y, 0f));
-            }
-        }
     }
 
     public static class Graphics

@@ -265,7 +265,6 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
 
         protected RectTransform rectTransform { get { return transform as RectTransform; } }
 
@@ -289,8 +288,6 @@ namespace UnityEngine.UI
 
         public abstract float GetPreferred(int axis);
         public abstract void SetLayout();
-
-        protected float Align(int axis) { int a = (int)childAlignment; return axis == 0 ? (a % 3) * 0.5f : (a / 3) * 0.5f; }
 
         protected static void Place(RectTransform child, int axis, float pos, float size)
         {
@@ -338,10 +335,7 @@ namespace UnityEngine.UI
             List<RectTransform> kids = rectChildren;
             int cols, rows;
             Grid(kids.Count, out cols, out rows);
-            Rect r = rectTransform.rect;
-            float usedW = cols * cellSize.x + Mathf.Max(0, cols - 1) * spacing.x, usedH = rows * cellSize.y + Mathf.Max(0, rows - 1) * spacing.y;
-            float x0 = padding.left + (r.width - padding.horizontal - usedW) * Align(0);
-            float y0 = padding.top + (r.height - padding.vertical - usedH) * Align(1);
+            float x0 = padding.left, y0 = padding.top;
             for (int i = 0; i < kids.Count; i++)
             {
                 int col = startAxis == Axis.Horizontal ? i % cols : i / rows;
