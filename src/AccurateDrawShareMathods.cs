@@ -584,7 +584,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
     }
 
     /// <summary>
-    /// 二维双击：地面标记、房梁、墙面标记、门窗洞、墙打开各自的编辑
+    /// 二维双击：地面标记、房梁、墙面标记、门窗洞、墙、地面（房间）打开各自的编辑
     /// </summary>
     public void OnDoubleTap2D()
     {
@@ -633,6 +633,12 @@ public class AccurateDrawShareMathods : MonoBehaviour
             d.quxiang = wall.ArcHeight >= 0 ? 1 : 0;
             d.WallLength = d.length;
             CSencesController.Instance.fnChangeFloorMarkOrWallMarkSize(JsonMapper.ToJson(d));
+        }
+        else if (hit.CompareTag("Floor"))
+        {
+            //双击地面：如自由绘制，打开房间弹窗
+            DrawRoomScript.drawRoomScript.currentChooseRoom = hit;
+            DrawRoomScript.drawRoomScript.TwoClickRoom();
         }
     }
 

@@ -327,7 +327,7 @@ public partial class DrawRoomScript : MonoBehaviour
     }
 
 	//双击房间
-	private void TwoClickRoom()
+	public void TwoClickRoom()
 	{
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("TwoClickRoom start ",false);
 

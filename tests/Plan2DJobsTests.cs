@@ -309,6 +309,27 @@ public class Plan2DJobsTests : IDisposable
     }
 
     [Fact]
+    public void J16_AMeasuredRoomDoubleClickedOpensItsRoomPopupWhoseDeleteRemovesIt()
+    {
+        DrawPreciseSquare();
+        while (AccurateDrawShareMathods.current.isForceSetwalllength)
+        {
+            UIBaseManger.GetWindow<ClickWindowAndDoor>().saveBtn.onClick.Invoke();
+            Player.RunFrames(2);
+        }
+        CUserInterface.userInterface.fnCommonFromIOS("EedDrawHouse");
+
+        Click(960, 540, 2); // the floor
+        RoomChickMessage2DPanel roomPanel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
+        Assert.True(roomPanel.gameObject.activeSelf);
+        roomPanel.delBtn.onClick.Invoke();
+        GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+        Player.RunFrames(2);
+        Assert.Empty(AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms);
+        NoScriptException();
+    }
+
+    [Fact]
     public void J27_UndoAndRedoStepAWallMoveBackAndForth()
     {
         RoomDto room = DrawSquareRoom();
