@@ -430,26 +430,6 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     void refreshWallLabel(GaiaWall wall, GameObject wallGObj, float length)
     {
         GameObject label = ShareMethods.GetSubGameObjectBySubName(wallGObj, "Sprite_B");
-        if (label == null)
-        {
-            label = new GameObject("Sprite_B");
-            label.transform.parent = wallGObj.transform;
-            label.transform.localScale = Vector3.one;
-            label.tag = "ChangeWallLabel";
-            label.AddComponent<UISprite>();
-            label.AddComponent<BoxCollider>();
-            GameObject text = new GameObject("Label");
-            text.transform.parent = label.transform;
-            text.transform.localPosition = Vector3.zero;
-            text.transform.localScale = Vector3.one;
-            text.AddComponent<UILabel>().fontSize = PlatformDefaultValue.wallLabelFontSize;
-            //选中墙时标签可点（碰撞体）并有底色 bg，如 Wall2D 预制体
-            text.AddComponent<BoxCollider>().enabled = false;
-            GameObject bg = new GameObject("bg");
-            bg.transform.parent = text.transform;
-            bg.transform.localScale = Vector3.one;
-            bg.AddComponent<UITexture>();
-        }
         label.GetComponentInChildren<UILabel>().text = WallDisplayLength(wall).ToString();
         label.transform.localPosition = new Vector3(0, wallLabelMargin, -1);
         float angle = WallAngle(wall);
