@@ -844,7 +844,7 @@ public class HouseChick3DEventPanel : UIBase
             titleObj.transform.localScale = Vector3.one;
 
             GameObject setContText = GameObject.Instantiate(setContentPrefab);
-            if (PriceOption.DisplayType == (int)ProductPriceOptionDisplayType.ProductPriceOptionDisplayTypeText)
+            if (PriceOption.DisplayType == ProductPriceOptionDisplayType.ProductPriceOptionDisplayTypeText)
             {
                 setContText.GetComponent<GridLayoutGroup>().cellSize = new Vector2(120, 20);
             }
@@ -872,7 +872,7 @@ public class HouseChick3DEventPanel : UIBase
                     temts.Add(PriceOptionDetail.ID);
 
                     GameObject contObj = null;
-                    if (PriceOptionDetail.DisplayType == (int)ProductPriceOptionDetailDtoDisplayType.ProductPriceOptionDisplayTypeText)
+                    if (PriceOptionDetail.DisplayType == ProductPriceOptionDetailDtoDisplayType.ProductPriceOptionDisplayTypeText)
                     {
                         contObj = GameObject.Instantiate(contentTitlePrefab);
                     }
@@ -901,7 +901,7 @@ public class HouseChick3DEventPanel : UIBase
                     }
 
                     node.SelectState = isChoosed(node.priceOptionDetailData);
-                    if (PriceOptionDetail.DisplayType == (int)ProductPriceOptionDetailDtoDisplayType.ProductPriceOptionDisplayTypeText)
+                    if (PriceOptionDetail.DisplayType == ProductPriceOptionDetailDtoDisplayType.ProductPriceOptionDisplayTypeText)
                     {
                         node.ContextTitle = PriceOptionDetail.Title;
                     }

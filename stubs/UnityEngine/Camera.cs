@@ -133,17 +133,11 @@ namespace UnityEngine
         public Color color = Color.white;
         public float intensity = 1f;
         public float range = 10f;
-        public float spotAngle = 30f;
-        public float shadowStrength = 1f;
-        public float bounceIntensity = 1f;
         public int cullingMask = -1;
     }
 
     public sealed class RenderSettings : Object
     {
         public static Color ambientLight = new Color(0.212f, 0.227f, 0.259f, 1f);
-        public static float ambientIntensity = 1f;
-        public static Color fogColor = Color.gray;
-        public static float fogDensity = 0.01f;
     }
 }

@@ -95,8 +95,6 @@ namespace UnityEngine.EventSystems
 
         public EventSystem() { s_Systems.Add(this); }
 
-        public bool sendNavigation = true;
-        public int pixelDragThreshold = 10;
         public bool alreadySelecting { get { return m_Selecting; } }
         public GameObject currentSelectedGameObject { get { return m_Selected != null ? m_Selected : null; } }
 

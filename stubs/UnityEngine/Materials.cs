@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { On = 1 }
     public enum CompareFunction { Equal = 3, NotEqual = 6, Always = 8 }
     public enum StencilOp { Keep, Replace = 2 }
     [Flags] public enum ColorWriteMask { All = 15 }

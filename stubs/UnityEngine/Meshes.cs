@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Mesh (keeps its arrays, computes bounds, normals and tangents), MeshFilter, Renderer.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
@@ -157,8 +156,6 @@ namespace UnityEngine
     {
         private Material[] m_Materials = new Material[0];
         private bool m_Enabled = true;
-        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
-        public bool receiveShadows = true;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 

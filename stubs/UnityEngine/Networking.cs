@@ -132,7 +132,6 @@ namespace UnityEngine.Networking
         public string method = kHttpVerbGET;
         public int timeout;
         public int redirectLimit = 32;
-        public bool useHttpContinue = true;
         public bool disposeDownloadHandlerOnDispose = true;
         public bool disposeUploadHandlerOnDispose = true;
         public DownloadHandler downloadHandler;

@@ -21,7 +21,6 @@ namespace UnityEngine
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
-        public int anisoLevel = 1;
 
         // The pixels, bottom row first, as Unity holds them.
         internal Color32[] m_Pixels = new Color32[0];
@@ -338,7 +337,6 @@ namespace UnityEngine
         private static RenderTexture s_Active;
         public int depth;
         public RenderTextureFormat format;
-        public int antiAliasing = 1;
 
         static RenderTexture() { StandIn.Player.Resetting += () => { s_Active = null; s_Free.Clear(); }; }
 

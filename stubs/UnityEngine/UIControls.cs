@@ -342,7 +342,6 @@ namespace UnityEngine.UI
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
         public bool inertia = true;
-        public float decelerationRate = 0.135f;
         public float scrollSensitivity = 1f;
         public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();

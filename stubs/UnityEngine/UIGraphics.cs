@@ -117,7 +117,6 @@ namespace UnityEngine.UI
         public Font font;
         public int fontSize = 14;
         public float lineSpacing = 1f;
-        public bool supportRichText = true;
         public HorizontalWrapMode horizontalOverflow;
         public VerticalWrapMode verticalOverflow;
 
@@ -159,7 +158,6 @@ namespace UnityEngine.UI
         private Sprite m_Sprite;
         private Sprite m_OverrideSprite;
         private float m_FillAmount = 1f;
-        public bool fillClockwise = true;
         public float alphaHitTestMinimumThreshold;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
