@@ -334,6 +334,8 @@ public class DesignIOJobsTests : IDisposable
         NewDesignWithARoom();
         UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
         RunUntil(() => ShareMethods.is3D);
+        UIBaseManger.GetWindow<RightBottomPanel>().menuTog.isOn = true; // the 3D menu
+        Player.RunFrame();
         UIBaseManger.GetWindow<RightBottomPanel>().transform.Find("RightBottom3DPanel").GetComponent<RightBottom3DPanel>().saveBtn.onClick.Invoke();
         SaveWithEditPanel panel = UIBaseManger.GetWindow<SaveWithEditPanel>();
         RunUntil(() => panel.gameObject.activeSelf);

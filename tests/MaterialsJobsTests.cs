@@ -135,6 +135,15 @@ public class MaterialsJobsTests : IDisposable
         Assert.Same(ShareMethods.shareMethods.textureAssetDic[change.DiffuseUrl], top.materials[0].mainTexture);
         Assert.Null(bottom.materials[0].mainTexture);
         RunUntil(() => node.MatText.text == "爵士白");
+        // Its scale typed (150%; a vertical 900% is held to 300%), its rotation and offsets slid.
+        node.ScaleHorizonInput.onEndEdit.Invoke(node.ScaleHorizonInput.text = "150");
+        node.ScaleVerticleInput.onEndEdit.Invoke(node.ScaleVerticleInput.text = "900");
+        node.RotateSlider.value = 30;
+        node.MoveHorizonSlider.value = 40;
+        node.MoveVerticleSlder.value = 20;
+        Assert.Equal("300", node.ScaleVerticleInput.text);
+        Assert.Equal(new[] { 30.0, 40, 20 }, new[] { change.TexAngle, change.texOffsetX, change.texOffsetY });
+        Assert.Equal(new Vector2(1.5f, 3), top.materials[0].mainTextureScale); // the part's material tiles as set
         // Done: the panels close, the view returns and the server keeps it among the used materials.
         panel.completeBtn.onClick.Invoke();
         Player.RunFrames(10);
@@ -219,6 +228,30 @@ public class MaterialsJobsTests : IDisposable
         Assert.Equal(30, light.brightness);
         Assert.Equal(new Vector3(1.5f, 1, 0.6f), marker.GetChild(0).localScale);
         Assert.Equal(2.5, marker.position.y, 2);
+        NoScriptException();
+    }
+
+    // Behind the membership (stored as PayOrderPanel stores a paid one): the render panel's new light setup, confirmed,
+    // opens the light setting, where the sun's colour temperature typed is kept in the room's setup when it is done.
+    [Fact]
+    public void J26_TheSunOfANewLightSetupFromTheRenderPanelIsKeptInTheRoom()
+    {
+        ZFTools.SetYZAppMemberShipState(DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss"), false);
+        UIBaseManger.GetWindow<TopOpratePanel>().worldRenderBtn.onClick.Invoke();
+        RenderImagePanel render = UIBaseManger.GetWindow<RenderImagePanel>();
+        render.CusLightBtn.isOn = true;
+        render.CreatCusLightBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<RenderCreateLightPanel>().ConfirmBtn.onClick.Invoke();
+        RenderImageLightSettingPanel setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+        Assert.True(setting.gameObject.activeSelf);
+
+        setting.SunOptionTog.isOn = true;
+        setting.SunColorTemField.onEndEdit.Invoke(setting.SunColorTemField.text = "5000");
+        Assert.Equal("5000", setting.SunColorTemField.text);
+        setting.AccomplishBtn.onClick.Invoke();
+        Assert.False(setting.gameObject.activeSelf);
+        Assert.Equal(5000, room.sunDto.kNum);
+        Assert.Equal(5000, Assert.Single(room.customerLightModeList).sunDto.kNum);
         NoScriptException();
     }
 

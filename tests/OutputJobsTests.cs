@@ -44,7 +44,18 @@ public class OutputJobsTests : IDisposable
 
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
 
-    static RightBottom3DPanel Menu3D { get { return UIBaseManger.GetWindow<RightBottomPanel>().transform.Find("RightBottom3DPanel").GetComponent<RightBottom3DPanel>(); } }
+    static RightBottomPanel Menu { get { return UIBaseManger.GetWindow<RightBottomPanel>(); } }
+
+    // The 3D menu, opened by the bottom-right menu toggle (a frame for its Start).
+    static RightBottom3DPanel Menu3D
+    {
+        get
+        {
+            Menu.menuTog.isOn = true;
+            Player.RunFrame();
+            return Menu.transform.Find("RightBottom3DPanel").GetComponent<RightBottom3DPanel>();
+        }
+    }
 
     // A one-click room (with the catalogue's sofa dragged in from its tile), seen in 3D.
     static void RoomIn3D(bool sofa = false)
@@ -76,7 +87,9 @@ public class OutputJobsTests : IDisposable
         Assert.Equal(new[] { Screen.width, Screen.height, 608 }, new[] { big.width, big.height, small.width });
         Assert.True(GameObject.Find("PCCanvas").activeSelf); // hidden only while the screen was read
 
-        Top.libraryBtn.onClick.Invoke();
+        Assert.False(Menu.transform.Find("RightBottom3DPanel").gameObject.activeSelf); // folded until its toggle opens it
+        Menu3D.libraryBtn.onClick.Invoke(); // which folds it again
+        Assert.False(Menu.menuTog.isOn);
         PictureLibraryPanel library = UIBaseManger.GetWindow<PictureLibraryPanel>();
         PictureLibraryNode node = library.pictureParent.Cast<Transform>().Single().GetComponent<PictureLibraryNode>();
         Assert.Equal(shot.gUID, node.guid);

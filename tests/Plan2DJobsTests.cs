@@ -254,7 +254,9 @@ public class Plan2DJobsTests : IDisposable
     {
         DrawSquareRoom();
         DropProduct(1001, 960, 440); // the sofa (2.1 m x 0.9 m) centred 1.5 m from the wall at plan y -250
+        DropProduct(1015, 960, 640); // a chair (0.5 m deep) 1.3 m in front of it
         RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1001");
+        RoomProductDto chair = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1015");
         Top.planedisBtn.isOn = true;
 
         Click(960, 440); // the sofa, then the wall
@@ -265,6 +267,23 @@ public class Plan2DJobsTests : IDisposable
         Assert.Equal(WallAlong(-250).gUID, ruler.WallGUID);
         GameObject line = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, ruler.BiaoChiGUID1);
         Assert.Equal("1050", line.GetComponentInChildren<UILabel>().text); // from the sofa's back (plan y -145) to the wall's line
+
+        // The chair, then the sofa (beside that ruler): a click on their ruler opens its distance popup, a toggle for each
+        // (the sofa's on); the chair's chosen and 1000 typed move the chair to 1 m from the sofa.
+        Click(960, 640);
+        Click(1020, 440);
+        BiaoChi pair = ShareMethods.currentProgramData.preceptBiaoChiDto.Single(b => b.WallGUID == null);
+        Vector2 leg = GlobalObject.camera2D.WorldToScreenPoint(ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, pair.BiaoChiGUID1).GetComponent<Collider>().bounds.center);
+        Click(leg.x, leg.y);
+        ClickMeasurPanel popup = HouseUIManger.Instance.MeaasurePanel;
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("1300", popup.disInput.text);
+        Assert.True(popup.toggles[0].isOn);
+        popup.toggles[1].isOn = true;
+        popup.disInput.text = "1000";
+        popup.sureBtn.onClick.Invoke();
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(70, ShareMethods.GetProductGObj(chair.gUID).transform.localPosition.y, 0);
 
         Top.planedisBtn.isOn = false;
         Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
