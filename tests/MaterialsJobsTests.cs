@@ -150,9 +150,13 @@ public class MaterialsJobsTests : IDisposable
     [Fact]
     public void J25_ACeilingPartitionDrawnFromTheCeilingPanelIsKeptInTheRoomUnderItsCeiling()
     {
-        // The view turned level by a drag (the ceiling then faces it); a double click on the ceiling opens the panel.
+        // The view turned level by a drag (the ceiling then faces it) and brought into the room by the wheel (a drawn
+        // room hides no wall, its ceiling is reached from inside); a double click on the ceiling opens the panel.
         Drag(new Vector2(960, 300), new Vector2(960, 550));
         Player.RunFrames(60);
+        Player.Scroll(11);
+        Player.RunFrames(60);
+        Assert.InRange(cam.transform.position.z, -2.4f, 2.4f);
         Click(Screen(new Vector3(0, 2.8f, 1.5f)), 2);
         ClickDrawCeilPanel panel = UIBaseManger.GetWindow<ClickDrawCeilPanel>();
         Assert.True(panel.gameObject.activeSelf);

@@ -1,8 +1,9 @@
 // Stand-in for FingerGestures' TBOrbit camera script (with this project's additions): each LateUpdate it places
 // its camera at distance from the target, turned by yaw and pitch (eased toward the ideal values when
 // smoothMotion), plus a panning offset. A drag (OnDrag) turns it while isrotate; a two-finger drag
-// (OnTwoFingerDrag) pans it. While isInRenderImage the keys W/A/S/D or the arrows move the target across the
-// floor and Q/E lower and raise it, between 0 and RenderImageMaxHeight.
+// (OnTwoFingerDrag) pans it; a pinch (OnPinch, also the mouse wheel) brings it nearer as the fingers spread. While
+// isInRenderImage the keys W/A/S/D or the arrows move the target across the floor and Q/E lower and raise it, between
+// 0 and RenderImageMaxHeight.
 using UnityEngine;
 
 public class TBOrbit : MonoBehaviour
@@ -11,6 +12,7 @@ public class TBOrbit : MonoBehaviour
     const float OrbitSmoothing = 8f;
     const float ZoomSmoothing = 6f;
     const float PanPerPixel = 0.01f;
+    const float ZoomPerPixel = 0.05f;
     const float KeyMoveSpeed = 2f;
 
     public Transform target;
@@ -102,6 +104,12 @@ public class TBOrbit : MonoBehaviour
         if (!enabled) return;
         Vector3 move = transform.right * gesture.DeltaMove.x + transform.up * gesture.DeltaMove.y;
         idealPanOffset -= move * PanPerPixel;
+    }
+
+    void OnPinch(PinchGesture gesture)
+    {
+        if (!enabled) return;
+        IdealDistance -= gesture.Delta * ZoomPerPixel;
     }
 
     void LateUpdate()
