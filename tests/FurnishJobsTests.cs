@@ -261,6 +261,21 @@ public class FurnishJobsTests : IDisposable
         Assert.Null(ShareMethods.GetProduct3DGObj(sofa.gUID));
         Assert.False(sofa2D.activeSelf);
         Assert.Equal(0, copy.DeleteStatus);
+
+        // A bed's colour option (specification tab) takes the option's price and its own texture.
+        HostDrag3D("1002");
+        RoomProductDto bed = Placed("1002");
+        RunUntil(() => ShareMethods.GetProduct3DGObj(bed.gUID) != null && Built());
+        GameObject bed3D = ShareMethods.GetProduct3DGObj(bed.gUID);
+        Click(OnScreen(bed3D).x, OnScreen(bed3D).y, 2);
+        popup.orderTog.isOn = true;
+        PriceOptionButtonNode walnut = null;
+        RunUntil(() => (walnut = popup.priceParent.GetComponentsInChildren<PriceOptionButtonNode>().FirstOrDefault(n => n.name == "胡桃色")) != null);
+        Player.RunFrame();
+        walnut.GetComponent<Button>().onClick.Invoke();
+        Renderer bedMesh = bed3D.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>();
+        RunUntil(() => bed.MakeupID == "6012" && bedMesh.material.mainTexture.width == 8); // walnut.png, 8 px (wood.png has 16)
+        Assert.Equal("7012", bed.productPriceID);
         Assert.Empty(Player.Exceptions);
     }
 
