@@ -168,6 +168,16 @@ public class FurnishJobsTests : IDisposable
         Bounds size = sofa3D.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>().bounds;
         Assert.Equal(2.1f, size.size.x, 3);
         Assert.Equal(0.9f, size.size.z, 3);
+
+        // The sofas filtered by a material: its tag shows once above the results.
+        menu.filtBtn.onClick.Invoke();
+        Button leather = null;
+        RunUntil(() => (leather = menu.filtParent.GetComponentsInChildren<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>().text == "真皮")) != null);
+        leather.onClick.Invoke();
+        menu.sureBtn.onClick.Invoke();
+        RunUntil(() => menu.showFilteTextParent.childCount > 0);
+        Player.RunFrames(5);
+        Assert.Equal("真皮", string.Join(",", menu.showFilteTextParent.Cast<Transform>().Select(t => t.GetComponentInChildren<Text>().text)));
         Assert.Empty(Player.Exceptions);
     }
 

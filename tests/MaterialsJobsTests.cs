@@ -223,6 +223,39 @@ public class MaterialsJobsTests : IDisposable
     }
 
     [Fact]
+    public void J26_ALightDraggedFromTheRenderLightSettingListsIsAddedToTheRoomWithItsMarker()
+    {
+        // A member opens the render's light setting with a new light setup: its lists show the panel and ball lights
+        // and the spotlights by name and picture.
+        ZFTools.SetYZAppMemberShipState(DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss"), false);
+        UIBaseManger.GetWindow<TopOpratePanel>().renderBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<RenderImagePanel>().CreatCusLightBtn.onClick.Invoke();
+        UIBaseManger.GetWindow<RenderCreateLightPanel>().ConfirmBtn.onClick.Invoke();
+        Player.RunFrames(5);
+        RenderImageLightSettingPanel panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+        Func<Transform, string> shown = list => string.Join(",", list.Cast<Transform>().Select(t => t.GetComponent<RenderDragLightPrefabNode>())
+            .Select(n => n.text.text + ":" + n.image.sprite.name));
+        Assert.Equal("面光:面光,球光:球光", shown(panel.MianguangLightTrans));
+        Assert.Equal("射灯:射灯,筒灯:筒灯", shown(panel.SpotLightTrans));
+
+        // The panel light dragged from its list and dropped over the floor at (1, 1) m: a light of its type with its
+        // marker there.
+        int before = room.addLightList.Count;
+        Vector2 drop = Screen(new Vector3(1, 0, 1));
+        DragLight item = panel.MianguangLightTrans.GetChild(0).GetComponent<DragLight>();
+        item.OnBeginDrag(At(100, 500));
+        item.OnDrag(At(drop.x, drop.y));
+        item.OnEndDrag(At(drop.x, drop.y));
+        Assert.Equal(before + 1, room.addLightList.Count);
+        LightDto light = room.addLightList.Last();
+        Assert.Equal("201", light.lightType);
+        Transform marker = GlobalObject.lightsParent.transform.Find(light.GUID);
+        Assert.Equal(1, marker.position.x, 1);
+        Assert.Equal(1, marker.position.z, 1);
+        NoScriptException();
+    }
+
+    [Fact]
     public void J27_UndoAndRedoIn3DTakeADroppedFloorMaterialOffAndPutItBack()
     {
         Renderer floor = OakFloor();

@@ -15,6 +15,7 @@ namespace UnityEngine
         internal bool m_Asset;         // a prefab asset (Resources.Load): outside the world, no messages
         internal bool m_Listed;        // made by the scene builder, which names every script of the project it holds
         internal readonly List<Type> m_MadeUp = new List<Type>(); // the components SceneFill made up for it, as the prefab held them
+        internal bool m_OwnChildren;   // holds only its real children: the code has put children of its own under it (see Engine.SceneFill)
         internal bool m_DontDestroyOnLoad;
         internal int m_SceneHandle;
 

@@ -26,6 +26,7 @@ namespace UnityEngine
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
             BeginDefer();
             GameObject root;
+            if (parent != null && s_BuildingScene == 0) parent.m_GameObject.m_OwnChildren = true;
             try
             {
                 root = CloneTree(srcGo, map);
@@ -73,6 +74,7 @@ namespace UnityEngine
             go.hideFlags = src.hideFlags;
             go.m_SceneObject = src.m_SceneObject;
             go.m_Listed = src.m_Listed;
+            go.m_OwnChildren = src.m_OwnChildren;
             go.m_MadeUp.AddRange(src.m_MadeUp);
             map[src] = go;
             Transform st = src.m_Transform;

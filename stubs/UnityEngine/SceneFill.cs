@@ -68,7 +68,13 @@ namespace UnityEngine
             static Object Provide(Component owner, Type ft, string name)
             {
                 if (ft == typeof(GameObject)) return BlankChild(owner.transform, name);
-                if (ft == typeof(Transform)) return BlankChild(owner.transform, name).m_Transform;
+                if (ft == typeof(Transform))
+                {
+                    // A Transform field names a place the code puts its own children (lists, markers): it held none.
+                    GameObject place = BlankChild(owner.transform, name);
+                    place.m_OwnChildren = true;
+                    return place.m_Transform;
+                }
                 if (ft == typeof(RectTransform)) return ToRectTransform(BlankChild(owner.transform, name));
                 if (typeof(Component).IsAssignableFrom(ft))
                 {
@@ -149,7 +155,8 @@ namespace UnityEngine
                 finally { EndDefer(); }
             }
 
-            // Transform.Find on a scene object that lacks the path: the prefab held it.
+            // Transform.Find on a scene object that lacks the path: the prefab held it. An object the code has put children of
+            // its own under (Instantiate with a parent, SetParent) holds only its real children: a name it never made is not there.
             internal static Transform BlankPath(Transform from, string path)
             {
                 Transform t = from;
@@ -157,6 +164,7 @@ namespace UnityEngine
                 {
                     if (part.Length == 0) continue;
                     Transform next = part == ".." ? t.m_Parent : t.FindPath(part);
+                    if (next == null && t.m_GameObject.m_OwnChildren) return null;
                     if (next == null) next = BlankChild(t, part).m_Transform;
                     t = next;
                 }

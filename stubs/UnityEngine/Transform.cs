@@ -120,7 +120,11 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
         public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform parent, bool worldPositionStays) { Engine.SetParent(this, parent, worldPositionStays); }
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent != null && Engine.s_BuildingScene == 0) parent.m_GameObject.m_OwnChildren = true;
+            Engine.SetParent(this, parent, worldPositionStays);
+        }
 
         public Transform root
         {
@@ -129,8 +133,8 @@ namespace UnityEngine
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index)
         {
-            // A scene object (or prefab) lacking the child: the prefab held it (see Engine.SceneFill).
-            while (index >= m_Children.Count && index >= 0 && m_GameObject.m_SceneObject && !m_GameObject.m_Destroyed)
+            // A scene object (or prefab) lacking the child: the prefab held it, unless it holds only its own (see Engine.SceneFill).
+            while (index >= m_Children.Count && index >= 0 && m_GameObject.m_SceneObject && !m_GameObject.m_OwnChildren && !m_GameObject.m_Destroyed)
                 Engine.SceneFill.BlankChild(this, "GameObject");
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
