@@ -14,7 +14,9 @@ using UnityEngine.SceneManagement;
 /// The PC program's server calls and its local design flow. Each call posts its request to
 /// {ServerUrl}api/{CallName} (UnityToService.Send) and hands the callback a reply of the caller's
 /// type on the main thread, never null: a failed transfer gives IsOperationSuccess false and the
-/// ErrorMessage, and userInfoStr comes back as the caller gave it.
+/// ErrorMessage, a refusal that the server answers with an error status (a wrong verification
+/// code) gives isSuccess false and the server's reply, and userInfoStr comes back as the caller
+/// gave it.
 /// </summary>
 public partial class PCController : MonoBehaviour
 {

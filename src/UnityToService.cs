@@ -66,7 +66,8 @@ public class UnityToService : MonoBehaviour
     /// <summary>
     /// Posts the request (a DTO, an anonymous object or ready JSON) and calls done(ok, json) on the
     /// main thread. A failed transfer gives ok false and a reply with IsOperationSuccess false and
-    /// the ErrorMessage.
+    /// the ErrorMessage; a refusal that the server answers with an error status and a JSON reply
+    /// (a wrong verification code) gives ok false and that reply.
     /// </summary>
     public static IEnumerator Send(string callName, object request, Action<bool, string> done)
     {
@@ -82,14 +83,15 @@ public class UnityToService : MonoBehaviour
         }
         if (error == null)
         {
-            Task<string> task = Task.Run(() => Post(callName, body));
+            bool refused = false;
+            Task<string> task = Task.Run(() => Post(callName, body, out refused));
             while (!task.IsCompleted)
             {
                 yield return null;
             }
             if (!task.IsFaulted)
             {
-                done(true, task.Result);
+                done(!refused, task.Result);
                 yield break;
             }
             error = task.Exception.GetBaseException().Message;
@@ -97,7 +99,7 @@ public class UnityToService : MonoBehaviour
         done(false, FailJson("网络请求失败：" + error));
     }
 
-    private static string Post(string callName, string body)
+    private static string Post(string callName, string body, out bool refused)
     {
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ServerUrl + "api/" + callName);
         request.Method = "POST";
@@ -109,7 +111,18 @@ public class UnityToService : MonoBehaviour
         {
             stream.Write(bytes, 0, bytes.Length);
         }
-        using (WebResponse response = request.GetResponse())
+        WebResponse reply;
+        refused = false;
+        try
+        {
+            reply = request.GetResponse();
+        }
+        catch (WebException e) when (e.Response != null && e.Response.ContentType.StartsWith("application/json"))
+        {
+            reply = e.Response;
+            refused = true;
+        }
+        using (WebResponse response = reply)
         using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
         {
             return reader.ReadToEnd();

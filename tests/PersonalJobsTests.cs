@@ -71,7 +71,13 @@ public class PersonalJobsTests : IDisposable
         signIn.PhoneNumberField.text = Phone;
         signIn.TestBtn.onClick.Invoke();
         RunUntil(() => signIn.TestField.text.Length == 6); // the stand-in's test code is filled in
+        string code = signIn.TestField.text;
+        signIn.TestField.text = "000000";
         signIn.LicensField.text = Licence;
+        signIn.LogInBtn.onClick.Invoke();
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "验证码输入有误请重新输入"); // a wrong code keeps the rest
+        Assert.Equal(new[] { Phone, Licence, "" }, new[] { signIn.PhoneNumberField.text, signIn.LicensField.text, signIn.TestField.text });
+        signIn.TestField.text = code;
         Assert.True(signIn.LogInBtn.interactable);
         signIn.LogInBtn.onClick.Invoke();
         RunUntil(() => signIn.PhoneNumberField.text.Length == 0); // the refusal clears the form

@@ -52,7 +52,7 @@ namespace HouseLayoutServer
             if (!ValidPhone(Str(r, "PhoneNumber")))
                 return Fail("请输入正确的手机号码");
             if (!CodeMatches(r))
-                return Fail("未找到验证码");
+                return WrongCode();
             return Fail(LicenceRefusal(Str(r, "LicenseCode")));
         }
 
@@ -80,7 +80,7 @@ namespace HouseLayoutServer
             if (!ValidPhone(phone))
                 return Fail("请输入正确的手机号码");
             if (!CodeMatches(r))
-                return Fail("未找到验证码");
+                return WrongCode();
             if (store.Customers.Values.Any(c => (string)c["MobilePhoneNumber"] == phone))
                 return Fail("该手机号已注册,请直接登录");
             JObject customer = store.Customer(store.NewID());

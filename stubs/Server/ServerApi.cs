@@ -14,6 +14,13 @@ namespace HouseLayoutServer
     {
     }
 
+    /// <summary>
+    /// A refusal that the server answers with an error status (400), the reply as its body.
+    /// </summary>
+    public class Refusal : JObject
+    {
+    }
+
     public partial class ServerApi
     {
         private readonly ServerStore store;
@@ -65,6 +72,14 @@ namespace HouseLayoutServer
         private static JObject Fail(string message)
         {
             return new JObject { ["IsOperationSuccess"] = false, ["ErrorMessage"] = message };
+        }
+
+        /// <summary>
+        /// A wrong verification code is refused with an error status.
+        /// </summary>
+        private static JObject WrongCode()
+        {
+            return new Refusal { ["IsOperationSuccess"] = false, ["ErrorMessage"] = "未找到验证码" };
         }
 
         private static int Int(JToken request, string name)

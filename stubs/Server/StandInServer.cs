@@ -1,5 +1,6 @@
 // Stand-in for the product's web server, the one the client's PCController and UnityToService talk
-// to. POST api/{CallName} answers a call in the shape of the client's response DTO; GET files/...
+// to. POST api/{CallName} answers a call in the shape of the client's response DTO (a refusal that the
+// server answers with an error status, a wrong verification code, with status 400); GET files/...
 // serves the models (AES-encrypted bundles), textures, uploads and saved solution JSON; pay/... is
 // the membership payment status (never paid); pano/... and tour/... are the pages of shared links.
 using System;
@@ -103,6 +104,8 @@ namespace HouseLayoutServer
                         reply = api.Call(path.Substring(4), request);
                     if (reply == null)
                         status = 404;
+                    else if (reply is Refusal)
+                        status = 400;
                     body = Encoding.UTF8.GetBytes(reply == null ? "no such call: " + path : reply.ToString(Formatting.None));
                 }
                 else if (path.StartsWith("pay/"))
@@ -130,7 +133,7 @@ namespace HouseLayoutServer
             try
             {
                 response.StatusCode = status;
-                response.ContentType = status == 200 ? type : "text/plain; charset=utf-8";
+                response.ContentType = status == 200 || status == 400 ? type : "text/plain; charset=utf-8";
                 response.ContentLength64 = body.Length;
                 response.OutputStream.Write(body, 0, body.Length);
                 response.Close();
