@@ -620,6 +620,8 @@ public class PCController : MonoBehaviour
         if (ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == dto.gUID && result != null)
             ShareMethods.currentProgramData.id = (int)result["SolutionID"];
         showAlertMessage("保存成功", 2f);
+        if (ZFTools.IsCurrentScene(0))
+            ShowSavedSolution(dto);
         if (!inDesigner)
             return;
         CUserInterface.userInterface.fnSaveProgramDataSuccess();
@@ -629,6 +631,29 @@ public class PCController : MonoBehaviour
                 dialog.Close();
         if (backExitDesign)
             CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+    }
+
+    /// <summary>
+    /// A solution saved from the solution library (its edit dialog, SaveWithSolutionPanel): the
+    /// dialog closes, and the details panel and the current page of my solutions show it as saved,
+    /// the details reloaded as ChangePhotoPanel reloads them.
+    /// </summary>
+    private void ShowSavedSolution(HouseLayoutSolutionDto dto)
+    {
+        SaveWithSolutionPanel edit = UIManger.Instance.OpenPanel<SaveWithSolutionPanel>();
+        if (edit.gameObject.activeSelf)
+            edit.Close();
+        ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+        if (details.gameObject.activeSelf)
+            personGetHouseLayoutSolutionDetails(CustomerID, dto.gUID, (ok, reply) =>
+            {
+                if (!ok || !reply.IsOperationSuccess || reply.Result == null)
+                    return;
+                details.CloseWithActive();
+                details.Initialize(reply.Result, dto.id);
+                details.Open();
+            });
+        UIManger.Instance.OpenPanel<PersonHomePanel>().personSolutionGameObject.GetComponent<PersonSoluionPanel>().RefreshCurrentPage();
     }
 
     public void personDeleteHouseLayoutSolution(int customerID, string solutionGUID, Action<bool, DeleteHouseLayoutSolutionReponseResultData> callback)

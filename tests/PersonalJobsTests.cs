@@ -314,6 +314,13 @@ public class PersonalJobsTests : IDisposable
         RunUntil(() => details.gameObject.activeSelf);
         Assert.Equal("王先生的家", details.NameText.text);
 
+        details.EditBtn.onClick.Invoke(); // renamed: the dialog closes, the details and the list show the new name
+        SaveWithSolutionPanel edit = Panel<SaveWithSolutionPanel>();
+        edit.NameField.text = "王先生的新家";
+        edit.SaveBtn.onClick.Invoke();
+        RunUntil(() => !edit.gameObject.activeSelf && details.NameText.text == "王先生的新家" && item.nameText.text == "王先生的新家");
+        Assert.True(details.gameObject.activeSelf);
+
         details.favrioutnBtn.onClick.Invoke();
         RunUntil(() => server.Store.Favorites.Count == 1);
         details.DeleteBtn.onClick.Invoke();
