@@ -14,9 +14,11 @@ using UnityEngine.SceneManagement;
 /// The PC program's server calls and its local design flow. Each call posts its request to
 /// {ServerUrl}api/{CallName} (UnityToService.Send) and hands the callback a reply of the caller's
 /// type on the main thread, never null: a failed transfer gives IsOperationSuccess false and the
-/// ErrorMessage, and userInfoStr comes back as the caller gave it.
+/// ErrorMessage, a refusal that the server answers with an error status (a wrong verification
+/// code) gives isSuccess false and the server's reply, and userInfoStr comes back as the caller
+/// gave it.
 /// </summary>
-public partial class PCController : MonoBehaviour
+public class PCController : MonoBehaviour
 {
     public delegate void personDeviceAutoLogin2Callback(bool isSuccess, MutilDeviceLoginReponseData data);
     public delegate void personGetCustomerInfoCallback(bool isSuccess, GetCustomerInfoReponseData data);
@@ -570,6 +572,88 @@ public partial class PCController : MonoBehaviour
             DeviceType = UnityToService.DeviceType
         };
         Post("GetHouseLayoutSolutionDetail", data, callback);
+    }
+
+    /// <summary>
+    /// Uploads the design JSON with the extra files and the pictures that are still local files.
+    /// On success the designer is told the save is done, and a save made while leaving returns to
+    /// the personal scene.
+    /// </summary>
+    public void saveHouseLayoutSolution(HouseLayoutSolutionDto dto, ClientsResponseData client, List<string> files)
+    {
+        List<string> uploads = files == null ? new List<string>() : new List<string>(files);
+        if (dto.solutionTextures != null)
+        {
+            foreach (D3ProductScreenshotRelationshipDto texture in dto.solutionTextures)
+            {
+                if (texture == null)
+                    continue;
+                uploads.Add(texture.downLoadUrl);
+                uploads.Add(texture.SmallImageUrl);
+            }
+        }
+        var data = new
+        {
+            CustomerID = CustomerID,
+            Client = client,
+            SolutionRangeType = CurrentRangeType,
+            SolutionJson = JsonConvert.SerializeObject(dto)
+        };
+        Post<JObject>("SaveHouseLayoutSolution", data, (ok, reply) => saveHouseLayoutSolutionEnd(ok, reply, dto), string.Empty, uploads);
+    }
+
+    private void saveHouseLayoutSolutionEnd(bool ok, JObject reply, HouseLayoutSolutionDto dto)
+    {
+        if (LoadingPanel.loadingPanel != null)
+            LoadingPanel.loadingPanel.closeLoading();
+        bool inDesigner = ZFTools.IsCurrentScene(1) && UIBaseManger.Instance != null;
+        if (inDesigner)
+            UIBaseManger.GetWindow<TopOpratePanel>().setSaveBtnStatus(true);
+        saveStatus = 0;
+        if (!ok || !(bool)reply["IsOperationSuccess"])
+        {
+            backExitDesign = false;
+            showAlertMessage("保存失败：" + (string)reply["ErrorMessage"], 3f);
+            return;
+        }
+        JToken result = reply["Result"];
+        if (ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == dto.gUID && result != null)
+            ShareMethods.currentProgramData.id = (int)result["SolutionID"];
+        showAlertMessage("保存成功", 2f);
+        if (ZFTools.IsCurrentScene(0))
+            ShowSavedSolution(dto);
+        if (!inDesigner)
+            return;
+        CUserInterface.userInterface.fnSaveProgramDataSuccess();
+        // The dialog the save was sent from closes (a failed save leaves it open to try again).
+        foreach (UIBase dialog in new UIBase[] { UIBaseManger.GetWindow<SaveClientSolutionPanel>(), UIBaseManger.GetWindow<SaveWithEditPanel>() })
+            if (dialog.gameObject.activeSelf)
+                dialog.Close();
+        if (backExitDesign)
+            CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+    }
+
+    /// <summary>
+    /// A solution saved from the solution library (its edit dialog, SaveWithSolutionPanel): the
+    /// dialog closes, and the details panel and the current page of my solutions show it as saved,
+    /// the details reloaded as ChangePhotoPanel reloads them.
+    /// </summary>
+    private void ShowSavedSolution(HouseLayoutSolutionDto dto)
+    {
+        SaveWithSolutionPanel edit = UIManger.Instance.OpenPanel<SaveWithSolutionPanel>();
+        if (edit.gameObject.activeSelf)
+            edit.Close();
+        ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+        if (details.gameObject.activeSelf)
+            personGetHouseLayoutSolutionDetails(CustomerID, dto.gUID, (ok, reply) =>
+            {
+                if (!ok || !reply.IsOperationSuccess || reply.Result == null)
+                    return;
+                details.CloseWithActive();
+                details.Initialize(reply.Result, dto.id);
+                details.Open();
+            });
+        UIManger.Instance.OpenPanel<PersonHomePanel>().personSolutionGameObject.GetComponent<PersonSoluionPanel>().RefreshCurrentPage();
     }
 
     public void personDeleteHouseLayoutSolution(int customerID, string solutionGUID, Action<bool, DeleteHouseLayoutSolutionReponseResultData> callback)
