@@ -235,8 +235,9 @@ public class MaterialsJobsTests : IDisposable
         NoScriptException();
     }
 
-    // Behind the membership (stored as PayOrderPanel stores a paid one): the render panel's new light setup, confirmed,
-    // opens the light setting, where the sun's colour temperature typed is kept in the room's setup when it is done.
+    // Behind the membership (stored as PayOrderPanel stores a paid one): the render panel's new light setup, its dark
+    // package chosen and confirmed, opens the light setting, where the sun's colour temperature typed is kept in the
+    // room's setup when it is done.
     [Fact]
     public void J26_TheSunOfANewLightSetupFromTheRenderPanelIsKeptInTheRoom()
     {
@@ -245,7 +246,10 @@ public class MaterialsJobsTests : IDisposable
         RenderImagePanel render = UIBaseManger.GetWindow<RenderImagePanel>();
         render.CusLightBtn.isOn = true;
         render.CreatCusLightBtn.onClick.Invoke();
-        UIBaseManger.GetWindow<RenderCreateLightPanel>().ConfirmBtn.onClick.Invoke();
+        RenderCreateLightPanel create = UIBaseManger.GetWindow<RenderCreateLightPanel>();
+        create.LightTrans.Find("light_2").GetComponent<RenderImageItemNode>().Toggle.isOn = true; // 深色
+        create.ConfirmBtn.onClick.Invoke();
+        Assert.Equal(RenderLightPackage.Paint, Assert.Single(room.customerLightModeList).renderLightPackage);
         RenderImageLightSettingPanel setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
         Assert.True(setting.gameObject.activeSelf);
 
