@@ -415,11 +415,16 @@ public class UnityToPC : MonoBehaviour
         Keep("_UserHouseChickCeilingLightMessage3D", json);
     }
 
-    //双击灯光：203 球光，201/202/204 面光，其余点光
+    //双击灯光：渲染的灯光设置开着时在其右侧打开该灯的设置；否则 203 球光，201/202/204 面光，其余点光
     public void _UserClickLight(string json)
     {
         string lightType = (string)JObject.Parse(json)["clickLight"]["lightType"];
-        if (lightType == "203")
+        RenderImageLightSettingPanel setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+        if (setting.gameObject.activeSelf)
+        {
+            setting.OpenLightSetting((string)JObject.Parse(json)["clickLight"]["GUID"]);
+        }
+        else if (lightType == "203")
         {
             UIBaseManger.GetWindow<ClickMianGuangQiuPanel>().Open(json);
         }

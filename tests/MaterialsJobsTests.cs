@@ -289,6 +289,21 @@ public class MaterialsJobsTests : IDisposable
         Transform marker = GlobalObject.lightsParent.transform.Find(light.GUID);
         Assert.Equal(1, marker.position.x, 1);
         Assert.Equal(1, marker.position.z, 1);
+
+        // Seen from above (the wheel draws the view back), a double click on its marker opens its settings beside the
+        // lists: the brightness set there is the light's, and delete takes the light and its marker away.
+        Player.Scroll(-11);
+        Player.RunFrames(60);
+        Vector2 at = Screen(marker.GetChild(0).position);
+        TestScenes.Click(at.x, at.y, 2);
+        Assert.True(panel.RightPanel.activeSelf);
+        Assert.Equal("面光参数设置", panel.LightNameText.text);
+        panel.LightLightnessSlider.value = 50;
+        Assert.Equal(50, light.brightness);
+        panel.LightDeleteBtn.onClick.Invoke();
+        Player.RunFrame();
+        Assert.DoesNotContain(light, room.addLightList);
+        Assert.Null(GlobalObject.lightsParent.transform.Find(light.GUID));
         NoScriptException();
     }
 
