@@ -138,6 +138,9 @@ public class OutputJobsTests : IDisposable
         RunUntil(() => render.ResolutionTrans.childCount == 4); // the configured resolutions
         Assert.Equal(11, render.imageResolutionID); // the first one is chosen
         Assert.Equal(2, render.Coin);
+        render.CameraHeightSlider.value = 1.2f; // the render camera's height, on the 3D camera's target
+        Player.RunFrame();
+        Assert.Equal(1.2f, GameObject.Find("Camera3DTarget").transform.position.y, 2);
 
         render.BeginRenderBtn.onClick.Invoke();
 
