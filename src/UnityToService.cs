@@ -65,7 +65,8 @@ public class UnityToService : MonoBehaviour
 
     /// <summary>
     /// Posts the request (a DTO, an anonymous object or ready JSON) and calls done(ok, json) on the
-    /// main thread. A failed transfer gives ok false and a reply with IsOperationSuccess false and
+    /// main thread, in a later frame however soon the reply comes (as the engine's own requests). A
+    /// failed transfer gives ok false and a reply with IsOperationSuccess false and
     /// the ErrorMessage; a refusal that the server answers with an error status and a JSON reply
     /// (a wrong verification code) gives ok false and that reply.
     /// </summary>
@@ -85,10 +86,11 @@ public class UnityToService : MonoBehaviour
         {
             bool refused = false;
             Task<string> task = Task.Run(() => Post(callName, body, out refused));
-            while (!task.IsCompleted)
+            do
             {
                 yield return null;
             }
+            while (!task.IsCompleted);
             if (!task.IsFaulted)
             {
                 done(!refused, task.Result);
