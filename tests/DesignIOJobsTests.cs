@@ -72,14 +72,17 @@ public class DesignIOJobsTests : IDisposable
         Assert.Single(ShareMethods.currentProgramData.RoomList);
     }
 
-    // A solution of mine saved earlier in the designer: the community's two-room layout.
+    // A solution of mine saved earlier in the designer: the community's two-room layout. Saved here from the home page,
+    // whose save reply reloads the solution details if shown (with the id of the design sent, none), as they are while
+    // they slide shut after the start: it is sent once they are shut, and awaited.
     HouseLayoutSolutionDto SavedEarlier(string name)
     {
         HouseLayoutSolutionDto design = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(Path.Combine(ServerData, "layouts", "xixi-2room.json")));
         design.gUID = Guid.NewGuid().ToString();
         design.name = name;
+        RunUntil(() => !UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().gameObject.activeSelf);
         PCController.pcController.saveHouseLayoutSolution(design, null, null);
-        RunUntil(() => server.Store.Solutions.Count == 1);
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "保存成功");
         return design;
     }
 
