@@ -73,12 +73,14 @@ public class DesignIOJobsTests : IDisposable
     }
 
     // A solution of mine saved earlier in the designer: the community's two-room layout. Saved here from the home page,
-    // its reply reloads an open details panel of the solution (with the id of the design sent, none): it is awaited.
+    // whose save reply reloads the solution details if shown (with the id of the design sent, none), as they are while
+    // they slide shut after the start: it is sent once they are shut, and awaited.
     HouseLayoutSolutionDto SavedEarlier(string name)
     {
         HouseLayoutSolutionDto design = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(Path.Combine(ServerData, "layouts", "xixi-2room.json")));
         design.gUID = Guid.NewGuid().ToString();
         design.name = name;
+        RunUntil(() => !UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().gameObject.activeSelf);
         PCController.pcController.saveHouseLayoutSolution(design, null, null);
         RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "保存成功");
         return design;
