@@ -1826,7 +1826,7 @@ public class DrawHouseImage : MonoBehaviour
                     DrawRoomScript.drawRoomScript.drawRoomFourPointList.Clear();
 
                     DrawRoomScript.drawRoomScript.UnselectedRoom();
-                    GameObject floorObj = ShareMethods.GetFloorGObj(_lastRoomGuid);
+                    GameObject floorObj = ShareMethods.GetFloorGObj(newRoom.gUID);
                     DrawRoomScript.drawRoomScript.currentChooseRoom = floorObj;
                     DrawRoomScript.drawRoomScript.TapSelectRoom(newRoom);
                     break;

@@ -642,6 +642,10 @@ public class DrawLineTo2D : MonoBehaviour
         go.transform.position += worldDelta;
         CHouse2D_API.recordOnProductsRelativePosInDrag2D(ShareMethods.GetProductDataByGUID(go.name), false);
         CHouse2D.cHouse2D.MoveProductEnd(go, false);
+        if (ShareMethods.shareMethods.isMeasuringDistance)
+        {
+            ShareMethods.shareMethods.distanceLineController.refreshMoveObjBiaoChi(go);
+        }
         refreshSizeOfCurrent();
     }
 

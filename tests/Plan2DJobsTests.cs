@@ -102,7 +102,18 @@ public class Plan2DJobsTests : IDisposable
         Assert.Equal("-250,-250 150,-250 150,150 -250,150", Corners(room));
         Assert.Equal("15.21㎡", Area(room));
         Assert.False(DrawRoomScript.drawRoomScript.isDrawRectRoom);
-        Assert.True(UIBaseManger.GetWindow<SaveRoomPanel>().gameObject.activeSelf);
+        SaveRoomPanel namePanel = UIBaseManger.GetWindow<SaveRoomPanel>();
+        Assert.True(namePanel.gameObject.activeSelf);
+
+        // Each new rectangle's popup names that room, not the one drawn before it.
+        namePanel.fuctionDrop.value = namePanel.fuctionDrop.options.FindIndex(o => o.text == "客厅");
+        namePanel.saveBtn.onClick.Invoke();
+        Top.drawRoomBtn.isOn = true;
+        Drag(1110, 290, 1310, 690);
+        Assert.True(namePanel.gameObject.activeSelf);
+        namePanel.fuctionDrop.value = namePanel.fuctionDrop.options.FindIndex(o => o.text == "餐厅");
+        namePanel.saveBtn.onClick.Invoke();
+        Assert.Equal(new[] { "客厅", "餐厅" }, Rooms.OrderBy(r => r.PointGUIDList.Min(g => ShareMethods.GetPointDataByGUID(g).x)).Select(r => r.name));
         NoScriptException();
     }
 
@@ -284,6 +295,8 @@ public class Plan2DJobsTests : IDisposable
         popup.sureBtn.onClick.Invoke();
         Assert.False(popup.gameObject.activeSelf);
         Assert.Equal(70, ShareMethods.GetProductGObj(chair.gUID).transform.localPosition.y, 0);
+        pair = ShareMethods.currentProgramData.preceptBiaoChiDto.Single(b => b.WallGUID == null);
+        Assert.Equal("1000", ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, pair.BiaoChiGUID1).GetComponentInChildren<UILabel>().text);
 
         Top.planedisBtn.isOn = false;
         Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
