@@ -494,10 +494,10 @@ public class AIRoomChildren : AIRoomBuilderBase
             // 床头墙
             if (mainProChuangTouGui != null)
             {
-                // The distance along the wall here is chuangTouGuiChang1 with no division by 10,
-                // unlike the other product sizes in this method, which are divided by 10 before
-                // moving along a wall.
-                Vector2 ctgAddPoint = Vector2.MoveTowards(ctqBPV2, ctqEPV2, chuangTouGuiChang1);
+                // The distance along the wall here is chuangTouGuiChang1 divided by 10, like the
+                // other product sizes in this method, which are divided by 10 before moving along
+                // a wall.
+                Vector2 ctgAddPoint = Vector2.MoveTowards(ctqBPV2, ctqEPV2, chuangTouGuiChang1 / 10);
                 ctgAddPoint = GetStartPointExtendPointInRoom(ctgAddPoint, ctqBPV2, chuangTouGuiKuang1 / 10 / 2);
                 CreateZaoXingQiangOrChuangLianDto(ctgAddPoint, mainProChuangTouGui, chuangTouQiang, chuangTouQiangAngel);
             }
