@@ -198,7 +198,7 @@ public class AIRoomManager : MonoBehaviour
 
 		// A URL shorter than five characters is treated as missing; the host is told with code
 		// "3".
-		if (dbAIRoomData.AIHouseJsonURL == null || dbAIRoomData.AIHouseJsonURL.Length < 5) 
+		if (dbAIRoomData != null && (dbAIRoomData.AIHouseJsonURL == null || dbAIRoomData.AIHouseJsonURL.Length < 5)) 
 		{
 			CSencesController.Instance.fnIsApplyNoopsuchePut("3");
 			CUserInterface.fnSetLoading("0");
@@ -629,7 +629,7 @@ public class AIRoomManager : MonoBehaviour
 				}
 				// The test runs in the opposite direction from checkAddRoomHaveProduct: the room
 				// GUID must contain the product's RoomDtoGuid.
-				if (room.gUID.Contains(_product.RoomDtoGuid)) {
+				if (_product.RoomDtoGuid != null && room.gUID.Contains(_product.RoomDtoGuid)) {
 
 					Products cD3Dto = null;
 					foreach (Products tempProducts in allProducts) {
@@ -653,7 +653,7 @@ public class AIRoomManager : MonoBehaviour
 				if (_product == null || _product.DeleteStatus == 1) {
 					continue;
 				}
-				if (room.gUID.Contains(_product.RoomDtoGuid)) {
+				if (_product.RoomDtoGuid != null && room.gUID.Contains(_product.RoomDtoGuid)) {
 
 					Products cD3Dto = null;
 					foreach (Products tempProducts in allProducts) {
@@ -764,6 +764,9 @@ public class AIRoomManager : MonoBehaviour
 					}
 					// The shared product record is changed in place, so the model and makeup
 					// chosen by the template are used when the box is created.
+					if (cD3Dto == null) {
+						continue;
+					}
 					if (cD3Dto.ModelList.Count > 0) {
 						if (cD3Dto.ModelList [0].ID != _product.ModelID) {
 							
@@ -1001,7 +1004,7 @@ public class AIRoomManager : MonoBehaviour
 				if(_product == null){
 					continue;
 				}
-				if(!room.gUID.Contains(_product.RoomDtoGuid)){
+				if(_product.RoomDtoGuid == null || !room.gUID.Contains(_product.RoomDtoGuid)){
 					continue;
 				}
 				if (_product.DeleteStatus == 1) {
