@@ -53,6 +53,8 @@ public class AIRoomPanel : LeftSingleBase
     private string originalSolutioName;
 
     private string tempName = string.Empty;//用于返回
+
+    private HashSet<Sprite> loadedSprites = new HashSet<Sprite>();
     #endregion 私有参数
 
     #region 事件
@@ -319,6 +321,7 @@ public class AIRoomPanel : LeftSingleBase
         aiShowItemPanel.SetActive(true);
         aiUsedProductPanel.SetActive(false);
         PageIndex = 1;
+        tempName = string.Empty;
         roomJson = UnityToPC.unityToPC.OntapRoomJson;
         PCController.pcController.personGetAIRoomTypes(GetAITypeBack);
         int type = 0;
@@ -383,8 +386,9 @@ public class AIRoomPanel : LeftSingleBase
                     _aiNode[i].item.SetActive(true);
                     _aiNode[i].text.text = data.Result[i].Description;
                     _aiNode[i].type = data.Result[i].RoomType;
-                    // The click handler is added each time the type list comes back, and every
-                    // Open requests it again, so a button can hold more than one copy of Click.
+                    // The click handler is removed and added again each time the type list comes
+                    // back, so a button holds one copy of Click.
+                    EventTriggerListener.Get(_aiNode[i].item).onClick -= Click;
                     EventTriggerListener.Get(_aiNode[i].item).onClick += Click;
                 }
             }
@@ -417,6 +421,7 @@ public class AIRoomPanel : LeftSingleBase
         {
             // Each room image is reset to a 50x50 loading mask before the request goes out; the
             // image is replaced once the real one has loaded.
+            ReleaseLoadedSprite(_buttonNode[i].image);
             _buttonNode[i].image.sprite = ZFTools.LoadSprite("loadmask", "2D");
             _buttonNode[i].image.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
         }
@@ -522,6 +527,8 @@ public class AIRoomPanel : LeftSingleBase
             Texture2D texture2D = www.texture;
             Sprite sprite = Sprite.Create(texture2D,
                new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
+            ReleaseLoadedSprite(image);
+            loadedSprites.Add(sprite);
             image.sprite = sprite;
 
             if (isProductImg)
@@ -536,6 +543,14 @@ public class AIRoomPanel : LeftSingleBase
                 image.GetComponent<RectTransform>().sizeDelta = new Vector2(257, 192.5f);
             }
         }
+        www.Dispose();
+    }
+
+    private void ReleaseLoadedSprite(Image image)
+    {
+        if (image == null || image.sprite == null || !loadedSprites.Remove(image.sprite)) return;
+        Destroy(image.sprite.texture);
+        Destroy(image.sprite);
     }
 
     private void ShowUsedSolution()
@@ -649,8 +664,8 @@ public class AIRoomPanel : LeftSingleBase
     /// </summary>
     private void UpdateUsedPanel()
     {
-        tempLoad.Clear();
-        tempNoLoad.Clear();
+        tempLoad = new List<string>();
+        tempNoLoad = new List<string>();
         ReturnData = UnityToPC.unityToPC.ReturnData;
         RecordTextState(1);//先清理掉，再说
         if (ReturnData != null)
@@ -697,6 +712,8 @@ public class AIRoomPanel : LeftSingleBase
                 // result keeps the old items.
                 for (int i = usedandUnParent.childCount - 1; i >= 0; i--)
                 {
+                    Transform oldImage = usedandUnParent.GetChild(i).Find("Image");
+                    if (oldImage != null) ReleaseLoadedSprite(oldImage.GetComponent<Image>());
                     GameObject.DestroyImmediate(usedandUnParent.GetChild(i).gameObject);
                 }
             }
@@ -784,10 +801,11 @@ public class AIRoomPanel : LeftSingleBase
     void UsedProduct()
     {
         UseStateText(true, false);
-        // A node stays visible only if its id is in tempLoad; when tempLoad is empty the inner
-        // loop never runs, so the nodes keep their earlier visibility.
+        // A node stays visible only if its id is in tempLoad; when tempLoad is empty every
+        // node is hidden.
         for (int i = 0; i < _usedSolutionNode.Count; i++)
         {
+            _usedSolutionNode[i].item.SetActive(false);
             for (int j = 0; j < tempLoad.Count; j++)
             {
                 if (_usedSolutionNode[i].id == int.Parse(tempLoad[j]))
@@ -811,6 +829,7 @@ public class AIRoomPanel : LeftSingleBase
         // The same rule as UsedProduct, applied to tempNoLoad.
         for (int i = 0; i < _usedSolutionNode.Count; i++)
         {
+            _usedSolutionNode[i].item.SetActive(false);
             for (int j = 0; j < tempNoLoad.Count; j++)
             {
                 if (_usedSolutionNode[i].id == int.Parse(tempNoLoad[j]))
@@ -866,6 +885,15 @@ public class AIRoomPanel : LeftSingleBase
         {
             DragImage.Instance.OnDragEnd -= EndDrag;
         }
+        foreach (Sprite s in loadedSprites)
+        {
+            if (s != null)
+            {
+                Destroy(s.texture);
+                Destroy(s);
+            }
+        }
+        loadedSprites.Clear();
     }
 
     private void RecordTextState(int count)
