@@ -135,6 +135,8 @@ public class ActivityPanel : UIView
                 }
                 if (count > 0)
                     CallBack(buttonPool[0].item);
+                else
+                    ZFTools.CloseLoadingPanel();
             }
             SetNoRecordMsg(true);
         }
