@@ -194,6 +194,11 @@ public class Athena2DWallEdit : MonoBehaviour
                 RoomWallDto clickWallDto = ShareMethods.GetWallDataByGUID(clickWall.GUID);
                 GameObject clickWallObj = ShareMethods.GetWallGObj(clickWallDto);
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 00000 AAAAA",false);
+                // Without user control nothing is moved, so no simulated drag is started.
+                if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
+                { 
+                    return;
+                }
                 // Starts a simulated drag of the tapped wall from the fixed point so the normal
                 // wall-drag code does the move.
                 DragPoingOrWall.current.OnDragBeing(clickWallObj, fixPoint, true);                
@@ -211,11 +216,6 @@ public class Athena2DWallEdit : MonoBehaviour
                 ShareMethods.GetWallBeginAndEndPoint(clickWallDto, out wallPoint1, out wallPoint2);
                 if (wallPoint1 != null && wallPoint2 != null)
                 {
-                    // Returns without ending the simulated drag when user control is off.
-                    if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
-                    { 
-                        return;
-                    }
 
                     Vector2 intersectPoint = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(intersect1, intersect2);
                     Vector2 clickWallPoint = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(wallPoint1.MyV2(), wallPoint2.MyV2());
@@ -465,7 +465,7 @@ public class Athena2DWallEdit : MonoBehaviour
             }
             // Rotates the list: the walls before the chosen index go to the end in the same order,
             // so the cycle is kept.
-            if (ChangeWallClickIndex > 0)
+            if (ChangeWallClickIndex >= 0)
             {
                 List<AthenaWall> removeList = reverseModifyWalls.Take(ChangeWallClickIndex).ToList();
                 foreach (AthenaWall tempRemoveWall in removeList)
