@@ -46,20 +46,21 @@ public class BoDaXianDto
     public double Area { get; set; }
 
     /// <summary>
-    /// The texture clones are assigned to this object before the memberwise copy, so the original
-    /// and the copy share the new textures. The walls and points lists stay shared between them.
+    /// The texture clones are assigned to the copy after the memberwise copy, so the original
+    /// keeps its own textures. The walls and points lists stay shared between them.
     /// </summary>
     public BoDaXianDto Clone()
     {
+        var copy = (BoDaXianDto)MemberwiseClone();
         if (BoDaXianTex != null)
         {
-            BoDaXianTex = BoDaXianTex.Clone();
+            copy.BoDaXianTex = BoDaXianTex.Clone();
         }
         if (FloorTex != null)
         {
-            FloorTex = FloorTex.Clone();
+            copy.FloorTex = FloorTex.Clone();
         }
-        return (BoDaXianDto)MemberwiseClone();
+        return copy;
     }
 }
 
