@@ -48,9 +48,8 @@ public class ImageButtonAnimiEvent : MonoBehaviour, IPointerEnterHandler, IPoint
             {
                 Leftx = LeftObj.localPosition.x;
             }
-            // If exit comes first, the items move inward from their rest positions and hover only
-            // brings them back.
-            LeftObj.DOLocalMoveX(Leftx + limit, speed).SetEase(Ease.InOutFlash);
+            // If exit comes first, the items stay at their rest positions.
+            LeftObj.DOLocalMoveX(Leftx, speed).SetEase(Ease.InOutFlash);
         }
         if (RightObj != null)
         {
@@ -58,7 +57,7 @@ public class ImageButtonAnimiEvent : MonoBehaviour, IPointerEnterHandler, IPoint
             {
                 rightx = RightObj.localPosition.x;
             }
-            RightObj.DOLocalMoveX(rightx - limit, speed).SetEase(Ease.InOutFlash);
+            RightObj.DOLocalMoveX(rightx, speed).SetEase(Ease.InOutFlash);
         }
         if (firstin)
             firstin = false;
