@@ -1435,9 +1435,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (room != null)
         {
             _data.ceilPartitionDtoJson = JsonConvert.SerializeObject(room.CeilingPartitionList);
-            // The stored JSON may be null or empty, which makes ceilingPartitions null. The Exists
-            // call and the loop below would then throw.
-            room.CeilingPartitionList = ceilingPartitions;
+            // The stored JSON may be null or empty, which makes ceilingPartitions null. An empty
+            // list is used in that case.
+            room.CeilingPartitionList = ceilingPartitions ?? new List<CeilingPartitionDto>();
             // Walks the children backwards so destroying them does not shift the indices still to
             // be visited.
             for (int i = GlobalObject.CeilingPartitionParent.transform.childCount - 1; i >= 0; i--)
