@@ -1803,19 +1803,19 @@ public class CHouse2D : MonoBehaviour
                 if (oldPrsort == ProduceSortList.defaultShiPinID &&
                     proSort != ProduceSortList.defaultShiPinID)
                 {
-                    // These pairs end the whole scan with break, not continue. Reaching an
-                    // ornament, or a bed–bedding pair, stops the check for all remaining products.
-                    break;
+                    // These pairs are skipped. An ornament, or a bed–bedding pair, is not
+                    // compared, and the check goes on with the remaining products.
+                    continue;
                 }
                 if (oldPrsort == ProduceSortList.defaultBedID &&
                     proSort == ProduceSortList.defaultBeddingID)
                 {
-                    break;
+                    continue;
                 }
                 if (oldPrsort == ProduceSortList.defaultBeddingID &&
                     proSort == ProduceSortList.defaultBedID)
                 {
-                    break;
+                    continue;
                 }
                 string[] allOldProRealSize = item.realSize.Split('_');
                 string[] allOldProCoordinate = item.coordinate.Split('_');
@@ -2071,10 +2071,10 @@ public class CHouse2D : MonoBehaviour
                     break;
                 }
             }
-            // The centre test uses world X and Z of the 2D objects, while the rectangles are built
-            // from the records' plan coordinates.
-            if (!ShareMethods.isInPolygonOuterByVecs(tempCycleFourVerList, new Vector2(proGObj.transform.position.x, proGObj.transform.position.z)) ||
-                !ShareMethods.isInPolygonOuterByVecs(nowProFourVertexList, new Vector2(proObj2.transform.position.x, proObj2.transform.position.z)))
+            // The centre test uses the records' plan coordinates, the same ones the rectangles
+            // are built from.
+            if (!ShareMethods.isInPolygonOuterByVecs(tempCycleFourVerList, new Vector2(x, y)) ||
+                !ShareMethods.isInPolygonOuterByVecs(nowProFourVertexList, new Vector2(x2, y2)))
             {
                 back = true;
             }
@@ -2141,7 +2141,8 @@ public class CHouse2D : MonoBehaviour
             //获取商品 边线 的左下顶点及右上顶点
             GetProBoxcolliderMinAndMaxPoint(cMoveObj, out gameObjectLeastVertex, out gameObjectMostVertex);
             //获取商品是否被重叠
-            isOverLap = isOverLapProduct(cMoveObj, gameObjectLeastVertex, gameObjectMostVertex, out overLapProdata,out overLapProdatas);
+            // The sizes come in metres; isOverLapProduct takes them in realSize units.
+            isOverLap = isOverLapProduct(cMoveObj, gameObjectLeastVertex * ShareMethods.exceptNum * ShareMethods.furnitureScale, gameObjectMostVertex * ShareMethods.exceptNum * ShareMethods.furnitureScale, out overLapProdata,out overLapProdatas);
             bool not_onother_bed = false;
             if (isOverLap)
             {
@@ -2431,7 +2432,7 @@ public class CHouse2D : MonoBehaviour
                 }
             }
             ShareMethods.shareMethods.AddLogStrMessage("SetHeightForMoveProductEnd  9");
-        }else if(cmoveObjInfo.myProSort == ProduceSortList.defaultDiaoDengID || cmoveObjInfo.myProSort == ProduceSortList.defaultXiDingDengID){
+        }else if(cmoveObjInfo != null && (cmoveObjInfo.myProSort == ProduceSortList.defaultDiaoDengID || cmoveObjInfo.myProSort == ProduceSortList.defaultXiDingDengID)){
             ShareMethods.shareMethods.AddLogStrMessage("SetHeightForMoveProductEnd  10");
             if(cMoveObj != null){
                 // Lamps cast upward from 0.5 m and take the first hit whose product has category
@@ -2571,12 +2572,12 @@ public class CHouse2D : MonoBehaviour
                         if(onProductsRelativePosDic[cnDto.gUID].name == "Main Camera"){
                             furObj.transform.parent = Camera.main.transform.parent;
                             if(furObj != null){
-                                recordOnProductsRelativePos(furObj,true,isRotate);
+                                recordOnProductsRelativePos(furObj,false,isRotate);
                             }
                         }else{
                             furObj.transform.parent = onProductsRelativePosDic[cnDto.gUID].parent;
                             if(furObj != null){
-                                recordOnProductsRelativePos(furObj,true,isRotate);
+                                recordOnProductsRelativePos(furObj,false,isRotate);
                             }
                         }
 
@@ -3182,10 +3183,10 @@ public class CHouse2D : MonoBehaviour
                 arcLength -= chairL;
             }
             // The chair count is recomputed from how many chair-plus-gap steps fit on the arc. The
-            // arc is then trimmed to exactly that many steps, so the spacing is even. The loop
-            // below still places every chair in the list.
+            // arc is then set to exactly one step per chair in the list, so the spacing is even.
+            // The loop below places every chair in the list.
             chairCount = (int)Mathf.Round(arcLength / (yispace + chairL)) + 1;
-            arcLength = chairCount * (yispace + chairL) - yispace;
+            arcLength = yiziMultipleAry.Count * (yispace + chairL) - yispace;
             if (createAroundLocation == 1 || createAroundLocation == 2 || createAroundLocation == 3 || createAroundLocation == 4)
             {
                 arcLength -= chairL;
@@ -3214,7 +3215,7 @@ public class CHouse2D : MonoBehaviour
             // A smaller spread gives a larger radius for the same arc length, so chairs line up
             // straighter as value drops.
             float arcRadius = arcLength / spreadAngle;
-            float stepAngle = spreadAngle / (chairCount - 1);
+            float stepAngle = spreadAngle / (yiziMultipleAry.Count - 1);
             float centerX = tableCenter.x;
             // The arc centre lies beyond the table on the far side, so the near edge of the arc
             // sits zhuoyispace plus half a chair from the table edge.
