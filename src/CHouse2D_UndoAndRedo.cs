@@ -1199,6 +1199,10 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 break;
             case UndoOrRedoType.RotationFurniture:
                 UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.productDto, _data.type, _data);
+                if (_data.beddingDto != null)
+                {
+                    UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.beddingDto, _data.type, _data);
+                }
                 if (_data.onCurrentProducts != null && _data.onCurrentProducts.Count > 0)
                 {
                     for (int i = 0; i < _data.onCurrentProducts.Count; i++)
@@ -2462,9 +2466,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         RoomDto Currentroom = null;
         foreach (RoomDto roomDto in ShareMethods.currentProgramData.RoomList)
         {
-            // This checks the recorded room's DeleteStatus, not the loop item's, so a record of a
-            // deleted room never matches.
-            if (room.DeleteStatus == 1)
+            // Deleted rooms in the live list are skipped, so a deleted room never matches.
+            if (roomDto.DeleteStatus == 1)
                 continue;
             if (roomDto.gUID == room.gUID)
             {
@@ -2474,7 +2477,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             }
         }
         GameObject floorObj = ShareMethods.GetFloorGObj(room.gUID);
-        if (pro == null)
+        if (pro == null && Currentroom != null)
         {
             Currentroom.floorTextureID = null;
             ChangeFloorMaterial.changeFloorMaterial(floorObj, Currentroom);
@@ -3325,8 +3328,12 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
         DrawLineTo2D.current.showWallSize = false;
         // The wall mesh is rebuilt for the wall the opening came from. When the wall changes, the
-        // new host wall is not rebuilt here.
+        // new host wall is rebuilt too.
         CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(theWall);
+        if (wall != null && wall != theWall)
+        {
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+        }
     }
     #endregion
 
@@ -4260,8 +4267,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     #region 镜像门窗
     /// <summary>
     /// This swaps the flip state. The recorded state is applied, and the live state is stored in
-    /// the record. For windows, the live state is passed in where the door branch uses the recorded
-    /// one.
+    /// the record, for doors, windows and openings alike.
     /// </summary>
     void UndoOrRedoSMirrorDoorWin(My2DUndoAndRedoData _data)
     {
@@ -4285,8 +4291,19 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_win != null)
             {
                 curFlipStatus = _win.FlipStatus;
-                cChangeDoorWin.mirror_DoorAndWindow(_win.FlipStatus, _data.winDto.gUID, true, true);
+                cChangeDoorWin.mirror_DoorAndWindow(_data.winDto.FlipStatus, _data.winDto.gUID, true, true);
                 _data.winDto.FlipStatus = curFlipStatus;
+            }
+        }
+        else if (_data.holeDto != null)
+        {
+            RoomWallHoleDto _hole = null;
+            ShareMethods.GetHoleInWall(_data.holeDto.gUID, out _wall, out _hole);
+            if (_hole != null)
+            {
+                curFlipStatus = _hole.FlipStatus;
+                cChangeDoorWin.mirror_DoorAndWindow(_data.holeDto.FlipStatus, _data.holeDto.gUID, true, true);
+                _data.holeDto.FlipStatus = curFlipStatus;
             }
         }
     }
@@ -4895,7 +4912,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         group.angel = proObj.transform.localEulerAngles.z;
         if (proObj3D != null)
         {
-            proObj3D.transform.localEulerAngles = new Vector3(0, -(float)(_data.houseGroupPro.angel), 0);
+            proObj3D.transform.localEulerAngles = new Vector3(0, -(float)(group.angel), 0);
         }
     }
 
