@@ -468,6 +468,7 @@ public partial class CHouse3D : MonoBehaviour
                 && roomProductDtoTemp.categoryID != 10110
                 && roomProductDtoTemp.categoryID != 7396
                 && roomProductDtoTemp.categoryID != 22390
+                && roomProductDtoTemp.categoryID != 22300
                 )
             {
                 GameObject gg = ShareMethods.GetProduct3DGObj(roomProductDtoTemp.gUID);
