@@ -135,6 +135,11 @@ public partial class CHouse3D : MonoBehaviour
                 continue;
             }
             ProductIDList.Add(currentProgramDatum.productID + "");
+            // Option titles are fetched for each entry's own price ID as well.
+            if (!string.IsNullOrEmpty(currentProgramDatum.productPriceID))
+            {
+                PriceIDList.Add(currentProgramDatum.productPriceID);
+            }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RequestBuyProductsData 2  ", false);
 
@@ -158,8 +163,7 @@ public partial class CHouse3D : MonoBehaviour
                 proInfo = CSencesController.Instance.fnGetProducts(proId, null, null);
             }
 
-            // Products with no default price, or that cannot be found, add no price ID, so their
-            // entries get no priceOption.
+            // Products with no default price, or that cannot be found, add no default price ID.
             if (proInfo == null || proInfo.DefaultPriceID <= 0)
                 continue;
 
@@ -223,16 +227,16 @@ public partial class CHouse3D : MonoBehaviour
             buyPro.imageurl = pr.SmallImageURL;
             buyPro.title = pr.Name;
 
-            // The entry keeps the product's own productPriceID, while option titles were fetched
-            // by default price IDs, so an option list is found only when the two match. int.Parse
-            // on this field throws if it is empty or not numeric.
+            // The entry keeps the product's own productPriceID, and its option list is looked up by
+            // that ID. An empty or non-numeric ID gives no option list.
             buyPro.priceID = currentProgramDatum.productPriceID;
             buyPro.count = currentProgramDatum.count;
             buyPro.price = currentProgramDatum.price;
 
-            if (priceIDSpecIDDic != null && priceIDSpecIDDic.ContainsKey(int.Parse(buyPro.priceID)))
+            int selPriceID;
+            if (priceIDSpecIDDic != null && int.TryParse(buyPro.priceID, out selPriceID) && priceIDSpecIDDic.ContainsKey(selPriceID))
             {
-                buyPro.priceOption = priceIDSpecIDDic[int.Parse(buyPro.priceID)];
+                buyPro.priceOption = priceIDSpecIDDic[selPriceID];
             }
 
             // A flag value of 1 puts the item in onlineList. Any other value, or a product the
