@@ -834,7 +834,7 @@ public partial class CHouse3D : MonoBehaviour
 				}
 
 				// widWallArea is not clamped at zero, while the two band areas are.
-				widWallArea -= windowDoorArea;
+				widWallArea -= windowDoorArea + yaoXianArea + yaoxiAreaMax;
 				yaoXianArea -= windowDoorYaoxiArea;
 				if (yaoXianArea < 0)
 				{
@@ -861,8 +861,8 @@ public partial class CHouse3D : MonoBehaviour
 							productsData.RoomGUID = _room.gUID;
 							productsData.productID = int.Parse(wallDto.WallmeshATextureID);
 							productsData.wallpaintRGB = string.Empty;
-							// The wallpaper gets the whole wall area less the openings below the
-							// lowest band. Band areas are added separately to each band's WallTex
+							// The wallpaper gets the wall area below the lowest band, less the
+							// openings there. Band areas are added separately to each band's WallTex
 							// product.
 							productsData.area = widWallArea;
 							productsData.price = tempPro.DefaultFinallyPrice;
@@ -898,16 +898,17 @@ public partial class CHouse3D : MonoBehaviour
 								continue;
 							}
 
-							// int.Parse throws when YaoXianTex.ProductID is empty or not numeric,
-							// so every band that passes the filters needs a numeric texture ID.
-							if (!textureProducts.ContainsKey(int.Parse(yaoXianDto.YaoXianTex.ProductID)))
+							// int.Parse throws when YaoXianTex.ProductID is set but not numeric. A band
+							// without a trim texture lists no trim, but its WallTex area below still counts.
+							bool hasTrim = yaoXianDto.YaoXianTex != null && !string.IsNullOrEmpty(yaoXianDto.YaoXianTex.ProductID);
+							if (hasTrim && !textureProducts.ContainsKey(int.Parse(yaoXianDto.YaoXianTex.ProductID)))
 							{
 								continue;
 							}
 
-							Products tempPro = textureProducts[int.Parse(yaoXianDto.YaoXianTex.ProductID)];
+							Products tempPro = hasTrim ? textureProducts[int.Parse(yaoXianDto.YaoXianTex.ProductID)] : null;
 							//腰线的面积和商品
-							if (ProductsListContainsIsHave(pros, yaoXianDto.YaoXianTex.ProductID, null, false) == true)
+							if (hasTrim && ProductsListContainsIsHave(pros, yaoXianDto.YaoXianTex.ProductID, null, false) == true)
 							{
 								ProductDtos productsData = new ProductDtos();
 								productsData.RoomGUID = _room.gUID;
@@ -926,7 +927,7 @@ public partial class CHouse3D : MonoBehaviour
 								productsData.amount = tempPro.DefaultFinallyPrice;
 								pros.Add(productsData);
 							}
-							else
+							else if (hasTrim)
 							{
 								ProductDtos productsData = GetProductsData(pros, yaoXianDto.YaoXianTex.ProductID, false);
 								productsData.area = productsData.area;
@@ -1087,14 +1088,15 @@ public partial class CHouse3D : MonoBehaviour
 								continue;
 							}
 
-							if (!textureProducts.ContainsKey(int.Parse(yaoXianDto.YaoXianTex.ProductID)))
+							bool hasTrim = yaoXianDto.YaoXianTex != null && !string.IsNullOrEmpty(yaoXianDto.YaoXianTex.ProductID);
+							if (hasTrim && !textureProducts.ContainsKey(int.Parse(yaoXianDto.YaoXianTex.ProductID)))
 							{
 								continue;
 							}
 
-							Products tempPro = textureProducts[int.Parse(yaoXianDto.YaoXianTex.ProductID)];
+							Products tempPro = hasTrim ? textureProducts[int.Parse(yaoXianDto.YaoXianTex.ProductID)] : null;
 							//腰线的面积和商品
-							if (ProductsListContainsIsHave(pros, yaoXianDto.YaoXianTex.ProductID, null, false) == true)
+							if (hasTrim && ProductsListContainsIsHave(pros, yaoXianDto.YaoXianTex.ProductID, null, false) == true)
 							{
 								ProductDtos productsData = new ProductDtos();
 								productsData.RoomGUID = _room.gUID;
@@ -1111,7 +1113,7 @@ public partial class CHouse3D : MonoBehaviour
 								productsData.amount = tempPro.DefaultFinallyPrice;
 								pros.Add(productsData);
 							}
-							else
+							else if (hasTrim)
 							{
 								ProductDtos productsData = GetProductsData(pros, yaoXianDto.YaoXianTex.ProductID, false);
 								productsData.area = productsData.area;
@@ -1415,8 +1417,9 @@ public partial class CHouse3D : MonoBehaviour
 						// area is held in mm² and AreaSizeSquareMeters in m² per package, and the
 						// result is rounded up. Example: 12,500,000 mm² is 12.5 m²; with 2 m²
 						// packages that gives 6.25, which rounds up to 7. Lines with a zero area
-						// or a zero package size keep their existing count.
+						// or a zero package size keep their existing count. amount follows the new count.
 						productsData.count = (int)Mathf.Ceil((float)(productsData.area / (1000 * 1000) / productsData.AreaSizeSquareMeters));
+						productsData.amount = productsData.price * productsData.count;
 					}
 				}
 			}
