@@ -212,9 +212,11 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		// Unlike the other loops, this one does not skip null or deleted rooms, so a null entry in
-		// RoomList would throw here.
+		// Like the other loops, this one skips null and deleted rooms.
 		foreach (RoomDto roomDto  in returnProgramData.RoomList) {
+			if (roomDto == null || roomDto.DeleteStatus == 1) {
+				continue;
+			}
 			_add.Invoke(productIDs,roomDto.floorTextureID);
 			_add.Invoke(productIDs,roomDto.ceilingTextureID);
 			if (roomDto.BoDaXianList != null && roomDto.BoDaXianList.Count > 0) {
@@ -939,12 +941,13 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							int tempNum_YaoXian = 0;
-							// YaoXianTex is dereferenced without a null test here; an id that does
-							// not parse skips the whole line, including its WallTex.
-							if (!int.TryParse (yaoXian.YaoXianTex.ProductID, out tempNum_YaoXian)) {
+							// A line without a trim texture still has its WallTex listed; a trim id that
+							// does not parse skips the whole line, including its WallTex.
+							bool hasTrim = yaoXian.YaoXianTex != null && !string.IsNullOrEmpty (yaoXian.YaoXianTex.ProductID);
+							if (hasTrim && !int.TryParse (yaoXian.YaoXianTex.ProductID, out tempNum_YaoXian)) {
 								continue;
 							}
-							if (ProductsListContainsIsHave (tempAllPros, yaoXian.YaoXianTex.ProductID)) {
+							if (hasTrim && ProductsListContainsIsHave (tempAllPros, yaoXian.YaoXianTex.ProductID)) {
 								ProductDtos newProduct = new ProductDtos ();
 								newProduct.RoomGUID = wallMeshARoom.gUID;
 								newProduct.productID = tempNum_YaoXian;
@@ -1088,10 +1091,11 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								continue;
 							}
 							int tempNum_YaoXian = 0;
-							if (!int.TryParse (yaoXian.YaoXianTex.ProductID, out tempNum_YaoXian)) {
+							bool hasTrim = yaoXian.YaoXianTex != null && !string.IsNullOrEmpty (yaoXian.YaoXianTex.ProductID);
+							if (hasTrim && !int.TryParse (yaoXian.YaoXianTex.ProductID, out tempNum_YaoXian)) {
 								continue;
 							}
-							if (ProductsListContainsIsHave (tempAllPros, yaoXian.YaoXianTex.ProductID)) {
+							if (hasTrim && ProductsListContainsIsHave (tempAllPros, yaoXian.YaoXianTex.ProductID)) {
 								ProductDtos newProduct = new ProductDtos ();
 								newProduct.RoomGUID = wallMeshBRoom.gUID;
 								newProduct.productID = tempNum_YaoXian;
@@ -1111,9 +1115,9 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 								tempAllPros.Add (newProduct);
 							}
 							int tempNum_YaoXianTex = 0;
-							// The B-side test reads WallTex.ProductID without first checking that
-							// WallTex exists, unlike the A side.
-							if (yaoXian.WallTex.ProductID != null && yaoXian.WallTex.ProductID.Length > 0 && int.TryParse (yaoXian.WallTex.ProductID, out tempNum_YaoXianTex) && int.Parse (yaoXian.WallTex.ProductID) != 0 && dbProductDic.ContainsKey (int.Parse (yaoXian.WallTex.ProductID))) {
+							// The B-side test checks that WallTex exists before reading
+							// WallTex.ProductID, like the A side.
+							if (yaoXian.WallTex != null && yaoXian.WallTex.ProductID != null && yaoXian.WallTex.ProductID.Length > 0 && int.TryParse (yaoXian.WallTex.ProductID, out tempNum_YaoXianTex) && int.Parse (yaoXian.WallTex.ProductID) != 0 && dbProductDic.ContainsKey (int.Parse (yaoXian.WallTex.ProductID))) {
 								//购物清单
 								if (ProductsListContainsIsHave (tempAllPros, yaoXian.WallTex.ProductID)) {
 									ProductDtos newProduct = new ProductDtos ();
@@ -1362,12 +1366,13 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 			}
 			// Only lines that have both an area and a catalogue AreaSizeSquareMeters get a
 			// recomputed count: ceil(area / 1,000,000 / AreaSizeSquareMeters). For example, area
-			// 12,500,000 with size 2 gives ceil(6.25) = 7. amount is not recalculated from the new
+			// 12,500,000 with size 2 gives ceil(6.25) = 7. amount is recalculated from the new
 			// count.
 			if (tempAllPros.Count > 0) {
 				foreach (ProductDtos products  in tempAllPros) {
 					if (products.AreaSizeSquareMeters > 0 && products.area > 0) {
 						products.count = (int)Mathf.Ceil ((float)(products.area / 1000000 / products.AreaSizeSquareMeters));
+						products.amount = products.price * products.count;
 					}
 				}
 				//加属性
