@@ -549,18 +549,20 @@ public partial class CHouse3D : MonoBehaviour
                             break;
                     }
 
-                    if (isAddMainSun)
+                    if (isAddMainSun && deepRoom.sunDto != null)
                     {
                         isAddMainSun = false;
-                        // Only the first non-deleted room supplies the shared sun; if the package
-                        // is Empty and the setter leaves deepRoom.sunDto null, Clone here throws.
+                        // Only the first non-deleted room that has a sun supplies the shared sun.
                         ShareMethods.currentProgramData.sunDto = deepRoom.sunDto.Clone();
                     }
-                    foreach (LightDto tempSingleDefLight in deepRoom.addLightList)
+                    if (deepRoom.addLightList != null)
                     {
-                        ShareMethods.currentProgramData.addLightList.Add(tempSingleDefLight.Clone());
+                        foreach (LightDto tempSingleDefLight in deepRoom.addLightList)
+                        {
+                            ShareMethods.currentProgramData.addLightList.Add(tempSingleDefLight.Clone());
+                        }
+                        deepRoom.addLightList.Clear();
                     }
-                    deepRoom.addLightList.Clear();
                     deepRoom = null;
                 }
                 float defTheta = 0;
@@ -577,7 +579,10 @@ public partial class CHouse3D : MonoBehaviour
                 float defTheta1 = (((int)(defTheta / 100 / 15)) + 1) * 15;
                 // The sun coordinate is written as "x_y" with x pushed out by defTheta1 scaled
                 // back up by exceptNum, so it sits beside the room centre rather than on it.
-                ShareMethods.currentProgramData.sunDto.coordinate = (t.x + defTheta1 * ShareMethods.exceptNum) + "_" + t.y;
+                if (ShareMethods.currentProgramData.sunDto != null)
+                {
+                    ShareMethods.currentProgramData.sunDto.coordinate = (t.x + defTheta1 * ShareMethods.exceptNum) + "_" + t.y;
+                }
             }
             if (isCreateGObj)
             {
