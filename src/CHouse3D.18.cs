@@ -178,13 +178,13 @@ public partial class CHouse3D : MonoBehaviour
                         float centerX = float.Parse(roomDto.sunDto.coordinate.Split(new char[] { '_' })[0]);
                         float centerY = float.Parse(roomDto.sunDto.coordinate.Split(new char[] { '_' })[1]);
                         Vector3 targetPositon = new Vector3(centerX, centerY, 0f);
-                        float curDis = Vector3.Distance(new Vector3(centerPoint.x, 0, centerPoint.y), targetPositon);
-                        float outDis = Vector3.Distance(new Vector3(centerPoint.x, 0, centerPoint.y), curPositon);
+                        float curDis = Vector3.Distance(new Vector3(centerPoint.x, centerPoint.y, 0f), targetPositon);
+                        float outDis = Vector3.Distance(new Vector3(centerPoint.x, centerPoint.y, 0f), curPositon);
 
                         // Moves the window position toward the room centre by the difference of
                         // the two distances. A negative difference moves it away, as
                         // Vector3.MoveTowards allows.
-                        Vector3 result = Vector3.MoveTowards(curPositon, new Vector3(centerPoint.x, 0, centerPoint.y), (outDis - curDis));
+                        Vector3 result = Vector3.MoveTowards(curPositon, new Vector3(centerPoint.x, centerPoint.y, 0f), (outDis - curDis));
 
                         roomDto.sunDto.coordinate = result.x + "_" + result.y;
                     }
