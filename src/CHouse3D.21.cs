@@ -29,8 +29,7 @@ public partial class CHouse3D : MonoBehaviour
 
         GameObject gobj_wall = ShareMethods.getWallObjectByGUID(_wall.gUID);
        
-        // When the wall object is missing no wall entries are added, but the child lookups below
-        // still run on gobj_wall.
+        // When the wall object is missing no wall entries are added and no points are added.
         if (_wall != null && gobj_wall != null)
         {
             AddCloudRenderResultWall(cloudRender, _room, _wall, gobj_wall, 1);
@@ -40,6 +39,11 @@ public partial class CHouse3D : MonoBehaviour
 
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addWallMeshPointToCloudrenderPoints 1", false);
+
+        if (gobj_wall == null)
+        {
+            return;
+        }
 
         GameObject gobj_a = ShareMethods.GetSubGameObjectBySubName(gobj_wall, "wallmesh_a");
         GameObject gobj_b = ShareMethods.GetSubGameObjectBySubName(gobj_wall, "wallmesh_b");
@@ -239,7 +243,7 @@ public partial class CHouse3D : MonoBehaviour
             }
 
                 // In HomeMode an inactive door object also hides its opening.
-                if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode && !doorObj.activeSelf)
+                if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode && doorObj != null && !doorObj.activeSelf)
                 {
                     cwd.hideDoorWinHoleModel = 1;
                 }
@@ -303,9 +307,9 @@ public partial class CHouse3D : MonoBehaviour
                         cwd.Scale.Z = doorObj.transform.localScale.z;
                     }
 
-                    // Y scale comes from the saved parented value, not from the detached transform
-                    // read for X and Z.
-                    cwd.Scale.Y = backup.y;
+                    // Y scale comes from the saved parented value when a parent existed, not from
+                    // the detached transform read for X and Z.
+                    cwd.Scale.Y = temp != null ? backup.y : doorObj.transform.localScale.y;
 
                     cwd.Coordinate = new CloudRenderPointDto();
                     cwd.Coordinate.X = doorObj.transform.localPosition.x;
