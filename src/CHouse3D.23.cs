@@ -133,7 +133,9 @@ public partial class CHouse3D : MonoBehaviour
 			tiJiaoXianHeight = _roomWall.WallMeshATiJiaoXianHeight/ShareMethods.exceptNum;
 		}
 
-		if (!string.IsNullOrEmpty (_roomWall.WallMeshBTiJiaoXianID) && int.TryParse (_roomWall.WallMeshBTiJiaoXianID, out tiJiaoXianProductID) && tiJiaoXianProductID > 0) {
+		int tiJiaoXianBProductID = 0;
+		if (!string.IsNullOrEmpty (_roomWall.WallMeshBTiJiaoXianID) && int.TryParse (_roomWall.WallMeshBTiJiaoXianID, out tiJiaoXianBProductID) && tiJiaoXianBProductID > 0) {
+			tiJiaoXianProductID = tiJiaoXianBProductID;
 			ifHaveTiJiaoXian = true;
 			tiJiaoXianHeight = _roomWall.WallMeshBTiJiaoXianHeight/ShareMethods.exceptNum;
 		}
@@ -149,7 +151,9 @@ public partial class CHouse3D : MonoBehaviour
 			}
 
 			// As with skirting, face B overrides face A when both carry a crown line.
-			if (!string.IsNullOrEmpty (_roomWall.WallMeshBDingXianID) && int.TryParse (_roomWall.WallMeshBDingXianID, out dingXianProductID) && dingXianProductID > 0) {
+			int dingXianBProductID = 0;
+			if (!string.IsNullOrEmpty (_roomWall.WallMeshBDingXianID) && int.TryParse (_roomWall.WallMeshBDingXianID, out dingXianBProductID) && dingXianBProductID > 0) {
+				dingXianProductID = dingXianBProductID;
 				ifHaveDingXian = true;
 				dingXianHeight = _roomWall.WallMeshBDingXianHeight/ShareMethods.exceptNum;
 			}
