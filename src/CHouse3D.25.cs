@@ -97,6 +97,8 @@ public partial class CHouse3D: MonoBehaviour
 
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetCloudRenderResultProductData 1 id =" + _roomProData.id, false);
 			ProductModels productModel = CSencesController.Instance.fnGetProductModels(_roomProData.ModelID);
+			Transform detachedObj = null;
+			Transform detachedParent = null;
 			// An exception while handling one product is logged and only that product is dropped.
 			// The loop then continues with the next product.
 			try {
@@ -112,10 +114,12 @@ public partial class CHouse3D: MonoBehaviour
 					GameObject parentObj1 = null;
 					// The object is taken out of its parent so that its local position and
 					// rotation, read below, equal world values. The parent is restored at the end
-					// of this branch, but only when the branch runs to its end.
+					// of this branch, or when the product is left early.
 					if (tempPinhuaFurnitureObj != null && tempPinhuaFurnitureObj.transform.parent != null) { 
 						parentObj1 = tempPinhuaFurnitureObj.transform.parent.gameObject;
 						tempPinhuaFurnitureObj.transform.parent = null;
+						detachedObj = tempPinhuaFurnitureObj.transform;
+						detachedParent = parentObj1.transform;
 					}
 
 					CloudRenderProductDto _furnitureData = new CloudRenderProductDto ();
@@ -373,6 +377,8 @@ public partial class CHouse3D: MonoBehaviour
 					if (_proObj != null && _proObj.transform.parent != null) { 
 						tempProductParentObj4 = _proObj.transform.parent.gameObject;
 						_proObj.transform.parent = null;
+						detachedObj = _proObj.transform;
+						detachedParent = tempProductParentObj4.transform;
 					}
 					CloudRenderProType _roomType = CloudRenderProType.Furniture;
 
@@ -574,6 +580,7 @@ public partial class CHouse3D: MonoBehaviour
 									Vector3 oldLocalScale1 = new Vector3(((_proObj.transform.GetChild (0)).gameObject).transform.localScale.x,((_proObj.transform.GetChild (0)).gameObject).transform.localScale.y,((_proObj.transform.GetChild (0)).gameObject).transform.localScale.z);
 									
 									productObject.transform.parent = null;
+									try {
 
 									_furnitureData.Scale.X = -productObject.transform.localScale.x;
 									_furnitureData.Scale.Y = productObject.transform.localScale.y;
@@ -597,9 +604,11 @@ public partial class CHouse3D: MonoBehaviour
 
 									// The rotation is 180 minus the Y angle, so 30 gives 150.
 									_furnitureData.RotateAngle.Y = (-productObject.transform.localRotation.eulerAngles.y + 180);
+									} finally {
 									productObject.transform.parent = _proObj.transform; 
 									productObject.transform.localRotation = Quaternion.Euler (new Vector3 (0, oldLocalRateYAngle1, 0));
 									productObject.transform.localScale = oldLocalScale1;
+									}
 								} else {
 									_furnitureData.Scale.X = -xScale;
 									_furnitureData.Scale.Y = yScale;
@@ -675,6 +684,10 @@ public partial class CHouse3D: MonoBehaviour
 
 			}catch(Exception e){
 				ShareMethods.shareMethods.AddLogStrMessage ("SetCloudRenderResultProductData error = " + e.Message, false);
+			} finally {
+				if (detachedObj != null && detachedObj.parent == null) {
+					detachedObj.parent = detachedParent;
+				}
 			}
 		}
 
