@@ -596,6 +596,8 @@ public partial class CHouse3D : MonoBehaviour
             time -= Time.deltaTime;
         }
         smallBts = null;
+        Destroy(smallImage);
+        Destroy(cutImage);
         printData.ImageUrl = url;
         printData.SmallImageUrl = url.Replace(guid + ".png", guid + "_s.png");
         printData.GUID = guid;
