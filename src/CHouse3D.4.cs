@@ -164,9 +164,9 @@ public partial class CHouse3D : MonoBehaviour
         }
         else if (gesture.Phase == ContinuousGesturePhase.Ended)
         {
-            // Ending a double drag only clears its flag. It never resets isBeginOndrag and never
-            // ends a single drag target.
-            if (isDoubleDrag)
+            // Ending a double drag clears its flag. If a single drag had begun first, the single
+            // end path below also runs so that target is ended and isBeginOndrag is reset.
+            if (isDoubleDrag && isBeginOndrag)
             {
                 isDoubleDrag = false;
 
@@ -185,6 +185,7 @@ public partial class CHouse3D : MonoBehaviour
             else
             {
                 isBeginOndrag = true;
+                isDoubleDrag = false;
 
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("OnDrag  8 ");
                 if (isSetCloudLight)
