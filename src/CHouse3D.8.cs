@@ -357,7 +357,7 @@ public partial class CHouse3D : MonoBehaviour
                     {
                         continue;
                     }
-                    if(currentYaoXiaDto.WallMeshName.ToLower()==tempYaoXian.WallMeshName.ToLower()&&tempYaoXian.GUID!=currentYaoXiaDto.GUID&&tempYaoXian.MarginFloor>currentYaoXiaDto.MarginFloor)
+                    if(currentYaoXiaDto.WallMeshName.ToLower()==tempYaoXian.WallMeshName.ToLower()&&tempYaoXian.GUID!=currentYaoXiaDto.GUID&&tempYaoXian.MarginFloor>currentYaoXiaDto.MarginFloor&&(float)(tempYaoXian.MarginFloor-currentYaoXiaDto.MarginFloor)<currentYaoxianHeight)
                     {
                         currentYaoxianHeight=(float)(tempYaoXian.MarginFloor-currentYaoXiaDto.MarginFloor);
                     }
@@ -402,8 +402,8 @@ public partial class CHouse3D : MonoBehaviour
             }else
             {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationCustomImageData 9",false);
-                // For non-wall hosts the match is on WallGUID alone, which here holds the room or
-                // section GUID.
+                // For non-wall hosts the match is on WallGUID and category, as WallGUID here holds
+                // the room or section GUID.
                 foreach(HouseUsedCustomImage tempchild in ShareMethods.currentProgramData.HouseUsedCustomImage)
                 {
                     if(tempchild.State==1)
@@ -418,7 +418,7 @@ public partial class CHouse3D : MonoBehaviour
                     {
                         continue;
                     }
-                    if(tempchild.WallGUID==tempHouseUsedCustomImage.WallGUID)
+                    if(tempchild.WallGUID==tempHouseUsedCustomImage.WallGUID&&tempchild.BelongCategory.ToLower()==tempHouseUsedCustomImage.BelongCategory.ToLower())
                     {
                         tempchild.State=1;
                     }
