@@ -505,6 +505,8 @@ public class CHouse3D_Drag : MonoBehaviour {
                                 case 0:
                                     _curMovePro = ShareMethods.GetProductDataByGUID(fi.myProGUID);
                                     _curMoveProGObj = ShareMethods.GetProduct3DGObj(fi.myProGUID);
+                                    FrameCoount = 0;
+                                    PosHeight = _curMoveProGObj != null ? _curMoveProGObj.transform.position.y : 0f;
                                     // Length and width come from the 3D collider bounds.
                                     // getOverLapProduct uses them for the footprint of the moving
                                     // item.
@@ -1466,8 +1468,8 @@ public class CHouse3D_Drag : MonoBehaviour {
             }
             else
             {
-                // Between checks the height is held at PosHeight, which starts at 0 before the
-                // first check.
+                // Between checks the height is held at PosHeight, which drag begin sets to the
+                // item's starting height.
                 _curMoveProGObj.transform.position = new Vector3(_curMoveProGObj.transform.position.x, PosHeight, _curMoveProGObj.transform.position.z);
             }
 
@@ -1852,9 +1854,9 @@ public class CHouse3D_Drag : MonoBehaviour {
                             else
                             {
                                 // Other kinds that leave the room simply return to lastPosition.
-                                // That value holds a world position (set from position), but it is
-                                // assigned to localPosition here.
-                                curProduct.transform.localPosition = lastPosition;
+                                // That value holds a world position (set from position), so it is
+                                // assigned to position here.
+                                curProduct.transform.position = lastPosition;
                             }
 
                             if (ShareMethods.shareMethods.my3DDragArrow!=null)
@@ -2163,9 +2165,9 @@ public class CHouse3D_Drag : MonoBehaviour {
             bool isInRoom = true;
             RaycastHit[] hits = null;
 
-            // Casts down from the new local position. The move is kept only when the ray hits an
+            // Casts down from the new world position. The move is kept only when the ray hits an
             // object named LightRange, and is undone otherwise.
-            hits = Physics.RaycastAll(currentObj.localPosition, -Vector3.up, 10000f);
+            hits = Physics.RaycastAll(currentObj.position, -Vector3.up, 10000f);
             foreach (RaycastHit item in hits)
             {
                 // Matches by object name, not tag, unlike the panorama camera check.
@@ -2321,8 +2323,8 @@ public class CHouse3D_Drag : MonoBehaviour {
             bool isInRoom = true;
             RaycastHit[] hits = null;
 
-            // Same local-as-world origin as the light check above.
-            hits = Physics.RaycastAll(currentObj.localPosition, -Vector3.up, 10000f);
+            // Same world origin as the light check above.
+            hits = Physics.RaycastAll(currentObj.position, -Vector3.up, 10000f);
             foreach (RaycastHit item in hits)
             {
                 // The camera only keeps a move when a downward ray hits something tagged Floor.
