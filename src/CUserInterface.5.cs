@@ -589,7 +589,7 @@ public partial class CUserInterface:MonoBehaviour
 			if(ShareMethods.isIOSandAndroid()){
 				_ExitCeilingDrawFeedbackInformation(jsonvalue);
 			}else{
-				UnityCallAndroid("_ExitCeilingDrawFeedbackInformation",string.Empty);
+				UnityCallAndroid("_ExitCeilingDrawFeedbackInformation",jsonvalue);
 			}
         }
 	}
@@ -626,7 +626,7 @@ public partial class CUserInterface:MonoBehaviour
 			if (ShareMethods.isIOSandAndroid()) {
 				_CheckQuickCopyIsInRoom(jsonvalue);
 			}else{
-				UnityCallAndroid("_CheckQuickCopyIsInRoom",string.Empty);
+				UnityCallAndroid("_CheckQuickCopyIsInRoom",jsonvalue);
 			}
 		}
 	}
