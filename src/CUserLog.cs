@@ -7,6 +7,28 @@ using LitJson;
 public class CUserLog : MonoBehaviour {
 
     private bool isGameOver;
+    private readonly object pendingLock = new object();
+    private string pendingModule;
+    private string pendingAffair;
+
+    private void Update()
+    {
+        string module = null;
+        string affair = null;
+        lock (pendingLock)
+        {
+            if (pendingModule != null)
+            {
+                module = pendingModule;
+                affair = pendingAffair;
+                pendingModule = null;
+                pendingAffair = null;
+            }
+        }
+        if (module != null)
+            UpLoadException(module, "error", affair);
+    }
+
     private void Start()
     {
         // The handlers are registered only when isIOSandAndroid holds.
@@ -49,7 +71,11 @@ public class CUserLog : MonoBehaviour {
         {
             statckTracr = statckTracr.Replace(" ", "_");
             condtion = condtion.Replace(" ", "_");
-            UpLoadException(condtion, "error", statckTracr);          
+            lock (pendingLock)
+            {
+                pendingModule = condtion;
+                pendingAffair = statckTracr;
+            }
             isGameOver = true;
         }
     }
