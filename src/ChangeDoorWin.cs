@@ -48,9 +48,9 @@ public class ChangeDoorWin : MonoBehaviour
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("mirror_DoorAndWindow  11");
             // The snapshot is taken before FlipStatus changes, so undo can restore the old flip.
             if (ShareMethods.is3D)
-                CHous3D_UndoAndRedo.Instance.InsertOperation(UndoOrRedoType.MirrorDoorOrWin, null, null, null, room_wall_door, room_wall_Window, null, null, null);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(UndoOrRedoType.MirrorDoorOrWin, null, null, null, room_wall_door, room_wall_Window, room_wall_Hole, null, null);
             else
-                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MirrorDoorOrWin, null, null, null, null, room_wall_door, room_wall_Window, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MirrorDoorOrWin, null, null, null, null, room_wall_door, room_wall_Window, room_wall_Hole, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
         }
         string wallGuid = string.Empty;
         // The wall GUID falls back to backWallGUID when wallGUID is null; it stays empty when no
@@ -242,7 +242,7 @@ public class ChangeDoorWin : MonoBehaviour
                    null,
                    room_wall_door,
                    room_wall_Window,
-                   null,
+                   room_wall_Hole,
                    null,
                    null,
                    null,
@@ -266,13 +266,13 @@ public class ChangeDoorWin : MonoBehaviour
         GameObject doorwindow3D = ShareMethods.GetWinAndDoor3DGObj(cName);
 
         RoomWallDto WallDto = null;
-        // A door only counts when its wallGUID is longer than 5 characters. Otherwise it falls
-        // through to the window and opening checks.
-        if (room_wall_door != null && room_wall_door.wallGUID != null && room_wall_door.wallGUID.Length > 5)
+        // A door only counts when its wallGUID is longer than 5 characters, or when wallGUID is
+        // null and backWallGUID is set. Otherwise it falls through to the window and opening checks.
+        if (room_wall_door != null && (room_wall_door.wallGUID != null ? room_wall_door.wallGUID.Length > 5 : room_wall_door.backWallGUID != null))
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("delete_DoorAndWindow  2");
             room_wall_door.DeleteStatus = 1;
-            WallDto = ShareMethods.GetWallDataByGUID(room_wall_door.wallGUID);
+            WallDto = ShareMethods.GetWallDataByGUID(room_wall_door.wallGUID ?? room_wall_door.backWallGUID);
             ShareMethods.shareMethods.removeProToUsed(room_wall_door.doorProductID);
         }
         else if (room_wall_Window != null)
