@@ -16,10 +16,9 @@ public static class ChangeFloorMaterial
         if (gaiaRoom != null)
         {
             var _room = ShareMethods.GetRoomDtoDataByGUID(gaiaRoom.GUID);
-            // The default is applied only while the room has no floor product. FloorTex is
-            // dereferenced here, so a null FloorTex throws before the null guard in
-            // setMaterialByRoomType runs.
-            if (_room != null && string.IsNullOrEmpty(_room.FloorTex.ProductID))
+            // The default is applied only while the room has no floor product. A null FloorTex
+            // counts as no product, and the null guard in setMaterialByRoomType then creates it.
+            if (_room != null && string.IsNullOrEmpty(_room.FloorTex?.ProductID))
             {
                 setMaterialByRoomType(floorGObj, _room, null);
             }
@@ -32,7 +31,7 @@ public static class ChangeFloorMaterial
         {
             return;
         }
-        if (roomDto != null && string.IsNullOrEmpty(roomDto.FloorTex.ProductID))
+        if (roomDto != null && string.IsNullOrEmpty(roomDto.FloorTex?.ProductID))
         {
             setMaterialByRoomType(floorGObj, roomDto, null);
         }
@@ -48,7 +47,7 @@ public static class ChangeFloorMaterial
         {
             var _room = ShareMethods.GetRoomDtoDataByGUID(bodaxianDto.RoomGUID);
             // The check is on the BoDaXian's own FloorTex, but the room type comes from its room.
-            if (_room != null && string.IsNullOrEmpty(bodaxianDto.FloorTex.ProductID))
+            if (_room != null && string.IsNullOrEmpty(bodaxianDto.FloorTex?.ProductID))
             {
                 setMaterialByRoomType(floorGObj, _room, bodaxianDto);
             }
