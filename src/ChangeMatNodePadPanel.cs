@@ -166,6 +166,9 @@ public class ChangeMatNodePadPanel : MonoBehaviour
             favrioutState = CurSelectMat.IsCusFav;
             FavBtn.GetComponentInChildren<Text>().text = CurSelectMat.IsCusFav ? "已收藏" : "收藏";
             setState = true;
+            // Turned off before the vertical value could be mirrored, so loading one axis never
+            // overwrites the other.
+            EqualTog.isOn = false;
             // The slider holds default size over current size. A default width of 100 with a
             // current width of 50 gives 2, shown as "200%". A stored size of zero gives a
             // non-finite ratio.
@@ -173,9 +176,6 @@ public class ChangeMatNodePadPanel : MonoBehaviour
             ScaleHorizonText.text = (int)(ScaleHorizonSlider.value * 100) + "%";
             ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / (float)roomProduct.sizeHeight;
             ScaleVerticlenText.text = (int)(ScaleVerticleSlder.value * 100) + "%";
-            // Turned off before the vertical value could be mirrored, so loading one axis never
-            // overwrites the other.
-            EqualTog.isOn = false;
             RotateSlider.value = (float)roomProduct.TexAngle;
             RotateText.text = (int)RotateSlider.value + "°";
             MoveHorizonSlider.value = (float)roomProduct.texOffsetX;
@@ -331,8 +331,8 @@ public class ChangeMatNodePadPanel : MonoBehaviour
 
     IEnumerator ChangeMatNodeLoadSprite(string url, int ID)
     {
-        // With an empty URL, nothing below runs, so the spinner raised in Open stays up and the
-        // panel is not refreshed.
+        // With an empty URL, no image is fetched; the spinner is lowered and the panel is
+        // refreshed without a preview.
         if (!string.IsNullOrEmpty(url))
         {
 
@@ -356,6 +356,11 @@ public class ChangeMatNodePadPanel : MonoBehaviour
 
             // Runs whether or not the download worked. On failure, the panel shows the slot
             // without a preview image.
+            CUserInterface.fnSetLoading("0");
+            SettingSetActive(CurSelectMat);
+        }
+        else
+        {
             CUserInterface.fnSetLoading("0");
             SettingSetActive(CurSelectMat);
         }
