@@ -57,7 +57,12 @@ public class ChangeMatPadItem : MonoBehaviour, IBeginDragHandler, IDragHandler, 
                 }
                 else
                 {
-                    // Moving back over the UI hides the copy and hands the drag to the list again.
+                    // Moving back over the UI hides the copy, restores camera orbit and hands the
+                    // drag to the list again.
+                    if (DragImage.gameObject.activeSelf)
+                    {
+                        GlobalObject.camera3D.gameObject.GetComponent<TBOrbit>().isrotate = true;
+                    }
                     DragImage.gameObject.SetActive(false);
                     ScrollRect.OnDrag(eventData);
                 }
