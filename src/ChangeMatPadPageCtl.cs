@@ -252,7 +252,10 @@ public class ChangeMatPadPageCtl : MonoBehaviour
         // The coroutine is started by its string name so that CloseResetPageCtl can stop it by the
         // same name.
         if (gameObject.activeSelf)
+        {
+            StopCoroutine("ChangeMatPanellLoadImage");
             StartCoroutine("ChangeMatPanellLoadImage");
+        }
     }
 
     /// <summary>
@@ -274,8 +277,8 @@ public class ChangeMatPadPageCtl : MonoBehaviour
             string name = dic["name"].ToString();
             WWW www = new WWW(url);
             yield return www;
-            // The entry is removed only on success. A failed download stays at index 0, and the
-            // loop fetches the same entry again.
+            // The entry is removed after each attempt. A failed download, or a tile that no
+            // longer exists, is dropped from the queue so the entries behind it still load.
             if (www.isDone && string.IsNullOrEmpty(www.error) && image != null)
             {
                 string fileName = Path.GetFileName(url);
@@ -291,6 +294,10 @@ public class ChangeMatPadPageCtl : MonoBehaviour
                 {
                     waitLoading.RemoveAt(0);
                 }
+            }
+            else
+            {
+                waitLoading.Remove(dic);
             }
             Resources.UnloadUnusedAssets();
         }
