@@ -41,6 +41,7 @@ public class ChangeMatPageCtl : MonoBehaviour
     /// </summary>
     private int pageindex = 1;
     private List<Dictionary<string, object>> waitLoading = new List<Dictionary<string, object>>();
+    private int materialsRequestId = 0;
     /// <summary>
     /// 当前页数
     /// </summary>
@@ -125,7 +126,12 @@ public class ChangeMatPageCtl : MonoBehaviour
         if (gameObject.activeSelf)
             StartCoroutine("ChangeMatPanellLoadImage");
         pageIndexField.text = PageIndex.ToString();
-        PCController.pcController.personGetMaterials(categoryID, PageIndex, PageNum, Type, SearchChar, MaterialsCallBack);
+        int requestId = ++materialsRequestId;
+        PCController.pcController.personGetMaterials(categoryID, PageIndex, PageNum, Type, SearchChar, (s, d) =>
+        {
+            if (requestId == materialsRequestId)
+                MaterialsCallBack(s, d);
+        });
     }
 
     public void DestroyTransPrefab()
@@ -315,8 +321,8 @@ public class ChangeMatPageCtl : MonoBehaviour
         }
         else
         {
-            // Takes the head of the queue and removes it only on success, so a failed download of
-            // the same url repeats until it succeeds or the coroutine is stopped.
+            // Takes the head of the queue and removes it once the download finishes, whether or not
+            // it succeeded.
             while (waitLoading.Count > 0)
             {
                 Dictionary<string, object> dic = waitLoading[0];
@@ -328,8 +334,7 @@ public class ChangeMatPageCtl : MonoBehaviour
 
                 yield return www;
 
-                // The image can be destroyed while waiting, in which case the entry is not removed
-                // either.
+                // The image can be destroyed while waiting, in which case nothing is applied.
                 if (www.isDone && string.IsNullOrEmpty(www.error) && image != null)
                 {
                     string fileName = Path.GetFileName(url);
@@ -342,11 +347,8 @@ public class ChangeMatPageCtl : MonoBehaviour
                     Sprite sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f));
                     image.sprite = sprite;
                     image.rectTransform.sizeDelta = new Vector2(126, 126);
-                    if (waitLoading.Count > 0)
-                    {
-                        waitLoading.RemoveAt(0);
-                    }
                 }
+                waitLoading.Remove(dic);
                 Resources.UnloadUnusedAssets();
             }
         }
