@@ -192,6 +192,9 @@ public class ChangeMatPanel : UIBase
     {
         Dictionary<int, Products> dic;
         Products m_Products = null;
+        productID = null;
+        CompanyID = 0;
+        CanSell = false;
         // The selected product's GUID name identifies the product; productID stays null if nothing
         // matches.
         RoomProductDto m_ProductsDto = ShareMethods.GetProductDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name);
