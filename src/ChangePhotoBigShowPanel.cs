@@ -190,6 +190,7 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
         CompareValue = imageWidth * 0.1f;//设置缩放比较值
         imageTrans.sizeDelta= imageScale;
         ContentTrans.sizeDelta = imageTrans.sizeDelta;
+        CheckEnable();
         // A null texture leaves the panel unchanged and hidden.
         this.gameObject.SetActive(true);
     }
