@@ -145,7 +145,12 @@ public class ChangePhotoPanel : MonoBehaviour
                 ViewSolutionsDetailsPanel view = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
                 view.CloseWithActive();
                 ZFTools.OpenLoadingPanel("正在加载,请稍候...");
-                PCController.pcController.personGetHouseLayoutSolutionDetails(ZFTools.GetCustomerID(), PicNode.HouseGUID, GetCallBack);
+                int solutionid = Solutionid;
+                PCController.pcController.personGetHouseLayoutSolutionDetails(ZFTools.GetCustomerID(), PicNode.HouseGUID, (s, d) =>
+                {
+                    Solutionid = solutionid;
+                    GetCallBack(s, d);
+                });
             }
             Close();
         });
@@ -757,6 +762,7 @@ public class ChangePhotoPanel : MonoBehaviour
         }
         else
         {
+            LoadingPanel.loadingPanel.closeLoading();
             PCController.pcController.showAlertMessage("图片加载失败,请重试", 3.0F);
         }
     }
