@@ -22,6 +22,10 @@ public partial class ChangeProduct : MonoBehaviour
         {
             return;
         }
+        if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
+        {
+            return;
+        }
         ShareMethods.shareMethods.AddLogStrMessage("WallFineTuning begin", false);
 
         // Both lookups are rebuilt on every call so nothing from an earlier nudge is carried over.
@@ -151,14 +155,6 @@ public partial class ChangeProduct : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("WallFineTuning 4", false);
         Vector3 _movement = newPosition - oldPosition;
         RoomWallDto wallTemp2 = ShareMethods.GetWallDataByGUID(_2dObj.name);
-
-        // This return happens after MoveWallBegin and after isMovePointOrWall and
-        // isDragWallandPoint were set to true, and nothing here clears them; the undo entry is
-        // also already inserted.
-        if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
-        {
-            return;
-        }
 
 
         DrawRoomScript.drawRoomScript.MoveWall_New(_2dObj, _movement);
