@@ -320,6 +320,12 @@ public partial class ChangeProduct : MonoBehaviour
                 {
                     ShareMethods.shareMethods.AddLogStrMessage("ChangeProductModelAndMakeUp 1", false);
 
+                    // The price is matched by the object's name, so it is changed while the object
+                    // still exists.
+                    if (priceID != 0)
+                    {
+                        ChangeCurProPriceID(priceID, currentChooseProduct);
+                    }
                     Destroy(currentChooseProduct);
                     ProductModels modelData = CSencesController.Instance.fnGetProductModels(ModelID);
                     FurnitureData furD = new FurnitureData();
