@@ -485,7 +485,7 @@ public partial class ChangeProduct : MonoBehaviour {
 		}
 
 		if (_3dObj.name.Contains (yaoXianDto.GUID)) {
-			if (_3dObj.GetComponent<FurnitureInfo3D>() != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall != null) {
+			if (_3dObj.GetComponent<FurnitureInfo3D>() != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall.CompareTag("Furniture")) {
 				
 				if (_3dObj.GetComponent<FurnitureInfo3D>().parentWall.CompareTag("Furniture")) {
 					
