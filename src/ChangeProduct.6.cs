@@ -246,10 +246,17 @@ public partial class ChangeProduct : MonoBehaviour
                     GameObject lightItem = ShareMethods.curClickLight.transform.GetChild(0).gameObject;
                     string[] sizeArr = currentLightDto.size.Split('_');
                     float tmpSizeF1 = float.Parse(sizeArr[0]) / 1000f;
-                    float tmpSizeF2 = float.Parse(sizeArr[1]) / 1000f;
                     if (lightItem != null)
                     {
-                        lightItem.transform.localScale = new Vector3(tmpSizeF1, 1, tmpSizeF2);
+                        if (currentLightDto.lightType == "203")
+                        {
+                            lightItem.transform.localScale = new Vector3(tmpSizeF1, tmpSizeF1, tmpSizeF1);
+                        }
+                        else
+                        {
+                            float tmpSizeF2 = float.Parse(sizeArr[1]) / 1000f;
+                            lightItem.transform.localScale = new Vector3(tmpSizeF1, 1, tmpSizeF2);
+                        }
                     }
                 }
 
@@ -480,11 +487,11 @@ public partial class ChangeProduct : MonoBehaviour
     {
         // Orbit input is enabled and gestures are disabled so the camera can turn to the new yaw;
         // WaitRotate reverses this after 0.3 seconds.
-        SetCameraAndControl(true);
         if (ShareMethods.curClickLight == null && CHouse3D.cHouse3D.currentChooseProduct == null)
         {
             return;
         }
+        SetCameraAndControl(true);
         if (ShareMethods.curClickLight != null)
         {
             string tmpFx = "left";
@@ -811,6 +818,8 @@ public partial class ChangeProduct : MonoBehaviour
         // The wall endpoints are compared in 2D with x and z scaled by exceptNum, so the probe
         // point is built in the same space; it is divided back by exceptNum on return.
         Vector2 point = new Vector2(proStartV3.x * ShareMethods.exceptNum, proStartV3.z * ShareMethods.exceptNum);
+        Vector2 probeStart = point;
+        float nearestDist = float.MaxValue;
 
         foreach (string wallGuid in _room.WallGUIDList)
         {
@@ -874,14 +883,17 @@ public partial class ChangeProduct : MonoBehaviour
                 pianyixV = (float)wallDto.thickness / Mathf.Cos(0.017453292f * tmpAngle);
             }
 
-            // The loop stops at the first wall in list order that is crossed, which is not
-            // necessarily the nearest crossed wall.
+            // The nearest crossed wall along the ray is used.
             if (intersectionType == 1)
             {
                 //相交
-                haveIntersection = true;
-                point = new Vector3(intersection.x - pianyixL, intersection.y + pianyixV, ShareMethods.default2DZNum);
-                break;
+                float tmpDist = Vector2.Distance(probeStart, intersection);
+                if (tmpDist < nearestDist)
+                {
+                    nearestDist = tmpDist;
+                    haveIntersection = true;
+                    point = new Vector3(intersection.x - pianyixL, intersection.y + pianyixV, ShareMethods.default2DZNum);
+                }
             }
         }
 
