@@ -695,6 +695,11 @@ public partial class ChangeProduct : MonoBehaviour
                         proDto.coordinate = (proObj3D.transform.localPosition.x * ShareMethods.exceptNum) + "_" + (proObj3D.transform.localPosition.z * ShareMethods.exceptNum);
                         proDto.setProMarginFloor(proObj3D.transform.localPosition.y * ShareMethods.exceptNum);
 
+                        if (proObj2D != null)
+                        {
+                            proObj2D.transform.localPosition = new Vector3(proObj3D.transform.localPosition.x * ShareMethods.exceptNum, proObj3D.transform.localPosition.z * ShareMethods.exceptNum, proObj2D.transform.localPosition.z);
+                        }
+
                     }
                     else
                     {
