@@ -225,6 +225,9 @@ public class CiZhuanViewMessagePanel : UIBase
             text.text = string.Empty;
             lengthInput.text = fu[0];
             widthInput.text = fu[1];
+            lengthInput.gameObject.SetActive(true);
+            widthInput.gameObject.SetActive(true);
+            TitleText.SetActive(true);
         }
         else
         {
