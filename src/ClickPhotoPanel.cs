@@ -102,6 +102,7 @@ public class ClickPhotoPanel : MonoBehaviour
     //渲染任务
     [HideInInspector]
     public List<int> renderTaskIDs = new List<int>();
+    private Dictionary<int, string> renderGUIDs = new Dictionary<int, string>();
     //渲染任务时间检测
     private float _elpise;
     //渲染任务倒计时
@@ -243,7 +244,7 @@ public class ClickPhotoPanel : MonoBehaviour
             }
             GlobalAlterPanel.Instance.Open("确认删除渲染图？", "取消", "确定", string.Empty, (n) =>
             {
-                if (n)
+                if (n && curClickPhoto != null)
                 {
                     // Renderindex counts every entry of _renderImage, skipped ones included, so it
                     // indexes the full list handed to Open; PageIndex counts only the nodes that
@@ -737,6 +738,7 @@ public class ClickPhotoPanel : MonoBehaviour
             // it if the render fails.
             Solution.gUID = Guid.NewGuid().ToString();
             tempGUID= Solution.gUID;
+            renderGUIDs[id] = Solution.gUID;
             string json = LitJson.JsonMapper.ToJson(Solution);
             CUserInterface.userInterface.fnAddCloudRenderToPhotoList(json);
             starGetRenderingStatus(id, 0);
@@ -782,9 +784,12 @@ public class ClickPhotoPanel : MonoBehaviour
             foreach (GetRenderProejctStatusReponseData StatusData in data.Result)
             {
                 // Status 4 means the render failed and status 3 means it is done. Both remove the
-                // task and stop polling. Any other status only reports its progress.
+                // task, and polling stops once no task is left. Any other status only reports its progress.
                 if (StatusData.Status == 4)
                 {
+                    string failedGUID;
+                    tempGUID = renderGUIDs.TryGetValue(StatusData.ID, out failedGUID) ? failedGUID : string.Empty;
+                    renderGUIDs.Remove(StatusData.ID);
                     renderAlert("渲染失败,请重新尝试.", false);
                     renderTaskIDs.Remove(StatusData.ID);//list
                     Instance.renderTaskIDs.Remove(StatusData.ID);
@@ -797,6 +802,7 @@ public class ClickPhotoPanel : MonoBehaviour
                     switch (StatusData.Status)
                     {
                         case 3:
+                            renderGUIDs.Remove(StatusData.ID);
                             renderAlert("渲染完成", true);
                             renderTaskIDs.Remove(StatusData.ID);
                             Instance.renderTaskIDs.Remove(StatusData.ID);
@@ -819,8 +825,7 @@ public class ClickPhotoPanel : MonoBehaviour
     {
         if (!flag)
         {
-            // Only the most recent tempGUID is removed, so when several renders fail only the last
-            // placeholder image is deleted.
+            // tempGUID holds the GUID of the task that failed, so only its placeholder image is deleted.
             CUserInterface.userInterface.fnDeleteSolutionTexture(tempGUID);
             if (!string.IsNullOrEmpty(tempGUID))
             {
@@ -835,9 +840,10 @@ public class ClickPhotoPanel : MonoBehaviour
 
         }
         PCController.pcController.showAlertMessage(alertMessage);
-        // Polling stops after the first task that finishes or fails, even when other task IDs are
-        // still in renderTaskIDs.
-        RoomStyleAndType.Instance.RemoveUpdate(OnUpdate);
+        // Polling stops only when the task that finishes or fails here is the last one still in
+        // renderTaskIDs; it is removed from the list right after this call.
+        if (renderTaskIDs.Count <= 1)
+            RoomStyleAndType.Instance.RemoveUpdate(OnUpdate);
     }
 
 
