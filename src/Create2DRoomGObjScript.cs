@@ -179,7 +179,7 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                 //渲染门
                 for (int j = 0; j < wall.WallDoorList.Count; j++)
                 {
-					if (wall.WallDoorList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallDoorList[j].gUID))
+					if (wall.WallDoorList[j] == null || wall.WallDoorList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallDoorList[j].gUID))
 					{
 						continue;
 					}
@@ -219,7 +219,7 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                 //渲染窗户
                 for (int j = 0; j < wall.WallWindowList.Count; j++)
                 {
-					if (wall.WallWindowList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallWindowList[j].gUID))
+					if (wall.WallWindowList[j] == null || wall.WallWindowList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallWindowList[j].gUID))
 					{
 						continue;
 					}
@@ -259,7 +259,7 @@ public class Create2DRoomGObjScript : MonoBehaviour {
 				//渲染墙洞
 				for (int j = 0; j < wall.WallHoleList.Count; j++)
 				{
-					if (wall.WallHoleList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallHoleList[j].gUID))
+					if (wall.WallHoleList[j] == null || wall.WallHoleList[j].DeleteStatus == 1 || wallGUIDs.Contains(wall.WallHoleList[j].gUID))
 					{
 						continue;
 					}
