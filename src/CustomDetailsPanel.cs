@@ -16,6 +16,7 @@ public class CustomDetailsPanel : UIView
     private List<OrdersData> ordersDataItems { get; set; }
 
     private GetHouseLayoutSolutionsRequestData Request { get; set; }
+    private Dictionary<Image, Sprite> loadedSprites = new Dictionary<Image, Sprite>();
     private ClientsResponseData clientDetailsData;
     #endregion
 
@@ -534,6 +535,7 @@ public class CustomDetailsPanel : UIView
             if (data.Result == null)
             {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有正确加载到样板间", 2.0f);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
 
@@ -948,6 +950,7 @@ public class CustomDetailsPanel : UIView
     {
         if (clientDetailsData != null)
         {
+            clientDetailsData.Name = this.customnameInput.text;
             clientDetailsData.PhoneNumber = this.telephoneInput.text;
             clientDetailsData.Category = this.customTypeDropDown.captionText.text;
             clientDetailsData.CustomerID = ZFTools.GetCustomerID();
@@ -996,7 +999,15 @@ public class CustomDetailsPanel : UIView
         if (string.IsNullOrEmpty(www.error) && www.isDone)//此外一定要检查WWW是否出错 
         {
             Texture2D t = www.texture;
+            www.Dispose();
             Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+            Sprite old;
+            if (loadedSprites.TryGetValue(image, out old) && old != null)
+            {
+                Destroy(old.texture);
+                Destroy(old);
+            }
+            loadedSprites[image] = s;
             image.sprite = s;
             image.rectTransform.sizeDelta = size;
             if (t.width > t.height)
@@ -1010,6 +1021,7 @@ public class CustomDetailsPanel : UIView
         }
         else
         {
+            www.Dispose();
             image.sprite = null;
             yield break;
         }
