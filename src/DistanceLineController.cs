@@ -236,14 +236,14 @@ public class DistanceLineController : MonoBehaviour
                 }
 
                 // A product that belongs to a level-1 group gets no wall ruler. The ruler recorded
-                // for this wall is destroyed and dropped from the list instead. If several records
-                // name the wall, the last one found is removed.
+                // for this product and wall is destroyed and dropped from the list instead. If several records
+                // name both, the last one found is removed.
                 if (parentLevel1Group != null)
                 {
                     BiaoChi mBiaoChi = null;
                     foreach (BiaoChi info in ShareMethods.currentProgramData.preceptBiaoChiDto)
                     {
-                        if (!string.IsNullOrEmpty(info.WallGUID) && info.WallGUID.Equals(wall.name))
+                        if (!string.IsNullOrEmpty(info.WallGUID) && info.WallGUID.Equals(wall.name) && info.OBJ1GUID == jointLine.OBJ1GUID)
                         {
                             mBiaoChi = info;
                         }
@@ -300,6 +300,11 @@ public class DistanceLineController : MonoBehaviour
             // The out arguments are crossed. minPoint receives the foot of the perpendicular on
             // the wall, and point receives the crossing on the furniture edge.
             FurnitureDistanceFloor(firstGobj, sprite.gameObject.transform.parent.gameObject, out minPoint, out point);
+            RoomProductDto productDto = ShareMethods.GetProductDataByGUID(firstGobj.name);
+            RoomWallDto wallDto = ShareMethods.GetWallDataByGUID(sprite.gameObject.transform.parent.name);
+            // A new measurement to a wall outside the product's room stores no record.
+            if (curBiaoChiDto == null && productDto != null && wallDto != null && !IsContianWall(productDto.RoomDtoGuid, wallDto.gUID))
+                return;
         }
 
         // bp is the furniture-edge point, and ep1 and ep are both the wall foot. The second leg
@@ -655,8 +660,8 @@ public class DistanceLineController : MonoBehaviour
                 temp.Add(mDis.GUID);
             }
             // A ruler is removed only when both of its ends are among the listed GUIDs. For a wall
-            // ruler, OBJ2GUID is empty and so must also be in the list to match.
-            if (temp.Contains(item.OBJ1GUID) && temp.Contains(item.OBJ2GUID))
+            // ruler, OBJ2GUID is empty and only OBJ1GUID must be in the list to match.
+            if (temp.Contains(item.OBJ1GUID) && (string.IsNullOrEmpty(item.OBJ2GUID) || temp.Contains(item.OBJ2GUID)))
             {
                 GameObject temp0 = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, item.BiaoChiGUID1);
                 if (temp0 != null)
@@ -716,7 +721,7 @@ public class DistanceLineController : MonoBehaviour
                     {
                         if (biaochiItem == null) continue;
                         if (
-                            (biaochiItem.OBJ1GUID == lastGobj.name && biaochiItem.OBJ2GUID == WallObj.transform.parent.name)
+                            (biaochiItem.OBJ1GUID == lastGobj.name && biaochiItem.WallGUID == WallObj.transform.parent.name)
                             ||
                             (biaochiItem.OBJ2GUID == lastGobj.name && biaochiItem.OBJ1GUID == WallObj.transform.parent.name)
                         )
