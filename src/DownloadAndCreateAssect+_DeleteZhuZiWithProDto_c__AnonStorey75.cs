@@ -127,7 +127,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                             // Bedding takes the bed's width and depth but keeps
                                             // its own height from the third part of its size
                                             // string.
-                                            p.realSize = vRealSize[0] + "_" + vRealSize[1] + "_" + realSizeNum[2];
+                                            p.realSize = vRealSize[0] + "_" + vRealSize[1] + (realSizeNum.Length > 2 ? "_" + realSizeNum[2] : "");
 
 
                                             // 2D widget and collider size are the real size
