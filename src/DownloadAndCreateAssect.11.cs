@@ -573,6 +573,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
            , currentRoom, null, null, null, null, null, null);
         // Product ID "0" is a plain colour whose Name holds "r_g_b". Each such change gets a fresh
         // CeilingTex GUID.
+        string oldCeilingTexGUID = currentRoom.CeilingTex != null ? currentRoom.CeilingTex.GUID : null;
         if (proDto.ID == "0")
         {
             ChangeCeilingTextureColor(curHitObj, proDto);
@@ -594,7 +595,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             {
                 continue;
             }
-            if (cData.WallGUID == currentRoom.CeilingTex.GUID)
+            if (oldCeilingTexGUID != null && cData.WallGUID == oldCeilingTexGUID)
             {
                 cData.State = 1;
             }
