@@ -280,9 +280,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
 
                         // Fits the wall-trim texture to the control's aspect ratio by scaling only
-                        // U. The factor is texture ratio divided by control ratio: a 512x256
-                        // texture is 2:1, on a 4:1 control that gives 2 / 4 = 0.5, so the tiling
-                        // becomes (0.5, 1).
+                        // U. The factor is control ratio divided by texture ratio: a 512x256
+                        // texture is 2:1, on a 4:1 control that gives 4 / 2 = 2, so the tiling
+                        // becomes (2, 1).
                         if (proLocal != null && proLocal.proSort == ProduceSortList.defaultYaoXian&&texture!=null)
                         {
                             int width = texture.width;
@@ -294,7 +294,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
                             //计算公式 预定义控件比例除以贴图比例 宽高不对等问题
 
-                            float multiple = (float)width / (float)height / ((float)cw / (float)ch);
+                            float multiple = ((float)cw / (float)ch) / ((float)width / (float)height);
                             if (textureGObj.GetComponent<Renderer>() != null && textureGObj.GetComponent<Renderer>().material != null)
                             {
                                 textureGObj.GetComponent<Renderer>().material.mainTextureScale = new Vector2(multiple, 1);
