@@ -533,7 +533,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                         }
                                         else
                                         {
-                                            _roomProDto.coordinate = _3DGObj.transform.localPosition.x * ShareMethods.exceptNum + "_" + pro.transform.localPosition.y * ShareMethods.exceptNum + "_" + pro.transform.localPosition.z * ShareMethods.exceptNum;
+                                            _roomProDto.coordinate = _3DGObj.transform.localPosition.x * ShareMethods.exceptNum + "_" + _3DGObj.transform.localPosition.z * ShareMethods.exceptNum + "_" + ShareMethods.defaultShiPin2DZNum;
                                         }
                                         _roomProDto.setProMarginFloor(ShareMethods.exceptNum * _3DGObj.transform.localPosition.y);
                                     }
