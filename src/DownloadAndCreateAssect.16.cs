@@ -215,13 +215,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
             cProduct2DGObj.transform.localPosition = new Vector3(_scaleX, _scaleY, ShareMethods.default2DZNum);
         }
+        else
+        {
+            _scaleX = float.Parse(_roomProDto.coordinate.Split('_')[0]) + moveX;
+            _scaleY = float.Parse(_roomProDto.coordinate.Split('_')[1]) + moveY;
+        }
         if (cProduct3DGObj != null)
         {
             cProduct3DGObj.transform.localPosition = new Vector3(_scaleX / ShareMethods.exceptNum, 0, _scaleY / ShareMethods.exceptNum);
         }
         // The record stores the plan position, the same units that createPinHuaGobjIn3D divides by
         // exceptNum.
-        _roomProDto.coordinate = cProduct2DGObj.transform.localPosition.x + "_" + cProduct2DGObj.transform.localPosition.y;
+        _roomProDto.coordinate = _scaleX + "_" + _scaleY;
     }
     public void setPinHuaAngle(GameObject cObj, float angle)//设置画框角度
     {
@@ -289,7 +294,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             // of whichever object is passed.
             if (cProduct3DGObj != null)
             {
-                DownloadManage.downloadManage.downloadTestureAsset2(proloDetail.ImageU3DUrl, 0, null, 0, null, 0, setPinHuaTextureCallBack, cProduct3DGObj, proDto);
+                DownloadManage.downloadManage.downloadTestureAsset2(proloDetail.ImageU3DUrl, 0, null, 0, null, 0, setPinHuaTextureCallBack, cObj, proDto);
             }
             else if (cProduct2DGObj != null)
             {
@@ -319,7 +324,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
             if (cProduct3DGObj != null)
             {
-                obj.GetComponent<Renderer>().material.mainTexture = tex;
+                cProduct3DGObj.GetComponent<Renderer>().material.mainTexture = tex;
             }
             if (cProduct2DGObj != null)
             {
