@@ -93,15 +93,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 						}
 					} else if (curHitObj.CompareTag ("2DDefaultDoorTag") || curHitObj.CompareTag ("3DDefaultDoorTag")) {
 						CSencesController.Instance.fnDragProDontAdd(false);//ios可以添加
+					} else {
+						CSencesController.Instance.fnDragProDontAdd(true);//ios不能添加
+						return ;
 					}
 				}
 			}
 
 		}
 
-		// Only a null product or a null model list stops here; the Count check can never be true,
-		// so an empty ModelList continues and fails later at ModelList[0] when the sizes are read.
-		if (proDto == null || proDto.ModelList == null || proDto.ModelList.Count < 0) {
+		// A null product, a null model list or an empty model list stops here, because
+		// ModelList[0] is read later when the sizes are read.
+		if (proDto == null || proDto.ModelList == null || proDto.ModelList.Count <= 0) {
 			return;
 		}
 
