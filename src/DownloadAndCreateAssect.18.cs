@@ -215,7 +215,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             proDtoID = 7305;
             _messageDistance = (float) _door.distanceFromStart;
 
-            if (int.Parse(_realSize[0]) > 1000)
+            if (Convert.ToDouble(_realSize[0]) > 1000)
             {
             }
         }
