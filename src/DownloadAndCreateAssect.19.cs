@@ -480,6 +480,11 @@ public partial class DownloadAndCreateAssect: MonoBehaviour {
                     {
                         CSencesController.Instance.fnDragProDontAdd(false);
                     }
+                    else
+                    {
+                        CSencesController.Instance.fnDragProDontAdd(true);
+                        return;
+                    }
                 }
             }
             ShareMethods.shareMethods.AddLogStrMessage("CreateWindowData begin",false);
