@@ -437,11 +437,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     GaiaDrawingEnginee.GaiaPoint gp = grPs[i];
                     vv3.Add(gp.ToVector3());
                 }
-                // strs[1] and strs[0] are parsed again as int here, so this branch throws
-                // FormatException if either carries a decimal part, even though the float parse at
-                // the top of the method accepted it.
-                int currentWidth = int.Parse(strs[1]);
-                int currentLineWidth = int.Parse(strs[0]);
+                // The float values parsed at the top of the method are cut to int here, so any
+                // decimal part is dropped.
+                int currentWidth = (int)startD;
+                int currentLineWidth = (int)boDaXianLineWidth;
                 // Integer division throughout: with width 200 and line width 50 the offset is -(20
                 // + 5/2) = -(20 + 2) = -22, so remainders are dropped before the polygon is
                 // expanded.
@@ -484,9 +483,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         {
 
                             // The point examined is the middle one of the triple, i + 1; for the
-                            // last two i values this is Count - 1 and then Count, and Count is
-                            // outside the list.
-                            remvoeIndex.Add(i + 1);
+                            // last two i values this is Count - 1 and then Count, which wraps to
+                            // point 0 and is kept first so the list stays in ascending order.
+                            if (i + 1 == newVV3.Count)
+                            {
+                                remvoeIndex.Insert(0, 0);
+                            }
+                            else
+                            {
+                                remvoeIndex.Add(i + 1);
+                            }
                         }
                     }
                     if (remvoeIndex.Count > 0)
