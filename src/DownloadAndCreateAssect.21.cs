@@ -288,7 +288,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             {
                                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleGobj 5", false);
                                 //由于本身门洞口模型存在偏移，有的偏前，有的偏后，这里做下统一处理，但有模型偏移比较大的，例如包门模型，以前又没对模型进行统一处理，所以这块不加了
-                                if (WallData.gUID == wallGUID)
+                                if (wallGUID == holeDto.wallGUID)
                                 {
                                     // Half of the size value at index [1], in scene units, is used
                                     // as the push distance; with a real size of 2100, an exceptNum
