@@ -131,7 +131,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                         RoomWallDto deleteWB = ShareMethods.GetWallDataByGUID(deleteKey);
                         if (deleteWB != null)
                         {
-                            deleteWB.WallmeshATextureID = string.Empty;
+                            deleteWB.WallmeshBTextureID = string.Empty;
                         }
                         break;
                     case "yaoxian":
@@ -431,7 +431,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                 lengthFloat = float.Parse(proData.realSize.Split('_')[0]) / (ShareMethods.furnitureScale);
                 weightFloat = float.Parse(proData.realSize.Split('_')[1]) / (ShareMethods.furnitureScale);
             }
-            else if (isDownloadTex)
+            else if (isDownloadTex && proDto.ModelList != null && proDto.ModelList.Count > 0)
             {
                 lengthFloat = (int)((proDto.ModelList[0].Length) / (ShareMethods.furnitureScale));
                 weightFloat = (int)((proDto.ModelList[0].Weight) / (ShareMethods.furnitureScale));
