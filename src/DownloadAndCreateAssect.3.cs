@@ -119,8 +119,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                         }
                         // TexSize is read as "width_height". For example, "600_300" gives a 2D
                         // floor mesh of 600 by 300.
-                        string[] pSize = boDto.FloorTex.TexSize.Split('_');
-                        ShareMethods.Refresh2DFloorMesh(residentialArea2D, (float)Convert.ToDouble(pSize[0]), (float)Convert.ToDouble(pSize[1]));
+                        if (!string.IsNullOrEmpty(boDto.FloorTex.TexSize))
+                        {
+                            string[] pSize = boDto.FloorTex.TexSize.Split('_');
+                            ShareMethods.Refresh2DFloorMesh(residentialArea2D, (float)Convert.ToDouble(pSize[0]), (float)Convert.ToDouble(pSize[1]));
+                        }
                     }
                 }
             }
