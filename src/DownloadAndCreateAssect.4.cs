@@ -681,7 +681,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 			
 			foreach(HouseUsedCustomImage cCustomImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
 			{
-				if(cCustomImage==null||cCustomImage.State==1)
+				if(cCustomImage==null||cCustomImage.State==1||object.ReferenceEquals(cCustomImage,_newCustomImage))
 				{
 					continue;
 				}
