@@ -879,7 +879,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             yaoXianDto.WallTex.TexOffset = tempTexture.TexOffset;
         }
-        yaoXianDto.WallTex.TexAngle = tempTexture.TexAngle;
+        if (tempTexture != null)
+        {
+            yaoXianDto.WallTex.TexAngle = tempTexture.TexAngle;
+        }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("NewYaoXianDto end", false);
         return yaoXianDto;
