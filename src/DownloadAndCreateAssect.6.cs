@@ -212,8 +212,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         fenQuGObj.name = yaoXianDto.WallTex.GUID;
         fenQuGObj.tag = "yaoxianfenqu";
         FurnitureInfo3D info1 = null;
-        // For an existing trim, the zone object is expected to already carry a FurnitureInfo3D.
-        // The lookup here does not add one.
+        // For an existing trim, the zone object's FurnitureInfo3D is reused, or added when
+        // missing.
         if (isNewCreate)
         {
             info1 = fenQuGObj.AddComponent<FurnitureInfo3D>();
@@ -221,6 +221,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         else
         {
             info1 = fenQuGObj.GetComponent<FurnitureInfo3D>();
+            if (info1 == null)
+            {
+                info1 = fenQuGObj.AddComponent<FurnitureInfo3D>();
+            }
         }
         info1.myProGUID = yaoXianDto.WallTex.GUID;
         info1.furniture = fenQuGObj;
