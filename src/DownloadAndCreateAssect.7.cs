@@ -324,9 +324,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                 }
                 
-                // This starts as the distance to the ceiling. A strip on the same side whose
-                // margin in scene units exceeds the current value replaces it with the gap between
-                // that margin and this one.
+                // This starts as the distance to the ceiling. A higher strip on the same side
+                // replaces it with the gap between that margin and this one. If several strips are
+                // higher, the last one in list order sets it.
                 float neededSetWallMeshHeight = ShareMethods.returnRoomHeight(_room) - ((float)temYaoXianDto.MarginFloor / ShareMethods.exceptNum) / ShareMethods.furnitureScale;
                 foreach (YaoXianDto tem in cWall.YaoXianList)
                 {
@@ -335,7 +335,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         continue;
                     }
 
-                    if (temYaoXianDto.WallMeshName.ToLower() == tem.WallMeshName.ToLower() && (float)tem.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale > neededSetWallMeshHeight)
+                    if (temYaoXianDto.WallMeshName.ToLower() == tem.WallMeshName.ToLower() && tem.GUID != temYaoXianDto.GUID && tem.MarginFloor > temYaoXianDto.MarginFloor)
                     {
                         neededSetWallMeshHeight = (((float)tem.MarginFloor / ShareMethods.exceptNum) / ShareMethods.furnitureScale) - (((float)temYaoXianDto.MarginFloor / ShareMethods.exceptNum) / ShareMethods.furnitureScale);
                     }
