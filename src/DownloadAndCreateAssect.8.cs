@@ -57,7 +57,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     GameObject cTempyaoXianObj = ShareMethods.GetProduct3DGObj(cTempYaoXian.GUID);
                     GameObject cTempWallObj = ShareMethods.GetProduct3DGObj(cTempYaoXian.WallTex.GUID);
-                    Products cyaoxianpro = CSencesController.Instance.fnGetProducts(cYaoXianDto.YaoXianTex.ProductID ,null, null);
+                    Products cyaoxianpro = CSencesController.Instance.fnGetProducts(cTempYaoXian.YaoXianTex.ProductID ,null, null);
                     //生成腰县
                     if (cTempyaoXianObj != null && cTempWallObj != null)
                     {
@@ -214,7 +214,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         // This must run before FloorTex.GUID is replaced further down. It matches
                         // images placed on the current floor texture GUID, or on "<room
                         // guid>_3dfloor" compared case-insensitively.
-                        if (hCustomImage.WallGUID == cRoomDto.FloorTex.GUID||hCustomImage.WallGUID.ToLower()==cRoomDto.gUID.ToLower()+"_3dfloor")
+                        if ((cRoomDto.FloorTex != null && hCustomImage.WallGUID == cRoomDto.FloorTex.GUID)||hCustomImage.WallGUID.ToLower()==cRoomDto.gUID.ToLower()+"_3dfloor")
                         {
                             hCustomImage.State = 1;
                         }
