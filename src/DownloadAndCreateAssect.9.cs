@@ -513,14 +513,14 @@ public partial class DownloadAndCreateAssect: MonoBehaviour {
 										ShareMethods.SetNewFloorUVMeshChange(floorObj, "2_" + roomDto.FloorTex.TexAngle);
 									}
 								}
-								// This step does not check floorObj for null, unlike the steps
+								// This step checks floorObj for null, like the steps
 								// above it.
-								if(!GlobalObject.facsimileTexture.activeSelf){
+								if(floorObj != null && !GlobalObject.facsimileTexture.activeSelf){
 									if(floorObj.GetComponent<Renderer>().material.HasProperty("_Alpha")){
 										floorObj.GetComponent<Renderer>().material.SetFloat("_Alpha", 1f);
 									}
 									floorObj.GetComponent<Renderer>().material.shader = Shader.Find("Custom/RotateUVs");
-								}else{
+								}else if(floorObj != null){
 									floorObj.GetComponent<Renderer>().material.shader = Shader.Find("Custom/RotateUVs_Alpha");
 									
 									if(floorObj.GetComponent<Renderer>().material.HasProperty("_Alpha")){
