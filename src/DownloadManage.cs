@@ -524,6 +524,7 @@ public class DownloadManage : MonoBehaviour {
 					DownLoadModelCallBackTo callback4 = userInfoDic["DownloadCallBack"] as DownLoadModelCallBackTo;
 					if (callback4 != null){
 						if (userInfoDic.ContainsKey("ProDto") && userInfoDic.ContainsKey("FurData") && userInfoDic.ContainsKey("FurInfo3D")
+						    && ShareMethods.shareMethods.loaderObjectDic.ContainsKey(urlStr)
 						    && !isOtherWillUseCallBack
 						    ){
 
@@ -942,10 +943,8 @@ public class DownloadManage : MonoBehaviour {
 			foreach (ProductModels pModel in proDto.ModelList)
 			{
 				foreach (ProductModelTextures pTextures in pModel.ModelMakeUPList){
-					if (pTextures.NormalU3DUrl != null && pTextures.NormalU3DUrl.Length > 5){
-						continue;
-					}
-					if (!urlList.Contains(pTextures.NormalU3DUrl)) {
+					if (pTextures.NormalU3DUrl != null && pTextures.NormalU3DUrl.Length > 5
+					    && !urlList.Contains(pTextures.NormalU3DUrl)) {
 						urlList.Add (pTextures.NormalU3DUrl);
 						dExample.Add (pTextures.NormalU3DUrl, pTextures.NormalU3DFileSizeByte);
 					}
