@@ -79,6 +79,10 @@ public class DragBodaxian : MonoBehaviour
             currentpos = GlobalObject.lines.transform.InverseTransformPoint(hit.point);
             DrawRoomScript.drawRoomScript.followMouseGObj.transform.position = hit.point;
         }
+        else
+        {
+            return;
+        }
         BoDaXianDto boDaXianDto = this.GetComponent<FurnitureInfo3D>().boDaXianDto;
         if (boDaXianDto != null)
         {
