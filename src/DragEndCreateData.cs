@@ -263,7 +263,7 @@ public class DragEndCreateData {
                     tempRPDto.originalSize = proDto.ModelList[0].Length + "_" + proDto.ModelList[0].Weight + "_" + proDto.ModelList[0].Height;
                     if (proDto.ModelList[0].ID != null)
                         tempRPDto.ModelID = proDto.ModelList[0].ID.ToString();
-                    if (proDto.ModelList[0].ModelMakeUPList[0].ID != null)
+                    if (proDto.ModelList[0].ModelMakeUPList != null && proDto.ModelList[0].ModelMakeUPList.Count > 0 && proDto.ModelList[0].ModelMakeUPList[0].ID != null)
                         tempRPDto.MakeupID = proDto.ModelList[0].ModelMakeUPList[0].ID.ToString();
                 }
             }
@@ -1116,11 +1116,15 @@ public class DragEndCreateData {
             }
 
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinData 11", false);
-            // This makes sure the wall's door list exists, but the window is added to
-            // WallWindowList below. That list must already be non-null.
+            // This makes sure the wall's door and window lists exist before the window is added
+            // to WallWindowList below.
             if (TempRoomWallD != null && TempRoomWallD.WallDoorList == null)
             {
                 TempRoomWallD.WallDoorList = new List<RoomWallDoorDto>();
+            }
+            if (TempRoomWallD != null && TempRoomWallD.WallWindowList == null)
+            {
+                TempRoomWallD.WallWindowList = new List<RoomWallWindowDto>();
             }
 
             Vector2 tempCurHitPointV2 = Vector2.zero;
@@ -1270,7 +1274,7 @@ public class DragEndCreateData {
                     }
                 }
             }
-            else if (curHitObj.CompareTag("2DDefaultWinTag"))
+            else if (curHitObj.CompareTag("2DDefaultYaKouTag"))
             {
                 if (curHitObj.transform.parent != null)
                 {
@@ -1286,7 +1290,7 @@ public class DragEndCreateData {
                     }
                 }
             }
-            else if (curHitObj.CompareTag("3DDefaultWinTag"))
+            else if (curHitObj.CompareTag("3DDefaultYaKouTag"))
             {
                 string tempParentGUID = curHitObj.transform.parent.parent.name.Split('_')[0];
                 tempName = tempParentGUID;
@@ -1453,11 +1457,15 @@ public class DragEndCreateData {
             attachedHole.originalSize = string.Format("{0}_{1}_{2}", tempOriginalLength, tempOriginalWidth, tempOriginalHeight);
             attachedHole.marginFloor = ShareMethods.zeroY;
 
-            // Only the door list is created if missing. The hole is added to WallHoleList, which
-            // must already exist.
+            // The door and hole lists are created if missing, before the hole is added to
+            // WallHoleList.
             if (TempRoomWallD != null && TempRoomWallD.WallDoorList == null)
             {
                 TempRoomWallD.WallDoorList = new List<RoomWallDoorDto>();
+            }
+            if (TempRoomWallD != null && TempRoomWallD.WallHoleList == null)
+            {
+                TempRoomWallD.WallHoleList = new List<RoomWallHoleDto>();
             }
 
             Vector2 tempCurHitPointV2 = Vector2.zero;
