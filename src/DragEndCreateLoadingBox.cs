@@ -2596,7 +2596,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                 {
                     continue;
                 }
-                if (item.WallGUID == _tempRoomDto.FloorTex.GUID || item.WallGUID.ToLower() == _tempRoomDto.gUID.ToLower() + "_3dfloor")
+                if ((_tempRoomDto.FloorTex != null && item.WallGUID == _tempRoomDto.FloorTex.GUID) || item.WallGUID.ToLower() == _tempRoomDto.gUID.ToLower() + "_3dfloor")
                 {
                     item.State = 1;
                 }
@@ -3556,7 +3556,10 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                 if (_tempProductModelTexs != null)
                 {
                     isNeedContinue = false;
-                    ShareMethods.currentProgramData.roomProSubTexs.Add(_tempRPST);
+                    if (!ShareMethods.currentProgramData.roomProSubTexs.Contains(_tempRPST))
+                    {
+                        ShareMethods.currentProgramData.roomProSubTexs.Add(_tempRPST);
+                    }
                     DownloadManage.downloadManage.DownloadGuiZaoNiSuCai(proDto, null, EditSculptureFurredCeiling.Instance.myDownloadGuiZaoNiSuCaiCallBack, _tempobj.transform.parent.gameObject, _tempRPST, false);
                 }
             }
@@ -3615,7 +3618,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
             {
                 _dataList = _temp.Result.Products[0].Models;
             }
-            if (_dataList != null)
+            if (_dataList != null && _dataList.Count > 0)
             {
                 PCDatabase.pcDatabase.insertProductModelByModelsData(_dataList, _temp.Result.Products[0].ID, false);
             }
@@ -3792,9 +3795,9 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                 case ProduceSortList.defaultQiangZhuanID://墙砖
                 case ProduceSortList.defaultQiangZhiID://墙纸
                 case ProduceSortList.defaultZhengQiang://整墙
-                    // On failure the wall target type is sent as Null, so batched wall faces fall
-                    // to the single-GUID error path.
-                    GetModelsEndCreateWallPaper(_tempB.GUIDStr, proDto, WallPaperDragEndType.Null, _tempB.createdGObjNames, true);
+                    // On failure the wall target type is passed through, so every batched wall
+                    // face is ended.
+                    GetModelsEndCreateWallPaper(_tempB.GUIDStr, proDto, _tempB.wallPaperDragEndType, _tempB.createdGObjNames, true);
                     break;
                 case ProduceSortList.defaultTiJiaoXian://踢脚线
                 case ProduceSortList.defaultDingXian://顶线
