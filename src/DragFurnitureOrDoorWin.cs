@@ -51,8 +51,8 @@ public class DragFurnitureOrDoorWin : MonoBehaviour {
 				return;
 			}
 			RoomProductDto cRoomProductDto = cFurnitureInfo3D.GetMyProductDto();
-			if(!ShareMethods.currentClickRoomGUID.Contains(cRoomProductDto.RoomDtoGuid)
-				&& !cRoomProductDto.RoomDtoGuid.Contains(ShareMethods.currentClickRoomGUID)){
+			if(cRoomProductDto.RoomDtoGuid == null || (!ShareMethods.currentClickRoomGUID.Contains(cRoomProductDto.RoomDtoGuid)
+				&& !cRoomProductDto.RoomDtoGuid.Contains(ShareMethods.currentClickRoomGUID))){
             return;
 			}
 		}
@@ -125,6 +125,10 @@ public class DragFurnitureOrDoorWin : MonoBehaviour {
 		ShareMethods.isMoveProduct =true;
 		ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing begin 222");
 		RoomProductDto cDragDtoData = ShareMethods.GetProductDataByGUID (myProGUID);
+		isBeddingInBed = false;
+		cBeddingInBedDto = null;
+		cBeddingInBedObj3D = null;
+		cBeddingInBedObj2D = null;
 		if (cDragDtoData != null && !string.IsNullOrEmpty (cDragDtoData.BeddingGUID)) {
 			isBeddingInBed = true;
 			cBeddingInBedDto = ShareMethods.GetProductDataByGUID (cDragDtoData.BeddingGUID);
@@ -355,8 +359,8 @@ public class DragFurnitureOrDoorWin : MonoBehaviour {
 				if (roomGUID != null) {
 					cBeddingInBedDto.RoomDtoGuid = roomGUID;
 				}
-				// The bedding state is cleared only here, after it has been placed. A later drag
-				// collects it again from BeddingGUID.
+				// The bedding state is cleared here, after it has been placed, and at the start of
+				// each drag. A later drag collects it again from BeddingGUID.
 				isBeddingInBed = false;
 				cBeddingInBedObj2D = null;
 				cBeddingInBedDto = null;
