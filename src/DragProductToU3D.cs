@@ -76,7 +76,7 @@ public class DragProductToU3D : MonoBehaviour
 
     /// <summary>
     /// Restores highlight colours and then creates the group at the last target. vec is converted
-    /// but not used further. In 2D the colour is reset to the default even in facsimile mode.
+    /// but not used further. In 2D the colour is reset to the default, or to the facsimile colour in facsimile mode.
     /// </summary>
     public void endDragZuHe(string zuheGUID, Vector2 vec,bool is3D)
     {
@@ -102,7 +102,14 @@ public class DragProductToU3D : MonoBehaviour
         {
             if (lastover != null)
             {
-                lastover.transform.GetComponent<Renderer>().material.color = DrawRoomScript.drawRoomScript.defaultWallColor;
+                if (DrawRoomScript.drawRoomScript.facsimileState)
+                {
+                    ShareMethods.Change2DWallGObjColor(lastover, DrawRoomScript.drawRoomScript.facsimileWallColor);
+                }
+                else
+                {
+                    ShareMethods.Change2DWallGObjColor(lastover, DrawRoomScript.drawRoomScript.defaultWallColor);
+                }
             }
         }
         lastover = null;
@@ -471,7 +478,7 @@ public class DragProductToU3D : MonoBehaviour
                         {
                             GaiaRoom room = AccurateDrawCreateGObj.current.getCurRoom();
                             if (lastover.GetComponent<UITexture>().color == DrawRoomScript.drawRoomScript.facsimileWallColor || AccurateDrawShareMathods.current.isForceSetwalllength == true 
-                                || !room.IsClosed)
+                                || (room != null && !room.IsClosed))
                             {
                                 break;
                             }
