@@ -421,8 +421,8 @@ public class DrawHouseImage : MonoBehaviour
         Vector3 _mousePos = GlobalObject.houseAnchor.transform.InverseTransformPoint(_worldPos);
         Vector2 _end = new Vector2(_mousePos.x, _mousePos.y);
 
-        // When Points is empty, (0,0) is returned.
-        Vector2 newEnd = new Vector2();
+        // When Points is empty, the mouse position is returned.
+        Vector2 newEnd = _end;
         foreach (var item in DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points)
         {
             if (item == null)
@@ -434,18 +434,10 @@ public class DrawHouseImage : MonoBehaviour
             {
                 newEnd.x = item.X;
             }
-            else
-            {
-                newEnd.x = _end.x;
-            }
 
             if (Mathf.Abs(item.Z - _end.y) <= 20f)
             {
                 newEnd.y = item.Z;
-            }
-            else
-            {
-                newEnd.y = _end.y;
             }
         }
 
@@ -1776,15 +1768,15 @@ public class DrawHouseImage : MonoBehaviour
         else
         {
             #region DO
-            // The rectangle is not kept. A new point1 is taken out of the plan, and all four point
-            // objects are destroyed.
+            // The rectangle is not kept. A new point1 is taken out of the plan, and the point
+            // objects that were created for it are destroyed.
             if (isNewPoint)
             {//如果是添加的点，那么删除点
                 DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(XQY.DrawRect.point1);
             }
 
             GameObject _temp = ShareMethods.GetPointGObj(XQY.DrawRect.point1);
-            if (_temp != null)
+            if (_temp != null && isNewPoint)
             {
                 Destroy(_temp);
             }
@@ -1862,6 +1854,7 @@ public class DrawHouseImage : MonoBehaviour
             }
 
             bool isAdd = false;
+            if (wall.WallDoorList != null)
             foreach (RoomWallDoorDto _wallDoor in wall.WallDoorList)
             {
                 if (_wallDoor != null && _wallDoor.DeleteStatus == 0)
@@ -1871,6 +1864,7 @@ public class DrawHouseImage : MonoBehaviour
                 }
             }
 
+            if (wall.WallWindowList != null)
             foreach (RoomWallWindowDto _wallWindow in wall.WallWindowList)
             {
                 if (_wallWindow != null && _wallWindow.DeleteStatus == 0)
@@ -1880,6 +1874,7 @@ public class DrawHouseImage : MonoBehaviour
                 }
             }
 
+            if (wall.WallHoleList != null)
             foreach (RoomWallHoleDto _wallHole in wall.WallHoleList)
             {
                 if (_wallHole != null && _wallHole.DeleteStatus == 0)
