@@ -50,7 +50,7 @@ public partial class DrawRoomScript : MonoBehaviour
             }
 			// Walk backwards because items are removed from the list while iterating; a forward
 			// loop would skip the element after each removal.
-			for (int i = ShareMethods.currentProgramData.solutionTextures.Count - 1; i >= 0; i--) 
+			for (int i = (ShareMethods.currentProgramData.solutionTextures == null ? 0 : ShareMethods.currentProgramData.solutionTextures.Count) - 1; i >= 0; i--) 
 			{
 				D3ProductScreenshotRelationshipDto d3Texture = ShareMethods.currentProgramData.solutionTextures [i];
 				if (d3Texture != null) 
