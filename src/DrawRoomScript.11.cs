@@ -382,7 +382,7 @@ public partial class DrawRoomScript : MonoBehaviour {
             D3ProductScreenshotRelationshipDto item = changedHouseDto.solutionTextures[i];
             for (int j = 0; j < scrList.Count; j++) {
                 D3ProductScreenshotRelationshipDto itemj = scrList[j];
-                if (item.gUID == itemj.gUID) {
+                if (item != null && item.gUID == itemj.gUID) {
                     item.RoomGUID = itemj.RoomGUID;
                 }
             }
@@ -430,7 +430,9 @@ public partial class DrawRoomScript : MonoBehaviour {
                 for (int i = 0; i < room.BoDaXianList.Count; i++) {
                     // Every trim in the room is pointed at the new room GUID, whatever its
                     // previous value.
-                    room.BoDaXianList[i].RoomGUID = newGUID;
+                    if (room.BoDaXianList[i] != null) {
+                        room.BoDaXianList[i].RoomGUID = newGUID;
+                    }
                 }
             }
             foreach (HouseGroupProduct hgp in changedHouseDto.groupProductList) {
@@ -530,7 +532,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                     prot.wallGUID = newGUID;
                 }
             }
-            foreach (RoomWallDoorDto dto in wall.WallDoorList) {
+            foreach (RoomWallDoorDto dto in wall.WallDoorList ?? Enumerable.Empty<RoomWallDoorDto>()) {
                 if (dto == null) {
                     continue;
                 }
@@ -553,7 +555,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                     dto.backWallGUID = newGUID;
                 }
             }
-            foreach (RoomWallWindowDto dto in wall.WallWindowList) {
+            foreach (RoomWallWindowDto dto in wall.WallWindowList ?? Enumerable.Empty<RoomWallWindowDto>()) {
                 if (dto == null) {
                     continue;
                 }
@@ -601,7 +603,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                     dto.backWallGUID = newGUID;
                 }
             }
-            foreach (RoomWallHoleDto dto in wall.WallHoleList) {
+            foreach (RoomWallHoleDto dto in wall.WallHoleList ?? Enumerable.Empty<RoomWallHoleDto>()) {
                 if (dto == null) {
                     continue;
                 }
