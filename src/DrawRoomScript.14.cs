@@ -150,7 +150,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
             foreach (RoomDto roomDto in ShareMethods.currentProgramData.RoomList)
             {
-                if (roomDto.RoomHeight <= 0)
+                if (roomDto != null && roomDto.RoomHeight <= 0)
                 {
                     // House height is stored in metres and room height in whole millimetres,
                     // rounded up. For example, 2.8 becomes 2800.
