@@ -406,11 +406,11 @@ public partial class DrawRoomScript : MonoBehaviour
                     continue;
                 // A custom image belongs to the floor or the ceiling when its WallGUID equals the
                 // object's name.
-                if (parms.WallGUID == floorGObj.name)
+                if (floorGObj != null && parms.WallGUID == floorGObj.name)
                 {
                     yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(parms, true));
                 }
-                if (parms.WallGUID == ceilGObj.name)
+                if (ceilGObj != null && parms.WallGUID == ceilGObj.name)
                 {
                     yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(parms, true));
                 }
