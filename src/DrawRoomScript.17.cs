@@ -513,8 +513,8 @@ public partial class DrawRoomScript : MonoBehaviour
         if (isRedrawMoveWall && startPointWalls.Count + endPointWalls.Count == 1)
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointEnd 4 ", false);
-            // Screen position of the corner; it is used for the ray and for the fallback distance
-            // test, which therefore compares screen coordinates with the wall data coordinates.
+            // Screen position of the corner; it is used for the ray. The fallback distance test
+            // uses the corner's local position, which matches the wall data coordinates.
             Vector3 pps = UICamera.mainCamera.WorldToScreenPoint(curMovePointGObj.transform.position);
             GameObject wallGObj = null;
             Ray ray = UICamera.mainCamera.ScreenPointToRay(pps);
@@ -573,8 +573,8 @@ public partial class DrawRoomScript : MonoBehaviour
                     if (s != null)
                     {
                         bool isfind = false;
-                        Vector2 crossPoint = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)s.x, (float)s.y), new Vector2((float)e.x, (float)e.y), new Vector2(pps.x, pps.y), out isfind);
-                        if (isfind && Vector2.Distance(crossPoint, new Vector2(pps.x, pps.y)) < 20f)
+                        Vector2 crossPoint = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)s.x, (float)s.y), new Vector2((float)e.x, (float)e.y), new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out isfind);
+                        if (isfind && Vector2.Distance(crossPoint, new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y)) < 20f)
                         {
                             wallGObj = ShareMethods.GetWallGObj(w);
                             break;
