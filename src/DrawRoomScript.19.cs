@@ -310,10 +310,13 @@ public partial class DrawRoomScript : MonoBehaviour {
             return;
         }
 
-        // OnTap does not return here, so the rest of the method still runs for this tap. The
+        // OnTap returns here, so the rest of the method does not run for this tap. The
         // deferred copy may run OnTap again at the end of the frame.
         if (isMove || isBeginDrag)
+        {
             StartCoroutine(waitDragEnd(gesture));
+            return;
+        }
 
         //线拖放选中时，第一次單击相當于让线拖放线选中绿色状态消失
         if (FurnitureMarginLine.Instance.isSelectMargineLine)
@@ -433,7 +436,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                             {
                                 WallCenterLineDrawScript.current.OnTapDrawRoomPoint(gesture.Position);
                             }
-                            else if (UICamera.lastHit.collider.CompareTag("DragingPoint"))
+                            else if (UICamera.lastHit.collider != null && UICamera.lastHit.collider.CompareTag("DragingPoint"))
                             {
                                 //2D顶点被选中
                                 if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
