@@ -466,6 +466,7 @@ using DORBERIX;
                 GlobalObject.point_choosestate.transform.localPosition = new Vector3(10000, 10000, 10000);
                 GlobalObject.pointChooseState.transform.localPosition = new Vector3(100000, 0, 0);
                 isBeginDrag = false;
+                curDragType = 0;
                 MyDragEnd(1, gesture.Position);
                 
                 // The magnifier is closed here because this path returns before the normal end
@@ -631,7 +632,7 @@ using DORBERIX;
             {
                 // On Android, starting a drag on a point opens the magnifier and disables the top
                 // buttons. endDragDot reverses both.
-                if (UICamera.lastHit.collider.CompareTag("DragingPoint"))
+                if (UICamera.lastHit.collider != null && UICamera.lastHit.collider.CompareTag("DragingPoint"))
                 {
                     mobileCheckDotInLine();
                     if (MobileUIManager.GetWindow<MobileTipPanel>() != null)
