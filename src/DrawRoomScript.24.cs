@@ -45,6 +45,7 @@ public partial class DrawRoomScript : MonoBehaviour
             List<RoomPointDto> deletePointList = new List<RoomPointDto>();
             List<RoomWallDto> deleteWallList = new List<RoomWallDto>();
             List<RoomProductDto> deleteProductlist = new List<RoomProductDto>();
+            List<RoomWallDto> sharedWallList = new List<RoomWallDto>();
 
             ShareMethods.shareMethods.AddLogStrMessage("DeleteSingleRoom start");
 
@@ -87,16 +88,21 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 else
                 {
-                    // A shared wall stays, but the face turned toward the deleted room loses its
-                    // texture, waist lines, skirting and top lines.
-                    DeleteInOtherWallObj(_currentRoom, _wallData);
+                    sharedWallList.Add(_wallData);
                 }
             }
-            // If every wall is shared with other rooms, nothing is deleted and no undo entry is
-            // written. The room stays, though any shared-wall faces cleared above stay cleared.
+            // If every wall is shared with other rooms, nothing is deleted or cleared, no undo
+            // entry is written and the selection is reset.
             if (deleteWallList.Count == 0)
             {
+                currentChooseRoom = null;
                 return;
+            }
+            // A shared wall stays, but the face turned toward the deleted room loses its texture,
+            // waist lines, skirting and top lines.
+            foreach (RoomWallDto _wallData in sharedWallList)
+            {
+                DeleteInOtherWallObj(_currentRoom, _wallData);
             }
             #endregion
 
