@@ -218,13 +218,16 @@ public partial class DrawRoomScript : MonoBehaviour
                 yield return new WaitForEndOfFrame();
                 yield return SetChoose3DCeilingFloorTexture(_room);
 
-                foreach (CeilingPartitionDto ceilingPartitionDto in _room.CeilingPartitionList)
+                if (_room.CeilingPartitionList != null)
                 {
-                    DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartitionDto);
-                }
-                if (_room.CeilingPartitionList.Count > 0)
-                {
-                    DrawCeilingPartition.current.setCeilingOpenDrawState(false, false, false);
+                    foreach (CeilingPartitionDto ceilingPartitionDto in _room.CeilingPartitionList)
+                    {
+                        DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartitionDto);
+                    }
+                    if (_room.CeilingPartitionList.Count > 0)
+                    {
+                        DrawCeilingPartition.current.setCeilingOpenDrawState(false, false, false);
+                    }
                 }
             }
         }
