@@ -90,13 +90,13 @@ public partial class DrawRoomScript : MonoBehaviour
             cHouse3D.Create3DCeilAndFloor(_room, isDiBan);
             //设置房间的模板纹理
             yield return SetChoose3DCeilingFloorTexture(_room);
-            foreach (CeilingPartitionDto _cpDto in _room.CeilingPartitionList)
+            foreach (CeilingPartitionDto _cpDto in _room.CeilingPartitionList ?? new List<CeilingPartitionDto>())
             {
                 //设置天花板的位置（离地格）
                 DrawCeilingPartition.current.RefreshCeilingPartitionMesh(_cpDto);
             }
             // The ceiling-partition draw state is reset only for rooms that have partitions.
-            if (_room.CeilingPartitionList.Count > 0)
+            if (_room.CeilingPartitionList != null && _room.CeilingPartitionList.Count > 0)
             {
                 DrawCeilingPartition.current.setCeilingOpenDrawState(false, false, false);
             }
@@ -339,7 +339,7 @@ public partial class DrawRoomScript : MonoBehaviour
                                         roomPro.MakeupID = proModel.ModelMakeUPList[0].ID;
                                     }
                                 }
-                                if (hadGetMakeup && proTextureDic.ContainsKey(roomPro.MakeupID))
+                                if (hadGetMakeup && roomPro.MakeupID != null && proTextureDic.ContainsKey(roomPro.MakeupID))
                                 {
                                     proModel.ModelMakeUPList = new List<ProductModelTextures>();
                                     proModel.ModelMakeUPList.Add(proTextureDic[roomPro.MakeupID]);
@@ -358,7 +358,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             }
                         }
                         else if (pro.ModelList[0].ModelMakeUPList.Count > 0 && pro.ModelList[0].ModelMakeUPList[0].ID != roomPro.MakeupID
-                            && roomPro.MakeupID != "0" && proTextureDic.ContainsKey(roomPro.MakeupID))
+                            && roomPro.MakeupID != "0" && roomPro.MakeupID != null && proTextureDic.ContainsKey(roomPro.MakeupID))
                         {
                             //模型一致 皮肤不一致 那么替换模型皮肤
                             pro.ModelList[0].ModelMakeUPList.Clear();
