@@ -175,13 +175,13 @@ public partial class DrawRoomScript : MonoBehaviour
 				// The ceiling and floor textures finish before the partitions refresh their meshes
 				// on top of them.
 				yield return SetChoose3DCeilingFloorTexture(_room);
-				foreach(var v in _room.CeilingPartitionList)
+				foreach(var v in _room.CeilingPartitionList ?? new List<CeilingPartitionDto>())
                 {
 					DrawCeilingPartition.current.RefreshCeilingPartitionMesh(v);
                 }
 				// The ceiling-partition drawing state changes only when the room has partitions,
 				// so rooms without any leave it untouched.
-				if (_room.CeilingPartitionList.Count>0)
+				if (_room.CeilingPartitionList != null && _room.CeilingPartitionList.Count>0)
 				{
 					DrawCeilingPartition.current.setCeilingOpenDrawState(false, true, false);
 				}
@@ -503,6 +503,7 @@ public partial class DrawRoomScript : MonoBehaviour
 								if (p.ModelList[0].ModelMakeUPList.Count > 0 &&
 									p.ModelList[0].ModelMakeUPList[0].ID != tRoomProduct.MakeupID &&
 									tRoomProduct.MakeupID != "0"
+									 && !string.IsNullOrEmpty(tRoomProduct.MakeupID)
 									 && proTextureDic.ContainsKey(tRoomProduct.MakeupID)
 									)
 								{
