@@ -103,7 +103,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         {
                             continue;
                         }
-                        if (_room.WallGUIDList.Contains(tw.gUID))
+                        if (ttall == null || tw.gUID != ttall.name || _room.WallGUIDList.Contains(tw.gUID))
                         {
                             continue;
                         }
