@@ -77,7 +77,7 @@ public partial class DrawRoomScript : MonoBehaviour {
         // one is selected. Version 1 projects use DeleteSingleRoom.
         if (ShareMethods.currentProgramData.ProviderVersion == 2)
         {
-            if (AccurateDrawCreateGObj.current.curGaiaRoom != null)
+            if (AccurateDrawCreateGObj.current.curGaiaRoom != null && ShareMethods.currentProgramData.ProviderType != 1)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("DeleteRoom 1");
                 AccurateDrawCreateGObj.current.deleteGaiaRoom();
