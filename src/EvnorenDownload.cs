@@ -133,7 +133,7 @@ public class EvnorenDownload : MonoBehaviour
 
 				DownloadManage.downloadManage.addDownloadTimerStr("begin downloadByURL url = "+url+" timer = "+ShareMethods.GetCurTime());
 				DateTime _beginTimer = DateTime.Now;
-				yield return _downloadWithTryCount(url, tryCount, timeoutSeconds,(ulong)resourceSize,downloadResult);
+				yield return _downloadWithTryCount(url, tryCount, timeoutSeconds,resourceSize > 0 ? (ulong)resourceSize : 0UL,downloadResult);
 
 				DateTime _endTimer = DateTime.Now;
 				TimeSpan ts1 = _endTimer.Subtract(_beginTimer);
@@ -262,8 +262,7 @@ public class EvnorenDownload : MonoBehaviour
 			if(decryptedData!=null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("downloadByURL Model u3d Begin");
-				// An already cached key skips loading and leaves isSuccess false, so the callback
-				// reports failure even though the asset is present.
+				// An already cached key skips loading and is reported as success.
 				if(!ShareMethods.shareMethods.loaderObjectDic.ContainsKey (keyUrl)) 
 				{
 					AssetBundleCreateRequest request=AssetBundle.LoadFromMemoryAsync(decryptedData);
@@ -271,7 +270,8 @@ public class EvnorenDownload : MonoBehaviour
 					try
 					{
 						AssetBundle cAssetBundle=request.assetBundle;
-						ShareMethods.shareMethods.loaderObjectDic.Add (keyUrl,cAssetBundle.mainAsset);
+						if(!ShareMethods.shareMethods.loaderObjectDic.ContainsKey (keyUrl))
+							ShareMethods.shareMethods.loaderObjectDic.Add (keyUrl,cAssetBundle.mainAsset);
 						// Unload(false) frees the bundle but keeps the loaded main asset alive in
 						// the cache.
 						cAssetBundle.Unload(false);
@@ -283,6 +283,10 @@ public class EvnorenDownload : MonoBehaviour
 						ShareMethods.shareMethods.AddLogStrMessage("decryptedFileByData model ex ="+e.Message);
 					}
 					request=null;	
+				}
+				else
+				{
+					isSuccess=true;
 				}
 				ShareMethods.shareMethods.AddLogStrMessage("downloadByURL Model u3d end");
 			}
@@ -317,6 +321,10 @@ public class EvnorenDownload : MonoBehaviour
 							ShareMethods.shareMethods.AddLogStrMessage("decryptedFileByData texture ex ="+e.Message);
 						}
 						request=null;	
+					}
+					else
+					{
+						isSuccess=true;
 					}
 					ShareMethods.shareMethods.AddLogStrMessage("downloadByURL texture u3d end");
 				}
