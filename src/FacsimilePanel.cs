@@ -108,8 +108,10 @@ public class FacsimilePanel : UIBase
             }
             Texture2D tex2d = new Texture2D(texWidth, texHeight);
             tex2d.LoadImage(bytes);
-            // Scaled to the reported size cast to int, without the fallback applied above.
-            Texture2D _newImage = ShareMethods.shareMethods.ScaleTexture(tex2d, (int)data.width, (int)data.height);
+            // Scaled to the reported size; a side whose reported size is missing keeps the loaded
+            // image's own size.
+            Texture2D _newImage = ShareMethods.shareMethods.ScaleTexture(tex2d, data.width > 0 && !double.IsInfinity(data.width) ? texWidth : tex2d.width,
+                data.height > 0 && !double.IsInfinity(data.height) ? texHeight : tex2d.height);
             string guid = System.Guid.NewGuid().ToString();
 
             // Keeps PNG for .png files; any other extension is re-encoded as JPG.
@@ -164,6 +166,7 @@ public class FacsimilePanel : UIBase
                     {
                         CSencesController.Instance.fnNewAlertCommonToast3DToIOS("临摹图上传失败.请重新尝试." + tempData.ErrorMessage, 0);
                         CUserInterface.userInterface.fnSetFasimilePicture(null);
+                        ZFTools.CloseLoadingPanel();
                         UIBaseManger.Instance.Open();
                     }
                 }
@@ -171,6 +174,7 @@ public class FacsimilePanel : UIBase
                 {
                     CSencesController.Instance.fnNewAlertCommonToast3DToIOS("临摹图上传失败.请重新尝试." + tempData.ErrorMessage, 0);
                     CUserInterface.userInterface.fnSetFasimilePicture(null);
+                    ZFTools.CloseLoadingPanel();
                     UIBaseManger.Instance.Open();
                 }
                 // The temporary copy is removed after the upload callback whichever branch ran.
