@@ -134,13 +134,13 @@ public class FastLoadShowRoom : MonoBehaviour {
 		
 		// A texture is adopted only when it names a product, so an empty ceiling or floor in the
 		// group leaves the room cleared rather than assigning an empty ID.
-		if(roomGroupDto.CeilingTex != null && roomGroupDto.CeilingTex.ProductID != string.Empty && roomGroupDto.CeilingTex.ProductID.Length > 0)
+		if(roomGroupDto.CeilingTex != null && roomGroupDto.CeilingTex.ProductID != null && roomGroupDto.CeilingTex.ProductID != string.Empty && roomGroupDto.CeilingTex.ProductID.Length > 0)
 		{
 			curRoom.CeilingTex = roomGroupDto.CeilingTex;
 			curRoom.ceilingTextureID = roomGroupDto.CeilingTex.ProductID;
 		}
 		
-		if(roomGroupDto.FloorTex != null && roomGroupDto.FloorTex.ProductID != string.Empty && roomGroupDto.FloorTex.ProductID.Length > 0)
+		if(roomGroupDto.FloorTex != null && roomGroupDto.FloorTex.ProductID != null && roomGroupDto.FloorTex.ProductID != string.Empty && roomGroupDto.FloorTex.ProductID.Length > 0)
 		{
 			curRoom.FloorTex = roomGroupDto.FloorTex;
 			curRoom.floorTextureID = roomGroupDto.FloorTex.ProductID;
@@ -1080,6 +1080,10 @@ public class FastLoadShowRoom : MonoBehaviour {
 		        
 		        //根据产品ID获取产品
 		        product = CSencesController.Instance.fnGetProducts(roomGroupDto.productID);
+		        if(product == null)
+		        {
+		        	continue;
+		        }
 				
 					//判断产品姿势模型纹理是不是与数据相同，如果不同，那么手动更正
 					if(product.ModelList.Count > 0)
@@ -1328,7 +1332,7 @@ public class FastLoadShowRoom : MonoBehaviour {
 			{
 				foreach(RoomGroupBoDaXianPointDto boPoint1 in item.RoomGroupBoDaXianPointDtoList)
 				{
-					if(boPoint.GUID == boPoint1.GUID)
+					if(overGroup2D != null && boPoint.GUID == boPoint1.GUID)
 					{
 						// Trim points are placed by their stored offsets in the top group's 2D
 						// node, then converted into the 2D trim parent's space.
@@ -1903,7 +1907,7 @@ public class FastLoadShowRoom : MonoBehaviour {
 			foreach(RoomProductDto item in ShareMethods.currentProgramData.RoomProductDtoList)
 			{
 				
-				if(!rayRoom.Contains(item.RoomDtoGuid)){
+				if(item.RoomDtoGuid == null || !rayRoom.Contains(item.RoomDtoGuid)){
 					continue;
 				}
 				
