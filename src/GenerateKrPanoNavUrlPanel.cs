@@ -150,9 +150,10 @@ public class GenerateKrPanoNavUrlPanel : UIBase
     private void PersonGenerateKrPanoNavUrlCallback(bool IsSuccess, GenerateKrPanoNavUrlResultData data)
     {
         // Results are handled only while the loading panel still carries the KrPano cancel type.
-        if (LoadingPanel.loadingPanel.cancelType == LoadingCancelType.CancelKrPano)
+        if (LoadingPanel.loadingPanel == null || LoadingPanel.loadingPanel.cancelType == LoadingCancelType.CancelKrPano)
         {
-            ZFTools.CloseLoadingPanel();
+            if (LoadingPanel.loadingPanel != null)
+                ZFTools.CloseLoadingPanel();
             IsLoading = false;
             SIMprocessing = 1;
             // Only a result that starts with "http" counts as a usable tour link.
