@@ -374,7 +374,7 @@ public partial class GroupController : MonoBehaviour
                         addNewProduct.BeddingGUID = string.Empty;
                         addNewProduct.clearOnProductGUIDList();
                         addNewProduct.UpProductGUID = string.Empty;
-                        if (!copyProRoom.RoomProductDtoGUIDList.Contains(addNewProduct.gUID)) copyProRoom.RoomProductDtoGUIDList.Add(addNewProduct.gUID);
+                        if (copyProRoom != null && !copyProRoom.RoomProductDtoGUIDList.Contains(addNewProduct.gUID)) copyProRoom.RoomProductDtoGUIDList.Add(addNewProduct.gUID);
                         
                         ShareMethods.currentProgramData.RoomProductDtoList.Add(addNewProduct);
                         newGroupPros.Add(addNewProduct.gUID);
@@ -412,7 +412,7 @@ public partial class GroupController : MonoBehaviour
                                 addNewProduct.BeddingGUID = string.Empty;
                                 addNewProduct.clearOnProductGUIDList();
                                 addNewProduct.UpProductGUID = string.Empty;
-                                if (!copyProRoom.RoomProductDtoGUIDList.Contains(addNewProduct.gUID)) copyProRoom.RoomProductDtoGUIDList.Add(addNewProduct.gUID);
+                                if (copyProRoom != null && !copyProRoom.RoomProductDtoGUIDList.Contains(addNewProduct.gUID)) copyProRoom.RoomProductDtoGUIDList.Add(addNewProduct.gUID);
                                 ShareMethods.currentProgramData.RoomProductDtoList.Add(addNewProduct);
                                 newSubGrouppros.Add(addNewProduct.gUID);
                                 ShareMethods.shareMethods.addProToUsed(addNewProduct.productID);
