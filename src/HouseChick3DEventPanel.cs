@@ -539,7 +539,10 @@ public class HouseChick3DEventPanel : UIBase
             editMatBtn.transform.GetComponent<RectTransform>().sizeDelta = putChiarBtn.transform.GetComponent<RectTransform>().sizeDelta;
         }
         editMatBtn.gameObject.SetActive(DCPType.RoomProduct.isMiniVersion);
-        assortPanelCtl.ProductID = int.Parse(DCPType.RoomProduct.productID);
+        // TryParse gives 0 if the product ID is empty or not a number.
+        int assortProductID;
+        int.TryParse(DCPType.RoomProduct.productID, out assortProductID);
+        assortPanelCtl.ProductID = assortProductID;
     }
 
     void ProductCallBack(bool state, GetProductDetailsResponseData data)
@@ -653,7 +656,7 @@ public class HouseChick3DEventPanel : UIBase
                                 break;
                             }
                         }
-                        if (allMatched)
+                        if (allMatched && optionDetail.ChildProductID != null)
                         {
                             c = optionDetail.ChildProductID.Value;
                             hasChild = true;
