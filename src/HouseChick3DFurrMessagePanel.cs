@@ -211,6 +211,7 @@ public class HouseChick3DFurrMessagePanel : UIBase
         // The ratio lock is cleared on every open so that a lock from an earlier item never uses
         // this item's new percent.
         lockPercentTog.isOn = false;
+        EnumIndex = 0;
         if (!string.IsNullOrEmpty(CType.paramsAry.MirrorValue))
         {
             // The stored mirror value is mapped back to its enum index so that the next mirror
