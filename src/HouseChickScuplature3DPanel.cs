@@ -163,11 +163,15 @@ public class HouseChickScuplature3DPanel : UIBase
             }
             favrioutSate = value;
         });
-        // EnumIndex is only reset when a mirror value exists. Otherwise it keeps the value from
-        // the previously opened item.
+        // EnumIndex is read from the mirror value when one exists. Otherwise it returns to its
+        // initial value.
         if (!string.IsNullOrEmpty(CType.paramsAry.MirrorValue))
         {
             EnumIndex = (int)Enum.Parse(typeof(MirrorEnum), "a" + CType.paramsAry.MirrorValue);
+        }
+        else
+        {
+            EnumIndex = 0;
         }
         heightIput.text = CType.paramsAry.height.ToString("F0");
         widthInput.text = CType.paramsAry.width.ToString("F0");
