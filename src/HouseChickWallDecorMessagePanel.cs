@@ -82,16 +82,21 @@ public class HouseChickWallDecorMessagePanel:UIBase
             }
             // The field mapping is rotated. The length field is sent as height, width as length,
             // and thick as width. This matches how Initialized fills the fields from realSize.
+            double thick;
+            if (!double.TryParse(thickInput.text, out thick))
+            {
+                return;
+            }
             ChangeType chDto = new ChangeType();
             chDto.paramsAry.height = double.Parse(lengthInput.text);
             chDto.paramsAry.length = double.Parse(widthInput.text);
-            chDto.paramsAry.width = double.Parse(thickInput.text);
+            chDto.paramsAry.width = thick;
             // marginFloor is tracked locally and multiplied by 10 on confirm. For example, a floor
             // margin of 12 plus one "up" press gives 17, which is sent as 170.
             chDto.paramsAry.margin = marginFloor * 10;
-            // The mirror value comes from the opened data, not from EnumIndex, so presses of the
-            // mirror button are not part of this command.
-            chDto.paramsAry.MirrorValue = DCPType.FlipStatus;
+            // The mirror value comes from EnumIndex, so presses of the mirror button are part of
+            // this command.
+            chDto.paramsAry.MirrorValue = ((MirrorEnum)(EnumIndex % 4)).ToString().Substring(1);
             CombineMethod("sure", chDto);
             Close();
         });
