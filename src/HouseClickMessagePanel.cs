@@ -330,8 +330,10 @@ public class HouseClickMessagePanel : UIBase {
             putChiarBtn.gameObject.SetActive(false);
         }
 
-        // int.Parse throws if the product ID is empty or not a number.
-        assortPanelCtl.ProductID = int.Parse(DCPType.RoomProduct.productID);
+        // TryParse gives 0 if the product ID is empty or not a number.
+        int assortProductID;
+        int.TryParse(DCPType.RoomProduct.productID, out assortProductID);
+        assortPanelCtl.ProductID = assortProductID;
     }
 
     /// <summary>
