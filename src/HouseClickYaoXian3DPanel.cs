@@ -103,6 +103,7 @@ public class HouseClickYaoXian3DPanel : UIBase {
         text.text = CType.paramsAry.productID;
         widthInput.text = CType.paramsAry.width.ToString("F0");
         disLandInput.text = CType.paramsAry.margin.ToString("F0");
+        toggle.isOn = CType.paramsAry.isUseAllRoom == 1;
     }
 
     private void CombineMethod(string method, ChangeType ctype) {
