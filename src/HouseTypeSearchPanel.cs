@@ -290,6 +290,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         if (!ZFTools.IsConnectInternet())
         {
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("没有检测到网络，请检查网络", 0);
+            return;
         }
 
         if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
@@ -340,6 +341,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
             }
             catch (System.Exception)
             {
+                FailLocate();
             }
             StopCoroutine("StopLocate");
         }else{
@@ -361,9 +363,9 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
                     var buffer = _webClient.DownloadData("http://pv.sohu.com/cityjson?ie=utf-8");
                     var temp = Encoding.UTF8.GetString(buffer);
                     _webClient.Dispose();
-                    // Takes the first match for a dotted number whose first group has 2 or 3
+                    // Takes the first match for a dotted number whose first group has 1 to 3
                     // digits.
-                    var storeVal = Regex.Match(temp, @"\d{2,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");
+                    var storeVal = Regex.Match(temp, @"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");
                     return storeVal.Value;
                 }
                 catch (System.Exception)
@@ -420,6 +422,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         // This also stops the locate and timeout coroutines, so a late reply cannot write into the
         // closed panel.
         StopAllCoroutines();
+        localBtn.interactable = true;
         selectName = string.Empty;
         gameObject.SetActive(false);
         cityPanel.SetActive(false);
