@@ -70,8 +70,11 @@ public class KrPanoPrefab : MonoBehaviour {
 
         // AddOptions adds to the list, so each call appends the range types again.
         RoomTypeSelect.AddOptions(RoomStyleAndType.Instance.CurrentRangeType);
-        // Setting the caption does not change the selected value, so no change event is sent while
-        // the data is filled in.
+        // The selected value is moved to the matching option; the change listener is only added in
+        // Start, so no change event is sent while the data is filled in.
+        int roomTypeIndex = RoomTypeSelect.options.FindIndex(o => o.text == roomType);
+        if (roomTypeIndex >= 0)
+            RoomTypeSelect.value = roomTypeIndex;
         RoomTypeSelect.captionText.text = roomType;
 
 
