@@ -1120,6 +1120,7 @@ public class LeftMenuManger : UIBase
                         }
                     }
                     CloseAllSinglePanel();
+                    DestroyExitPrefab();
                     PageCount = 1;
                     curDisplayPage = 1;
                 }
@@ -1144,6 +1145,7 @@ public class LeftMenuManger : UIBase
         {
             filtBtn.gameObject.SetActive(true);
             showBtn.gameObject.SetActive(true);
+            DestroyExitPrefab();
             PageCount = 1;
             if (curLeftMenuLevel2 != null)
             {
@@ -1172,6 +1174,7 @@ public class LeftMenuManger : UIBase
     //点击三级目录
     public void OnClickLevel3(GameObject item)
     {
+        DestroyExitPrefab();
         // Opens the product list for a level-3 entry; both filter branches end the same way and
         // differ only in normalising "全部" first.
         PageCount = 1;
