@@ -16,6 +16,7 @@ public class LoadSolutionImagePanel : UIView
     public RawImage image;
 
     Texture2D loadTexture;
+    Texture2D downloadedTexture;
     public GameObject mask;
     public string imageURL;
     int renderType = -1;
@@ -115,6 +116,9 @@ public class LoadSolutionImagePanel : UIView
         {
             
             Texture2D texture = www.texture;
+            if (downloadedTexture != null)
+                Destroy(downloadedTexture);
+            downloadedTexture = texture;
             image.texture = texture;
             loadTexture = texture;
             mask.SetActive(false);
@@ -133,6 +137,11 @@ public class LoadSolutionImagePanel : UIView
         StopAllCoroutines();
         loadTexture = null;
         image.texture = null;
+        if (downloadedTexture != null)
+        {
+            Destroy(downloadedTexture);
+            downloadedTexture = null;
+        }
 
         imageURL = null;
         renderType = -1;
