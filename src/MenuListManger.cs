@@ -282,13 +282,13 @@ public class MenuListManger : UIBase
         // An extra filter alone triggers the filtered request even if material and style are
         // empty.
         if (!filterMaterail.Equals(string.Empty) || !filterStyle.Equals(string.Empty)
-            || filterExtra.Count > 0)
+            || (filterExtra != null && filterExtra.Count > 0))
         {
             // "全部" means no filter and is sent as an empty value; the cleared value persists for
             // later calls.
             filterMaterail = filterMaterail.Equals("全部") ? string.Empty : filterMaterail;
             filterStyle = filterStyle.Equals("全部") ? string.Empty : filterStyle;
-            if(filterExtra.Count>0)
+            if(filterExtra != null && filterExtra.Count>0)
             {
                 // Only the first value of the first extra filter is checked; if it is "全部" the
                 // whole extra list becomes null.
