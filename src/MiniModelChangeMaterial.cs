@@ -677,8 +677,8 @@ public class MiniModelChangeMaterial
 
     /// <summary>
     /// Assigns a library material to the selected part and records it in the object's saved list,
-    /// creating the list or entry if needed. The loading view shown here is closed by
-    /// changeSelectMat or by the download callback.
+    /// creating the list or entry if needed. The loading view shown here is closed here when
+    /// nothing is applied, otherwise by changeSelectMat or by the download callback.
     /// </summary>
     public void changeMiniModelMaterial(MaterialLibraryData matdata, MiniModelMaterialData changeMat)
     {
@@ -819,6 +819,14 @@ public class MiniModelChangeMaterial
                     new Vector2(sizeWidth, sizeHeight), new Vector2(sizeWidth, sizeHeight),
                     new Vector2((float)matDd.texOffsetX, (float)matDd.texOffsetY), matDd.TexAngle, true, true);
             }
+            else
+            {
+                CUserInterface.fnSetLoading("0");
+            }
+        }
+        else
+        {
+            CUserInterface.fnSetLoading("0");
         }
     }
 
@@ -1455,6 +1463,7 @@ public class MiniModelChangeMaterial
 
             if (data != null)
             {
+                bool hasLibraryData = matdata != null;
                 RoomProductMiniModelChangeMat curMatdata = null;
                 foreach (var item in data)
                 {
@@ -1484,11 +1493,14 @@ public class MiniModelChangeMaterial
                     ShareMethods.shareMethods.getTextureWidthAndHeightToMillimeter(null, matdata.DiffuseWidth, matdata.DiffuseHeight, matdata.DiffuseHeight, out width, out height);
 
                     // defSize keeps the old default before it is replaced by the size recomputed
-                    // from the library data. The scale in this call is therefore measured against
-                    // the previous default.
+                    // from passed-in library data. The scale in this call is therefore measured
+                    // against the previous default.
                     defSize = new Vector2(curMatdata.deffaultSizeWidth, curMatdata.deffaultSizeHeight);
-                    curMatdata.deffaultSizeWidth = width;
-                    curMatdata.deffaultSizeHeight = height;
+                    if (hasLibraryData)
+                    {
+                        curMatdata.deffaultSizeWidth = width;
+                        curMatdata.deffaultSizeHeight = height;
+                    }
                 }
 
                 // curMatdata is dereferenced in every case. It must be non-null here, meaning the
