@@ -256,6 +256,9 @@ public class MobileMiniPanel : MonoBehaviour {
             line.gameObject.SetActive(false);
             if (value)
             {
+                StopAllCoroutines();
+                items.Clear();
+                waitLoading.Clear();
                 DestroyExistPrefab();
             }
             categoryBtnState = value;
@@ -665,8 +668,7 @@ public class MobileMiniPanel : MonoBehaviour {
     private IEnumerator LoadSolutionImage()
     {
         // Thumbnails download one at a time, always taking the head of the queue. A failed
-        // download, or one whose Image is gone, is not removed, so the same entry is retried on
-        // the next pass.
+        // download, or one whose Image is gone, is removed as well, so the queue keeps moving.
         while (waitLoading.Count > 0)
         {
             status = LoadStatus.Loading;
@@ -689,11 +691,11 @@ public class MobileMiniPanel : MonoBehaviour {
                 Texture2D t2 = www.texture;
                 Sprite solutionSprite = Sprite.Create(t2, new Rect(0, 0, t2.width, t2.height), new Vector2(0.5f, 0.5f));
                 image.sprite = solutionSprite;
-                //移除
-                if (waitLoading.Count > 0)
-                {
-                    waitLoading.RemoveAt(0);
-                }
+            }
+            //移除
+            if (waitLoading.Count > 0)
+            {
+                waitLoading.RemoveAt(0);
             }
 
             // Runs after every download, successful or not, to release textures that were replaced
@@ -1014,12 +1016,12 @@ public class MobileMiniPanel : MonoBehaviour {
         if (VerticelSlider != null)
         {
             // The UV offset is wrapped into 0..1 for the slider. For example, an offset x of -1.25
-            // gives 0.25.
-            VerticelSlider.value = Mathf.Abs(_OffsetV2.y) % 1;
+            // gives 0.75.
+            VerticelSlider.value = Mathf.Repeat(_OffsetV2.y, 1f);
         }
         if (HorizonSlider != null)
         {
-            HorizonSlider.value = Mathf.Abs(_OffsetV2.x) % 1;
+            HorizonSlider.value = Mathf.Repeat(_OffsetV2.x, 1f);
         }
     }
     /// <summary>
