@@ -23,11 +23,12 @@ public class MobileUIManager : MonoBehaviour
     }
     void Awake()
     {
-        // A second manager destroys its own object, but _instance is still overwritten with it
-        // below, so callers may then hold a destroyed manager.
+        // A second manager destroys its own object and leaves _instance pointing at the
+        // existing manager.
         if (MobileUIManager.Instance != null)
         {
             GameObject.DestroyImmediate(gameObject);
+            return;
         }
         _instance = this;
     }
