@@ -60,6 +60,10 @@ public class My3DDragArrow : MonoBehaviour
                     {
                         curGroupProduct = groupProduct;
                     }
+                    else
+                    {
+                        curGroupProduct = null;
+                    }
                     setArrowStatus();
                 }
                 else if (lightDto != null)
