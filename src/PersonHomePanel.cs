@@ -49,6 +49,7 @@ public class PersonHomePanel : UIView
     private MutilDeviceLoginReponseResultData NewLoginData;
     private GetCustomerInfoData infoData;
     private string newVersionDownloadURL;
+    private string searchKey = string.Empty;
 
     private List<Button> ActiveButtons = new List<Button>();
 
@@ -106,10 +107,12 @@ public class PersonHomePanel : UIView
 
         searchBtn.onClick.AddListener(() =>
         {
+            searchKey = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 8, 1);//搜索按钮
         });
         searchInput.onEndEdit.AddListener((string n) =>
         {
+            searchKey = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 8, 1);//搜索按钮
         });
 
@@ -140,6 +143,7 @@ public class PersonHomePanel : UIView
 
         customMgrBtn.onClick.AddListener(() =>
         {
+            searchKey = string.Empty;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 8, 1);
         });
         singleItemBtn.onValueChanged.AddListener(a =>
@@ -323,7 +327,10 @@ public class PersonHomePanel : UIView
             UIManger.Instance.OpenPanel<SignInPanel>().Open();
         }
         else
+        {
+            Open();
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 2.5f);
+        }
     }
     [Obsolete("废弃的退出回调", true)]
     private void deviceLogoffCallback(bool isSuceess, DeviceLogoffResponseData data)
@@ -632,9 +639,10 @@ public class PersonHomePanel : UIView
             pageCount = Mathf.CeilToInt(dataCount / 8.0f);
             Refresh();
             pageController.ResetPageControllerState();
+            var key = searchKey;
             pageController.RefreshPageState(pageCount, n =>
             {
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, PageCallBack, 8, n);
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), key, PageCallBack, 8, n);
             });
         }
         else
