@@ -286,6 +286,7 @@ public class PersonSoluionPanel : MonoBehaviour
             if (data.Result == null)
             {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有正确加载到样板间", 2);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
             var solutionDetail = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
