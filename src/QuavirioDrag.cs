@@ -401,18 +401,18 @@ public class QuavirioDrag : MonoBehaviour
         float distance = Vector3.Distance(GlobalObject.rightDragPointObj.transform.localPosition, GlobalObject.leftDragPointObj.transform.localPosition);
 
         // Limits the ends to 20 local units apart. The dragged end is pushed back to 21 from the
-        // fixed end along their line. If both ends coincide, MoveTowards has no direction and
-        // leaves the end on top of the other.
+        // fixed end along their line. If both ends coincide, there is no direction and the end
+        // stays on top of the other.
         if (distance <= 20)//最小距离限制为20像素 
         {
             if (dragType == quavirioDragType.dragLeft)
             {
-                Vector3 middlePosVertical = Vector3.MoveTowards(GlobalObject.rightDragPointObj.transform.localPosition, GlobalObject.leftDragPointObj.transform.localPosition, 21);
+                Vector3 middlePosVertical = GlobalObject.rightDragPointObj.transform.localPosition + (GlobalObject.leftDragPointObj.transform.localPosition - GlobalObject.rightDragPointObj.transform.localPosition).normalized * 21;
                 GlobalObject.leftDragPointObj.transform.localPosition = new Vector3(middlePosVertical.x, middlePosVertical.y, GlobalObject.leftDragPointObj.transform.localPosition.z);
             }
             else if (dragType == quavirioDragType.dragRight)
             {
-                Vector3 middlePosVertical = Vector3.MoveTowards(GlobalObject.leftDragPointObj.transform.localPosition, GlobalObject.rightDragPointObj.transform.localPosition, 21);
+                Vector3 middlePosVertical = GlobalObject.leftDragPointObj.transform.localPosition + (GlobalObject.rightDragPointObj.transform.localPosition - GlobalObject.leftDragPointObj.transform.localPosition).normalized * 21;
                 GlobalObject.rightDragPointObj.transform.localPosition = new Vector3(middlePosVertical.x, middlePosVertical.y, GlobalObject.rightDragPointObj.transform.localPosition.z);
             }
 
