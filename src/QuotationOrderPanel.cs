@@ -424,7 +424,7 @@ public class QuotationOrderPanel : MonoBehaviour
     }
     private void CallBack(bool state,defaultAddData data)
     {
-        // On failure the loading panel opened by the generate button is not closed here.
+        // The loading panel opened by the generate button is closed on success and on failure.
         if (data.IsOperationSuccess)
         {
             ZFTools.CloseLoadingPanel();
@@ -436,6 +436,7 @@ public class QuotationOrderPanel : MonoBehaviour
         }
         else
         {
+            ZFTools.CloseLoadingPanel();
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage,2.5f);
         }
     }
@@ -1272,8 +1273,11 @@ public class QuotationOrderPanel : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Saves the draft when the persistent panel is finally destroyed, such as on app exit.
-        WriteSaveData();
+        // Saves the draft of an open sheet when the persistent panel is finally destroyed, such as on app exit.
+        if (productNode != null && productNode.Count > 0)
+        {
+            WriteSaveData();
+        }
         GC.Collect();
     }
 }
