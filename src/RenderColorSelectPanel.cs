@@ -123,10 +123,10 @@ public class RenderColorSelectPanel : MonoBehaviour,IBeginDragHandler, IDragHand
     public void PanelRefresh()
     {
         this.MoreColorTogImage.color = NowColor;
-        // Channels are written unrounded, so the text can show decimals, such as 127.5.
-        this.Rinput.text = (NowColor.r * 255).ToString();
-        this.Ginput.text = (NowColor.g * 255).ToString();
-        this.Binput.text = (NowColor.b * 255).ToString();
+        // Channels are written rounded to whole numbers, such as 128.
+        this.Rinput.text = Mathf.RoundToInt(NowColor.r * 255).ToString();
+        this.Ginput.text = Mathf.RoundToInt(NowColor.g * 255).ToString();
+        this.Binput.text = Mathf.RoundToInt(NowColor.b * 255).ToString();
         this.HEXinput.text = "#" + ColorUtility.ToHtmlStringRGB(NowColor);
         SaveChange();
     }
