@@ -402,9 +402,10 @@ public class RenderImageLightSettingPanel: UIBase
     }
     public void SaveSunValue()
     {
-        // Writes straight into the returned SunDto with no null check, unlike SetSunValue which
-        // skips a null result.
+        // Writes straight into the returned SunDto; like SetSunValue, it skips a null result.
         SunDto sunDto = ShareMethods.getSunDtoByRoom(ShareMethods.currentClickRoomGUID);
+        if (sunDto == null)
+            return;
         sunDto.isOpen = SunApplyTog.isOn;
         // The cast binds before the multiply, so the slider value is truncated first: 35.7 gives
         // 35 * 100 = 3500, matching the whole-hundred Knum entries searched below.
@@ -717,9 +718,9 @@ public class RenderImageLightSettingPanel: UIBase
         // the picker so it opens on that value.
         if(!IsNotDefColor)
         {
+            MoreColorTog.transform.GetComponent<Image>().color = originColor;
             MoreColorTog.isOn = true;
             ColorSelectPanel.SetActive(false);
-            MoreColorTog.transform.GetComponent<Image>().color = originColor;
             renderColorSelectPanel.EndEditRefreshColor(originColor);
         }
         // Rebound on every open so the picker's save callback writes into the current cldto
