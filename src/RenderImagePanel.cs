@@ -39,6 +39,7 @@ public class RenderImagePanel : UIBase
     public GameObject CusRenderLightPrefab;
     public List<ResolutionPrefabNode> ResolutionPrefabNodeList;
     public string tempGUID { get; set; }
+    private Dictionary<int, string> renderGUIDs = new Dictionary<int, string>();
     /// <summary>
     /// 图片清晰度包含分辨率和像素
     /// </summary>
@@ -1491,9 +1492,10 @@ public class RenderImagePanel : UIBase
             addInfo.CloudRenderID = data.Result.RenderTaskID;
             addInfo.Type = imageType;
             addInfo.gUID = System.Guid.NewGuid().ToString();
-            // Only the latest submission's GUID is kept. A failure report deletes whatever
-            // tempGUID holds at that moment.
+            // Each submission's GUID is kept by its task ID. A failure report deletes the GUID of
+            // the task that failed.
             tempGUID = addInfo.gUID;
+            renderGUIDs[renderID] = addInfo.gUID;
             string value = JsonMapper.ToJson(addInfo);
             CUserInterface.userInterface.fnAddCloudRenderToPhotoList(value);
 
@@ -1551,6 +1553,9 @@ public class RenderImagePanel : UIBase
                     // updates the progress.
                     if (item.Status == 4) // 渲染错误
                     {
+                        string failedGUID;
+                        tempGUID = renderGUIDs.TryGetValue(item.ID, out failedGUID) ? failedGUID : string.Empty;
+                        renderGUIDs.Remove(item.ID);
                         renderAlert("渲染失败,请重新尝试.", false);
                         // 状态失败,从渲染列表移除
                         renderTaskIDs.Remove(item.ID);
@@ -1571,6 +1576,7 @@ public class RenderImagePanel : UIBase
 
                         if (item.Status == 3)//渲染成功
                         {
+                            renderGUIDs.Remove(item.ID);
                             renderAlert("渲染完成", true);
                             renderTaskIDs.Remove(item.ID);
                             if (this.gameObject != null && gameObject.activeSelf)
@@ -1610,9 +1616,11 @@ public class RenderImagePanel : UIBase
             }
         }
         PCController.pcController.showAlertMessage(alertMessage, 3);
-        // Every finished or failed task stops polling for all tasks, even if other tasks are still
-        // in renderTaskIDs.
-        RoomStyleAndType.Instance.RemoveUpdate(OnUpdate);
+        // Polling stops only when the task being reported is the last one in renderTaskIDs.
+        if (renderTaskIDs.Count <= 1)
+        {
+            RoomStyleAndType.Instance.RemoveUpdate(OnUpdate);
+        }
     }
     #endregion
     SetRenderProgressData setRenderData = null;
