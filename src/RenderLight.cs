@@ -259,12 +259,12 @@ public class RenderLight : MonoBehaviour
                     Vector2 realMainLightCenterV2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(beginPoint.MyV2(), endPoint.MyV2(), (float)mainLight.distanceFromStart);
                     Vector3 realMainLightCenterV3 = new Vector3(realMainLightCenterV2.x, realMainLightCenterV2.y, 0);
                     Vector3 oldLightVec = new Vector3(pos.x + heightMax + heightMax / 2, pos.y, 0);
-                    float realTargetPointDis = Vector3.Distance(new Vector3(pos.x, 0, pos.y), oldLightVec);
-                    float realLightPosDis = Vector3.Distance(new Vector3(pos.x, 0, pos.y), realMainLightCenterV3);
+                    float realTargetPointDis = Vector3.Distance(new Vector3(pos.x, pos.y, 0), oldLightVec);
+                    float realLightPosDis = Vector3.Distance(new Vector3(pos.x, pos.y, 0), realMainLightCenterV3);
                     // The sun is moved from the window centre toward the room centre, ending at
                     // the default distance of 1.5 × heightMax. A negative step, when the window is
                     // closer than that, moves it outward instead.
-                    Vector3 lightPos = Vector3.MoveTowards(realMainLightCenterV3, new Vector3(pos.x, 0, pos.y), realLightPosDis - realTargetPointDis);
+                    Vector3 lightPos = Vector3.MoveTowards(realMainLightCenterV3, new Vector3(pos.x, pos.y, 0), realLightPosDis - realTargetPointDis);
                     roomDto.sunDto.coordinate = lightPos.x + "_" + lightPos.y;
                 }
             }
@@ -2554,12 +2554,12 @@ public class RenderLight : MonoBehaviour
                     // then moved along the line from the main window toward the room centre until
                     // it sits at that same distance from the centre.
                     Vector3 oldLightVec = new Vector3(pos.x + (groundLight * ShareMethods.exceptNum), pos.y, 0);
-                    float realTargetPointDis = Vector3.Distance(new Vector3(pos.x, 0, pos.y), oldLightVec);
-                    float realLightPosDis = Vector3.Distance(new Vector3(pos.x, 0, pos.y), realMainLightCenterV3);
+                    float realTargetPointDis = Vector3.Distance(new Vector3(pos.x, pos.y, 0), oldLightVec);
+                    float realLightPosDis = Vector3.Distance(new Vector3(pos.x, pos.y, 0), realMainLightCenterV3);
                     // Vector3.MoveTowards with a negative step moves away from the target. So when
                     // the window is nearer the centre than the default distance, the sun is pushed
                     // further out past the window.
-                    Vector3 lightPos = Vector3.MoveTowards(realMainLightCenterV3, new Vector3(pos.x, 0, pos.y), realLightPosDis - realTargetPointDis);
+                    Vector3 lightPos = Vector3.MoveTowards(realMainLightCenterV3, new Vector3(pos.x, pos.y, 0), realLightPosDis - realTargetPointDis);
                     roomDto.sunDto.coordinate = lightPos.x + "_" + lightPos.y;
                 }
             }
@@ -3062,8 +3062,8 @@ public class RenderLight : MonoBehaviour
                     Vector2 tempV2 = new Vector2(start.x + linewidth / 2, start.y + lineheight / 2);
                     int max = SetBrightness((lineheight / 100) * (linewidth / 100), fangActual, ledBrightness);
                     tempRegion.lights = calculationCeilLight_PlywoodOrPaint(roomDto, tempV2, lineheight, linewidth, max, defaultMargin, aabb);
-                    allRegions2.RemoveAt(j);
-                    allRegions2.RemoveAt(a);
+                    allRegions2.RemoveAt(Math.Max(a, j));
+                    allRegions2.RemoveAt(Math.Min(a, j));
                     allRegions2.Add(tempRegion);
                     a--;
                     break;
