@@ -29,6 +29,8 @@ public class RenderMangerPanel : UIView
 
     private int changeTypeFlag = 0;
 
+    private int historyRequestId = 0;
+
     private static UnityEngine.Events.UnityAction abv;
 
     private int PageIndex
@@ -60,8 +62,21 @@ public class RenderMangerPanel : UIView
             if (Items != null)
             { Items.Clear(); }
             changeTypeFlag = value;
-            PCController.pcController.personGetCoinHistory(GetCoinData(value, PageIndex, 30), GetCoinCallBack);
+            historyRequestId++;
+            RequestHistoryPage();
         }
+    }
+
+    private void RequestHistoryPage()
+    {
+        int requestId = historyRequestId;
+        PCController.pcController.personGetCoinHistory(GetCoinData(ChangeTypeFlag, PageIndex, 30), (s, d) =>
+            {
+                if (requestId == historyRequestId)
+                {
+                    GetCoinCallBack(s, d);
+                }
+            });
     }
 
     public override void Init()
@@ -220,7 +235,7 @@ public class RenderMangerPanel : UIView
                         Items.Add(item);
                     }
                     PageIndex++;
-                    PCController.pcController.personGetCoinHistory(GetCoinData(ChangeTypeFlag, PageIndex, 30), GetCoinCallBack);
+                    RequestHistoryPage();
                 }
                 else
                 {
