@@ -138,13 +138,18 @@ public class RoomWallDto
     }
 
     /// <summary>
-    /// Replaces each attached item in this object's own lists with a copy before the shallow
-    /// MemberwiseClone. The clone and the original then share the same list objects, and the source
-    /// now holds the new copies too.
+    /// Makes a shallow MemberwiseClone, then gives the clone its own lists holding copies of each
+    /// attached item. The original keeps its own lists and items.
     /// </summary>
     public RoomWallDto Clone()
     {
         // 墙上贴附的物体，需要实现深度克隆 否则当菜单中的墙被复制之后，引用的依然是同一个墙体对象，会引起错误
+        var newWallDto = (RoomWallDto)this.MemberwiseClone();
+        newWallDto.WallDoorList = new List<RoomWallDoorDto>(WallDoorList);
+        newWallDto.WallWindowList = new List<RoomWallWindowDto>(WallWindowList);
+        newWallDto.WallHoleList = new List<RoomWallHoleDto>(WallHoleList);
+        newWallDto.WallCustomImageList = new List<RoomWallUserCustomImage>(WallCustomImageList);
+        newWallDto.YaoXianList = new List<YaoXianDto>(YaoXianList);
         for (int i = 0; i < WallDoorList.Count; i++)
         {
             if (WallDoorList[i] == null)
@@ -152,7 +157,7 @@ public class RoomWallDto
                 continue;
             }
 
-            WallDoorList[i] = WallDoorList[i].Clone();
+            newWallDto.WallDoorList[i] = WallDoorList[i].Clone();
         }
         for (int i = 0; i < WallWindowList.Count; i++)
         {
@@ -161,7 +166,7 @@ public class RoomWallDto
                 continue;
             }
 
-            WallWindowList[i] = WallWindowList[i].Clone();
+            newWallDto.WallWindowList[i] = WallWindowList[i].Clone();
         }
         for (int i = 0; i < WallHoleList.Count; i++)
         {
@@ -170,21 +175,20 @@ public class RoomWallDto
                 continue;
             }
 
-            WallHoleList[i] = WallHoleList[i].Clone();
+            newWallDto.WallHoleList[i] = WallHoleList[i].Clone();
         }
         // No null check here, unlike the door, window and hole loops. A null entry throws.
         for (int i = 0; i < WallCustomImageList.Count; i++)
         {
-            WallCustomImageList[i] = WallCustomImageList[i].Clone();
+            newWallDto.WallCustomImageList[i] = WallCustomImageList[i].Clone();
         }
         for (int i = 0; i < YaoXianList.Count; i++)
         {
-            YaoXianList[i] = YaoXianList[i].Clone();
+            newWallDto.YaoXianList[i] = YaoXianList[i].Clone();
         }
         // Throws if either texture was set to null, since Clone is called unconditionally.
-        WallMeshATex = WallMeshATex.Clone();
-        WallMeshBTex = WallMeshBTex.Clone();
-        var newWallDto = (RoomWallDto)this.MemberwiseClone();
+        newWallDto.WallMeshATex = WallMeshATex.Clone();
+        newWallDto.WallMeshBTex = WallMeshBTex.Clone();
         return newWallDto;
     }
 
