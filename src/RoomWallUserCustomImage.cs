@@ -20,16 +20,16 @@ public class RoomWallUserCustomImage
     }
 
     /// <summary>
-    /// Replaces MyTex on this instance with a copy before cloning. Original and clone then hold the
-    /// same new texture object. A null MyTex is kept as null.
+    /// Clones this instance and gives the clone its own copy of MyTex. The original keeps its
+    /// texture object. A null MyTex is kept as null.
     /// </summary>
     public RoomWallUserCustomImage Clone()
     {
+        var newWallUserCustomImage = (RoomWallUserCustomImage)this.MemberwiseClone();
         if (MyTex != null)
         {
-            MyTex = MyTex.Clone();
+            newWallUserCustomImage.MyTex = MyTex.Clone();
         }
-        var newWallUserCustomImage = (RoomWallUserCustomImage)this.MemberwiseClone();
         return newWallUserCustomImage;
     }
 }
