@@ -114,13 +114,13 @@ public class SaveClientSolutionPanel : UIBase
         RefreshProvinceAndCity();
         province.onValueChanged.AddListener(delegate (int a)
         {
-            RefreshProvinceAndCity();
+            RefreshCity();
         });
 
         //选择省下级市，市改变时，刷新下级市和区级市
         city.onValueChanged.AddListener(delegate (int a)
         {
-            RefreshProvinceAndCity();
+            RefreshCountry();
         });
 
 
@@ -355,8 +355,7 @@ public class SaveClientSolutionPanel : UIBase
         clientData.Name = titleInput.text;
         clientData.ContactName = contactName.text;
         clientData.PhoneNumber = telephoneInput.text;
-        // Category, CreatedOn and UpdatedOn are filled only when empty, but CreatedOn is then
-        // always overwritten with ZFTools.GetNowTime below.
+        // Category, CreatedOn and UpdatedOn are filled only when empty.
         if (string.IsNullOrEmpty(clientData.Category))
         {
             clientData.Category = "潜在客户";
@@ -374,7 +373,10 @@ public class SaveClientSolutionPanel : UIBase
         clientData.HouseAddress = villageName.text;
         clientData.ReminderTime = ZFTools.GetNowTime();
         clientData.ReminderContent = string.Empty;
-        clientData.CreatedOn = ZFTools.GetNowTime();
+        if (string.IsNullOrEmpty(clientData.CreatedOn))
+        {
+            clientData.CreatedOn = ZFTools.GetNowTime();
+        }
 
         clientData.Provience = province.captionText.text;
         clientData.City = city.captionText.text;
@@ -450,6 +452,13 @@ public class SaveClientSolutionPanel : UIBase
         }
         province.AddOptions(proviceOptions);
 
+        RefreshCity();
+    }
+
+    private void RefreshCity()
+    {
+        Dictionary<string, Dictionary<string, List<string>>> proviceDic = RoomStyleAndType.Instance.proviceDic;
+
         //刷市
         city.ClearOptions();
         List<string> cityOptions = new List<string>();
@@ -460,6 +469,13 @@ public class SaveClientSolutionPanel : UIBase
             cityOptions.Add(item.Key);
         }
         city.AddOptions(cityOptions);
+
+        RefreshCountry();
+    }
+
+    private void RefreshCountry()
+    {
+        Dictionary<string, Dictionary<string, List<string>>> proviceDic = RoomStyleAndType.Instance.proviceDic;
 
         //刷区
         List<string> countryOptions = proviceDic[province.captionText.text][city.captionText.text];
