@@ -38,7 +38,7 @@ public class SelectCutomerPanel : UIBase {
         // Postfix decrement: the old value is tested and the decremented value kept, e.g. 3
         // becomes 2; an old value of 0 gives 1.
         pageIndex = pageIndex-- >= 1 ? pageIndex : 1;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 6, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 6, pageIndex);
     }
     /// <summary>
     /// 下一页
@@ -48,7 +48,7 @@ public class SelectCutomerPanel : UIBase {
         // Postfix increment: the old value is tested against pageCount, e.g. 2 of 5 becomes 3; at
         // or past the last page it becomes pageCount.
         pageIndex = pageIndex++ >= pageCount ? pageCount : pageIndex;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 6, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 6, pageIndex);
     }
     public void RefeshPage() {
         pageIndex = 1;
@@ -61,9 +61,9 @@ public class SelectCutomerPanel : UIBase {
         //按钮点击
         EventTriggerListener.Get(nextPage).onClick = NextPage;
         EventTriggerListener.Get(previousPage).onClick = PreviousPage;
-        // Search text always asks for page 1; the paging buttons and page jump send an empty
-        // filter.
-        searchInput.onValueChanged.AddListener((n) => { PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), n, SearchCallBack, 6, 1); });
+        // Search text always asks for page 1; the paging buttons and page jump keep the search
+        // text as the filter.
+        searchInput.onValueChanged.AddListener((n) => { pageIndex = 1; PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), n, SearchCallBack, 6, 1); });
         addBtn.onClick.AddListener(() => {
             Close();
             UIBaseManger.GetWindow<CreateDesignCustomerPanel>().Open(string.Empty);
@@ -78,15 +78,15 @@ public class SelectCutomerPanel : UIBase {
             }
             if (aa<= 0) {
                 pageIndex = 1;
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 6,1);
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 6,1);
             }
             else if (aa<= pageCount) {
                 pageIndex = aa;
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 6, pageIndex);
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 6, pageIndex);
             }
             else if (aa > pageCount) {
                 pageIndex = pageCount;
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 6, pageIndex);
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 6, pageIndex);
             }
             
         });
@@ -147,7 +147,9 @@ public class SelectCutomerPanel : UIBase {
     /// </summary>
     private void IsShowPageButton()
     {
-        // With a single page nothing changes here, so both buttons stay hidden from Initialize.
+        // Both buttons are hidden first, so with a single page they stay hidden.
+        previousPage.SetActive(false);
+        nextPage.SetActive(false);
         if (pageCount > 1)
         {
             
