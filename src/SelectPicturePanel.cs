@@ -64,7 +64,7 @@ public class SelectPicturePanel
                   pathsStr = pathsStr.Replace("\\", "/").Trim();
 
                   #region tex将图片转为texture2D
-                  FileStream files = new FileStream(pathsStr, FileMode.Open);
+                  FileStream files = new FileStream(pathsStr, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                   byte[] imgByte = new byte[files.Length];
                   files.Read(imgByte, 0, imgByte.Length);
                   files.Close();
