@@ -63,7 +63,7 @@ public class ProductCategoryABCsRequestData
     /// <summary>
     /// 用途类型：商品=1 如果是null 表示ABC分类
     /// </summary>
-    public int PurposeType { get; set; }
+    public int? PurposeType { get; set; }
     /// <summary>
     /// 是否取材质分类，true取材质分类
     /// </summary>
@@ -1817,8 +1817,8 @@ public class CoinSumamary
 public class GetReminderRequestData
 {
     /// <summary>
-    /// IsOnlyPopup is a bool, not a nullable, so the "all reminders" case its comment describes
-    /// cannot be sent; false is always sent as a value.
+    /// IsOnlyPopup is a nullable bool, so the "all reminders" case its comment describes is sent
+    /// as null.
     /// </summary>
     public GetReminderRequestData()
     { }
@@ -1829,7 +1829,7 @@ public class GetReminderRequestData
     /// <summary>
     /// null: 全部提醒；true: 只是需要弹屏的提醒；false: 只是必读提醒 （全部返回时以IsPopup逆序排序，同为弹屏或必读的按OnLineDate由近到远排序）；
     /// </summary>
-    public bool IsOnlyPopup { get; set; }
+    public bool? IsOnlyPopup { get; set; }
     /// <summary>
     /// 是否需要返回已经过期被归档的提醒ID （）
     /// </summary>
