@@ -508,6 +508,7 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cWindow.DeleteStatus == 0)
                         {
+                            DetailedListWindowDoor = new DetailedListDoorWinHole();
                             // originalSize is "length_width_height" in millimetres, divided by
                             // 1000 here. The covered area is length × height, so 1500_240_1200
                             // gives 1.8 m².
@@ -522,7 +523,7 @@ public partial class ShareMethods : MonoBehaviour
                             DetailedListWindowDoor.ProductID = cWindow.doorProductID;
                             DetailedListWindowDoor.CategoryName = WindowDoorSetCategory.categoryName;
                             DetailedListWindowDoor.Specification = cWindow.realSize;
-                            DetailedListWindowDoor.Count = cWallMeshA.WallWindowList.Count + 1;//计算窗口数量
+                            DetailedListWindowDoor.Count = cWallMeshA.WallWindowList.Count(w => w.DeleteStatus == 0);//计算窗口数量
 
                             //5个参数计算
                             float wdoorUp = (float)ShareMethods.currentProgramData.houseHeight * 100 - d_doorsize_height - (float)cWindow.marginFloor;
@@ -548,17 +549,18 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cDoor.DeleteStatus == 0)
                         {
+                            DetailedListDoorData = new DetailedListDoorWinHole();
                             string[] cSizeArray = cDoor.originalSize.Split('_');
                             float d_doorsize_length = float.Parse(cSizeArray[0]) / 1000; //长
                             float d_doorsize_width = float.Parse(cSizeArray[1]) / 1000; //宽
                             float d_doorsize_height = float.Parse(cSizeArray[2]) / 1000; //高
-                            float d_texhalfsize = d_doorsize_length / 100 * d_doorsize_height / 100; //宽*高
+                            float d_texhalfsize = d_doorsize_length * d_doorsize_height; //宽*高
                             wallTexHadAreaSize += d_texhalfsize; //累加被占用的面积
                             Products DoorSetCategory = CSencesController.Instance.fnGetProducts(cDoor.doorProductID);
                             DetailedListDoorData.ProductID = cDoor.doorProductID;
                             DetailedListDoorData.CategoryName = DoorSetCategory.categoryName;
                             DetailedListDoorData.Specification = cDoor.realSize;
-                            DetailedListDoorData.Count = cWallMeshA.WallWindowList.Count + 1;//计算窗口数量
+                            DetailedListDoorData.Count = cWallMeshA.WallDoorList.Count(d => d.DeleteStatus == 0);//计算窗口数量
 
                             //5个参数计算
                             float doorUp = (float)ShareMethods.currentProgramData.houseHeight * 100 - d_doorsize_height - (float)cDoor.marginFloor;
@@ -580,6 +582,7 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cHole.DeleteStatus == 0)
                         {
+                            DetailedListHoleData = new DetailedListDoorWinHole();
                             string[] cSizeArray = cHole.originalSize.Split('_');
                             float d_doorsize_length = float.Parse(cSizeArray[0]) / 1000; //长
                             float d_doorsize_height = float.Parse(cSizeArray[2]) / 1000; //高
@@ -591,7 +594,7 @@ public partial class ShareMethods : MonoBehaviour
                             DetailedListHoleData.ProductID = cHole.doorProductID;
                             DetailedListHoleData.CategoryName = DoorSetCategory.categoryName;
                             DetailedListHoleData.Specification = cHole.realSize;
-                            DetailedListHoleData.Count = cWallMeshA.WallWindowList.Count + 1;//计算窗口数量
+                            DetailedListHoleData.Count = cWallMeshA.WallHoleList.Count(h => h.DeleteStatus == 0);//计算窗口数量
                                                                                              //5个参数计算
 
                             float hdoorUp = (float)ShareMethods.currentProgramData.houseHeight * 100 - d_doorsize_height - (float)cHole.marginFloor;
@@ -853,6 +856,7 @@ public partial class ShareMethods : MonoBehaviour
             timerShot -= Time.deltaTime;
 		}
 		smallBts = null;
+		UnityEngine.Object.Destroy(smallImage);
 		GlobalObject.cameraRoam.GetComponent<Camera>().enabled = true;
 		ShareMethods.shareMethods.AddLogStrMessage("CutImage begin 22222");
 		yield return cutImage;
