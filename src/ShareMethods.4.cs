@@ -590,7 +590,14 @@ public partial class ShareMethods : MonoBehaviour {
     /// 判断是否是闭合环境
     /// </summary>
     public static bool WhetherTheEnclosedArea(RoomPointDto beginPoint, RoomPointDto nextPoint) {
+        return WhetherTheEnclosedArea(beginPoint, nextPoint, new HashSet<string>());
+    }
+
+    private static bool WhetherTheEnclosedArea(RoomPointDto beginPoint, RoomPointDto nextPoint, HashSet<string> visited) {
         shareMethods.AddDiagnosisLogStrMessage("WhetherTheEnclosedArea", false);
+        if (!visited.Add(nextPoint.gUID)) {
+            return true;
+        }
         List<RoomWallDto> nextBeginWalls = null;
         List<RoomWallDto> nextEndWalls = null;
         GetWallsByPoint(nextPoint, out nextBeginWalls, out nextEndWalls);
@@ -600,8 +607,10 @@ public partial class ShareMethods : MonoBehaviour {
             RoomPointDto _nextBeginWallStartPoint = null;
             RoomPointDto _nextBeginWallEndPoint = null;
             GetWallBeginAndEndPoint(nextBeginWalls[0], out _nextBeginWallStartPoint, out _nextBeginWallEndPoint);
-            WhetherTheEnclosedArea(beginPoint, _nextBeginWallEndPoint);
             if (beginPoint.gUID == nextPoint.gUID) {
+                return false;
+            }
+            if (!WhetherTheEnclosedArea(beginPoint, _nextBeginWallEndPoint, visited)) {
                 return false;
             }
         } else if (nextBeginWalls.Count > 1) {
@@ -612,8 +621,10 @@ public partial class ShareMethods : MonoBehaviour {
             RoomPointDto _nextEndWallStartPoint = null;
             RoomPointDto _nextEndWallEndPoint = null;
             GetWallBeginAndEndPoint(nextEndWalls[0], out _nextEndWallStartPoint, out _nextEndWallEndPoint);
-            WhetherTheEnclosedArea(beginPoint, _nextEndWallStartPoint);
             if (beginPoint.gUID == nextPoint.gUID) {
+                return false;
+            }
+            if (!WhetherTheEnclosedArea(beginPoint, _nextEndWallStartPoint, visited)) {
                 return false;
             }
         } else if (nextEndWalls.Count > 1) {
@@ -667,7 +678,7 @@ public partial class ShareMethods : MonoBehaviour {
                 }
                 foreach (string _wguid in room.WallGUIDList) {
                     RoomWallDto _roomWall = GetWallDataByGUID(_wguid);
-                    if (_roomWall.DeleteStatus == 1) {
+                    if (_roomWall == null || _roomWall.DeleteStatus == 1) {
                         continue;
                     }
                     if (_wall.gUID == _roomWall.gUID) {
