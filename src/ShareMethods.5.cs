@@ -991,7 +991,7 @@ public partial class ShareMethods : MonoBehaviour
 
         if (!Directory.Exists(currPath)) { Directory.CreateDirectory(currPath); }
 
-        FileStream file = new FileStream(path, FileMode.OpenOrCreate);
+        FileStream file = new FileStream(path, FileMode.Create);
         // length must not exceed info.Length.
         file.Write(info, 0, length);
         file.Close();
