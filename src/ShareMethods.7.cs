@@ -847,9 +847,11 @@ public partial class ShareMethods : MonoBehaviour
                 AccordingLengWidthRefreshMesh(currentObj, x, y, yaoxianHeight);
 
                 // Applying the stored offset again after the mesh rebuild puts the band's texture
-                // back where it was. This call also adds that offset onto itself in the stored
-                // data, so an offset of "2_3" is saved as "4_6".
+                // back where it was. This call adds that offset onto itself in the stored data, so
+                // the stored value is put back afterwards.
+                string savedTexOffset = tempyaoxian.WallTex.TexOffset;
                 SetYaoxianOnZhuZiUVMeshChange(_ZhuZiProDto, currentObj, "0_" + tempyaoxian.WallTex.TexOffset);
+                tempyaoxian.WallTex.TexOffset = savedTexOffset;
                 #endregion
             }
             else if (currentObj.CompareTag("Wall"))
