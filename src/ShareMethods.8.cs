@@ -108,7 +108,7 @@ public partial class ShareMethods : MonoBehaviour
             float cStrOne = float.Parse(cStr[1]);
             // The shader value is a fraction of a full turn (90 degrees gives 0.25), while
             // TexAngle keeps degrees.
-            mat.SetFloat("Rotation Speed", (float)(cStrOne / 360.0f));
+            mat.SetFloat("_RotationSpeed", (float)(cStrOne / 360.0f));
 
             if (currentObj.CompareTag("Floor"))
             {
