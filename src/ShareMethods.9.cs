@@ -938,10 +938,10 @@ public partial class ShareMethods : MonoBehaviour
     {
         shareMethods.AddDiagnosisLogStrMessage("deleteSameAxieInThreePoints", false);
         // res is the same list as allPoints, so points are removed from the caller's list. Lists
-        // of three or fewer points are returned untouched.
+        // of fewer than three points are returned untouched.
         List<Vector2> res = allPoints;
 
-        if (allPoints.Count <= 3)
+        if (allPoints.Count < 3)
         {
             return res;
         }
@@ -1117,7 +1117,7 @@ public partial class ShareMethods : MonoBehaviour
                     HouseGroupProduct cSelectGroup = null;
                     HouseGroupProduct cGf1Group = null;
                     GroupController.Instance.GetProductInGroupAndLevel1Group(product.gUID, out cSelectGroup, out cGf1Group);
-                    if (cSelectGroup.GUID == cGf1Group.GUID) //当前这个环绕物只对应选中物体所在组合中，才设为true
+                    if (cSelectGroup != null && cGf1Group != null && cSelectGroup.GUID == cGf1Group.GUID) //当前这个环绕物只对应选中物体所在组合中，才设为true
                     {
                         isAround = true;
                     }
