@@ -298,7 +298,7 @@ public class ShowSingleProduct : UIView
                 summariesNode[i].item.SetActive(true);
                 EventTriggerListener.Get(summariesNode[i].item).onClick = ClickItemData;
                 summariesNode[i].idText.text = string.Format("[{0}]{1}", itemData[i].ID, itemData[i].Title);
-                summariesNode[i].finnalPriceText.text = string.Format("￥{0:F0}", itemData[i].DefaultFinallyPrice);
+                summariesNode[i].finnalPriceText.text = string.Format("￥{0:F2}", itemData[i].DefaultFinallyPrice);
                 summariesNode[i].crossPriceText.text = string.Format("￥{0:F2}", itemData[i].DefaultCrossedPrice);
 
                 // Coroutines cannot start on an inactive object, so images are only loaded while
