@@ -77,8 +77,8 @@ public class SingleItemFiltter : UIView
     private double to = 9999999;
 
     /// <summary>
-    /// Grows by one entry per extra-attribute click and is never cleared here, so earlier picks
-    /// keep being sent.
+    /// Holds at most one entry per extra attribute; a new pick, "全部" included, replaces the
+    /// earlier one.
     /// </summary>
     List<ExtraValue> valueData = new List<ExtraValue>();
     public bool IsFiltered;
@@ -627,6 +627,7 @@ public class SingleItemFiltter : UIView
                 if (table.ContainsKey(GetClickTitleName))
                 {
                     ExtraData ed = table[GetClickTitleName] as ExtraData;
+                    valueData.RemoveAll(v => v.ExtraConfID == ed.ExtraConfID);
                     ExtraValue val = new ExtraValue();
                     val.ExtraConfID = ed.ExtraConfID;
                     val.Values = new string[] { name };
