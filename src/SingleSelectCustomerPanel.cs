@@ -34,14 +34,14 @@ public class SingleSelectCustomerPanel : UIView
         // The post-decrement returns the old value: from page 1 the check passes and leaves page
         // 0, so the lower bound of 1 holds only through the hidden previous button.
         pageIndex = pageIndex-- >= 1 ? pageIndex : 1;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 10, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 10, pageIndex);
 
     }
     private void NextPage(GameObject go)
     {
         // Post-increment again: on the last page this clamps back to pageCount, e.g. 3 stays 3.
         pageIndex = pageIndex++ >= pageCount ? pageCount : pageIndex;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 10, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 10, pageIndex);
 
     }
     public override void Init()
@@ -51,7 +51,8 @@ public class SingleSelectCustomerPanel : UIView
         EventTriggerListener.Get(previousPage).onClick = PreviousPage;
         searchInput.onValueChanged.AddListener((n) =>
         {
-            // Each keystroke requests page 1 of the matching results, but pageIndex is not reset.
+            // Each keystroke requests page 1 of the matching results and resets pageIndex.
+            pageIndex = 1;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), n, SearchCallBack, 10, 1);
         });
         AddBtn.onClick.AddListener(() => {
@@ -96,8 +97,8 @@ public class SingleSelectCustomerPanel : UIView
     /// </summary>
     void Refresh()
     {
-        // An empty result keeps the rows that were already shown.
-        if (Items != null && Items.Count > 0)
+        // A null result keeps the rows that were already shown.
+        if (Items != null)
         {
 
             for (int i = 0; i < Items.Count; i++)
@@ -128,7 +129,7 @@ public class SingleSelectCustomerPanel : UIView
 
     void IsShowPageButton()
     {
-        // With a single page both buttons keep their state from before; Initialize hides them.
+        // With a single page both buttons are hidden.
         if (pageCount > 1)
         {
             if (pageIndex <= 1)
@@ -148,6 +149,11 @@ public class SingleSelectCustomerPanel : UIView
                 previousPage.SetActive(true);
                 nextPage.SetActive(true);
             }
+        }
+        else
+        {
+            previousPage.SetActive(false);
+            nextPage.SetActive(false);
         }
     }
     /// <summary>
