@@ -37,14 +37,15 @@ public class UIManger : MonoBehaviour
     }
 
     /// <summary>
-    /// A second instance destroys its own object but execution continues, so _instance is still
-    /// reassigned to it below.
+    /// A second instance destroys its own object and returns, so _instance keeps the first
+    /// instance.
     /// </summary>
     private void Awake()
     {
         if (UIManger.Instance != null)
         {
             DestroyImmediate(this.gameObject);
+            return;
         }
 
         _instance = this;
