@@ -56,14 +56,19 @@ public class ViewSolutionsDetailsPanel : UIView {
 			if(imagesList.Count > 0) {
 				if(imagesList.Count > value) {
 					if(insetsTextureList.ContainsKey(imagesList[value].ImageURL) || insetsTextureList.ContainsKey(imagesList[value].SmallImageURL)) {
+						// A page without a small URL shows its full-size image instead.
+						string smallURL = string.IsNullOrEmpty(imagesList[value].SmallImageURL) ? imagesList[value].ImageURL : imagesList[value].SmallImageURL;
+						Texture2D smallTex = null;
+						if(!string.IsNullOrEmpty(smallURL))
+							insetsTextureList.TryGetValue(smallURL, out smallTex);
 						// The mask stays visible while the page's small texture is still an
 						// unfilled null placeholder.
-						if(insetsTextureList[imagesList[value].SmallImageURL] == null) {
+						if(smallTex == null) {
 							mask.SetActive(true);
 						} else {
 							mask.SetActive(false);
 						}
-						solutionImage.texture = insetsTextureList[imagesList[value].SmallImageURL];
+						solutionImage.texture = smallTex;
 
 						RectTransform rt = solutionImage.transform.GetComponent<RectTransform>();
 						if(solutionImage.texture != null) {
@@ -228,7 +233,7 @@ public class ViewSolutionsDetailsPanel : UIView {
 				insetsTextureList[str] = image;
 			}
 			if(insetsTextureList.ContainsKey(imagesList[PageIndex].ImageURL) && (insetsTextureList[imagesList[PageIndex].ImageURL] != null && TempIndex == PageIndex) ||
-				(insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL) && insetsTextureList[imagesList[PageIndex].SmallImageURL] != null && TempIndex == PageIndex)) {
+				(!string.IsNullOrEmpty(imagesList[PageIndex].SmallImageURL) && insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL) && insetsTextureList[imagesList[PageIndex].SmallImageURL] != null && TempIndex == PageIndex)) {
 				PageIndex = TempIndex;
 			}
 		}
@@ -242,7 +247,7 @@ public class ViewSolutionsDetailsPanel : UIView {
 				// Coroutines cannot start on an inactive object, so downloads begin only while the
 				// panel is visible.
 				if(!string.IsNullOrEmpty(imagesList[i].ImageURL) && gameObject.activeSelf) {
-					StartCoroutine(GetSmallTextrue(imagesList[i].SmallImageURL));
+					StartCoroutine(GetSmallTextrue(string.IsNullOrEmpty(imagesList[i].SmallImageURL) ? imagesList[i].ImageURL : imagesList[i].SmallImageURL));
 				}
 			}
 		}
