@@ -69,16 +69,27 @@ public class YeZhuSolutionPanel : UIBase {
         // sets their captions.
         RefreshProvinceAndCity();
 
-        // Any province or city change rebuilds all three lists, so the county list always matches
-        // the shown province and city.
+        // A province change rebuilds the city and county lists and a city change rebuilds the county
+        // list, so the county list always matches the shown province and city.
         province.onValueChanged.AddListener((a) =>
         {
-            RefreshProvinceAndCity();
+            var proviceDic = RoomStyleAndType.Instance.proviceDic;
+            city.ClearOptions();
+            List<string> cityKeyList = new List<string>();
+            foreach (var item in proviceDic[province.captionText.text])
+            {
+                cityKeyList.Add(item.Key);
+            }
+            city.AddOptions(cityKeyList);
+            country.ClearOptions();
+            country.AddOptions(proviceDic[province.captionText.text][city.captionText.text]);
         });
 
         city.onValueChanged.AddListener((a) =>
         {
-            RefreshProvinceAndCity();
+            var proviceDic = RoomStyleAndType.Instance.proviceDic;
+            country.ClearOptions();
+            country.AddOptions(proviceDic[province.captionText.text][city.captionText.text]);
         });
 
         saveBtn.onClick.AddListener(SaveClickHandle);
@@ -282,9 +293,11 @@ public class YeZhuSolutionPanel : UIBase {
         clientData.HouseAddress = villageName.text;
         clientData.ReminderTime = ZFTools.GetNowTime();
         clientData.ReminderContent = string.Empty;
-        // CreatedOn is always replaced with the current time, so the earlier default only matters
-        // if GetNowTime returns empty.
-        clientData.CreatedOn = ZFTools.GetNowTime();
+        // CreatedOn is only filled when still empty, so an existing record keeps its creation time.
+        if (string.IsNullOrEmpty(clientData.CreatedOn))
+        {
+            clientData.CreatedOn = ZFTools.GetNowTime();
+        }
 
         clientData.Provience = province.captionText.text;
         clientData.City = city.captionText.text;
