@@ -469,6 +469,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     CSencesController.Instance.fnDragProDontAdd(false);
                 }
+                else
+                {
+                    CSencesController.Instance.fnDragProDontAdd(true);
+                    return;
+                }
             }
         }
 
