@@ -146,13 +146,13 @@ public class ChangeMatNodePanel : UIBase
                 // Blocks FineTurning while the stored values are loaded, so each slider assignment
                 // is not applied back to the model. Must be cleared again after loading.
                 setState = true;
+                EqualTog.isOn = false;
                 // Default size over current size. For example, 100 over 50 gives 2, shown as
                 // "200".
                 ScaleHorizonSlider.value = (float)roomProduct.deffaultSizeWidth / (float)roomProduct.sizeWidth;
                 ScaleHorizonInput.text = ((int)(ScaleHorizonSlider.value * 100)).ToString();
                 ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / (float)roomProduct.sizeHeight;
                 ScaleVerticleInput.text = ((int)(ScaleVerticleSlder.value * 100)).ToString();
-                EqualTog.isOn = false;
                 RotateSlider.value = (float)roomProduct.TexAngle;
                 RotateInput.text = ((int)RotateSlider.value).ToString();
                 MoveHorizonSlider.value = (float)roomProduct.texOffsetX;
@@ -289,7 +289,7 @@ public class ChangeMatNodePanel : UIBase
     }
     IEnumerator ChangeMatNodeLoadSprite(string url, int ID)
     {
-        // With no URL, the spinner is not lowered and the panel is not refreshed.
+        // With no URL, no image is fetched; the spinner is lowered and the panel is refreshed.
         if (!string.IsNullOrEmpty(url))
         {
 
@@ -312,6 +312,14 @@ public class ChangeMatNodePanel : UIBase
             }
 
             // Runs after a failed download too, showing the slot without an image.
+            CUserInterface.fnSetLoading("0");
+            if (CurSelectMat != null)
+            {
+                SettingSetActive(CurSelectMat);
+            }
+        }
+        else
+        {
             CUserInterface.fnSetLoading("0");
             if (CurSelectMat != null)
             {
