@@ -256,14 +256,17 @@ public class ChangeMatPadPanel : MonoBehaviour
 
     #region 初始化部分信息，公司ID与物体ID
     /// <summary>
-    /// Fills productID, CompanyID and CanSell from the selected product. If nothing is found they
-    /// keep their previous values.
+    /// Fills productID, CompanyID and CanSell from the selected product. If nothing is found
+    /// productID stays null, CompanyID 0 and CanSell false.
     /// </summary>
     public void ProductData()
     {
         Dictionary<int, Products> productValue;
 
         Products products = null;
+        productID = null;
+        CompanyID = 0;
+        CanSell = false;
         //产品物体对应的guid
         RoomProductDto roomProduct = ShareMethods.GetProductDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name);
         if (roomProduct != null)
