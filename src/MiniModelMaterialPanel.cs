@@ -86,6 +86,9 @@ public class MiniModelMaterialPanel : MonoBehaviour
     {
         Dictionary<int, Products> products;
         Products p = null;
+        this.productID = null;
+        this.CompanyID = 0;
+        this.CanSell = false;
         RoomProductDto dto = ShareMethods.GetProductDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name);
         if (dto != null)
         {
