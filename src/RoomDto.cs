@@ -9,15 +9,15 @@ public class RoomDto
 
     }
     /// <summary>
-    /// Replaces CeilingTex, FloorTex and each BoDaXianList and addLightList entry on this instance
-    /// with a copy before taking the shallow copy, so the clone and this object then hold the same
-    /// new copies. Other lists, such as the point, wall and camera lists, stay shared between the
-    /// two.
+    /// The copy gets its own CeilingTex and FloorTex, so this object keeps its own. Each BoDaXianList
+    /// and addLightList entry is replaced with a copy; those lists, like the point, wall and camera
+    /// lists, stay shared between the two.
     /// </summary>
     public RoomDto Clone()
     {
-        CeilingTex = CeilingTex.Clone();
-        FloorTex = FloorTex.Clone();
+        RoomDto copy = (RoomDto)this.MemberwiseClone();
+        copy.CeilingTex = CeilingTex.Clone();
+        copy.FloorTex = FloorTex.Clone();
 
         for (int i = 0; i < BoDaXianList.Count; i++)
         {
@@ -28,7 +28,7 @@ public class RoomDto
             this.addLightList[i] = this.addLightList[i].Clone();
         }
 
-        return (RoomDto)this.MemberwiseClone();
+        return copy;
     }
     /// <summary>
     /// Builds the room outline in PointGUIDList order, skipping points that cannot be found or
