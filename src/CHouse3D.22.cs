@@ -97,9 +97,9 @@ public partial class CHouse3D : MonoBehaviour {
 			if (_gObj != null) {
 				_dto.Scale = new CloudRenderScale ();
 				_dto.Scale.X = _gObj.transform.localScale.x;
-				// Scale Y comes from the scale saved before detaching, not the current one, so it
-				// stays zero when the object had no parent.
-				_dto.Scale.Y = oldSacle.y;
+				// Scale Y comes from the scale saved before detaching when a parent existed, not from
+				// the detached transform.
+				_dto.Scale.Y = _parentObj != null ? oldSacle.y : _gObj.transform.localScale.y;
 				_dto.Scale.Z = _gObj.transform.localScale.z;
 
 				_dto.Coordinate = new CloudRenderPointDto ();
@@ -531,7 +531,7 @@ public partial class CHouse3D : MonoBehaviour {
 			if (_gObj != null) {
 				_dto.Scale = new CloudRenderScale ();
 				_dto.Scale.X = _gObj.transform.localScale.x;
-				_dto.Scale.Y = oldSacle.y;
+				_dto.Scale.Y = _parentObj != null ? oldSacle.y : _gObj.transform.localScale.y;
 				_dto.Scale.Z = _gObj.transform.localScale.z;
 
 				_dto.Coordinate = new CloudRenderPointDto ();
