@@ -673,9 +673,8 @@ public partial class DrawRoomScript : MonoBehaviour
             yield return cutImage;
             drawRoomScript.readScanningStatusStr = "cut image cutImage end";
             byte[] bts = cutImage.EncodeToJPG();
-            // OpenOrCreate does not truncate, so an older, larger file at the same path keeps its
-            // trailing bytes past the new JPG.
-            FileStream sw = new FileStream(unityImagePath, FileMode.OpenOrCreate);
+            // Create truncates an older file at the same path, so only the new JPG is left.
+            FileStream sw = new FileStream(unityImagePath, FileMode.Create);
             sw.Write(bts, 0, bts.Length);
             sw.Close();
             sw.Dispose();
