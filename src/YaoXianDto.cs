@@ -17,14 +17,14 @@ public class YaoXianDto
     public YaoXianDto() { }
 
     /// <summary>
-    /// Copies both textures onto this instance first, so the original and the clone share those new
-    /// copies. A null texture throws.
+    /// Gives the clone its own copies of both textures, so the original keeps its own. A null
+    /// texture throws.
     /// </summary>
     public YaoXianDto Clone()
     {
-        YaoXianTex = YaoXianTex.Clone();
-        WallTex = WallTex.Clone();
         var newYaoXianDto = (YaoXianDto)this.MemberwiseClone();
+        newYaoXianDto.YaoXianTex = YaoXianTex.Clone();
+        newYaoXianDto.WallTex = WallTex.Clone();
         return newYaoXianDto;
     }
 }
