@@ -285,9 +285,13 @@ public class DesignIOJobsTests : IDisposable
         SaveClientSolutionPanel save = UIBaseManger.GetWindow<SaveClientSolutionPanel>();
         RunUntil(() => save.gameObject.activeSelf);
         Assert.Equal("业主钱先生", save.titleInput.text);
+        save.province.value = 2; // the region picked stays picked
+        save.city.value = 1;
+        Assert.Equal("广东省 深圳市", save.province.captionText.text + " " + save.city.captionText.text);
         save.effectInput.text = "钱宅方案";
         save.saveBtn.onClick.Invoke();
         RunUntil(() => server.Store.Solutions.Count == 1 && ShareMethods.currentProgramData.id > 0);
+        Assert.Equal("深圳市", ZFTools.GetCurSelectClientDataJsonStr().City);
         Assert.False(save.gameObject.activeSelf); // the dialog closes once saved
 
         JObject saved = server.Store.Solutions.Single();

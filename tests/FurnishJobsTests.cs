@@ -178,6 +178,12 @@ public class FurnishJobsTests : IDisposable
         RunUntil(() => menu.showFilteTextParent.childCount > 0);
         Player.RunFrames(5);
         Assert.Equal("真皮", string.Join(",", menu.showFilteTextParent.Cast<Transform>().Select(t => t.GetComponentInChildren<Text>().text)));
+
+        // Another entry of the same column lists its own products in the slots.
+        MenuButton(1, "床").onClick.Invoke();
+        RunUntil(() => menu.ProductParent.GetComponentsInChildren<DragProductItem>().Any(d => d.ID == 1002));
+        foreach (DragProductItem d in menu.ProductParent.GetComponentsInChildren<DragProductItem>())
+            Assert.Equal(d.ID.ToString(), d.transform.Find("recordID").GetChild(0).name); // the tile's own record
         Assert.Empty(Player.Exceptions);
     }
 
@@ -239,6 +245,10 @@ public class FurnishJobsTests : IDisposable
         GameObject sofa3D = ShareMethods.GetProduct3DGObj(sofa.gUID), sofa2D = ShareMethods.GetProductGObj(sofa.gUID, "Furniture");
         Transform model = sofa3D.transform.GetChild(0);
         float z = sofa3D.transform.position.z;
+        // The host's margin lines asked for while nothing is chosen leave the view taking clicks.
+        Assert.Null(CHouse3D.cHouse3D.currentChooseProduct);
+        CUserInterface.userInterface.fnDisplayBianJu1Line();
+        Player.RunFrames(15);
 
         Click(OnScreen(sofa3D).x, OnScreen(sofa3D).y, 2);
         HouseChick3DEventPanel popup = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
@@ -286,6 +296,11 @@ public class FurnishJobsTests : IDisposable
         Renderer bedMesh = bed3D.GetComponentInChildren<MeshFilter>().GetComponent<Renderer>();
         RunUntil(() => bed.MakeupID == "6012" && bedMesh.material.mainTexture.width == 8); // walnut.png, 8 px (wood.png has 16)
         Assert.Equal("7012", bed.productPriceID);
+        // The shopping list the host asks for shows the bed with the option of the price picked.
+        BuyProductsData buy = JsonConvert.DeserializeObject<BuyProductsData>(CHouse3D.cHouse3D.RequestBuyProductsData());
+        BuyProduct bedLine = buy.onlineList.Concat(buy.lineList).Single(b => b.productID == "1002");
+        Assert.Equal("7012", bedLine.priceID);
+        Assert.Equal(new[] { "胡桃色" }, bedLine.priceOption);
         Assert.Empty(Player.Exceptions);
     }
 
@@ -364,6 +379,31 @@ public class FurnishJobsTests : IDisposable
             Assert.Equal(95f, Mathf.Abs(at.y), 0); // 60 + 10 + half the chair's 50 cm depth
             Assert.Contains(Mathf.Round(at.x), new[] { -55f, 0f, 55f });
             Assert.True(Mathf.Abs(Mathf.DeltaAngle(chair2D.eulerAngles.z, top ? 0f : 180f)) < 1f); // facing the table (the row bows a little)
+        }
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // Two chairs a side, fewer than the side could take, stand evenly either side of the table's middle.
+    [Fact]
+    public void J23_TwoChairsASideStandEvenlyEitherSideOfTheTablesMiddle()
+    {
+        Room();
+        HostDrag2D("1003", 960, 540);
+        Click(960, 540, 2);
+        UIBaseManger.GetWindow<HouseClickMessagePanel>().putChiarBtn.onClick.Invoke();
+        PutTheChairPanel chairs = UIBaseManger.GetWindow<PutTheChairPanel>();
+        chairs.chairIdInput.text = "1015";
+        chairs.countInput.text = "2";
+        chairs.sureBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.currentProgramData.groupProductList.Count == 2 && Built());
+
+        foreach (IGrouping<bool, float> side in ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == "1015")
+            .Select(p => GlobalObject.houseAnchor.transform.InverseTransformPoint(ShareMethods.GetProductGObj(p.gUID, "Furniture").transform.position))
+            .GroupBy(at => at.y > 0, at => at.x))
+        {
+            Assert.Equal(2, side.Count());
+            Assert.Equal(0f, side.Sum(), 0);
+            Assert.True(side.Max() > 20f); // apart, not one on the other
         }
         Assert.Empty(Player.Exceptions);
     }

@@ -260,6 +260,12 @@ public class OutputJobsTests : IDisposable
         Assert.Equal("请先生成报价单在导出", GlobalAlterPanel.Instance.contentText.text);
         Player.RunFrames(30);
         Assert.Empty(server.Store.Exports);
+
+        // The sheet's draft keeps its discount when the panel is closed and then destroyed as the program ends.
+        string draft = Directory.GetFiles(ZFTools.GeneralPath, "*.txt").Single(f => File.ReadAllText(f).Contains("\"disCount\""));
+        quote.closeBtn.onClick.Invoke();
+        UnityEngine.Object.DestroyImmediate(quote.gameObject);
+        Assert.Contains("\"disCount\":\"0.8\"", File.ReadAllText(draft));
         NoScriptException();
     }
 }

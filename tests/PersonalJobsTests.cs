@@ -289,9 +289,11 @@ public class PersonalJobsTests : IDisposable
         Assert.Equal((int)client["ID"], ZFTools.GetCurSelectClientDataJsonStr().ID);
         details.editorBtn.onClick.Invoke();
         details.telephoneInput.text = "13900139001";
+        details.customnameInput.text = "业主王女士";
         details.editorBtn.onClick.Invoke();
-        RunUntil(() => (string)client["PhoneNumber"] == "13900139001");
+        RunUntil(() => (string)client["PhoneNumber"] == "13900139001" && details.customerName.text == "业主王女士");
         Assert.Single(server.Store.Clients);
+        Assert.Equal("业主王女士", ZFTools.GetCurSelectClientDataJsonStr().Name); // the stored client takes the new name
         NoScriptException();
     }
 

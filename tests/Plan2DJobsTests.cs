@@ -114,6 +114,12 @@ public class Plan2DJobsTests : IDisposable
         namePanel.fuctionDrop.value = namePanel.fuctionDrop.options.FindIndex(o => o.text == "餐厅");
         namePanel.saveBtn.onClick.Invoke();
         Assert.Equal(new[] { "客厅", "餐厅" }, Rooms.OrderBy(r => r.PointGUIDList.Min(g => ShareMethods.GetPointDataByGUID(g).x)).Select(r => r.name));
+
+        // A rectangle too small for a room, begun on the corner the two rooms share, is dropped; the corner stays drawn.
+        Top.drawRoomBtn.isOn = true;
+        Drag(1110, 290, 1118, 298);
+        Assert.Equal(2, Rooms.Count);
+        Assert.All(Rooms.SelectMany(r => r.PointGUIDList).Distinct(), g => Assert.NotNull(ShareMethods.GetPointGObj(ShareMethods.GetPointDataByGUID(g))));
         NoScriptException();
     }
 
@@ -278,6 +284,9 @@ public class Plan2DJobsTests : IDisposable
         Assert.Equal(WallAlong(-250).gUID, ruler.WallGUID);
         GameObject line = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, ruler.BiaoChiGUID1);
         Assert.Equal("1050", line.GetComponentInChildren<UILabel>().text); // from the sofa's back (plan y -145) to the wall's line
+        Click(1000, 440); // measured again: the same ruler, no second record
+        Click(1000, 290);
+        Assert.Same(ruler, ShareMethods.currentProgramData.preceptBiaoChiDto.Single());
 
         // The chair, then the sofa (beside that ruler): a click on their ruler opens its distance popup, a toggle for each
         // (the sofa's on); the chair's chosen and 1000 typed move the chair to 1 m from the sofa.
@@ -365,8 +374,12 @@ public class Plan2DJobsTests : IDisposable
     public void J27_UndoAndRedoStepAWallMoveBackAndForth()
     {
         RoomDto room = DrawSquareRoom();
+        RoomWallDto wall = WallAlong(-250);
+        DropProduct(1009, 900, 290);
+        RoomWallDoorDto door = wall.WallDoorList.Single();
         Click(960, 290);
         Drag(960, 290, 960, 190);
+        Assert.Same(door, wall.WallDoorList.Single()); // the undo record copied the wall, the design keeps its door
         Assert.Equal("28.91㎡", Area(room));
         Assert.False(Top.CanReDo);
 
