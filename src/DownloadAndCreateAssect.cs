@@ -30,9 +30,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     //下载下来后需要查找使用的材质贴图
     public Dictionary<string, List<GameObject>> downLoadWallTextureGObjs = new Dictionary<string, List<GameObject>>();
 
-    private static Dictionary<string, int> bhm;
-    private static Dictionary<string, int> bhn;
-
     public Dictionary<string, string> loadingBoxs = new Dictionary<string, string>();
 
     private float doorWinBoxFixNum = 10;
