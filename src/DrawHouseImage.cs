@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XQY = DORBERIX;
 using Dest.Math;
 using Newtonsoft.Json;
 using LitJson;
@@ -182,7 +181,7 @@ public class DrawHouseImage : MonoBehaviour
     private void ShowDrawTipByPoint_creatWall(bool IsUpdate, Vector2 MousePoint)
     {
         // The preview line is created once, on the first call after a chain has a last point.
-        if (XQY.DrawRoom.lastPoint != null && DrawRoomAlertLine == null)
+        if (DORBERIX.DrawRoom.lastPoint != null && DrawRoomAlertLine == null)
         {
             DrawRoomAlertLine = NGUITools.AddChild(GlobalObject.lines, DrawRoomScript.drawRoomScript.wallPrefab);
             DrawRoomAlertLine.name = "DrawRoomAlertLine";
@@ -190,14 +189,14 @@ public class DrawHouseImage : MonoBehaviour
             DrawRoomAlertLine.GetComponent<Renderer>().material.color = new Color(0.8f, 0.8f, 0.8f, 0.8f);
         }
 
-        if (DrawRoomAlertLine != null && XQY.DrawRoom.lastPoint != null)
+        if (DrawRoomAlertLine != null && DORBERIX.DrawRoom.lastPoint != null)
         {
             // The line is drawn from the last point to the mouse while updating and hidden
             // otherwise.
             if (IsUpdate)
             {
                 DrawRoomAlertLine.SetActive(true);
-                Vector2 _p = XQY.DrawRoom.lastPoint.toVector2();
+                Vector2 _p = DORBERIX.DrawRoom.lastPoint.toVector2();
                 DragPoingOrWall.current.createTempLine(DrawRoomAlertLine, _p, MousePoint);
             }
             else
@@ -293,7 +292,7 @@ public class DrawHouseImage : MonoBehaviour
     {
         if (ShareMethods.curDeviceType == MyDeviceType.Android || ShareMethods.curDeviceType == MyDeviceType.IPhone)
         {
-            if (XQY.DrawRoom.lastPoint != null)
+            if (DORBERIX.DrawRoom.lastPoint != null)
             {
                 // On phones, dragging the dot where two walls meet moves the last point to the
                 // finger. The finger must lie on one of the two walls, or the point stays put.
@@ -323,7 +322,7 @@ public class DrawHouseImage : MonoBehaviour
                             int _overlapDifference = PlatformDefaultValue.overlapDifference;
                             // The point data is moved before MovePoint runs, so MovePoint sees the
                             // new position.
-                            XQY.DrawRoom.lastPoint.SetPointByXY(MousePoint.x, MousePoint.y);
+                            DORBERIX.DrawRoom.lastPoint.SetPointByXY(MousePoint.x, MousePoint.y);
                             DrawRoomScript.drawRoomScript.dragDotGObj.transform.localPosition = new Vector3(MousePoint.x, MousePoint.y, DrawRoomScript.drawRoomScript.dragDotGObj.transform.localPosition.z);
                             DrawRoomScript.drawRoomScript.MovePoint(DrawRoomScript.drawRoomScript.dragDotGObj, false, true);
 
@@ -473,19 +472,19 @@ public class DrawHouseImage : MonoBehaviour
         Vector2 _end2 = _end;
         #region 取点逻辑
 
-        XQY.DrawRoom.ConfirmPointPosition(_end, out _end2);
+        DORBERIX.DrawRoom.ConfirmPointPosition(_end, out _end2);
         Vector3 _end3 = new Vector3(_end2.x, _end2.y, -15);
 
         // 创建起始点
         bool _isNewPoint = true;
-        AthenaPoint startPoint = XQY.FromPointToDo.addAthenaPoints(_end2.x, _end2.y, out _isNewPoint);
+        AthenaPoint startPoint = DORBERIX.FromPointToDo.addAthenaPoints(_end2.x, _end2.y, out _isNewPoint);
 
         AlertMeshVertices.Add(startPoint.toVector3());
 
         // At the start of a chain the snapshot is saved and no undo is recorded for this click.
         // The next click records one step from the saved state, so undoing it removes both the
         // first point and the first wall.
-        if (XQY.DrawRoom.lastPoint == null)
+        if (DORBERIX.DrawRoom.lastPoint == null)
         {
             lastPointIsNummAthenaJson = tempAthenaJsonStr;
             hasPointType = false;
@@ -497,21 +496,21 @@ public class DrawHouseImage : MonoBehaviour
         if (_isNewPoint)
         {
             bool _isRedrew = false;
-            List<AthenaWall> _newCreateAthenaWallList = XQY.DrawRoom.CreateWall(startPoint, out _isRedrew);
+            List<AthenaWall> _newCreateAthenaWallList = DORBERIX.DrawRoom.CreateWall(startPoint, out _isRedrew);
 
             // On phones the redraw flag is forced off and PointToPoint runs, so the combined-room
             // step below always runs when walls were created.
             if (ShareMethods.curDeviceType == MyDeviceType.Android || ShareMethods.curDeviceType == MyDeviceType.IPhone)
             {
                 _isRedrew = false;
-                XQY.DrawRoom.PointToPoint();
+                DORBERIX.DrawRoom.PointToPoint();
             }
 
             // 组合型房间创建必须的逻辑
             List<AthenaWall> _newAthenaRooms = new List<AthenaWall>();
             if (!_isRedrew && _newCreateAthenaWallList.Count > 0)
             {
-                _newAthenaRooms = XQY.DrawRect.WallToWall(_newCreateAthenaWallList);
+                _newAthenaRooms = DORBERIX.DrawRect.WallToWall(_newCreateAthenaWallList);
             }
 
             if (_newAthenaRooms != null && _newAthenaRooms.Count > 0)
@@ -550,13 +549,13 @@ public class DrawHouseImage : MonoBehaviour
             _newAthenaWalls = new List<AthenaWall>();
 
             // 如果点击第二个点和上一个绘制的点不是一个点，则根据获取过渡剖分
-            if (XQY.DrawRoom.lastPoint != null && XQY.DrawRoom.lastPoint.GUID != startPoint.GUID)
+            if (DORBERIX.DrawRoom.lastPoint != null && DORBERIX.DrawRoom.lastPoint.GUID != startPoint.GUID)
             {
-                AthenaWall _athenaWall2 = AthenaWall.GetWallByPoints(XQY.DrawRoom.lastPoint.GUID, startPoint.GUID);
+                AthenaWall _athenaWall2 = AthenaWall.GetWallByPoints(DORBERIX.DrawRoom.lastPoint.GUID, startPoint.GUID);
                 if (_athenaWall2 == null)
                 {
                     bool _isRedrew = false;
-                    XQY.DrawRoom.CreateWall(startPoint, out _isRedrew);
+                    DORBERIX.DrawRoom.CreateWall(startPoint, out _isRedrew);
                     DrawHouseV2SenseController.Instance.CreateRoomDtoByAthenaRoom(true);
                     _needSetRoom = true;
                 }
@@ -587,11 +586,11 @@ public class DrawHouseImage : MonoBehaviour
         // This holds the GUID of the previous last point, not JSON. It must be read before
         // RecordLastPoint replaces the last point.
         string currentAthenaJsonStr = null;
-        if (XQY.DrawRoom.lastPoint != null)
+        if (DORBERIX.DrawRoom.lastPoint != null)
         {
-            currentAthenaJsonStr = XQY.DrawRoom.lastPoint.GUID;
+            currentAthenaJsonStr = DORBERIX.DrawRoom.lastPoint.GUID;
         }
-        XQY.DrawRoom.RecordLastPoint(startPoint);
+        DORBERIX.DrawRoom.RecordLastPoint(startPoint);
 
 
         //刷新提示效果
@@ -911,7 +910,7 @@ public class DrawHouseImage : MonoBehaviour
         AthenaPoint _newAthenaPoint = new AthenaPoint(_newPoint);
         DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(_newAthenaPoint);
 
-        XQY.DrawRoom.RecordLastPoint(_newAthenaPoint);
+        DORBERIX.DrawRoom.RecordLastPoint(_newAthenaPoint);
         //创建墙点
         CreatePointGObj(_newPoint, _newP, isLocalPosition);
         //创建墙体
@@ -1426,13 +1425,13 @@ public class DrawHouseImage : MonoBehaviour
             else
             {
                 DrawRoomScript.drawRoomScript._lastPoint = null;
-                XQY.DrawRoom.ClearLastPoint();
+                DORBERIX.DrawRoom.ClearLastPoint();
             }
         }
         else
         {
             DrawRoomScript.drawRoomScript._lastPoint = null;
-            XQY.DrawRoom.ClearLastPoint();
+            DORBERIX.DrawRoom.ClearLastPoint();
         }
 
         if (DrawRoomScript.drawRoomScript.isAddClosePoints)
@@ -1623,33 +1622,33 @@ public class DrawHouseImage : MonoBehaviour
 
         // point1 snaps onto an existing point when one is close. isNewPoint records whether a
         // point was created, and EndRectRoom reads it.
-        XQY.DrawRect.ConfirmStartPointPosition(fingerPos, out fingerPos);
-        XQY.DrawRect.point1 = XQY.FromPointToDo.addAthenaPoints(fingerPos.x, fingerPos.y, out isNewPoint);
+        DORBERIX.DrawRect.ConfirmStartPointPosition(fingerPos, out fingerPos);
+        DORBERIX.DrawRect.point1 = DORBERIX.FromPointToDo.addAthenaPoints(fingerPos.x, fingerPos.y, out isNewPoint);
         // Points 2 to 4 start on point1. SetPointTransform spreads them into a rectangle.
-        XQY.DrawRect.point2 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
-        XQY.DrawRect.point3 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
-        XQY.DrawRect.point4 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
+        DORBERIX.DrawRect.point2 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
+        DORBERIX.DrawRect.point3 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
+        DORBERIX.DrawRect.point4 = AthenaPoint.CreatePoint(new Vector3(fingerPos.x, 0, fingerPos.y));
 
         List<AthenaWall> _newWalls = new List<AthenaWall>();
 
-        XQY.DrawRect.SetPointTransform(new Vector3(fingerPos.x, fingerPos.y));
+        DORBERIX.DrawRect.SetPointTransform(new Vector3(fingerPos.x, fingerPos.y));
         // Walls run 1→2, 3→1, 4→3 and 2→4, so point1 and point4 are opposite corners.
-        _newWalls.Add(AthenaWall.CreateWall(XQY.DrawRect.point1, XQY.DrawRect.point2));
-        _newWalls.Add(AthenaWall.CreateWall(XQY.DrawRect.point3, XQY.DrawRect.point1));
-        _newWalls.Add(AthenaWall.CreateWall(XQY.DrawRect.point4, XQY.DrawRect.point3));
-        _newWalls.Add(AthenaWall.CreateWall(XQY.DrawRect.point2, XQY.DrawRect.point4));
+        _newWalls.Add(AthenaWall.CreateWall(DORBERIX.DrawRect.point1, DORBERIX.DrawRect.point2));
+        _newWalls.Add(AthenaWall.CreateWall(DORBERIX.DrawRect.point3, DORBERIX.DrawRect.point1));
+        _newWalls.Add(AthenaWall.CreateWall(DORBERIX.DrawRect.point4, DORBERIX.DrawRect.point3));
+        _newWalls.Add(AthenaWall.CreateWall(DORBERIX.DrawRect.point2, DORBERIX.DrawRect.point4));
 
         if (isNewPoint)
         {
-            CreatePointGObj(XQY.DrawRect.point1, new Vector3(XQY.DrawRect.point1.X, XQY.DrawRect.point1.Z, -15), true);
+            CreatePointGObj(DORBERIX.DrawRect.point1, new Vector3(DORBERIX.DrawRect.point1.X, DORBERIX.DrawRect.point1.Z, -15), true);
         }
-        CreatePointGObj(XQY.DrawRect.point2, new Vector3(XQY.DrawRect.point2.X, XQY.DrawRect.point2.Z, -15), true);
-        CreatePointGObj(XQY.DrawRect.point3, new Vector3(XQY.DrawRect.point3.X, XQY.DrawRect.point3.Z, -15), true);
-        CreatePointGObj(XQY.DrawRect.point4, new Vector3(XQY.DrawRect.point4.X, XQY.DrawRect.point4.Z, -15), true);
+        CreatePointGObj(DORBERIX.DrawRect.point2, new Vector3(DORBERIX.DrawRect.point2.X, DORBERIX.DrawRect.point2.Z, -15), true);
+        CreatePointGObj(DORBERIX.DrawRect.point3, new Vector3(DORBERIX.DrawRect.point3.X, DORBERIX.DrawRect.point3.Z, -15), true);
+        CreatePointGObj(DORBERIX.DrawRect.point4, new Vector3(DORBERIX.DrawRect.point4.X, DORBERIX.DrawRect.point4.Z, -15), true);
         // 返回可以改变的点对象
-        XQY.DrawRect.PointObj2 = ShareMethods.GetPointGObj(XQY.DrawRect.point2);
-        XQY.DrawRect.PointObj3 = ShareMethods.GetPointGObj(XQY.DrawRect.point3);
-        XQY.DrawRect.PointObj4 = ShareMethods.GetPointGObj(XQY.DrawRect.point4);
+        DORBERIX.DrawRect.PointObj2 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point2);
+        DORBERIX.DrawRect.PointObj3 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point3);
+        DORBERIX.DrawRect.PointObj4 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point4);
         //移动鼠标时产生实时变化的墙
         if (drawRoomFourWallList.Count > 0)
         {
@@ -1658,11 +1657,11 @@ public class DrawHouseImage : MonoBehaviour
 
         if (isNewPoint)
         {
-            ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(XQY.DrawRect.point1));
+            ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(DORBERIX.DrawRect.point1));
         }
-        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(XQY.DrawRect.point2));
-        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(XQY.DrawRect.point3));
-        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(XQY.DrawRect.point4));
+        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(DORBERIX.DrawRect.point2));
+        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(DORBERIX.DrawRect.point3));
+        ShareMethods.currentProgramData.PointList.Add(DrawHouseV2SenseController.Instance.APointDtoFromAthenaPoint(DORBERIX.DrawRect.point4));
         // The preview walls go into WallList right away so ReloadAllWall can draw them while the
         // mouse moves. EndRectRoom removes them again.
         DrawHouseV2SenseController.Instance.TranslateToWallDto(_newWalls, out drawRoomFourWallList);
@@ -1677,27 +1676,27 @@ public class DrawHouseImage : MonoBehaviour
         // the space AthenaPoint X/Z and the point DTOs use.
         Vector3 _localPoint = GlobalObject.points.transform.InverseTransformPoint(DrawRoomScript.drawRoomScript.followMouseGObj.transform.position);
 
-        XQY.DrawRect.SetPointTransform(_localPoint);
+        DORBERIX.DrawRect.SetPointTransform(_localPoint);
 
-        if (XQY.DrawRect.PointObj2 != null && XQY.DrawRect.point2 != null)
+        if (DORBERIX.DrawRect.PointObj2 != null && DORBERIX.DrawRect.point2 != null)
         {
-            XQY.DrawRect.PointObj2.transform.localPosition = new Vector3(XQY.DrawRect.point2.X, XQY.DrawRect.point2.Z, -15);
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point2.GUID).x = XQY.DrawRect.point2.X ;
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point2.GUID).y = XQY.DrawRect.point2.Z ;
+            DORBERIX.DrawRect.PointObj2.transform.localPosition = new Vector3(DORBERIX.DrawRect.point2.X, DORBERIX.DrawRect.point2.Z, -15);
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point2.GUID).x = DORBERIX.DrawRect.point2.X ;
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point2.GUID).y = DORBERIX.DrawRect.point2.Z ;
         }
 
-        if (XQY.DrawRect.PointObj3 != null && XQY.DrawRect.point3 != null)
+        if (DORBERIX.DrawRect.PointObj3 != null && DORBERIX.DrawRect.point3 != null)
         {
-            XQY.DrawRect.PointObj3.transform.localPosition = new Vector3(XQY.DrawRect.point3.X,  XQY.DrawRect.point3.Z, -15);
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point3.GUID).x = XQY.DrawRect.point3.X ;
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point3.GUID).y = XQY.DrawRect.point3.Z ;
+            DORBERIX.DrawRect.PointObj3.transform.localPosition = new Vector3(DORBERIX.DrawRect.point3.X,  DORBERIX.DrawRect.point3.Z, -15);
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point3.GUID).x = DORBERIX.DrawRect.point3.X ;
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point3.GUID).y = DORBERIX.DrawRect.point3.Z ;
         }
 
-        if (XQY.DrawRect.PointObj4 != null && XQY.DrawRect.point4 != null)
+        if (DORBERIX.DrawRect.PointObj4 != null && DORBERIX.DrawRect.point4 != null)
         {
-            XQY.DrawRect.PointObj4.transform.localPosition = new Vector3(XQY.DrawRect.point4.X,  XQY.DrawRect.point4.Z, -15);
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point4.GUID).x = XQY.DrawRect.point4.X ;
-            ShareMethods.GetPointDataByGUID(XQY.DrawRect.point4.GUID).y = XQY.DrawRect.point4.Z ;
+            DORBERIX.DrawRect.PointObj4.transform.localPosition = new Vector3(DORBERIX.DrawRect.point4.X,  DORBERIX.DrawRect.point4.Z, -15);
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point4.GUID).x = DORBERIX.DrawRect.point4.X ;
+            ShareMethods.GetPointDataByGUID(DORBERIX.DrawRect.point4.GUID).y = DORBERIX.DrawRect.point4.Z ;
         }
         // Only the four preview walls are redrawn, with no 3D walls and no room detection, since
         // this runs on every mouse move.
@@ -1720,46 +1719,46 @@ public class DrawHouseImage : MonoBehaviour
         }
         _lastRoomGuid = string.Empty;
         List<RoomDto> newRooms = null;
-        if (XQY.DrawRect.IfCreateRoom())
+        if (DORBERIX.DrawRect.IfCreateRoom())
         {
             // A reused corner point must stay in the undo snapshot. A new one is removed for the
             // snapshot and put back right after, so undo returns to the plan before the press.
             if(isNewPoint)
             {//如果是新添加的点，那么为了撤回，先移除点再记录UNDO
-                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(XQY.DrawRect.point1);
+                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(DORBERIX.DrawRect.point1);
             }
             string tempAthenaJsonStr = DrawHouseV2SenseController.Instance.AthenaJsonStr;
             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.DrawRectRoom, null, null, DrawHouseV2SenseController.Instance.AthenaJsonStr);
             if(isNewPoint)
             {
-                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(XQY.DrawRect.point1);
+                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(DORBERIX.DrawRect.point1);
             }
-            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(XQY.DrawRect.point2);
-            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(XQY.DrawRect.point3);
-            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(XQY.DrawRect.point4);
+            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(DORBERIX.DrawRect.point2);
+            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(DORBERIX.DrawRect.point3);
+            DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Add(DORBERIX.DrawRect.point4);
             // Each side is added as an Athena wall and fused with the walls it overlaps. Corners
             // are then fused into existing points. point1 is fused only when it is new.
-            XQY.FromWallAndRoomToDo.TestFuseWalls(XQY.FromPointToDo.addAthenaWalls(XQY.DrawRect.point1, XQY.DrawRect.point2));
-            XQY.FromWallAndRoomToDo.TestFuseWalls(XQY.FromPointToDo.addAthenaWalls(XQY.DrawRect.point3, XQY.DrawRect.point1));
-            XQY.FromWallAndRoomToDo.TestFuseWalls(XQY.FromPointToDo.addAthenaWalls(XQY.DrawRect.point4, XQY.DrawRect.point3));
-            XQY.FromWallAndRoomToDo.TestFuseWalls(XQY.FromPointToDo.addAthenaWalls(XQY.DrawRect.point2, XQY.DrawRect.point4));
-            if (isNewPoint && XQY.FromPointToDo.TestFusePoint(XQY.DrawRect.point1))
+            DORBERIX.FromWallAndRoomToDo.TestFuseWalls(DORBERIX.FromPointToDo.addAthenaWalls(DORBERIX.DrawRect.point1, DORBERIX.DrawRect.point2));
+            DORBERIX.FromWallAndRoomToDo.TestFuseWalls(DORBERIX.FromPointToDo.addAthenaWalls(DORBERIX.DrawRect.point3, DORBERIX.DrawRect.point1));
+            DORBERIX.FromWallAndRoomToDo.TestFuseWalls(DORBERIX.FromPointToDo.addAthenaWalls(DORBERIX.DrawRect.point4, DORBERIX.DrawRect.point3));
+            DORBERIX.FromWallAndRoomToDo.TestFuseWalls(DORBERIX.FromPointToDo.addAthenaWalls(DORBERIX.DrawRect.point2, DORBERIX.DrawRect.point4));
+            if (isNewPoint && DORBERIX.FromPointToDo.TestFusePoint(DORBERIX.DrawRect.point1))
             {
-                XQY.FromPointToDo.fusePoint(XQY.DrawRect.point1);
+                DORBERIX.FromPointToDo.fusePoint(DORBERIX.DrawRect.point1);
             }
-            if (XQY.FromPointToDo.TestFusePoint(XQY.DrawRect.point2))
+            if (DORBERIX.FromPointToDo.TestFusePoint(DORBERIX.DrawRect.point2))
             {
-                XQY.FromPointToDo.fusePoint(XQY.DrawRect.point2);
+                DORBERIX.FromPointToDo.fusePoint(DORBERIX.DrawRect.point2);
             }
-            if (XQY.FromPointToDo.TestFusePoint(XQY.DrawRect.point3))
+            if (DORBERIX.FromPointToDo.TestFusePoint(DORBERIX.DrawRect.point3))
             {
-                XQY.FromPointToDo.fusePoint(XQY.DrawRect.point3);
+                DORBERIX.FromPointToDo.fusePoint(DORBERIX.DrawRect.point3);
             }
-            if (XQY.FromPointToDo.TestFusePoint(XQY.DrawRect.point4))
+            if (DORBERIX.FromPointToDo.TestFusePoint(DORBERIX.DrawRect.point4))
             {
-                XQY.FromPointToDo.fusePoint(XQY.DrawRect.point4);
+                DORBERIX.FromPointToDo.fusePoint(DORBERIX.DrawRect.point4);
             }
-            XQY.DrawRect.WallToWall(null);
+            DORBERIX.DrawRect.WallToWall(null);
             List<RoomWallDto> oldWallsWinDooHole = setOldDoorWinHoleWall();
             DrawHouseV2SenseController.Instance.CreateRoomDtoByAthenaRoom(true);
             newRooms = ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList);
@@ -1772,28 +1771,28 @@ public class DrawHouseImage : MonoBehaviour
             // objects that were created for it are destroyed.
             if (isNewPoint)
             {//如果是添加的点，那么删除点
-                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(XQY.DrawRect.point1);
+                DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(DORBERIX.DrawRect.point1);
             }
 
-            GameObject _temp = ShareMethods.GetPointGObj(XQY.DrawRect.point1);
+            GameObject _temp = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point1);
             if (_temp != null && isNewPoint)
             {
                 Destroy(_temp);
             }
 
-            GameObject _temp2 = ShareMethods.GetPointGObj(XQY.DrawRect.point2);
+            GameObject _temp2 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point2);
             if (_temp2 != null)
             {
                 Destroy(_temp2);
             }
 
-            GameObject _temp4 = ShareMethods.GetPointGObj(XQY.DrawRect.point3);
+            GameObject _temp4 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point3);
             if (_temp4 != null)
             {
                 Destroy(_temp4);
             }
 
-            GameObject _temp3 = ShareMethods.GetPointGObj(XQY.DrawRect.point4);
+            GameObject _temp3 = ShareMethods.GetPointGObj(DORBERIX.DrawRect.point4);
             if (_temp3 != null)
             {
                 Destroy(_temp3);
@@ -1802,7 +1801,7 @@ public class DrawHouseImage : MonoBehaviour
             #endregion
         }
         DrawHouseV2SenseController.Instance.DeleteObj();
-        XQY.DrawRect.SetPointNull();
+        DORBERIX.DrawRect.SetPointNull();
         // Only the first live new room is selected and framed by the camera.
         if (newRooms != null && newRooms.Count > 0)
         {
@@ -3719,7 +3718,7 @@ public class DrawHouseImage : MonoBehaviour
 
             }
 
-            XQY.DrawRoom.ClearLastPoint();
+            DORBERIX.DrawRoom.ClearLastPoint();
             //清除闭合路径
             if (DrawHouseImage.current.ClosePaths != null)
             {
