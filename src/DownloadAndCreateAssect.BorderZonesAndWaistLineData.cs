@@ -245,7 +245,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     continue;
                 }
-                if (tempRoomProductDto.DeleteStatus == 0 && tempRoomProductDto.categoryID == 7390)
+                if (tempRoomProductDto.DeleteStatus == 0 && tempRoomProductDto.categoryID == (int)ProductCategoryIDList.Category_KongTiao)
                 {
                     GameObject pinhuaObj = ShareMethods.GetProduct3DGObj(tempRoomProductDto.gUID);
                     if (pinhuaObj != null)

@@ -212,7 +212,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _FlipStatus = _door.FlipStatus;
             _marginFloor = _door.marginFloor;
             _realSize = _door.realSize.Split('_');
-            proDtoID = 7305;
+            proDtoID = (int)ProductEnum.HandleInDoor;
             _messageDistance = (float) _door.distanceFromStart;
 
             if (Convert.ToDouble(_realSize[0]) > 1000)
@@ -233,9 +233,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
             // Window names other than these two leave proDtoID at 0.
             if (_win.name == "窗")
-                proDtoID = 7325; // 窗
+                proDtoID = (int)ProductEnum.Window; // 窗
             else if (_win.name == "飘窗")
-                proDtoID = 7342; // 飘窗
+                proDtoID = (int)ProductEnum.PiaoChuang; // 飘窗
         }
 
 
@@ -295,7 +295,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             // Only this ID with scan data gets its facing by test: it is rotated to the wall
             // angle, then turned 180 degrees if the "point" child lands inside the quad.
             // Everything else gets the angle plus 180 unconditionally.
-            if (proDtoID == 7342 && scanningWall != null)
+            if (proDtoID == (int)ProductEnum.PiaoChuang && scanningWall != null)
             {
                 _gaSeperatePlaneObj.transform.localRotation =
                     Quaternion.Euler(new Vector3(0, 0, fRadianE));
@@ -552,7 +552,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                                 // For these two categories the shift only applies when a
                                 // "ChuangHu" child exists.
-                                if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
+                                if (proDto.CategoryID == (int)ProductEnum.SkylightWindow || proDto.CategoryID == (int)ProductEnum.Window)
                                 {
                                     GameObject secobj = null;
                                     if (_gaSeperatePlaneObj.transform.Find("ChuangHu") != null)
@@ -564,25 +564,25 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                                     _gaSeperatePlaneObj.transform.localPosition.y + myheight / 2, -10);
                                     }
                                 }
-                                else if (proDto.CategoryID == 7320) // 凸窗
+                                else if (proDto.CategoryID == (int)ProductEnum.FloorWindow) // 凸窗
                                 {
                                     _gaSeperatePlaneObj.transform.localPosition =
                                         new Vector3(_gaSeperatePlaneObj.transform.localPosition.x,
                                             _gaSeperatePlaneObj.transform.localPosition.y + myheight / 2, -10);
                                 }
-                                else if (proDto.CategoryID == 7342)
+                                else if (proDto.CategoryID == (int)ProductEnum.PiaoChuang)
                                 {
                                     _gaSeperatePlaneObj.transform.localPosition =
                                         new Vector3(_gaSeperatePlaneObj.transform.localPosition.x,
                                             _gaSeperatePlaneObj.transform.localPosition.y + myheight / 2, -10);
                                 }
-                                else if (proDto.CategoryID == 7305)
+                                else if (proDto.CategoryID == (int)ProductEnum.HandleInDoor)
                                 {
                                     _gaSeperatePlaneObj.transform.localPosition =
                                         new Vector3(_gaSeperatePlaneObj.transform.localPosition.x,
                                             _gaSeperatePlaneObj.transform.localPosition.y + myheight / 2 - 10, -10);
                                 }
-                                else if (proDto.CategoryID == 7310)
+                                else if (proDto.CategoryID == (int)ProductEnum.DoubleDoor)
                                 {
                                     _gaSeperatePlaneObj.transform.localPosition =
                                         new Vector3(_gaSeperatePlaneObj.transform.localPosition.x,

@@ -367,7 +367,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 						go.transform.localPosition = new Vector3(go.transform.localPosition.x , go.transform.localPosition.y + deltHeight / 2 , -10 );
 					}
 
-					if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
+					if (proDto.CategoryID == (int)ProductEnum.SkylightWindow || proDto.CategoryID == (int)ProductEnum.Window)
 					{
 						Transform chuangHu = go.transform.Find ("ChuangHu");
 						if (chuangHu != null)
@@ -375,19 +375,19 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 							go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y + deltHeight/2, -10);
 						}
 					}
-					else if (proDto.CategoryID == 7320)
+					else if (proDto.CategoryID == (int)ProductEnum.FloorWindow)
 					{
 						go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y + deltHeight/2, -10);
 					}
-					else if (proDto.CategoryID == 7342)
+					else if (proDto.CategoryID == (int)ProductEnum.PiaoChuang)
 					{
 						go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y + deltHeight/2, -10);
 					}
-					else if (proDto.CategoryID == 7305)
+					else if (proDto.CategoryID == (int)ProductEnum.HandleInDoor)
 					{
 						go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y + deltHeight/2 - 10f, -10);
 					}
-					else if (proDto.CategoryID == 7310)
+					else if (proDto.CategoryID == (int)ProductEnum.DoubleDoor)
 					{
 						go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y + deltHeight/2 - 10f, -10);
 					}

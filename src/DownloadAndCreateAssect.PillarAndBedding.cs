@@ -84,7 +84,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             string[] guidStr = bedHit[tongYiN].transform.parent.parent.name.Split('_');
                             string cProPackGUID = guidStr[0];
                             RoomProductDto cHitProduct = ShareMethods.GetProductDataByGUID(cProPackGUID);
-                            if (cHitProduct != null && (cHitProduct.categoryID == 1010 || cHitProduct.categoryID == 22400)) {
+                            if (cHitProduct != null && (cHitProduct.categoryID == (int)ProductCategoryIDList.Category_BED || cHitProduct.categoryID == 22400)) {
                                 // Skips a bed that already holds this same bedding, so re-running
                                 // does not destroy and replace the product with itself.
                                 if (cHitProduct.BeddingGUID != p.gUID) { //检查允许放置   

@@ -151,7 +151,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 }
                                 else if (proDto.proSort == ProduceSortList.defaultShiPinID)
                                 {
-                                    if (proDto.CategoryID == 3200)
+                                    if (proDto.CategoryID == (int)ProductCategoryIDList.Category_YINGSI)
                                     {
                                         _2DFurniture.GetComponent<UITexture>().GetComponent<UIWidget>().depth = 12;
                                         _2DFurniture.transform.localPosition = new Vector3(_2DFurniture.transform.localPosition.x, _2DFurniture.transform.localPosition.y, ShareMethods.defaultShiPin2DZNum);
@@ -277,7 +277,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                             {
                                                 // Only hits on categories 1010 or 22400 are searched
                                                 // for a seat point.
-                                                if (_roomProDto1.categoryID == 1010 || _roomProDto1.categoryID == 22400)
+                                                if (_roomProDto1.categoryID == (int)ProductCategoryIDList.Category_BED || _roomProDto1.categoryID == 22400)
                                                 {
                                                     GameObject o = raycasthits[i].transform.parent.gameObject;
                                                     for (int j = 0; j < o.transform.childCount; j++)

@@ -278,7 +278,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 		
 		   }else if(proDto.proSort==ProduceSortList.defaultShiPinID){
 			  //餐桌和茶几要高，盘子在最上层
-		    if(proDto.CategoryID==3200){
+		    if(proDto.CategoryID==(int)ProductCategoryIDList.Category_YINGSI){
 				go.GetComponent<UITexture>().GetComponent<UIWidget>().depth=12;
 			}else{
 				go.GetComponent<UITexture>().GetComponent<UIWidget>().depth=13;

@@ -130,7 +130,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                   // These categories move the symbol up by half the hole height. 6020 and 7325
                   // move only when a "ChuangHu" child exists. 7305 and 7310 move 10 less than the
                   // others.
-                  if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
+                  if (proDto.CategoryID == (int)ProductEnum.SkylightWindow || proDto.CategoryID == (int)ProductEnum.Window)
                   {
                       GameObject ChuangHu = null;
 
@@ -144,22 +144,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                           }
                       }
                   }
-                  else if (proDto.CategoryID == 7320)
+                  else if (proDto.CategoryID == (int)ProductEnum.FloorWindow)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
                           theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
                   }
-                  else if (proDto.CategoryID == 7342)
+                  else if (proDto.CategoryID == (int)ProductEnum.PiaoChuang)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
                           theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
                   }
-                  else if (proDto.CategoryID == 7305)
+                  else if (proDto.CategoryID == (int)ProductEnum.HandleInDoor)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
                           theWin.transform.localPosition.y + (int)(holeHeight / 2) - 10, -10);
                   }
-                  else if (proDto.CategoryID == 7310)
+                  else if (proDto.CategoryID == (int)ProductEnum.DoubleDoor)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
                           theWin.transform.localPosition.y + (int)(holeHeight / 2) - 10, -10);
