@@ -271,13 +271,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _2DInfo.dtoParms = null;
             if (isDoor)
             {
-                _2DInfo.myType = 1;
+                _2DInfo.myType = FurnitureType.WallDoor;
                 _gaSeperatePlaneObj.tag = "2DDefaultDoorTag";
             }
             else
             {
                 _gaSeperatePlaneObj.tag = "2DDefaultWinTag";
-                _2DInfo.myType = 2;
+                _2DInfo.myType = FurnitureType.WallWindow;
             }
 
             _gaSeperatePlaneObj.name = _doorWinHoleGUID;
@@ -491,18 +491,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             _2DInfo.dtoParms = proDto;
                             if (type == 0)
                             {
-                                _2DInfo.myType = 1;
+                                _2DInfo.myType = FurnitureType.WallDoor;
                                 _gaSeperatePlaneObj.tag = "Door";
                             }
                             else if (type == 1)
                             {
                                 _gaSeperatePlaneObj.tag = "Window";
-                                _2DInfo.myType = 2;
+                                _2DInfo.myType = FurnitureType.WallWindow;
                             }
                             else
                             {
                                 _gaSeperatePlaneObj.tag = "Hole";
-                                _2DInfo.myType = 3;
+                                _2DInfo.myType = FurnitureType.WallHole;
                             }
 
                             _gaSeperatePlaneObj.name = _doorWinHoleGUID;

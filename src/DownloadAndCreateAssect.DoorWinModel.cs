@@ -193,11 +193,11 @@ public partial class DownloadAndCreateAssect: MonoBehaviour {
                             {
                                 if (isDoor)
                                 {
-                                    furnitureInfo3D.myType = 1;
+                                    furnitureInfo3D.myType = FurnitureType.WallDoor;
                                 }
                                 else
                                 {
-                                    furnitureInfo3D.myType = 2;
+                                    furnitureInfo3D.myType = FurnitureType.WallWindow;
                                 }
                                 ShareMethods.shareMethods.AddLogStrMessage("CreateDoorWinGobjIn3D 4 333",false);
                                 furnitureInfo3D.myProGUID = key;

@@ -61,7 +61,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             FurnitureInfo3D _newFurniture3DInfoDto = _goal.AddComponent<FurnitureInfo3D>();
 
             string flipStatus = _roomProDto.FlipStatus;
-            _newFurniture3DInfoDto.myType = 0;
+            _newFurniture3DInfoDto.myType = FurnitureType.Product;
             _newFurniture3DInfoDto.myProGUID = _roomProDto.gUID;
             _newFurniture3DInfoDto.myProSort = proDto.proSort;
             _newFurniture3DInfoDto.furniture = _goal;

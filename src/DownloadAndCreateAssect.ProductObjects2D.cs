@@ -189,7 +189,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 						   //家具镜像图片处理
 						   ChangeProduct.Instance.MirrorOverturn(croomproDto.FlipStatus,go,false,false);
 						   FurnitureInfo3D compentInfo=go.AddComponent<FurnitureInfo3D>();
-						   compentInfo.myType=0;
+						   compentInfo.myType=FurnitureType.Product;
 						   compentInfo.myProGUID=croomproDto.gUID;
 						   compentInfo.myProSort=proDto.proSort;
 						   compentInfo.furniture=null;
@@ -293,7 +293,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 		   ChangeProduct.Instance.MirrorOverturn(_roomProDto.FlipStatus,go,false,false);
 		 
 		   FurnitureInfo3D compentInfo=go.AddComponent<FurnitureInfo3D>();
-			   compentInfo.myType=0;
+			   compentInfo.myType=FurnitureType.Product;
 			   compentInfo.myProGUID=_roomProDto.gUID;
 			   compentInfo.myProSort=proDto.proSort;
 			   compentInfo.furniture=null;
@@ -326,7 +326,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 					ShareMethods.ModificationObjCollider(go, proDto.isMiniVersion);
 				 FurnitureInfo3D compentInfo=go.GetComponentInChildren<FurnitureInfo3D>();
 				 string[] _3DCoordinateStrList=_roomProDto.coordinate.Split('_');
-				 compentInfo.myType=0;
+				 compentInfo.myType=FurnitureType.Product;
 				 compentInfo.myProGUID=_roomProDto.gUID;
 			     compentInfo.myProSort=proDto.proSort;
 				 compentInfo.furniture=go;

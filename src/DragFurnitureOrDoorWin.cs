@@ -283,19 +283,19 @@ public class DragFurnitureOrDoorWin : MonoBehaviour {
 			{
 				switch (myType)
 				{
-					case 0:
+					case FurnitureType.Product:
 						ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing MoveProductEnd");
 						cHouse2D.MoveProductEnd(currentObj);
 						break;
-					case 1:
+					case FurnitureType.WallDoor:
 						ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing CheckDoorOrWinAdsorptionWall 00");
 						cHouse2D.CheckDoorOrWinAdsorptionWall(currentObj, 0);
 						break;
-					case 2:
+					case FurnitureType.WallWindow:
 						ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing CheckDoorOrWinAdsorptionWall 11");
 						cHouse2D.CheckDoorOrWinAdsorptionWall(currentObj, 1);
 						break;
-					case 3:
+					case FurnitureType.WallHole:
 						ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing CheckDoorOrWinAdsorptionWall 22");
 						cHouse2D.CheckDoorOrWinAdsorptionWall(currentObj, 2);
 						break;
