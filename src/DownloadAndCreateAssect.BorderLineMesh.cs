@@ -214,7 +214,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                 boLineObj2D.name = boDto.BoDaXianWalls[j].GUID;
                 boLineObj2D.transform.localPosition = new Vector3(0, 0, ShareMethods.default2DZNum);
                 boLineObj2D.tag = "boDaXian";
-                FurnitureInfo3D cfurnitureInfo3d = (FurnitureInfo3D)boLineObj2D.AddComponent<FurnitureInfo3D>(); //添加脚本到FurniturGameObj,脚本是用于记录GAMEOBJECT上家具上的信息的
+                FurnitureInfo3D cfurnitureInfo3d = boLineObj2D.AddComponent<FurnitureInfo3D>(); //添加脚本到FurniturGameObj,脚本是用于记录GAMEOBJECT上家具上的信息的
                 cfurnitureInfo3d.boDaXianDto = boDto;
                 boLineObj2D.AddComponent<DragBodaxian>();
                 RefulshBoDaXianLineMesh2D(boLineObj2D, boDto.BoDaXianWalls[j], boDto);
@@ -247,13 +247,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
             {
                 if (ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, boDto.BoDaXianWalls[j].GUID) == null)
                 {
-                    GameObject boLineObj = (GameObject)Instantiate(GlobalObject.tijiaoxian);
+                    GameObject boLineObj = Instantiate(GlobalObject.tijiaoxian);
                     boLineObj.transform.parent = GlobalObject.boDaXianParent.transform;
                     boLineObj.name = boDto.BoDaXianWalls[j].GUID;
                     // The small y offset keeps the 3D strip just above the floor plane at y = 0.
                     boLineObj.transform.localPosition = new Vector3(0, 0.0013f, 0);
                     boLineObj.tag = "boDaXian";
-                    FurnitureInfo3D cfurnitureInfo3d = (FurnitureInfo3D)boLineObj.AddComponent<FurnitureInfo3D>(); //添加脚本到FurniturGameObj,脚本是用于记录GAMEOBJECT上家具上的信息的
+                    FurnitureInfo3D cfurnitureInfo3d = boLineObj.AddComponent<FurnitureInfo3D>(); //添加脚本到FurniturGameObj,脚本是用于记录GAMEOBJECT上家具上的信息的
                     cfurnitureInfo3d.boDaXianDto = boDto;
                     RefulshBoDaXianLineMesh(boLineObj, boDto.BoDaXianWalls[j], boDto);
                     if (boDto.BoDaXianTex != null)

@@ -174,7 +174,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 							if(ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent,firstStartPointDto.GUID)==null)
 							{
 								GameObject firstWall=ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent,cCurrBoDaXianWallDto.GUID);
-								GameObject boDaXianZhuanJiaoObj=GameObject.Instantiate(GlobalObject.boDaXianZhuanJiao) as GameObject;
+								GameObject boDaXianZhuanJiaoObj=GameObject.Instantiate(GlobalObject.boDaXianZhuanJiao);
 								boDaXianZhuanJiaoObj.transform.parent=GlobalObject.boDaXianParent.transform;
 								
 								boDaXianZhuanJiaoObj.name=firstStartPointDto.GUID;

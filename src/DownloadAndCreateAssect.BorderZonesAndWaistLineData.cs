@@ -433,8 +433,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 tempVo = new Vector2((float)(cPointsDto[i].X), (float)(cPointsDto[i].Y));
             }
 
-            float tempVX = (float)tempVo.x;
-            float tempVY = (float)tempVo.y;
+            float tempVX = tempVo.x;
+            float tempVY = tempVo.y;
             // NaN points and points above 100000 on either axis are dropped. The result can
             // therefore be shorter than the input, and its indices may not line up with
             // cPointsDto.

@@ -551,7 +551,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                     }
                     //获取产品所在墙的Dto
                     RoomWallDto _roomWall = ShareMethods.GetWallDataByGUID(_roomProDto.wallGUID);
-                    GameObject _3DGObj = (GameObject)Instantiate(GlobalObject.GuiZaoNiSuCai);//初始化3D产品
+                    GameObject _3DGObj = Instantiate(GlobalObject.GuiZaoNiSuCai);//初始化3D产品
                     Model3DLayer.setModel3DDefaultLayer(_3DGObj, true, false);
                     GameObject subObj = _3DGObj.transform.GetChild(0).gameObject;
                     GameObject xnt = subObj.transform.Find("Furniture_XNT").transform.gameObject;

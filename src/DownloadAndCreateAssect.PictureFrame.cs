@@ -56,7 +56,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         else
         {
             ShareMethods.shareMethods.AddLogStrMessage("createPinHuaGobjIn3D new 3DGobj", false);
-            _goal = Instantiate(GlobalObject.tijiaoxian) as GameObject;
+            _goal = Instantiate(GlobalObject.tijiaoxian);
             _goal.transform.localPosition = new Vector3(0, 0, 0);
             FurnitureInfo3D _newFurniture3DInfoDto = _goal.AddComponent<FurnitureInfo3D>();
 

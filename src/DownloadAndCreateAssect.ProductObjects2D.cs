@@ -474,7 +474,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 				float boxHight=(float)proDto.ModelList[0].Height/1000f;
 				Vector3 boxScale=new Vector3(boxLength,boxWidth,boxHight);
 				Vector3 objPoint=new Vector3(oPosX/ShareMethods.exceptNum, (float)cProductDto.marginFloor/ShareMethods.exceptNum, oPosZ/ShareMethods.exceptNum);
-				UnityEngine.GameObject chatObj=Instantiate(CHouse2D.cHouse2D.ga2DBox, objPoint, CHouse2D.cHouse2D.ga2DBox.transform.rotation) as UnityEngine.GameObject;  
+				UnityEngine.GameObject chatObj=Instantiate(CHouse2D.cHouse2D.ga2DBox, objPoint, CHouse2D.cHouse2D.ga2DBox.transform.rotation);  
 				chatObj.transform.localScale=boxScale;
 				var vect1=CHouse2D.cHouse2D.ga2DBox.transform.localEulerAngles;
 				// Rotating -90 about X makes the box's Z scale, the model height, stand
@@ -499,7 +499,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 				    float boxHight=0.1f;
 				    Vector3 boxScale=new Vector3(boxLength,boxWidth,boxHight);
 				    Vector3 objPoint=new Vector3(oPosX/ShareMethods.exceptNum, (float)cProductDto.marginFloor/ShareMethods.exceptNum, oPosZ/ShareMethods.exceptNum);
-						GameObject chatObj=Instantiate(CHouse2D.cHouse2D.gaLoadingBox, objPoint, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation)as GameObject;
+						GameObject chatObj=Instantiate(CHouse2D.cHouse2D.gaLoadingBox, objPoint, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
 					objBox=chatObj;
 				   }
 			    }else if(CHouse2D.cHouse2D.gaLoadingBox && proDto.ModelList != null && proDto.ModelList.Count > 0){
@@ -508,7 +508,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 			      float boxHight=(float)proDto.ModelList[0].Height/1000f;
 			      Vector3 boxScale=new Vector3(boxLength,boxWidth,boxHight);
 			      Vector3 objPoint=new Vector3(oPosX/ShareMethods.exceptNum, (float)cProductDto.marginFloor/ShareMethods.exceptNum, oPosZ/ShareMethods.exceptNum);
-				  GameObject chatObj=Instantiate(CHouse2D.cHouse2D.gaLoadingBox, objPoint, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation)as GameObject;
+				  GameObject chatObj=Instantiate(CHouse2D.cHouse2D.gaLoadingBox, objPoint, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
 				  chatObj.transform.localScale=boxScale;
 				  objBox=chatObj;
 				}

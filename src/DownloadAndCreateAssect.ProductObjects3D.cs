@@ -47,7 +47,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                         else if(proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai || proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin)
                         {
                             ShareMethods.shareMethods.AddLogStrMessage("createProductGobjIn3D guizaoni", false);
-                            _3DGObj = Instantiate(GlobalObject.GuiZaoNiSuCai) as GameObject;
+                            _3DGObj = Instantiate(GlobalObject.GuiZaoNiSuCai);
                             ShareMethods.ModificationObjCollider(_3DGObj, proDto.isMiniVersion);
                             FurnitureInfo3D _furInfo3D = _3DGObj.GetComponentInChildren<FurnitureInfo3D>();
                             if (_furInfo3D != null)

@@ -294,7 +294,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
                             //计算公式 预定义控件比例除以贴图比例 宽高不对等问题
 
-                            float multiple = ((float)cw / (float)ch) / ((float)width / (float)height);
+                            float multiple = ((float)cw / (float)ch) / ((float)width / height);
                             if (textureGObj.GetComponent<Renderer>() != null && textureGObj.GetComponent<Renderer>().material != null)
                             {
                                 textureGObj.GetComponent<Renderer>().material.mainTextureScale = new Vector2(multiple, 1);

@@ -125,7 +125,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                   if (theWin.CompareTag("Hole"))
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                          theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
+                          theWin.transform.localPosition.y + (holeHeight / 2), -10);
                   }
                   // These categories move the symbol up by half the hole height. 6020 and 7325
                   // move only when a "ChuangHu" child exists. 7305 and 7310 move 10 less than the
@@ -140,29 +140,29 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                           if (ChuangHu != null)
                           {
                               theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                                  theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
+                                  theWin.transform.localPosition.y + (holeHeight / 2), -10);
                           }
                       }
                   }
                   else if (proDto.CategoryID == (int)ProductEnum.FloorWindow)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                          theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
+                          theWin.transform.localPosition.y + (holeHeight / 2), -10);
                   }
                   else if (proDto.CategoryID == (int)ProductEnum.PiaoChuang)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                          theWin.transform.localPosition.y + (int)(holeHeight / 2), -10);
+                          theWin.transform.localPosition.y + (holeHeight / 2), -10);
                   }
                   else if (proDto.CategoryID == (int)ProductEnum.HandleInDoor)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                          theWin.transform.localPosition.y + (int)(holeHeight / 2) - 10, -10);
+                          theWin.transform.localPosition.y + (holeHeight / 2) - 10, -10);
                   }
                   else if (proDto.CategoryID == (int)ProductEnum.DoubleDoor)
                   {
                       theWin.transform.localPosition = new Vector3(theWin.transform.localPosition.x,
-                          theWin.transform.localPosition.y + (int)(holeHeight / 2) - 10, -10);
+                          theWin.transform.localPosition.y + (holeHeight / 2) - 10, -10);
                   }
               }
 
@@ -622,7 +622,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     Vector3 position = new Vector3(modelPosX / ShareMethods.exceptNum,
                         (float)_holeData.marginFloor / ShareMethods.exceptNum, modelPosY / ShareMethods.exceptNum);
 
-                    GameObject gaBox = GameObject.Instantiate(CHouse2D.cHouse2D.ga2DBox, position, CHouse2D.cHouse2D.ga2DBox.transform.rotation) as GameObject;
+                    GameObject gaBox = GameObject.Instantiate(CHouse2D.cHouse2D.ga2DBox, position, CHouse2D.cHouse2D.ga2DBox.transform.rotation);
                     gaBox.transform.localScale = _size;
 
                     if (_holeDtoDic.ContainsKey(_holeData.gUID) == false)
