@@ -60,7 +60,7 @@ public class DownloadManage : MonoBehaviour {
 		{
 			loadProduct.Add(productID);
 		}
-		float i = (float)loadProduct.Count / (float)TotalProduct.Count * 100f;
+		float i = (float)loadProduct.Count / TotalProduct.Count * 100f;
 		if (i < 1) i = 1;
 
 		if (DrawRoomScript.drawRoomScript.load2DOrGo3DScene 

@@ -37,8 +37,8 @@ public class DragBodaxian : MonoBehaviour
             DrawRoomScript.drawRoomScript.isMovePointOrWall = true;
             ShareMethods.isDragWallandPoint = true;
 
-            this.GetComponent<Renderer>().material.color = new Color((float)255 / (float)255,
-                    (float)195 / (float)255, (float)195 / (float)255);
+            this.GetComponent<Renderer>().material.color = new Color((float)255 / 255,
+                    (float)195 / 255, (float)195 / 255);
 
             Ray ray = UICamera.mainCamera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;

@@ -1549,7 +1549,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
             {
                 GameObject gaBox3D = null;
 
-                gaBox3D = GameObject.Instantiate(CHouse2D.cHouse2D.gaLoadingBox, go_xnt.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+                gaBox3D = GameObject.Instantiate(CHouse2D.cHouse2D.gaLoadingBox, go_xnt.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
 
                 gaBox3D.name = _tempStr;
 
@@ -1606,7 +1606,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         // A Y scale of 0.05 gives a thin plate that lies on the surface; the collider uses the
         // same size.
         Vector3 _tempVec3 = new Vector3(1, 0.05f, 1);
-        GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation) as GameObject;
+        GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation);
 
         gaBox3D.transform.localScale = _tempVec3;
 
@@ -1659,7 +1659,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         Vector3 _tempTempV3ter3D = curHitObj.transform.position;
 
         Vector3 _tempVec3 = new Vector3(1, 0.05f, 1);
-        GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation) as GameObject;
+        GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation);
 
         gaBox3D.transform.localScale = _tempVec3;
 
@@ -1715,7 +1715,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                 Vector3 _tempTempV3ter3D = curHitObj.transform.parent.parent.position;
 
                 Vector3 _tempVec3 = new Vector3(1, 0.05f, 1);
-                GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation) as GameObject;
+                GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation);
 
                 gaBox3D.transform.localScale = _tempVec3;
 
@@ -1772,7 +1772,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                     Vector3 _tempTempV3ter3D = Vector3.MoveTowards(_tempInfo.points[0], _tempInfo.points[2], (float)Vector3.Distance(_tempInfo.points[0], _tempInfo.points[2]) / 2);
 
                     Vector3 _tempVec3 = new Vector3(1, 0.05f, 1);
-                    GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation) as GameObject;
+                    GameObject gaBox3D = GameObject.Instantiate(CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor, _tempTempV3ter3D, CHouse3D_DragObject.current.gaLoadingBoxWinAndDoor.transform.rotation);
 
                     gaBox3D.transform.localScale = _tempVec3;
 
@@ -2544,7 +2544,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
                 // Plan coordinates are divided by exceptNum to get 3D units, and the box is raised
                 // 0.01 to sit just above the floor.
                 gaBox = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, new Vector3(_tempPoint2.x / ShareMethods.exceptNum, 0.01f, _tempPoint2.y / ShareMethods.exceptNum),
-                    CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+                    CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
 
                 gaBox.name = curBoDaXianDto.GUID;
 
@@ -2702,7 +2702,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         if (is3D)
         {
             Vector3 _tempPoint31 = new Vector3(_tempPoint.x / ShareMethods.exceptNum, 0.01f, _tempPoint.y / ShareMethods.exceptNum);
-            gaBox = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, _tempPoint31, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+            gaBox = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, _tempPoint31, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
             gaBox.name = loaddingBoxGo.name + "_3D";
             gaBox.transform.localScale = new Vector3(1, 1, 0.01f);
 
@@ -2879,7 +2879,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         }
 
         GameObject gaBox3D = null;
-        gaBox3D = GameObject.Instantiate(CHouse2D.cHouse2D.gaLoadingBox, go_xnt.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+        gaBox3D = GameObject.Instantiate(CHouse2D.cHouse2D.gaLoadingBox, go_xnt.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
 
         gaBox3D.name = _tempStr;
 
@@ -2926,7 +2926,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         {
             return;
         }
-        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDingQiOrKouBan, _tempRoomDto, (RoomWallDto)null, null, string.Empty, null);
+        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDingQiOrKouBan, _tempRoomDto, null, null, string.Empty, null);
 
         if (!DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram)
         {
@@ -2986,7 +2986,7 @@ public class DragEndCreateLoadingBox : MonoBehaviour
         float _height = ShareMethods.returnRoomHeight(_tempRoomDto) - 0.01f;
 
         Vector3 _tempPoint31 = new Vector3(_tempPoint.x / ShareMethods.exceptNum, _height, _tempPoint.y / ShareMethods.exceptNum);
-        gaBox = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, _tempPoint31, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+        gaBox = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, _tempPoint31, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
         gaBox.name = _tempStr;
         gaBox.transform.localScale = new Vector3(1, 1, 0.01f);
 

@@ -796,7 +796,7 @@ public class DragPoingOrWall : MonoBehaviour
         }
         else
         {
-            StartCoroutine(WallCenterLineDrawScript.current.refreshRelationAthenaWalls((string)null, (string)null, (string)null));
+            StartCoroutine(WallCenterLineDrawScript.current.refreshRelationAthenaWalls(null, null, null));
         }
 
         // Temp lines are removed last, after the walls have been reloaded.

@@ -469,7 +469,7 @@ public class DrawCeilingPartition : MonoBehaviour
         }
         if (!isUndo)
         {
-            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeDiaoDingArea, room, (BoDaXianDto)null, JsonConvert.SerializeObject(dto), null, JsonConvert.SerializeObject(offsetPos));
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeDiaoDingArea, room, null, JsonConvert.SerializeObject(dto), null, JsonConvert.SerializeObject(offsetPos));
         }
         foreach (CeilingPartitionPointDto p in dto.CeilingPartitionPointList)
         {

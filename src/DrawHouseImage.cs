@@ -860,7 +860,7 @@ public class DrawHouseImage : MonoBehaviour
                 _newP = GlobalObject.points.transform.InverseTransformPoint(_newP);
                 isLocalPosition = true;
             }
-            float lineAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)DrawRoomScript.drawRoomScript._lastPoint.x, (float)DrawRoomScript.drawRoomScript._lastPoint.y), new Vector2((float)_newP.x, (float)_newP.y));
+            float lineAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)DrawRoomScript.drawRoomScript._lastPoint.x, (float)DrawRoomScript.drawRoomScript._lastPoint.y), new Vector2(_newP.x, _newP.y));
             float lineLength = Vector2.Distance(new Vector2(_newP.x, _newP.y), new Vector2((float)DrawRoomScript.drawRoomScript._lastPoint.x, (float)DrawRoomScript.drawRoomScript._lastPoint.y));
             // The wall snaps to the nearer axis. Angles in 45–135 or 225–315 give a vertical wall
             // that keeps the last x. Any other angle gives a horizontal wall that keeps the last
@@ -2349,7 +2349,7 @@ public class DrawHouseImage : MonoBehaviour
             if (_beginP != null && _endP != null)
             {
                 //求出线段的中点
-                Vector3 _centerPoint = (Vector2)DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(_beginP.MyV2(), _endP.MyV2());
+                Vector3 _centerPoint = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(_beginP.MyV2(), _endP.MyV2());
                 _centerPoint = new Vector3(_centerPoint.x, _centerPoint.y, -15);
 
                 // The label is placed at whichever of the two points from GetLineExtendPoint lies
@@ -2476,7 +2476,7 @@ public class DrawHouseImage : MonoBehaviour
         // wall angle of 200 gives 380 % 360 = 20.
         wallAngle += 180;
 
-        Vector3 _centerPoint = (Vector2)DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(bpV2, ePV2);
+        Vector3 _centerPoint = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(bpV2, ePV2);
         _centerPoint = new Vector3(_centerPoint.x, _centerPoint.y, -15);
 
         if (!float.IsNaN(_centerPoint.x) && !float.IsNaN(_centerPoint.y))

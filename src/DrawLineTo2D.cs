@@ -338,7 +338,7 @@ public class DrawLineTo2D : MonoBehaviour
             {
                 foreach (GaiaWall w in room.GetWalls())
                 {
-                    re.Add(new Vector3[] { t.TransformPoint(new Vector3((float)w.StartingPoint.X, (float)w.StartingPoint.Z, 0)), t.TransformPoint(new Vector3((float)w.EndingPoint.X, (float)w.EndingPoint.Z, 0)) });
+                    re.Add(new Vector3[] { t.TransformPoint(new Vector3(w.StartingPoint.X, w.StartingPoint.Z, 0)), t.TransformPoint(new Vector3(w.EndingPoint.X, w.EndingPoint.Z, 0)) });
                 }
             }
             return re;
@@ -480,8 +480,8 @@ public class DrawLineTo2D : MonoBehaviour
             if (w != null)
             {
                 Transform t = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-                b = t.TransformPoint(new Vector3((float)w.StartingPoint.X, (float)w.StartingPoint.Z, 0));
-                e = t.TransformPoint(new Vector3((float)w.EndingPoint.X, (float)w.EndingPoint.Z, 0));
+                b = t.TransformPoint(new Vector3(w.StartingPoint.X, w.StartingPoint.Z, 0));
+                e = t.TransformPoint(new Vector3(w.EndingPoint.X, w.EndingPoint.Z, 0));
                 return true;
             }
         }
