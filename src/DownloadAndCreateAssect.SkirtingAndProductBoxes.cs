@@ -82,10 +82,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
             }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateTiJiaoXianAndDingXianData 3");
-        bool isTiJiaoXian = true;
         if (proDto.proSort == ProduceSortList.defaultTiJiaoXian)
         {
-            isTiJiaoXian = true;
             // A room with no trim height gets 10, and that value is written back to the room.
             // Later trims in the same room then reuse it.
             int TiJiaoXian = 10;
@@ -115,7 +113,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         }
         else if (proDto.proSort == ProduceSortList.defaultDingXian)
         {
-            isTiJiaoXian = false;
             int DingXian = 10;
             if (roomDto.dingXianheight > 0)
             {
@@ -562,7 +559,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         float X = float.Parse(_proData.coordinate.Split('_')[0]);
         float Y = float.Parse(_proData.coordinate.Split('_')[1]);
         GameObject gaBox2D = null;
-        GameObject gaBox3D = null;
         Vector3 vcScreen = Vector3.zero;
 
         // Soft furnishing uses its own texture URL and realSize. Other products need at least one

@@ -1293,8 +1293,6 @@ public class DownloadManage : MonoBehaviour {
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("downloadPanoramaAsset = " + url);
 		
-		bool isDownFile = false;
-
 		Dictionary<string, int> dicImageFileNum = new Dictionary<string, int>();
 		Dictionary<string, string> dicImageUrlTypeInThisProduct = new Dictionary<string, string>();
 		

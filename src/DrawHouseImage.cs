@@ -2980,7 +2980,6 @@ public class DrawHouseImage : MonoBehaviour
             }
 
             bool _changeFloorSize = false;
-            bool _refreshFloorTexture = true; // 是否刷新地砖材质
             if (!_isFind)
             {
                 _newRoom = new RoomDto();
@@ -3202,7 +3201,6 @@ public class DrawHouseImage : MonoBehaviour
                             // "width_length" (for example "600_600"), or these calls throw.
                             if (_product.proSort == ProduceSortList.defaultDiZhuanID)
                             {
-                                _refreshFloorTexture = false;
                                 if (int.Parse(_product.ID) > ShareMethods.newDizhuanID)
                                 {
                                     string[] _texSizes = _newRoom.FloorTex.TexSize.Split('_');
@@ -3296,7 +3294,6 @@ public class DrawHouseImage : MonoBehaviour
 
                         if (_product.proSort == ProduceSortList.defaultDiZhuanID)
                         {
-                            _refreshFloorTexture = false;
                             if (int.Parse(_product.ID) > ShareMethods.newDizhuanID)
                             {
                                 string[] _texSizes = _newRoom.FloorTex.TexSize.Split('_');
