@@ -260,7 +260,7 @@ public partial class CHouse3D : MonoBehaviour {
     /// 修改模型信息
     /// </summary>
     public void Modification3DHouseParams(string jsonvalue) {
-        // Maps the command's methodType to a handler through the bgk table. Most handlers act on
+        // Maps the command's methodType to a handler through the methodTypeHandlers table. Most handlers act on
         // currentChooseProduct, and a null methodType or an unlisted name is ignored.
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Modification3DHouseParams  start + json =" + jsonvalue);
         ChangeType changeType = new ChangeType();
@@ -270,8 +270,8 @@ public partial class CHouse3D : MonoBehaviour {
             // The table is built on the first call and reused afterwards. Names that share a
             // number, such as every delete variant (2) or the three colour temperatures of one
             // light kind, share one handler.
-            if (bgk == null) {
-                Dictionary<string, int> bgk1
+            if (methodTypeHandlers == null) {
+                methodTypeHandlers
                    = new Dictionary<string, int>(40) {
                                 {"rotation_3DProduct",0},
                                 {"finetuning_3DProduct",1},
@@ -315,12 +315,11 @@ public partial class CHouse3D : MonoBehaviour {
                                 {"full_3DZaoxingQiang",26},
 
                             };
-                bgk = bgk1;
             }
             int typeNum;
             // The lookup is exact and case-sensitive. Both "full_3DZaoXingQiang" and
             // "full_3DZaoxingQiang" are listed so either spelling reaches case 26.
-            if (bgk.TryGetValue(currentDoType, out typeNum)) {
+            if (methodTypeHandlers.TryGetValue(currentDoType, out typeNum)) {
                 switch (typeNum) {
                     case 0:
                         ChangeProduct.Instance.fnRotateProduct(currentChooseProduct, changeType.paramsAry.angle, true);
