@@ -269,8 +269,8 @@ public class CHouse2D : MonoBehaviour
     /// 检查门或窗是否能被墙壁吸附
     /// </summary>
     /// <param name="doorOrWin"></param>
-    /// <param name="isDoor"></param>
-    public void CheckDoorOrWinAdsorptionWall(GameObject doorOrWin, int isDoor)
+    /// <param name="openingKind">0 door, 1 window, 2 hole</param>
+    public void CheckDoorOrWinAdsorptionWall(GameObject doorOrWin, int openingKind)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CheckDoorOrWinAdsorptionWall start ");
         //获取离门窗 最近的墙线
@@ -331,10 +331,10 @@ public class CHouse2D : MonoBehaviour
             float needWindowLength = 0;
             float needWindowhaight = 0;
 
-            // The isDoor argument and the stored myType must both agree before the realSize width
+            // The openingKind argument and the stored myType must both agree before the realSize width
             // is read. On a mismatch, needWindowLength stays 0 and the end clamp below puts the
             // centre exactly on the wall end.
-            if (isDoor == 0 && furnitureInfo.myType == 1)
+            if (openingKind == 0 && furnitureInfo.myType == 1)
             {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CheckDoorOrWinAdsorptionWall 2 ");
                 RoomWallDoorDto myDoor = ShareMethods.searchDoorFromData(furnitureInfo.myProGUID, false);
@@ -347,7 +347,7 @@ public class CHouse2D : MonoBehaviour
                     needWindowhaight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(allRealSize[1]);
                 }
             }
-            else if (isDoor == 1 && furnitureInfo.myType == 2)
+            else if (openingKind == 1 && furnitureInfo.myType == 2)
             {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CheckDoorOrWinAdsorptionWall 3 ");
                 RoomWallWindowDto myWindow = ShareMethods.searchWindowFromData(furnitureInfo.myProGUID, false);
@@ -358,7 +358,7 @@ public class CHouse2D : MonoBehaviour
                     needWindowhaight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(allRealSize[1]);
                 }
             }
-            else if (isDoor == 2 && furnitureInfo.myType == 3)
+            else if (openingKind == 2 && furnitureInfo.myType == 3)
             {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CheckDoorOrWinAdsorptionWall 4 ");
                 RoomWallHoleDto myHole = ShareMethods.searchHoleFromData(furnitureInfo.myProGUID, false);
@@ -439,18 +439,18 @@ public class CHouse2D : MonoBehaviour
 			}
             else
             {
-                if (isDoor == 0)
+                if (openingKind == 0)
                 {
                     // The argument order of RefreshWindowAndDoorLocation is (wall, window, door,
-                    // hole). isDoor 0 therefore passes the object in the door slot, and isDoor 1
+                    // hole). openingKind 0 therefore passes the object in the door slot, and openingKind 1
                     // in the window slot.
                     RefreshWindowAndDoorLocation(wallGObj, null, doorOrWin, null, false);
                 }
-                else if (isDoor == 1)
+                else if (openingKind == 1)
                 {
                     RefreshWindowAndDoorLocation(wallGObj, doorOrWin, null, null, false);
                 }
-                else if (isDoor == 2)
+                else if (openingKind == 2)
                 {
                     RefreshWindowAndDoorLocation(wallGObj, null, null, doorOrWin, false);
                 }
