@@ -351,18 +351,18 @@ public partial class CHouse3D : MonoBehaviour
                         // Entries with no material name or a zero library ID are dropped.
                         if(som != null && !string.IsNullOrEmpty(som.subModelMatName) && som.matLibraryID != 0)
                         {
-                            CloudRenderMiniModelChangeMat ccmcm = new CloudRenderMiniModelChangeMat();
-                            ccmcm.subModelMatName = som.subModelMatName;
-                            ccmcm.matLibraryID = som.matLibraryID;
-                            ccmcm.Width = som.sizeWidth;
-                            ccmcm.Height = som.sizeHeight;
-                            ccmcm.defWidth = som.deffaultSizeWidth;
-                            ccmcm.defHeight = som.deffaultSizeHeight;
-                            ccmcm.TextureUVRotate = som.TexAngle;
-                            ccmcm.TextureUVXOffset = som.texOffsetX;
-                            ccmcm.TextureUVYOffset = som.texOffsetY;
+                            CloudRenderMiniModelChangeMat changeMat = new CloudRenderMiniModelChangeMat();
+                            changeMat.subModelMatName = som.subModelMatName;
+                            changeMat.matLibraryID = som.matLibraryID;
+                            changeMat.Width = som.sizeWidth;
+                            changeMat.Height = som.sizeHeight;
+                            changeMat.defWidth = som.deffaultSizeWidth;
+                            changeMat.defHeight = som.deffaultSizeHeight;
+                            changeMat.TextureUVRotate = som.TexAngle;
+                            changeMat.TextureUVXOffset = som.texOffsetX;
+                            changeMat.TextureUVYOffset = som.texOffsetY;
 
-                            cwd.miniModelChangeMat.Add(ccmcm);
+                            cwd.miniModelChangeMat.Add(changeMat);
                         }
                     }
                 }

@@ -31,17 +31,17 @@ public partial class CHouse3D : MonoBehaviour
             }
 
             ProductModelTextures proMetuxDto = null;
-            foreach (ProductModels tmprp in proLocal.ModelList)
+            foreach (ProductModels model in proLocal.ModelList)
             {
-                if (tmprp != null)
+                if (model != null)
                 {
-                    foreach (ProductModelTextures tmpxx in tmprp.ModelMakeUPList)
+                    foreach (ProductModelTextures modelTexture in model.ModelMakeUPList)
                     {
-                        if (tmpxx != null)
+                        if (modelTexture != null)
                         {
-                            if (tmpxx.ImageU3DUrl == downloadURL || tmpxx.smallImageU3DUrl == downloadURL || tmpxx.NormalU3DUrl == downloadURL)
+                            if (modelTexture.ImageU3DUrl == downloadURL || modelTexture.smallImageU3DUrl == downloadURL || modelTexture.NormalU3DUrl == downloadURL)
                             {
-                                proMetuxDto = tmpxx;
+                                proMetuxDto = modelTexture;
                                 break;
                             }
                         }
@@ -545,8 +545,8 @@ public partial class CHouse3D : MonoBehaviour
                 if (i + 1 == mybothfaceattachments.Count)
                 {
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationSingleMesh_AccurateDraw 11  ");
-                    float tmpNNNC = Vector3.Distance(listPoints[1], listPoints[beforeIndex]);
-                    if (tmpNNNC < 0.1f)
+                    float closingEdgeToCorner1 = Vector3.Distance(listPoints[1], listPoints[beforeIndex]);
+                    if (closingEdgeToCorner1 < 0.1f)
                     {
                         triangles.Add(beforeIndex);
                         triangles.Add(2);
@@ -585,9 +585,9 @@ public partial class CHouse3D : MonoBehaviour
                 newVerticesl[i].x = listPoints[i].x;
                 newVerticesl[i].y = listPoints[i].y;
                 newVerticesl[i].z = listPoints[i].z;
-                Vector2 tmFffff = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(wallStartV2, wallEndV2, new Vector2(newVerticesl[i].x, newVerticesl[i].z), out isfalseResultV);
-                float tmpfffDut = Vector2.Distance(wallStartV2, tmFffff);
-                newUVsl[i] = new Vector2(tmpfffDut / tmpDistance, (newVerticesl[i].y / tmpRoomHeight));
+                Vector2 footOnWall = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(wallStartV2, wallEndV2, new Vector2(newVerticesl[i].x, newVerticesl[i].z), out isfalseResultV);
+                float distanceAlongWall = Vector2.Distance(wallStartV2, footOnWall);
+                newUVsl[i] = new Vector2(distanceAlongWall / tmpDistance, (newVerticesl[i].y / tmpRoomHeight));
             }
             for (int i = 0; i < triangles.Count; i++)
             {
@@ -664,18 +664,18 @@ public partial class CHouse3D : MonoBehaviour
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationSingleMesh_AccurateDraw 19  ");
         }
 
-        foreach (HouseUsedCustomImage tmpkkkls in ShareMethods.currentProgramData.HouseUsedCustomImage)
+        foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             // Images with State 1 are skipped. Others are placed again on the rebuilt face when
             // WallGUID appears in the parent's name and WallMeshName in this mesh's name; both
             // tests use Contains.
-            if (tmpkkkls.State == 1)
+            if (customImage.State == 1)
             {
                 continue;
             }
-            if (meshObj.transform.parent.name.Contains(tmpkkkls.WallGUID) && meshObj.name.Contains(tmpkkkls.WallMeshName))
+            if (meshObj.transform.parent.name.Contains(customImage.WallGUID) && meshObj.name.Contains(customImage.WallMeshName))
             {
-                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(tmpkkkls, true, false));
+                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImage, true, false));
             }
         }
 
@@ -790,16 +790,16 @@ public partial class CHouse3D : MonoBehaviour
         }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationSingleMesh 21  ");
-        foreach (HouseUsedCustomImage tmpkkkls in ShareMethods.currentProgramData.HouseUsedCustomImage)
+        foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
-            if (tmpkkkls.State == 1)
+            if (customImage.State == 1)
             {
                 continue;
             }
 
-            if (meshObj.transform.parent.name.Contains(tmpkkkls.WallGUID) && meshObj.name.Contains(tmpkkkls.WallMeshName))
+            if (meshObj.transform.parent.name.Contains(customImage.WallGUID) && meshObj.name.Contains(customImage.WallMeshName))
             {
-                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(tmpkkkls, true, false));
+                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImage, true, false));
             }
         }
 

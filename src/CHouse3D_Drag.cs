@@ -2600,7 +2600,7 @@ public class CHouse3D_Drag : MonoBehaviour {
                             if (ShareMethods.currentProgramData.ProviderVersion == 2)
                             {
                                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setDoorTransform  ShareMethods.currentProgramData.ProviderVersion  == 2");
-                                float yddff = 0;
+                                float balconyDepth = 0;
                                 FurnitureInfo3D fi1 = curPoint.GetComponent<FurnitureInfo3D>();
                                 RoomWallWindowDto cRoomWallWindowDto = ShareMethods.searchWindowFromData(fi1.myProGUID);
                                 // The kind is read from the 2D object's FurnitureInfo3D, not from
@@ -2609,9 +2609,9 @@ public class CHouse3D_Drag : MonoBehaviour {
                                 {
                                     if (cRoomWallWindowDto != null)
                                     {
-                                        string[] szzz = cRoomWallWindowDto.realSize.Split('_');
+                                        string[] sizeParts = cRoomWallWindowDto.realSize.Split('_');
                                         // Size field 1 of the balcony, read by StringToFloat.
-                                        yddff = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(szzz[1]);
+                                        balconyDepth = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizeParts[1]);
                                     }
                                     Transform tmpParent = curPoint.transform.parent.transform;
                                     curPoint.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
@@ -2620,7 +2620,7 @@ public class CHouse3D_Drag : MonoBehaviour {
 
                                     // In provider version 2, balconies shift their 2D point by
                                     // half the depth (size field 1 / 10 / 2) along plan y.
-                                    float yyyy = yddff / 10 / 2;
+                                    float yyyy = balconyDepth / 10 / 2;
                                     // Shifts the balcony's 2D point by half its depth.
                                     curPoint.transform.localPosition = new Vector3(curPoint.transform.localPosition.x, curPoint.transform.localPosition.y + yyyy, curPoint.transform.localPosition.z);
                                 }
