@@ -2257,7 +2257,7 @@ public class CHouse2D : MonoBehaviour
                                 nowDto.setProMarginFloor(hit.point.y * ShareMethods.exceptNum);
                                 // Only categories 1010 and 22400 are treated as beds. A bed
                                 // without a "bed_point" child is skipped entirely.
-                                if (cbedDto != null && (cbedDto.categoryID == 1010 || cbedDto.categoryID == 22400))
+                                if (cbedDto != null && (cbedDto.categoryID == (int)ProductCategoryIDList.Category_BED || cbedDto.categoryID == 22400))
                                 {
                                     //家具物体被检测为床
                                     GameObject barChuang = hit.transform.parent.gameObject;

@@ -106,7 +106,7 @@ public partial class CHouse3D: MonoBehaviour
 				if (productModel != null && productModel.Length <= 0 && productModel.Weight <= 0 && productModel.Height <= 0) {
 					ShareMethods.shareMethods.AddLogStrMessage ("create pinhua  1 _pData = " + _pData.productID, false);
 					//瓶花容器本身不创建瓶花
-					if (_roomProData.categoryID == 7390) {
+					if (_roomProData.categoryID == (int)ProductCategoryIDList.Category_KongTiao) {
 						continue;
 					}
 

@@ -285,7 +285,7 @@ public partial class CHouse3D : MonoBehaviour
                     cwd.Scale.X = doorObj.transform.localScale.x;
 
                     //窗帘单独处理
-                    if (p.CategoryID == 7305)
+                    if (p.CategoryID == (int)ProductEnum.HandleInDoor)
                     {
                         if (doorObj.transform.localScale.x > 0 &&
                             doorObj.transform.localScale.z > 0)

@@ -250,7 +250,7 @@ public partial class CHouse3D : MonoBehaviour
             {
                 continue;
             }
-            if (fur.myType == 0)
+            if (fur.myType == FurnitureType.Product)
             {
                 RoomProductDto product = fur.GetMyProductDto();
                 if (product != null && product.DeleteStatus == 0)

@@ -3860,7 +3860,7 @@ public class CSencesController : MonoBehaviour
                 FurnitureInfo3D fir = CHouse3D.cHouse3D.currentChooseProduct.GetComponentInChildren<FurnitureInfo3D>();
                 // myType 0 is a regular product. Types 1 to 3 use the door and window path. Other
                 // values do nothing.
-                if (fir.myType == 0)
+                if (fir.myType == FurnitureType.Product)
                 {
                     if (fir.myProSort == ProduceSortList.defaultZaoXinQiang)
                     {
@@ -3876,7 +3876,7 @@ public class CSencesController : MonoBehaviour
                     }
 
                 }
-                else if (fir.myType == 1 || fir.myType == 2 || fir.myType == 3)
+                else if (fir.myType == FurnitureType.WallDoor || fir.myType == FurnitureType.WallWindow || fir.myType == FurnitureType.WallHole)
                 {
                     item.methodType = "delete_3DDoorAndWindow";
                     string strEncode = JsonMapper.ToJson(item);
@@ -3893,13 +3893,13 @@ public class CSencesController : MonoBehaviour
             {
                 ChangeType item = new ChangeType();
                 FurnitureInfo3D fir = DrawRoomScript.drawRoomScript.currentChooseProduct.GetComponent<FurnitureInfo3D>();
-                if (fir.myType == 0)
+                if (fir.myType == FurnitureType.Product)
                 {
                     item.methodType = "delete_2DProduct";
                     string strEncode = JsonMapper.ToJson(item);
                     Draw2D.Modification2DHouseParams(strEncode);
                 }
-                else if (fir.myType == 1 || fir.myType == 2 || fir.myType == 3)
+                else if (fir.myType == FurnitureType.WallDoor || fir.myType == FurnitureType.WallWindow || fir.myType == FurnitureType.WallHole)
                 {
                     item.methodType = "delete_2DDoorAndWindow";
                     string strEncode = JsonMapper.ToJson(item);
@@ -3925,7 +3925,7 @@ public class CSencesController : MonoBehaviour
                 {
                     ChangeType item = new ChangeType();
                     FurnitureInfo3D fir = CHouse3D.cHouse3D.currentChooseProduct.GetComponentInChildren<FurnitureInfo3D>();
-                    if (fir.myType == 0)
+                    if (fir.myType == FurnitureType.Product)
                     {
                         item.methodType = "mirror_3DProduct";
                         item.paramsAry = new Params();
@@ -3933,7 +3933,7 @@ public class CSencesController : MonoBehaviour
                         string strEncode = JsonMapper.ToJson(item);
                         CHouse3D.cHouse3D.Modification3DHouseParams(strEncode);
                     }
-                    else if (fir.myType == 1 || fir.myType == 2 || fir.myType == 3)
+                    else if (fir.myType == FurnitureType.WallDoor || fir.myType == FurnitureType.WallWindow || fir.myType == FurnitureType.WallHole)
                     {
                         item.methodType = "mirror_3DDoorAndWindow";
                         item.paramsAry = new Params();
@@ -3952,7 +3952,7 @@ public class CSencesController : MonoBehaviour
                 {
                     ChangeType item = new ChangeType();
                     FurnitureInfo3D fir = DrawRoomScript.drawRoomScript.currentChooseProduct.GetComponent<FurnitureInfo3D>();
-                    if (fir.myType == 0)
+                    if (fir.myType == FurnitureType.Product)
                     {
                         item.methodType = "mirror_2DProduct";
                         item.paramsAry = new Params();
@@ -3960,7 +3960,7 @@ public class CSencesController : MonoBehaviour
                         string strEncode = JsonMapper.ToJson(item);
                         Draw2D.Modification2DHouseParams(strEncode);
                     }
-                    else if (fir.myType == 1 || fir.myType == 2 || fir.myType == 3)
+                    else if (fir.myType == FurnitureType.WallDoor || fir.myType == FurnitureType.WallWindow || fir.myType == FurnitureType.WallHole)
                     {
                         item.methodType = "mirror_2DDoorAndWindow";
                         item.paramsAry = new Params();
