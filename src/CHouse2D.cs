@@ -1116,7 +1116,7 @@ public class CHouse2D : MonoBehaviour
                 Vector3 scaleInfo = new Vector3(length / 1000f, width / 1000f, height / 1000f);
 
                 Vector3 _oldLocation = new Vector3(a.furLocation.x, a.marginFloor / ShareMethods.exceptNum, a.furLocation.y);
-                GameObject box2 = Instantiate(ga2DBox, _oldLocation, ga2DBox.transform.rotation) as GameObject;
+                GameObject box2 = Instantiate(ga2DBox, _oldLocation, ga2DBox.transform.rotation);
                 box2.transform.localScale = scaleInfo;
                 Vector3 ga3Rotate = ga2DBox.transform.localEulerAngles;
                 // The box yaw is taken from the wall named by the 2D object's parent, so ga2D must
@@ -1151,7 +1151,7 @@ public class CHouse2D : MonoBehaviour
                 }
                 Vector3 scaleInfo = new Vector3(length / 1000f, width / 1000f, height / 1000f);
                 Vector3 _oldLocation = new Vector3(a.furLocation.x, a.marginFloor / ShareMethods.exceptNum, a.furLocation.y);
-                GameObject box2 = Instantiate(gaLoadingBox, _oldLocation, gaLoadingBox.transform.rotation) as GameObject;
+                GameObject box2 = Instantiate(gaLoadingBox, _oldLocation, gaLoadingBox.transform.rotation);
                 box2.transform.localScale = scaleInfo;
                 box = box2;
             }
@@ -2175,7 +2175,7 @@ public class CHouse2D : MonoBehaviour
                     float originalLength = (float)Convert.ToDouble(allProRealSize[1]);
                     //移动产品的中心点加上 旋转角度
 
-                    proCenterLoacationVerForHouse = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(originalWidth / ShareMethods.furnitureScale / ShareMethods.exceptNum, originalLength / ShareMethods.furnitureScale / (float)ShareMethods.exceptNum, new Vector2(cMoveObj.transform.position.x, cMoveObj.transform.position.z), 2 * 3.1415926f / 360 * (float)nowProDto.angle);
+                    proCenterLoacationVerForHouse = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(originalWidth / ShareMethods.furnitureScale / ShareMethods.exceptNum, originalLength / ShareMethods.furnitureScale / ShareMethods.exceptNum, new Vector2(cMoveObj.transform.position.x, cMoveObj.transform.position.z), 2 * 3.1415926f / 360 * (float)nowProDto.angle);
                     // The rays start 2.8 m above the top of the tallest overlapped product, so
                     // they begin above everything they need to hit.
                     rayPos = new Vector3(cMoveObj.transform.position.x, overLapObj.transform.position.y + overLapProHeight + 2.8f, cMoveObj.transform.position.z);

@@ -274,10 +274,10 @@ public partial class CHouse3D : MonoBehaviour
 
             // Example: points spanning X 0 to 4 and Y 0 to 3 give length 4, height 3, centre (2,
             // 1.5) and radius half of the diagonal 5, which is 2.5.
-            cloudRender.FloorLength = (float)(maxX - minX);
-            cloudRender.FloorHeight = (float)(maxZ - minZ);
-            cloudRender.CenterX = (float)(minX + (maxX - minX) / 2);
-            cloudRender.CenterY = (float)(minZ + (maxZ - minZ) / 2);
+            cloudRender.FloorLength = maxX - minX;
+            cloudRender.FloorHeight = maxZ - minZ;
+            cloudRender.CenterX = minX + (maxX - minX) / 2;
+            cloudRender.CenterY = minZ + (maxZ - minZ) / 2;
             cloudRender.Radius = Vector2.Distance(new Vector2(minX, minZ), new Vector2(maxX, maxZ)) / 2;
 
             // A missing sun position is created at its defaults and is not moved. Only an existing

@@ -855,7 +855,7 @@ public partial class CHouse3D : MonoBehaviour {
         {
             // The vertical field of view is widened by the image aspect ratio. For example, 60 ×
             // 1920/1080 ≈ 106.7.
-            cloudRender.CameraFieldOfView = mainCamera.GetComponent<Camera>().fieldOfView * ((float)curRenderImageWidth / (float)curRenderImageHeight);
+            cloudRender.CameraFieldOfView = mainCamera.GetComponent<Camera>().fieldOfView * ((float)curRenderImageWidth / curRenderImageHeight);
             float _fixValue = 1080;
             switch (curRenderImageScaleType)
             {

@@ -10,7 +10,7 @@ public partial class CHouse3D: MonoBehaviour
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage ("SetCloudRenderResultProductData start", false);
 
-		GaiaDrawingEnginee.CadDrawHelp _DrawingHelper2D = new GaiaDrawingEnginee.CadDrawHelp ((List<GaiaDrawingEnginee.GaiaRoom>)null, 5);
+		GaiaDrawingEnginee.CadDrawHelp _DrawingHelper2D = new GaiaDrawingEnginee.CadDrawHelp (null, 5);
 		List<UnityEngine.Vector3> _verticesPoint = new List<UnityEngine.Vector3> ();
 		// Uses the drawn room's points when the room is found. Otherwise it falls back to the
 		// stored point list and skips missing or deleted points.

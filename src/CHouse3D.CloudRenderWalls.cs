@@ -475,7 +475,7 @@ public partial class CHouse3D : MonoBehaviour
 					UserCustomImage _uci = CSencesController.Instance.fnGetUserCustomImageLocal (huci.ImageGUID);
 					// The last matching image wins, since every live image on this wall overwrites
 					// the same fields.
-					if (_uci.ID != null && long.Parse(_uci.ID) != (long)0) {
+					if (_uci.ID != null && long.Parse(_uci.ID) != 0) {
 						_roomF3DWall.WallTextureID = longZeroNum;
 						_roomF3DWall.WallCustomizedImageID = long.Parse(_uci.ID);
 						_roomF3DWall.Width = huci.Width;
@@ -618,7 +618,7 @@ public partial class CHouse3D : MonoBehaviour
 			// non-numeric text.
 			if (yaoxianDto.WallTex.ProductID != null && yaoxianDto.WallTex.ProductID != string.Empty && 
 				yaoxianDto.WallTex.ProductID.ToLower() != "null" && yaoxianDto.WallTex.ProductID.Length > 0 
-				&& int.Parse(yaoxianDto.WallTex.ProductID) != (int)0) {
+				&& int.Parse(yaoxianDto.WallTex.ProductID) != 0) {
 				_yaoxian.InnerTextureID = CSencesController.Instance.fnGetTextureIDByProductID (yaoxianDto.WallTex.ProductID);
 
 				double width=0,height=0,rotate=0,offsetX=0,offsetY=0;
@@ -640,7 +640,7 @@ public partial class CHouse3D : MonoBehaviour
 						AddCustomImageToCloud (cloudRender,huci);
 					} else {
 						UserCustomImage _uci = CSencesController.Instance.fnGetUserCustomImageLocal (huci.ImageGUID);
-						if (_uci.ID != null && long.Parse(_uci.ID) != (long)0) {
+						if (_uci.ID != null && long.Parse(_uci.ID) != 0) {
 							_yaoxian.WallCustomType = 0;
 							_yaoxian.WallCustomizedImageID = long.Parse(_uci.ID);
 							_yaoxian.InnerWallTextureLength = huci.Width;

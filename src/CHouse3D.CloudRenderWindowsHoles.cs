@@ -125,9 +125,9 @@ public partial class CHouse3D : MonoBehaviour {
 
 						// The wall midpoint is in drawing units and is divided by exceptNum to
 						// match scene units; Y still comes from the object.
-						_dto.Coordinate.X = (double)mid.x / (double)ShareMethods.exceptNum;
+						_dto.Coordinate.X = (double)mid.x / ShareMethods.exceptNum;
 						_dto.Coordinate.Y = _gObj.transform.localPosition.y;
-						_dto.Coordinate.Z = (double)mid.y / (double)ShareMethods.exceptNum;
+						_dto.Coordinate.Z = (double)mid.y / ShareMethods.exceptNum;
 					}
 
 					_dto.LwinType = 2;
@@ -389,9 +389,9 @@ public partial class CHouse3D : MonoBehaviour {
 									float distance = Vector2.Distance (a, b);
 									Vector2 mid = Vector2.MoveTowards (a, b, distance / 2);
 
-									_dto.Coordinate.X = (double)mid.x / (double)ShareMethods.exceptNum;
+									_dto.Coordinate.X = (double)mid.x / ShareMethods.exceptNum;
 									_dto.Coordinate.Y = _gObj.transform.localPosition.y;
-									_dto.Coordinate.Z = (double)mid.y / (double)ShareMethods.exceptNum;
+									_dto.Coordinate.Z = (double)mid.y / ShareMethods.exceptNum;
 								}
 
 								_dto.LwinType = 1;

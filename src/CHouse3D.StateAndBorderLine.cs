@@ -232,8 +232,8 @@ public partial class CHouse3D : MonoBehaviour
             }
             // The camera is centred over the mean of the room's points. An empty point list yields
             // NaN.
-            cameraX = cameraX / (float)room.PointGUIDList.Count;
-            cameraZ = cameraZ / (float)room.PointGUIDList.Count;
+            cameraX = cameraX / room.PointGUIDList.Count;
+            cameraZ = cameraZ / room.PointGUIDList.Count;
             GlobalObject.camera3D.transform.position = new Vector3(cameraX, 4f, cameraZ);
         }
         // The top-down rotation is applied whether drawing starts or ends.

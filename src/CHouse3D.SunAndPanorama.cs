@@ -490,7 +490,7 @@ public partial class CHouse3D : MonoBehaviour
             {
                 // The incoming angle is divided by width/height. A value of 90 at 1920x1080 gives
                 // about 50.6.
-                _3DCamera.GetComponent<Camera>().fieldOfView = _value / ((float)curRenderImageWidth / (float)curRenderImageHeight);
+                _3DCamera.GetComponent<Camera>().fieldOfView = _value / ((float)curRenderImageWidth / curRenderImageHeight);
                 // Keeps the angle slider in step with the orbit camera's pitch.
                 UIBaseManger.GetWindow<RenderImagePanel>().CameraAngleSlider.setHanderPositionByIdealPitchAngle((int)(GlobalObject.camera3D.GetComponent<TBOrbit>().idealPitch), true);
             }
@@ -548,7 +548,7 @@ public partial class CHouse3D : MonoBehaviour
                     curSafeWidth = _safeWidth;
                     curSafeHeight = _safeHeight;
                     // For example, a FOV of 60 at 1000x500 gives 60 / 2 = 30.
-                    _3DCamera.GetComponent<Camera>().fieldOfView = _fov / ((float)_width / (float)_height);
+                    _3DCamera.GetComponent<Camera>().fieldOfView = _fov / ((float)_width / _height);
                 }
             }
         }

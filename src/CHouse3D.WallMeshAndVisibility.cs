@@ -184,7 +184,7 @@ public partial class CHouse3D : MonoBehaviour
             //左阴影线
             if (!IsHaveShadowSclie("LeftShadow_WallMeshA", wallParent))
             {
-                GameObject LeftShadowSclie = (GameObject)Instantiate(GlobalObject.shadowsclieItem);
+                GameObject LeftShadowSclie = Instantiate(GlobalObject.shadowsclieItem);
                 LeftShadowSclie.transform.parent = wallParent.transform;
                 // The strip sits at half the room height with a Y scale of the room height, so a
                 // strip one unit tall centred on its pivot spans floor to ceiling.
@@ -209,7 +209,7 @@ public partial class CHouse3D : MonoBehaviour
             //右阴影线
             if (!IsHaveShadowSclie("RightShadow_WallMeshA", wallParent))
             {
-                GameObject rightShadowSclie = (GameObject)Instantiate(GlobalObject.shadowsclieItem);
+                GameObject rightShadowSclie = Instantiate(GlobalObject.shadowsclieItem);
                 rightShadowSclie.transform.parent = wallParent.transform;
                 rightShadowSclie.transform.localPosition = new Vector3(vers[1].x, ShareMethods.returnRoomHeight(roomDto) / 2, vers[1].z);
                 rightShadowSclie.transform.localScale = new Vector3(1, ShareMethods.returnRoomHeight(roomDto), 1);
@@ -232,7 +232,7 @@ public partial class CHouse3D : MonoBehaviour
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetWallShadowSclie 2  ");
             if (!IsHaveShadowSclie("LeftShadow_WallMeshB", wallParent))
             {
-                GameObject LeftShadowSclie = (GameObject)Instantiate(GlobalObject.shadowsclieItem);
+                GameObject LeftShadowSclie = Instantiate(GlobalObject.shadowsclieItem);
                 LeftShadowSclie.transform.parent = wallParent.transform;
                 LeftShadowSclie.transform.localPosition = new Vector3(vers[0].x, ShareMethods.returnRoomHeight(roomDto) / 2, vers[0].z);
                 LeftShadowSclie.transform.localScale = new Vector3(1, ShareMethods.returnRoomHeight(roomDto), 1);
@@ -251,7 +251,7 @@ public partial class CHouse3D : MonoBehaviour
 
             if (!IsHaveShadowSclie("RightShadow_WallMeshB", wallParent))
             {
-                GameObject rightShadowSclie = (GameObject)Instantiate(GlobalObject.shadowsclieItem);
+                GameObject rightShadowSclie = Instantiate(GlobalObject.shadowsclieItem);
                 rightShadowSclie.transform.parent = wallParent.transform;
                 rightShadowSclie.transform.localPosition = new Vector3(vers[1].x, ShareMethods.returnRoomHeight(roomDto) / 2, vers[1].z);
                 rightShadowSclie.transform.localScale = new Vector3(1, ShareMethods.returnRoomHeight(roomDto), 1);

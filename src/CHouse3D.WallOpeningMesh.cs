@@ -61,7 +61,7 @@ public partial class CHouse3D : MonoBehaviour
                 if (imageU3DUrl != null && ShareMethods.shareMethods.textureAssetDic.ContainsKey(imageU3DUrl))
                 {
                     Texture2D tex2d = ShareMethods.shareMethods.textureAssetDic[imageU3DUrl];
-                    obj.GetComponent<Renderer>().material.mainTexture = (Texture)tex2d;
+                    obj.GetComponent<Renderer>().material.mainTexture = tex2d;
                 }
 
                 // The product GUID is obj's grandparent's name, so obj must sit two levels below

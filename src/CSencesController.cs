@@ -208,7 +208,7 @@ public class CSencesController : MonoBehaviour
         // the children.
         for (int i = 0; i < GlobalObject.CeilingPartitionParent.transform.childCount; i++)
         {
-            Destroy(GlobalObject.CeilingPartitionParent.transform.GetChild(i).gameObject as UnityEngine.Object);
+            Destroy(GlobalObject.CeilingPartitionParent.transform.GetChild(i).gameObject);
         }
     }
 
@@ -2710,7 +2710,7 @@ public class CSencesController : MonoBehaviour
         // This is the width/height aspect ratio. Example: 1440x960 gives 1.5, which shifts the
         // objects by 100. 1920x1080 gives about 1.78, which shifts them by 150. Ratios below 1.4
         // leave positions unchanged.
-        float factor = (float)Screen.width / (float)Screen.height;
+        float factor = (float)Screen.width / Screen.height;
 
         GameObject mapBG = GameObject.Find("mapBG");
         GameObject Title = GameObject.Find("Title");
@@ -2741,7 +2741,7 @@ public class CSencesController : MonoBehaviour
 
         // This uses the same ratio bands as AdaptiveUI, applied to a single object on desktop
         // only. Positions are added to, so repeat calls accumulate.
-        float factor = (float)Screen.width / (float)Screen.height;
+        float factor = (float)Screen.width / Screen.height;
 
         if (factor >= 1.4f && factor <= 1.6f)
         {
