@@ -338,7 +338,6 @@ public partial class CHouse3D : MonoBehaviour
 
 
 
-        bool isNoResult = false;
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationSingleMesh_AccurateDraw 1  ");
         // Geometry is rebuilt only when the wall carries openings. Otherwise the existing mesh is
         // kept and only colour, tiling and custom images are reapplied.
