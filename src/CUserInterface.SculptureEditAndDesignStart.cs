@@ -4,7 +4,6 @@ using System.Collections;
 using System;
 using Newtonsoft.Json;
 using UnityEngine.UI;
-using System.Diagnostics;
 
 public partial class CUserInterface : MonoBehaviour
 {
@@ -30,10 +29,6 @@ public partial class CUserInterface : MonoBehaviour
         // the host's handler name.
         callHostAPIAddLog("_GuiZaoNiTuAnFullEnd", strJSON);
 
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGuiZaoNiTuAnFullEndToiOS jsonvalue=" + strJSON);
         // The PC host receives no notification for this event.
         if (ShareMethods.CheckPlatformIsPC())
@@ -235,10 +230,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnBatchChangeReturnTexturesTOios(string strJSON)
     {
         callHostAPIAddLog("_BatchChangeReturnTextures", strJSON);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEditSculptureClickToiOS jsonvalue=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -264,10 +255,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnSetBatchChangeTexturesBtnStatusToiOS(string strJSON)
     {
         callHostAPIAddLog("_SetBatchChangeTexturesBtnStatus", strJSON);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetBatchChangeTexturesBtnStatusToiOS jsonvalue=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -292,10 +279,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fn_SetRenderListButtonStatusToiOS(string strJSON)
     {
         CUserInterface.callHostAPIAddLog("_SetRenderListButtonStatus", strJSON);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetBatchChangeTexturesBtnStatusToiOS jsonvalue=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -349,10 +332,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnGetShopsDataFromU3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_GetShopsDataFromU3D", strJSON);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         // No diagnosis log entry is written for shop data.
         if (ShareMethods.CheckPlatformIsPC())
             return;
@@ -376,10 +355,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnMeasureMentData(string strJosn)
     {
         callHostAPIAddLog("_SetMeasureDistance", strJosn);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         // On PC the measurement goes to the PC bridge instead of a native host.
         if (ShareMethods.CheckPlatformIsPC())
@@ -570,10 +545,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnBackToIosView()
     {
         callHostAPIAddLog("_backToIosView");
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         if (ShareMethods.CheckPlatformIsPC())
         {
             UnityToPC.unityToPC.__BackToIosView();
@@ -593,10 +564,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnShowProgress(string value)
     {
         callHostAPIAddLog("_showLoadProgress", value);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         if (ShareMethods.CheckPlatformIsPC())
         {
             UnityToPC.unityToPC.ShowProgress(value);
@@ -620,10 +587,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnMiniModelMaterialComplete()
     { 
         callHostAPIAddLog("_MiniModelChangeMaterialComplete");
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         if (ShareMethods.CheckPlatformIsPC())
         {
             UnityToPC.unityToPC._UserMiniModelMaterialComplete();
@@ -647,10 +610,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnExternalWallSize(string json)
     {
         callHostAPIAddLog("_SetWallSize", json);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
         // The PC host gets no wall size update.
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -691,10 +650,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnStartFitmentGuide()
     {
         callHostAPIAddLog("_StartFitmentGuide",string.Empty);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -719,10 +674,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnEndFitmentGuide()
     {
         callHostAPIAddLog("_EndFitmentGuide",string.Empty);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -747,10 +698,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnEndMobileGuide()
     {
         callHostAPIAddLog("_EndMobileGuide",string.Empty);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -775,10 +722,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnShowImagePicker()
     {
         callHostAPIAddLog("_ShowImagePicker",string.Empty);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -805,10 +748,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnDrawWallEnd(string jsonStr)
     {
         callHostAPIAddLog("_DrawWallEnd", jsonStr);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -835,7 +774,6 @@ public partial class CUserInterface : MonoBehaviour
     {
         callHostAPIAddLog("_changeShowLinMoDiTuStatus", jsonStr);
 
-        // This call is not preceded by the debug stack trace step the other host calls have.
         if (ShareMethods.CheckPlatformIsPC())
         {
             return;
@@ -856,10 +794,6 @@ public partial class CUserInterface : MonoBehaviour
     public static void fnShowHelpView(string json)
     {
         callHostAPIAddLog("_ShowHelpView", json);
-        if (CUserInterface.isOpenDebugLog == 1)
-        {
-            string strStencils = new StackTrace().ToString();
-        }
 
         if (ShareMethods.CheckPlatformIsPC())
         {

@@ -15,13 +15,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickTiJiaoXianAndDingXian3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickTiJiaoXianAndDingXian", strJSON);
-        // When the debug flag equals 1 a stack trace string is built; it is assigned to a local
-        // only and not passed anywhere.
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
-
         // The diagnosis log is written on every platform before routing, so the message is
         // recorded even where no receiver is called.
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickTiJiaoXianAndDingXian3DtoIOS strJSON =" + strJSON, false);
@@ -53,10 +46,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnIsShowFamilyNewBtn3DtoIOS(string isShow)
     {
         callHostAPIAddLog("_IsShowFamilyNewBtn", isShow);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnIsShowFamilyNewBtn3DtoIOS strJSON =" + isShow, false);
         // On PC this message has no receiver, so after logging nothing is sent.
         if (ShareMethods.CheckPlatformIsPC())
@@ -80,10 +69,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventHole3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickHoleMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventHole3DtoIOS strJSON =" + strJSON, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -104,10 +89,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventFurredCeiling3DtoIOS(string strJSON )
     {
         callHostAPIAddLog("_HouseChickFurredCeilingMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_HouseChickFurredCeilingMessage3D strJSON =" + strJSON, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -128,10 +109,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventShadow3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickShadowMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventShadow3DtoIOS strJSON =" + strJSON, false);
         // No PC handler exists for shadow clicks; PC only logs them.
         if (ShareMethods.CheckPlatformIsPC())
@@ -153,10 +130,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventYaoXian3DtoIOS(string strJson)
     {
         callHostAPIAddLog("_YaoXianMessageToiOS", strJson);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventYaoXian3DtoIOS strJSON =" + strJson, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -177,10 +150,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnGetMemoryToIOS()
     {
         callHostAPIAddLog("_GetMemoryFromPad",string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetMemoryToIOS", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -197,10 +166,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnGetTextureQuality()
     {
         callHostAPIAddLog("_GetTextureQualityFromPad", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetTextureQuality", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -220,10 +185,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventCeilingLight3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickCeilingLightMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventCeilingLight3DtoIOS  json =" + strJSON, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -245,10 +206,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventSculpture3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickSculptureMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventSculpture3DtoIOS  json =" + strJSON, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -270,10 +227,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventWallDecor3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickWallDecorMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventWallDecor3DtoIOS  json =" + strJSON, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -296,10 +249,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserChickEventCustomImage3DtoIOS(string strJSON)
     {
         callHostAPIAddLog("_HouseChickCustomImageMessage3D", strJSON);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventCustomImage3DtoIOS  json =" + strJSON, false);
         // Custom-image clicks are not forwarded on PC, unlike the other click messages that have a
         // UnityToPC counterpart.
@@ -321,10 +270,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserClickMapGoto2D()
     {
         callHostAPIAddLog("_ClickMapGoto2D", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserClickMapGoto2D", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -345,10 +290,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserClickMapGoto3D()
     {
         callHostAPIAddLog("_ClickMapGoto3D", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         // The tip object is hidden before routing so it no longer shows once the view switches to
         // 3D; GameObject.Find only finds active objects, so an already hidden tip is left alone.
         if (GameObject.Find("ChangeWallTip") != null)
@@ -375,10 +316,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserDrawRectRoomEndToIOS(string jsonvalue)
     {
         callHostAPIAddLog("_UserDrawRectRoomEnd", jsonvalue);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserDrawRectRoomEndToIOS json =" + jsonvalue, false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -400,10 +337,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnUserDrawPointAddedNewRoom()
     {
         callHostAPIAddLog("_UserDrawPointAddedNewRoom", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserDrawPointAddedNewRoom", false);
         // Order matters here: PC first, then the in-Unity mobile UI, and only when neither applies
         // the native layer, so the mobile UI path suppresses the native call.
@@ -429,10 +362,6 @@ public partial class CUserInterface : MonoBehaviour {
         // The host log records an empty string, not jsonvalue; only the native layer receives the
         // payload.
         callHostAPIAddLog("_UserHouseNull", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserHouseNullToIOS", false);
         // On PC the empty-house case is handled locally: a tip is shown, the save button is
         // re-enabled if the top panel exists, and loading is cleared with "0" instead of notifying
@@ -461,10 +390,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnListeningLogMessage(string jsonvalue)
     {
         callHostAPIAddLog("_ListeningLogMessage", jsonvalue);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnListeningLogMessage json =" + jsonvalue, false);
 
         // PC has no receiver for log messages; they only reach the diagnosis log.
@@ -484,10 +409,6 @@ public partial class CUserInterface : MonoBehaviour {
     /// </summary>
     public static void fnModifyRecordMessage(bool isModify)
     {
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddLogStrMessage("fnModifyRecordMessage json =" + isModify, false);
 
         // 0 means no change reported, 1 means only soft-furnishing or undo-history changes, 2
@@ -608,10 +529,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnOpenEffectPictureLibraryToIos(string jsonvalue)
     {
         callHostAPIAddLog("_OpenEffectPictureLibrary", jsonvalue);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnOpenEffectPictureLibraryToIos jsonvalue =" + jsonvalue, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -632,10 +549,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnPrintInventoryDataToIos(string jsonvalue)
     {
         callHostAPIAddLog("_PrintInventoryData", jsonvalue);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnPrintInventoryDataToIos jsonvalue =" + jsonvalue, false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -656,10 +569,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnBuyProductsDataToiOS(string jsonvalue)
     {
         callHostAPIAddLog("_BuyProductsData", jsonvalue);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBuyProductsDataToiOS jsonvalue =" + jsonvalue, false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -702,10 +611,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnAlertMessageNewRoomInOtherRoom() 
     {
         callHostAPIAddLog("_AlertNewRoomInOtherRoom",string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAlertMessageNewRoomInOtherRoom", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -727,10 +632,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnHouseLoadingComplete()
     {
         callHostAPIAddLog("_HouseLoadingComplete", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHouseLoadingComplete", false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -753,10 +654,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnClearDataEmd(string clearEndStrMessage)
     {
         callHostAPIAddLog("_ClearCurrentProgramDataEnd", clearEndStrMessage);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClearDataEmd", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -774,10 +671,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnPanoImgDisplayEnd()
     {
         callHostAPIAddLog("_PanoImgDisplayEnd", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnPanoImgDisplayEnd", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -824,10 +717,6 @@ public partial class CUserInterface : MonoBehaviour {
 
     public static void fnDragProDontAddToiOS(bool dontAdd)
     {
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragProDontAddToiOS dontAdd=" + dontAdd, false);
         // dontAdd is turned into the literal "true" or "false" because every receiver takes a
         // string parameter.
@@ -854,10 +743,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnDragProDataErrorToiOS()
     {
         callHostAPIAddLog("_fnDragProDataError", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragProDataErrorToiOS", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -875,10 +760,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnAlertMessageToiOS(string alertStr)
     {
         callHostAPIAddLog("_AlertMessageToiOS", alertStr);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAlertMessageToiOS alertStr=" + alertStr, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -895,10 +776,6 @@ public partial class CUserInterface : MonoBehaviour {
 
     public static void fnCloseLightPopUIToIOsUI()
     {
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         // This method writes no diagnosis log, only the host log.
         callHostAPIAddLog("_CloseLightPopUI",string.Empty);
         if (ShareMethods.CheckPlatformIsPC())
@@ -916,10 +793,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnAlertCaptureEffectPictureEnd()
     {
         callHostAPIAddLog("_CaptureEffectPictureEnd", string.Empty);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAlertCaptureEffectPictureEnd", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -936,10 +809,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnCreateCloudRenderResultEnd(string json)
     {
         callHostAPIAddLog("_CreateCloudRenderResultEnd", json);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateCloudRenderResultEnd json =" + json, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -956,9 +825,6 @@ public partial class CUserInterface : MonoBehaviour {
 
     public static void fnSendiOSCreateSmallImgByLocalPath(string json) {
         callHostAPIAddLog("_CreateSmallByLocalPath", json);
-        if (isOpenDebugLog == 1) {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSendiOSCreateSmallImgByLocalPath json =" + json, false);
         // No PC receiver: small-image creation from a local path is requested only from the native
         // layer.
@@ -977,10 +843,6 @@ public partial class CUserInterface : MonoBehaviour {
     public static void fnCreateEffectPictureEndAddDB(string json)
     {
         callHostAPIAddLog("_CreateEffectPictureEndAddDB", json);
-        if (isOpenDebugLog == 1)
-        {
-            var trace = new System.Diagnostics.StackTrace().ToString();
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateEffectPictureEndAddDB json =" + json, false);
         if (ShareMethods.CheckPlatformIsPC())
         {

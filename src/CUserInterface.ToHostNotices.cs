@@ -11,7 +11,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnFristLeftDragProDontToiOS()
     {
         callHostAPIAddLog("_FristLeftDragProDontToiOS",string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFristLeftDragProDontToiOS", false);
         // On PC this event is logged but nothing else is sent to the host.
         if (ShareMethods.CheckPlatformIsPC())
@@ -37,7 +36,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnFristCreateRoomDontToiOS()
     {
         callHostAPIAddLog("_FristCreateRoomDontToiOS", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFristCreateRoomDontToiOS", false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -60,7 +58,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnLeftDragPro3DDontToIOS()
     {
         callHostAPIAddLog("_LeftDragPro3DDontToIOS", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLeftDragPro3DDontToIOS", false);
         if (ShareMethods.CheckPlatformIsPC())
@@ -83,8 +80,6 @@ public partial class CUserInterface:MonoBehaviour
     //UnityView显示，告诉iOS，常见menu列表是否显示
     public static void fnInformCurrentHaveSomeRoom()
     {
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
-
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnInformCurrentHaveSomeRoom", false);
         // The room state is read from the scene controller before logging, so the log line and the
         // host both receive the same value.
@@ -110,8 +105,6 @@ public partial class CUserInterface:MonoBehaviour
     //unity给iOS 选中物体文章的渲染
     public static void fnRenderingAllArticle()
     {
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
-
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnRenderingAllArticle",false);
         // The article data is built first so that the logged value and the sent value are
         // identical.
@@ -136,7 +129,6 @@ public partial class CUserInterface:MonoBehaviour
     //unity给iOS 选中物体总价格的渲染
     public void fnRenderingAllArticleTotalPrice()
     {
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnRenderingAllArticleTotalPrice",false);
         string value = CSencesController.Instance.fnRenderingAllArticle();
         callHostAPIAddLog("_RenderingAllArticleTotalPrice", value);
@@ -161,7 +153,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnSetLoading(string value)
     {
         callHostAPIAddLog("_SetLoadingView",value);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetLoading value =" + value,false);
         if (ShareMethods.CheckPlatformIsPC())
@@ -186,7 +177,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnCreateBoDaXianMessageToiOS()
     {
         callHostAPIAddLog("_CreateBoDaXianMessageToiOS", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateBoDaXianMessageToiOS",false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -209,7 +199,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnCiZhuanViewMessageToiOS(string jsonvalue)
     {
         callHostAPIAddLog("_CiZhuanViewMessageToiOS", jsonvalue);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCiZhuanViewMessageToiOS json =" + jsonvalue, false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -232,7 +221,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnBoDaXianMessageToiOS(string jsonvalue)
     {
         callHostAPIAddLog("_BoDaXianMessageToiOS", jsonvalue);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBoDaXianMessageToiOS json =" + jsonvalue,false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -255,7 +243,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnHandBoDaXianCompleteToiOS(string value)
     {
         callHostAPIAddLog("_HandBoDaXianComplete", value);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHandBoDaXianCompleteToiOS json =" + value,false);
         if (ShareMethods.CheckPlatformIsPC())
@@ -281,7 +268,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnCurrentAroundDataToiOS(string value)
     {
         callHostAPIAddLog("_CurrentAroundData", value);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentAroundDataToiOS json =" + value,false);
         if (ShareMethods.CheckPlatformIsPC())
@@ -308,7 +294,6 @@ public partial class CUserInterface:MonoBehaviour
 	public static void fnCurrentGroupDataToiOS(string value)
 	{
         callHostAPIAddLog("_CurrentGroupData", value);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentGroupDataToiOS json =" + value,false);
 		if(ShareMethods.CheckPlatformIsPC()){
 			UnityToPC.unityToPC.__UserCurrentGroupData(value);
@@ -330,7 +315,6 @@ public partial class CUserInterface:MonoBehaviour
 	public static void fnSplitGroupAlertToiOS()
     {
         callHostAPIAddLog("_SplitGroupAlert", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSplitGroupAlertToiOS",false);
         if (ShareMethods.CheckPlatformIsPC())
@@ -363,7 +347,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnSetDrawWallHelpMessageToiOS(string str)
     {
         callHostAPIAddLog("_SetDrawWallHelpMessage", str);
-        if (isOpenDebugLog == 1) { string str2 = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFurnitureAlignAlertToiOS", false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -388,7 +371,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnSetZuHeBtnShowOrHiddenToiOS(bool isShow)
     {
 
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetZuHeBtnShowOrHiddenToiOS isshow =" + isShow,false);
         // The host gets the flag as a string, "1" for shown and "0" for hidden, not as a bool.
         // isShow = true sends "1".
@@ -423,7 +405,6 @@ public partial class CUserInterface:MonoBehaviour
     //设置云渲染的状态。
     public static void fnSetCloudRenderBtnStatusToiOS(bool isRender)
     {
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetCloudRenderBtnStatusToiOS isRender =" + isRender,false);
         // The same "1"/"0" string encoding is used here: isRender = false sends "0".
         string value = "0";
@@ -451,7 +432,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnReturnPanoramas(string str)
     {
         callHostAPIAddLog("_ReturnPanoramas", str);
-        if (isOpenDebugLog == 1) { string str2 = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnPanoramas str =" + str,false);
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -474,7 +454,6 @@ public partial class CUserInterface:MonoBehaviour
     public static void fnCurrentHouseLayoutGUIDToIOS(string guid)
     {
         callHostAPIAddLog("_CurrentHouseLayoutGUID", guid);
-        if (isOpenDebugLog == 1) { string str2 = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentHouseLayoutGUIDToIOS guid =" + guid,false);
 
         if (ShareMethods.CheckPlatformIsPC())
@@ -497,7 +476,6 @@ public partial class CUserInterface:MonoBehaviour
     //延时加载删除等待提示。
     public static void fnDeleteLoadingBoxMessageToIOS() {
         callHostAPIAddLog("_DeleteLoadingBoxMessage", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDeleteLoadingBoxMessageToIOS", false);
 
         if (ShareMethods.CheckPlatformIsPC()) {
@@ -520,7 +498,6 @@ public partial class CUserInterface:MonoBehaviour
     //双层吊顶隔断 Unity传递给手机
     public static void fnDoubleCeilingPartitionToiOS() {
         callHostAPIAddLog("_DoubleCeilingPartition", string.Empty);
-        if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDoubleCeilingPartitionToiOS", false);
 
         if (ShareMethods.CheckPlatformIsPC()) {
@@ -545,7 +522,6 @@ public partial class CUserInterface:MonoBehaviour
 	public static void fnDoubleCeilingPartitionModifyToiOS(string jsonvalue)
     {
 		callHostAPIAddLog("_DoubleCeilingPartitionModify", jsonvalue);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDoubleCeilingPartitionModifyToiOS json =" + jsonvalue,false);
 		if (ShareMethods.CheckPlatformIsPC()) {
 			UnityToPC.unityToPC._UserDoubleCeilingPartitionModify(jsonvalue);
@@ -563,7 +539,6 @@ public partial class CUserInterface:MonoBehaviour
 	//绘制石膏板结束。
 	public static void fnDrawCeilingPartitionEndToiOS(){
 		callHostAPIAddLog("_DrawCeilingPartitionEnd", string.Empty);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDrawCeilingPartitionEndToiOS", false);
 		if (ShareMethods.CheckPlatformIsPC()) {
             UnityToPC.unityToPC._UserDrawCeilingPartitionEnd();
@@ -580,7 +555,6 @@ public partial class CUserInterface:MonoBehaviour
 	//返回绘制石膏板结束的数据 。
 	public static void fnExitCeilingDrawFeedbackInformationToiOS(string jsonvalue) {
 		callHostAPIAddLog("_ExitCeilingDrawFeedbackInformation", string.Empty);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnExitCeilingDrawFeedbackInformationToiOS jsonvalue =" + jsonvalue,false);
 
 		if (ShareMethods.CheckPlatformIsPC()) {
@@ -597,7 +571,6 @@ public partial class CUserInterface:MonoBehaviour
 	//隐藏Unity绘制石膏板材
 	public static void fnCloseCeilingDrawViewToiOS(){
 		callHostAPIAddLog("_CloseCeilingDrawView", string.Empty);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCloseCeilingDrawViewToiOS", false);
 		if (ShareMethods.CheckPlatformIsPC()) {
@@ -617,7 +590,6 @@ public partial class CUserInterface:MonoBehaviour
 	public static void fnCheckQuickCopyIsInRoomToIOS(string jsonvalue){
 
 		callHostAPIAddLog("_CheckQuickCopyIsInRoom", string.Empty);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCheckQuickCopyIsInRoomToIOS jsonvalue =" + jsonvalue,false);
 
 		if (ShareMethods.CheckPlatformIsPC()) {
@@ -635,7 +607,6 @@ public partial class CUserInterface:MonoBehaviour
 	//快速操作物体放置到家装场景中的渲染进度
 		public static void fnQuickCopyShowroomLoadCompleteToIOS() {
 			callHostAPIAddLog("_QuickCopyShowroomLoadComplete", string.Empty);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnQuickCopyShowroomLoadCompleteToIOS", false);
 
 			if (ShareMethods.CheckPlatformIsPC()) {
@@ -652,7 +623,6 @@ public partial class CUserInterface:MonoBehaviour
 		//快拷物体加载
 		public static void fnQuickCopyShowroomLoadAllCompleteToIOS(string jsonvalue) {
 			callHostAPIAddLog("_QuickCopyShowroomLoadAllComplete", jsonvalue);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnQuickCopyShowroomLoadAllCompleteToIOS json =" + jsonvalue,false);
 
@@ -672,7 +642,6 @@ public partial class CUserInterface:MonoBehaviour
 		//第一次下面进入家装结束 UI
 		public static void fnEnterHomeEndToiOS(){
 			callHostAPIAddLog("_EnterHomeEnd", string.Empty);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEnterHomeEndToiOS", false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 			
@@ -689,7 +658,6 @@ public partial class CUserInterface:MonoBehaviour
 		//关闭布光UI
 		public static void fnCloseSetLightEndToiOS(){
 			callHostAPIAddLog("_CloseSetLightEnd", string.Empty);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCloseSetLightEndToiOS", false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 
@@ -707,7 +675,6 @@ public partial class CUserInterface:MonoBehaviour
 		//光源 Light  Unity给Ios
 		public static void fnClickLightToiOS(string jsonvalue){
 			callHostAPIAddLog("_ClickLight", jsonvalue);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClickLightToiOS json =" + jsonvalue,false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 				UnityToPC.unityToPC._UserClickLight(jsonvalue);
@@ -725,7 +692,6 @@ public partial class CUserInterface:MonoBehaviour
 		//阳光开关打开或者关闭状态
 		public static void fnClickSunToiOS(string jsonvalue){
 			callHostAPIAddLog("_ClickSun", jsonvalue);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClickSunToiOS json =" + jsonvalue,false);
 			if (ShareMethods.CheckPlatformIsPC()) {
@@ -744,7 +710,6 @@ public partial class CUserInterface:MonoBehaviour
 		//缩放房间结束
 		public static void fnfinishScaleRoomToIOS(){
 			callHostAPIAddLog("_finishScaleRoom", string.Empty);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnfinishScaleRoomToIOS", false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 
@@ -762,7 +727,6 @@ public partial class CUserInterface:MonoBehaviour
 		//保存加载完成
 		public static void fnfinishLoad3DToIOS(){
 			callHostAPIAddLog("_finishLoad3D", string.Empty);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnfinishLoad3DToIOS", false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 
@@ -778,7 +742,6 @@ public partial class CUserInterface:MonoBehaviour
 		//修改地面标尺宽度
 		public static void fnChangeFloorMarkOrWallMarkSizetoIOS(string jsonvalue){
 			callHostAPIAddLog("_ChangeFloorOrWallMark", jsonvalue);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnChangeFloorMarkOrWallMarkSizetoIOS json =" + jsonvalue,false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 
@@ -797,7 +760,6 @@ public partial class CUserInterface:MonoBehaviour
 		/// </summary>
 		public static void fnUndoOrRedoDisplayStatustoIOS(string jsonvalue){
 			callHostAPIAddLog("_UndoRedoDisplayStatus", jsonvalue);
-			if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUndoOrRedoDisplayStatustoIOS json =" + jsonvalue,false);
 			if (ShareMethods.CheckPlatformIsPC()) {
 				UnityToPC.unityToPC._UserUndoRedoDisplayStatus(jsonvalue);
@@ -837,7 +799,6 @@ public partial class CUserInterface:MonoBehaviour
 		/// </summary>
 	public static void fn3DUndoOrRedoDisplayStatustoIOS(string jsonvalue){
 		callHostAPIAddLog("_3DUndoRedoDisplayStatus", jsonvalue);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fn3DUndoOrRedoDisplayStatustoIOS json =" + jsonvalue,false);
 		if (ShareMethods.CheckPlatformIsPC()) {
 			UnityToPC.unityToPC._3DUserUndoRedoDisplayStatus(jsonvalue);
@@ -856,7 +817,6 @@ public partial class CUserInterface:MonoBehaviour
 	//进入装修提示
 	public static void fnShowEnterDecoAlertToIOS(){
 		callHostAPIAddLog("_ShowEnterDecoAlert", string.Empty);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnShowEnterDecoAlertToIOS", false);
 
 		if (ShareMethods.CheckPlatformIsPC()) {
@@ -876,7 +836,6 @@ public partial class CUserInterface:MonoBehaviour
 	/// </summary>
 	public static void fnTapMarginLinetoIOS(string strJSON){
 		callHostAPIAddLog("_ChangeMarginNum", strJSON);
-		if (isOpenDebugLog == 1) { string str = new System.Diagnostics.StackTrace().ToString(); }
 
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnTapMarginLinetoIOS json =" + strJSON,false);
 		if (ShareMethods.CheckPlatformIsPC()) {
