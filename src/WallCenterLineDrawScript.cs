@@ -1428,19 +1428,19 @@ public class WallCenterLineDrawScript : MonoBehaviour
                 // The snapshot is discarded only when the counts match.
                 if (oldRelationAthenaWalls != null && oldRelationAthenaWalls.Count == relationAthenaWalls.Count)
                 {
-					int isIn = 0;
+					int matchedCount = 0;
 					foreach(AthenaWall _w in oldRelationAthenaWalls)
 					{
 						foreach(AthenaWall cw in relationAthenaWalls)
 						{
 							if(cw.GUID == _w.GUID)
 							{
-								isIn++;
+								matchedCount++;
 								break;
 							}
 						}
 					}
-					if(isIn == oldRelationAthenaWalls.Count)
+					if(matchedCount == oldRelationAthenaWalls.Count)
 					{
 						foreach(AthenaWall cw in relationAthenaWalls)
 						{
