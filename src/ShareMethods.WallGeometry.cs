@@ -538,11 +538,11 @@ public partial class ShareMethods : MonoBehaviour {
                     if (_info != null) {
                         // myType 2, 1 and 3 map to adsorption kinds 1, 0 and 2. Other types are
                         // reattached but not snapped.
-                        if (_info.myType == 2) {//移动门
+                        if (_info.myType == FurnitureType.WallWindow) {//移动窗
                             CHouse2D.cHouse2D.CheckDoorOrWinAdsorptionWall(_obj, 1);
-                        } else if (_info.myType == 1) {//移动窗
+                        } else if (_info.myType == FurnitureType.WallDoor) {//移动门
                             CHouse2D.cHouse2D.CheckDoorOrWinAdsorptionWall(_obj, 0);
-                        } else if (_info.myType == 3) {//移动hole
+                        } else if (_info.myType == FurnitureType.WallHole) {//移动hole
                             CHouse2D.cHouse2D.CheckDoorOrWinAdsorptionWall(_obj, 2);
                         }
                     }
