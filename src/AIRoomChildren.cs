@@ -109,7 +109,7 @@ public class AIRoomChildren : AIRoomBuilderBase
                 continue;
             }
             if (pDto.categoryID == 1160 ||
-                pDto.categoryID == 1010)
+                pDto.categoryID == (int)ProductCategoryIDList.Category_BED)
             {
                 if (!mainPro.ContainsKey(MainProType.ErTongChuang))
                 {

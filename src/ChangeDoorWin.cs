@@ -439,10 +439,10 @@ public class ChangeDoorWin : MonoBehaviour
                     // Unknown names keep 7305, the same as "门".
                     if (WinAndDoor2DGObj.CompareTag("2DDefaultDoorTag") || WinAndDoor2DGObj.CompareTag("2DDefaultWinTag") || WinAndDoor2DGObj.CompareTag("2DDefaultYaKouTag"))
                     {
-                        int InstallTypeCategoryID = 7305;
+                        int InstallTypeCategoryID = (int)ProductEnum.HandleInDoor;
                         if (InstallTypeName == "门" || InstallTypeName == "入户门")
                         {
-                            InstallTypeCategoryID = 7305;
+                            InstallTypeCategoryID = (int)ProductEnum.HandleInDoor;
                         }
                         else if (InstallTypeName == "推拉门")
                         {
@@ -450,7 +450,7 @@ public class ChangeDoorWin : MonoBehaviour
                         }
                         else if (InstallTypeName == "窗")
                         {
-                            InstallTypeCategoryID = 7325;
+                            InstallTypeCategoryID = (int)ProductEnum.Window;
                         }
                         DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(WinAndDoor2DGObj, InstallTypeCategoryID, width, oldHeight);
 

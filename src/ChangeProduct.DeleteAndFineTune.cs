@@ -508,7 +508,7 @@ public partial class ChangeProduct : MonoBehaviour
                 // For these categories the linked product's BeddingGUID is cleared, so it no
                 // longer points at the deleted product. This link is cleared again in the 3D block
                 // below, under a stricter length check.
-                if ((curDeleteProductTemp.categoryID == 3175) || (curDeleteProductTemp.categoryID == 1010) || (curDeleteProductTemp.categoryID == 22400))
+                if ((curDeleteProductTemp.categoryID == 3175) || (curDeleteProductTemp.categoryID == (int)ProductCategoryIDList.Category_BED) || (curDeleteProductTemp.categoryID == 22400))
                 {
                     if (!string.IsNullOrEmpty(curDeleteProductTemp.BeddingGUID))
                     {
@@ -557,7 +557,7 @@ public partial class ChangeProduct : MonoBehaviour
 
                 DownloadAndCreateAssect.downloadAndCreateAssect.DeleteZhuZiWithProDto(curDeleteProductTemp,isInsertUndoAndRedo,Is3D);
                 curDeleteProductTemp.DeleteStatus = 1;
-                if ((curDeleteProductTemp.categoryID == 3175) || (curDeleteProductTemp.categoryID == 1010) || (curDeleteProductTemp.categoryID==22400))
+                if ((curDeleteProductTemp.categoryID == 3175) || (curDeleteProductTemp.categoryID == (int)ProductCategoryIDList.Category_BED) || (curDeleteProductTemp.categoryID==22400))
                 {
                     if ((curDeleteProductTemp.BeddingGUID != null) && (curDeleteProductTemp.BeddingGUID.Length > 5))
                     {

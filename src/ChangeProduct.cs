@@ -389,7 +389,7 @@ public partial class ChangeProduct : MonoBehaviour
           
             // Only these three categories carry attached bedding; the bedding follows the same 2D
             // and 3D rotation and takes the parent's stored angle.
-            if (proDto.categoryID == 3175 || proDto.categoryID == 1010 || proDto.categoryID == 22400)
+            if (proDto.categoryID == 3175 || proDto.categoryID == (int)ProductCategoryIDList.Category_BED || proDto.categoryID == 22400)
             {
                 if (proDto.BeddingGUID != null && proDto.BeddingGUID.Length > 5)
                 {
