@@ -387,7 +387,6 @@ public partial class ChangeProduct : MonoBehaviour
         GameObject _2dObj = null;
         GameObject _3dObj = null;
         FurnitureInfo3D allDeskInfoTemp = null;
-        FurnitureInfo3D allDeskInfoTemp2 = null;
         RoomProductDto curDeleteProductTemp = null;
         if ((_Obj != null) 
             && (_Obj.name != null)

@@ -679,15 +679,6 @@ public partial class ShareMethods : MonoBehaviour
     public void setRender2DRoom(RoomDto curRoomDto, bool isRendered = true)
     {
         shareMethods.AddDiagnosisLogStrMessage("setRender2DRoom start", false);
-        int renderLayer = 20;
-        if (isRendered)
-        {
-            renderLayer = 20;
-        }
-        else
-        {
-            renderLayer = 15;
-        }
         //遍历Room
         for (int i = 0; i < currentProgramData.RoomList.Count; i++)
         {
