@@ -50,12 +50,12 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 
     public static Vector2 WallStart(GaiaWall wall)
     {
-        return new Vector2((float)wall.StartingPoint.X, (float)wall.StartingPoint.Z);
+        return new Vector2(wall.StartingPoint.X, wall.StartingPoint.Z);
     }
 
     public static Vector2 WallEnd(GaiaWall wall)
     {
-        return new Vector2((float)wall.EndingPoint.X, (float)wall.EndingPoint.Z);
+        return new Vector2(wall.EndingPoint.X, wall.EndingPoint.Z);
     }
 
     //沿墙从起点走 offset 的二维点
@@ -451,7 +451,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             }
         }
         go.tag = "Point";
-        go.transform.localPosition = new Vector3((float)point.X, (float)point.Z, -15);
+        go.transform.localPosition = new Vector3(point.X, point.Z, -15);
         SetHasRender(point.GUID);
     }
 
@@ -942,7 +942,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 
     public void create3DDoubleFaceAttachment(RoomWallDoorDto door, RoomWallWindowDto win, RoomWallHoleDto hole)
     {
-        RoomWallDoorWinHoleBasicDto dto = door != null ? (RoomWallDoorWinHoleBasicDto)door : (win != null ? (RoomWallDoorWinHoleBasicDto)win : hole);
+        RoomWallDoorWinHoleBasicDto dto = door != null ? door : (win != null ? (RoomWallDoorWinHoleBasicDto)win : hole);
         if (dto == null)
         {
             return;

@@ -136,7 +136,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
             {
                 foreach (GaiaPoint p in path)
                 {
-                    addRoomPoint(new Vector2((float)p.X, (float)p.Z));
+                    addRoomPoint(new Vector2(p.X, p.Z));
                 }
                 return;
             }
@@ -145,13 +145,13 @@ public class AccurateDrawShareMathods : MonoBehaviour
         if (cur != null && cur.Points.Count > 0)
         {
             GaiaPoint last = cur.Points[cur.Points.Count - 1];
-            if (Mathf.Abs(local.x - (float)last.X) < adsorbDistance)
+            if (Mathf.Abs(local.x - last.X) < adsorbDistance)
             {
-                local.x = (float)last.X;
+                local.x = last.X;
             }
-            if (Mathf.Abs(local.y - (float)last.Z) < adsorbDistance)
+            if (Mathf.Abs(local.y - last.Z) < adsorbDistance)
             {
-                local.y = (float)last.Z;
+                local.y = last.Z;
             }
         }
         addRoomPoint(local);
@@ -170,7 +170,7 @@ public class AccurateDrawShareMathods : MonoBehaviour
             engine.DeleteRoom(cur);
             cur = null;
         }
-        Vector3 firstPoint = cur != null && cur.Points.Count > 0 ? new Vector3((float)cur.Points[0].X, (float)cur.Points[0].Z, 0) : new Vector3(local.x, local.y, 0);
+        Vector3 firstPoint = cur != null && cur.Points.Count > 0 ? new Vector3(cur.Points[0].X, cur.Points[0].Z, 0) : new Vector3(local.x, local.y, 0);
         GaiaDrawingEnginee.ActionResults.AddPointToLineActionResult result = engine.AddPointToLine(local.x, local.y);
         if (!result.IsSuccess)
         {

@@ -222,7 +222,7 @@ public class Athena2DWallEdit : MonoBehaviour
                     DrawRoomScript.drawRoomScript.MoveWall_Athena(clickWallObj, intersect1, intersect2);
                     // Resets depth to the standard wall Z after the move so the wall keeps its
                     // draw layer.
-                    clickWallObj.transform.localPosition = new Vector3(0, 0, (float)PlatformDefaultValue.wallZNum);
+                    clickWallObj.transform.localPosition = new Vector3(0, 0, PlatformDefaultValue.wallZNum);
                 }
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 00000 BBBBB",false);
                 // Ends the simulated drag, which commits the wall move, then clears the chosen

@@ -172,9 +172,9 @@ public class ChangeMatNodePadPanel : MonoBehaviour
             // The slider holds default size over current size. A default width of 100 with a
             // current width of 50 gives 2, shown as "200%". A stored size of zero gives a
             // non-finite ratio.
-            ScaleHorizonSlider.value = (float)roomProduct.deffaultSizeWidth / (float)roomProduct.sizeWidth;
+            ScaleHorizonSlider.value = (float)roomProduct.deffaultSizeWidth / roomProduct.sizeWidth;
             ScaleHorizonText.text = (int)(ScaleHorizonSlider.value * 100) + "%";
-            ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / (float)roomProduct.sizeHeight;
+            ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / roomProduct.sizeHeight;
             ScaleVerticlenText.text = (int)(ScaleVerticleSlder.value * 100) + "%";
             RotateSlider.value = (float)roomProduct.TexAngle;
             RotateText.text = (int)RotateSlider.value + "°";

@@ -149,9 +149,9 @@ public class ChangeMatNodePanel : UIBase
                 EqualTog.isOn = false;
                 // Default size over current size. For example, 100 over 50 gives 2, shown as
                 // "200".
-                ScaleHorizonSlider.value = (float)roomProduct.deffaultSizeWidth / (float)roomProduct.sizeWidth;
+                ScaleHorizonSlider.value = (float)roomProduct.deffaultSizeWidth / roomProduct.sizeWidth;
                 ScaleHorizonInput.text = ((int)(ScaleHorizonSlider.value * 100)).ToString();
-                ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / (float)roomProduct.sizeHeight;
+                ScaleVerticleSlder.value = (float)roomProduct.deffaultSizeHeight / roomProduct.sizeHeight;
                 ScaleVerticleInput.text = ((int)(ScaleVerticleSlder.value * 100)).ToString();
                 RotateSlider.value = (float)roomProduct.TexAngle;
                 RotateInput.text = ((int)RotateSlider.value).ToString();

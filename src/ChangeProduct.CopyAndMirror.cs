@@ -320,7 +320,7 @@ public partial class ChangeProduct : MonoBehaviour
                             }
                         }
 
-                        _new3dObj = UnityEngine.Object.Instantiate(_3dGObj) as GameObject;
+                        _new3dObj = UnityEngine.Object.Instantiate(_3dGObj);
 
                         Renderer[] _newRenderer = _new3dObj.GetComponentsInChildren<Renderer>();
                         for (int j = 0; j < _newRenderer.Length; j++)
@@ -415,7 +415,7 @@ public partial class ChangeProduct : MonoBehaviour
                     {
                         ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 17");
 
-                        _new2DObj = UnityEngine.Object.Instantiate(_2dObj) as GameObject;
+                        _new2DObj = UnityEngine.Object.Instantiate(_2dObj);
 
                         _new2DObj.name = _newPro.gUID;
                         _new2DObj.transform.parent = _2dObj.transform.parent;

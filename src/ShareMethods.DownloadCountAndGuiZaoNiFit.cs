@@ -321,8 +321,8 @@ public partial class ShareMethods : MonoBehaviour
             GaiaDrawingEnginee.GaiaWall GW = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(wallGUID);
             if (GW != null)
             {
-                Vector2 v_st = new Vector2((float)GW.StartingPoint.X, (float)GW.StartingPoint.Z);
-                Vector2 v_en = new Vector2((float)GW.EndingPoint.X, (float)GW.EndingPoint.Z);
+                Vector2 v_st = new Vector2(GW.StartingPoint.X, GW.StartingPoint.Z);
+                Vector2 v_en = new Vector2(GW.EndingPoint.X, GW.EndingPoint.Z);
                 float distance = Vector2.Distance(v_st, v_en);
                 // The wall length is scaled by furnitureScale and rounded up. For example, a
                 // scaled length of 3000.2 gives 3001.

@@ -631,8 +631,8 @@ public partial class ShareMethods : MonoBehaviour
                 {
                     // isHasDoorWin is always true on this path, so the tiled mesh always uses
                     // puManGuiZaoNiScale.
-                    meshGObj.GetComponent<Renderer>().material.mainTextureScale = new Vector2((float)puManGuiZaoNiScale, (float)puManGuiZaoNiScale);
-                    meshGObj.GetComponent<Renderer>().material.SetTextureScale("_BumpMap", new Vector2((float)puManGuiZaoNiScale, (float)puManGuiZaoNiScale));
+                    meshGObj.GetComponent<Renderer>().material.mainTextureScale = new Vector2(puManGuiZaoNiScale, puManGuiZaoNiScale);
+                    meshGObj.GetComponent<Renderer>().material.SetTextureScale("_BumpMap", new Vector2(puManGuiZaoNiScale, puManGuiZaoNiScale));
 
                 }
                 else

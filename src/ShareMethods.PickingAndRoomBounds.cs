@@ -557,7 +557,7 @@ public partial class ShareMethods : MonoBehaviour {
                 {
                     if (obj.GetComponent<BoxCollider>() != null)
                     {
-                        ((BoxCollider)obj.GetComponent<BoxCollider>()).enabled = true;
+                        obj.GetComponent<BoxCollider>().enabled = true;
                     }
                 }
             }

@@ -178,16 +178,16 @@ public partial class ShareMethods : MonoBehaviour
 
         // The source size cancels out, so stepX is 1 / targetWidth; for example, a 256-wide target
         // steps u by 1/256.
-        float stepX = 1f / source.width * ((float)source.width / (float)targetWidth);
-        float stepY = 1f / source.height * ((float)source.height / (float)targetHeight);
+        float stepX = 1f / source.width * ((float)source.width / targetWidth);
+        float stepY = 1f / source.height * ((float)source.height / targetHeight);
 
         for (int px = 0; px < resultPixels.Length; px++)
         {
             // Pixels are row-major. For a 4×2 target, px 5 is column 1, row 1, giving u = 0.25 and
             // v = 0.5. u and v stay below 1, so the last column samples at (w-1)/w rather than at
             // the far edge.
-            float u = stepX * ((float)px % (float)targetWidth);
-            float v = stepY * Mathf.Floor((float)(px / targetWidth));
+            float u = stepX * ((float)px % targetWidth);
+            float v = stepY * Mathf.Floor(px / targetWidth);
             resultPixels[px] = source.GetPixelBilinear(u, v);
         }
 

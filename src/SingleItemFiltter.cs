@@ -359,7 +359,7 @@ public class SingleItemFiltter : UIView
 
     void CreateTitle(string name)
     {
-        var title = Instantiate(titleGame) as GameObject;
+        var title = Instantiate(titleGame);
         title.name = name;
         title.transform.SetParent(titleParent, true);
         title.transform.localScale = Vector3.one;
@@ -502,7 +502,7 @@ public class SingleItemFiltter : UIView
     void CreateContentGame(string name)
     {
 
-        var content = Instantiate(contentGame) as GameObject;
+        var content = Instantiate(contentGame);
         content.name = name;
         content.transform.SetParent(contentParent, true);
         content.transform.localScale = Vector3.one;

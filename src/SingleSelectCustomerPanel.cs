@@ -173,7 +173,7 @@ public class SingleSelectCustomerPanel : UIView
         for (int i = _buttonPool.Count; i < count; i++)
         {
             //实例化条目  
-            GameObject item = Instantiate(customItemPrefab) as GameObject;
+            GameObject item = Instantiate(customItemPrefab);
             item.name = i.ToString();
             var rectTransform = item.transform;
             //加入模板列表中

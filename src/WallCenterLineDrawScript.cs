@@ -799,8 +799,8 @@ public class WallCenterLineDrawScript : MonoBehaviour
                 Vector3 wallMiddleScreenV3 = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
                 // Menu position is sent in normalised screen units with a top-left origin.
                 // Example: y = 300 on an 1800-high screen gives (1800 - 300) / 1800 ≈ 0.83.
-                showMenu.MenuLocation.X = wallMiddleScreenV3.x / (float)Screen.width;
-                showMenu.MenuLocation.Y = ((float)Screen.height - wallMiddleScreenV3.y) / (float)Screen.height;
+                showMenu.MenuLocation.X = wallMiddleScreenV3.x / Screen.width;
+                showMenu.MenuLocation.Y = ((float)Screen.height - wallMiddleScreenV3.y) / Screen.height;
 
                 string json = JsonConvert.SerializeObject(showMenu);
                 CSencesController.Instance.fnShowMenuController(json);
@@ -1078,8 +1078,8 @@ public class WallCenterLineDrawScript : MonoBehaviour
                             showMenu.MenuMsg = string.Empty;
                             showMenu.MenuLocation = new ShowMenuControllerPointDto();
                             Vector3 wallMiddleScreenV3 = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
-                            showMenu.MenuLocation.X = wallMiddleScreenV3.x / (float)Screen.width;
-                            showMenu.MenuLocation.Y = ((float)Screen.height - wallMiddleScreenV3.y) / (float)Screen.height;
+                            showMenu.MenuLocation.X = wallMiddleScreenV3.x / Screen.width;
+                            showMenu.MenuLocation.Y = ((float)Screen.height - wallMiddleScreenV3.y) / Screen.height;
 
                             string json = JsonConvert.SerializeObject(showMenu);
                             CSencesController.Instance.fnShowMenuController(json);
@@ -1604,8 +1604,8 @@ public class WallCenterLineDrawScript : MonoBehaviour
             lockLineGObj.GetComponent<UISprite>().spriteName = "虚线";
             // spriteBGObj is used without a null check. Callers must make sure the wall has a
             // "Sprite_B" child whenever lockLineGObj exists.
-            lockLineGObj.GetComponentInChildren<UIWidget>().width = (int)spriteBGObj.GetComponentInChildren<UIWidget>().width;
-            lockLineGObj.GetComponentInChildren<UIWidget>().height = (int)4;
+            lockLineGObj.GetComponentInChildren<UIWidget>().width = spriteBGObj.GetComponentInChildren<UIWidget>().width;
+            lockLineGObj.GetComponentInChildren<UIWidget>().height = 4;
             lockLineGObj.transform.localRotation = spriteBGObj.transform.localRotation;
             lockLineGObj.transform.localPosition = _w.centerPoint;
         }
@@ -1631,7 +1631,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
         {
             lockLineGObj.SetActive(false);
             lockLineGObj.GetComponent<UISprite>().spriteName = "newClosehouse";
-            lockLineGObj.GetComponentInChildren<UIWidget>().width = (int)spriteBGObj.GetComponentInChildren<UIWidget>().width;
+            lockLineGObj.GetComponentInChildren<UIWidget>().width = spriteBGObj.GetComponentInChildren<UIWidget>().width;
             lockLineGObj.transform.localRotation = spriteBGObj.transform.localRotation;
             lockLineGObj.transform.localPosition = _w.centerPoint;
         }

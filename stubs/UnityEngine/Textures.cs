@@ -321,7 +321,7 @@ namespace UnityEngine
                     {
                         ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == ImageFormat.Jpeg.Guid);
                         var ps = new EncoderParameters(1);
-                        ps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
+                        ps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
                         bmp.Save(ms, codec, ps);
                     }
                     return ms.ToArray();
