@@ -517,26 +517,26 @@ public partial class DrawRoomScript : MonoBehaviour
         // deleted passes both checks without a toast.
         if (ShareMethods.currentProgramData.RoomList.Count >= 1)
         {
-            List<RoomDto> ttt = new List<RoomDto>();
+            List<RoomDto> liveRooms = new List<RoomDto>();
             for (int i = 0; i < ShareMethods.currentProgramData.RoomList.Count; i++)
             {
                 if (ShareMethods.currentProgramData.RoomList[i] == null || ShareMethods.currentProgramData.RoomList[i].DeleteStatus == 1)
                 {
                     continue;
                 }
-                ttt.Add(ShareMethods.currentProgramData.RoomList[i]);
+                liveRooms.Add(ShareMethods.currentProgramData.RoomList[i]);
             }
             // With several live rooms, one must already be selected. With exactly one live room,
             // it is selected automatically.
-            if (ttt.Count > 1 && ShareMethods.currentClickRoomGUID == string.Empty)
+            if (liveRooms.Count > 1 && ShareMethods.currentClickRoomGUID == string.Empty)
             {
                 CSencesController.Instance.fnNewAlertCommonToast3DToIOS("需选中一间房间");
                 return;
             }
-            else if (ttt.Count == 1)
+            else if (liveRooms.Count == 1)
             {
-                ShareMethods.currentClickRoomGUID = ttt[0].gUID;
-                TapSelectRoom(ttt[0]);
+                ShareMethods.currentClickRoomGUID = liveRooms[0].gUID;
+                TapSelectRoom(liveRooms[0]);
             }
 
         }
@@ -746,9 +746,9 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     if (tp != null && tp.DeleteStatus == 0)
                     {
-                        List<string> ttt = tp.GetAllRelationPointGUIDs();
+                        List<string> relationGUIDs = tp.GetAllRelationPointGUIDs();
                         // The plan counts as first only when no live point has any related point.
-                        if (ttt.Count > 0)
+                        if (relationGUIDs.Count > 0)
                         {
                             isFirst = false;
                             break;

@@ -261,12 +261,12 @@ public partial class DrawRoomScript : MonoBehaviour
                 _CheckPointOverlapRelationPoints_x = null;
             }
             Vector2 resultPoint_Vector2 = new Vector2(resultPoint.x, resultPoint.y);
-            foreach (var ppp in dropPointAroundPoints)
+            foreach (var aroundPoint in dropPointAroundPoints)
             {
                 // Anti-squeeze rule: if snapping would bring the corner within 25 units of one of
                 // its own neighbours, the guide snap is dropped and the unsnapped position is
                 // kept. This stops a wall from shrinking to almost zero length.
-                if (Vector2.Distance(ppp.MyV2(), resultPoint_Vector2) < 25)
+                if (Vector2.Distance(aroundPoint.MyV2(), resultPoint_Vector2) < 25)
                 {//  防挤压处理
                     resultPoint = dontchangePoint;
                     break;
@@ -327,7 +327,7 @@ public partial class DrawRoomScript : MonoBehaviour
             dropPointAroundPoints = null;
         }
 
-        List<RoomWallDto> walllll = new List<RoomWallDto>();
+        List<RoomWallDto> wallsToRedraw = new List<RoomWallDto>();
         // Linked right-angle corners follow only during a real drag. Each follows on a single axis
         // (X takes priority over Y), so the right angle is kept.
         if (0 < rightAnglePoints.Count && isDragCall)
@@ -354,15 +354,15 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     _rightPoint.y = curMovePointGObj.transform.localPosition.y;
                 }
-                GameObject pth = ShareMethods.GetPointGObj(_rightPoint);
-                if (pth != null)
+                GameObject pointObj = ShareMethods.GetPointGObj(_rightPoint);
+                if (pointObj != null)
                 {
-                    pth.transform.localPosition = new Vector3((float)_rightPoint.x, (float)_rightPoint.y, -15f);
+                    pointObj.transform.localPosition = new Vector3((float)_rightPoint.x, (float)_rightPoint.y, -15f);
                 }
                 List<RoomWallDto> startPointWalls = null; List<RoomWallDto> endPointWalls = null;
                 ShareMethods.GetWallsByPoint(_rightPoint, out startPointWalls, out endPointWalls);
-                walllll.AddRange(startPointWalls);
-                walllll.AddRange(endPointWalls);
+                wallsToRedraw.AddRange(startPointWalls);
+                wallsToRedraw.AddRange(endPointWalls);
             }
         }
 
@@ -374,15 +374,15 @@ public partial class DrawRoomScript : MonoBehaviour
 
         List<RoomWallDto> startPointWalls1 = null; List<RoomWallDto> endPointWalls1 = null;
         ShareMethods.GetWallsByPoint(curMovePoint, out startPointWalls1, out endPointWalls1);
-        walllll.AddRange(startPointWalls1);
-        walllll.AddRange(endPointWalls1);
+        wallsToRedraw.AddRange(startPointWalls1);
+        wallsToRedraw.AddRange(endPointWalls1);
         // Walls may appear more than once in this list, and doors and windows on each one are
         // re-placed before the walls are redrawn.
-        foreach (var d in walllll)
+        foreach (var d in wallsToRedraw)
         {
             ShareMethods.RefreshDoorAndWinLocationTo2D(d);
         }
-        DrawHouseImage.current.ReloadAllWall(false, false, walllll);
+        DrawHouseImage.current.ReloadAllWall(false, false, wallsToRedraw);
         ShareMethods.shareMethods.AddLogStrMessage("MovePoint end", false);
     }
     /// <summary>
@@ -515,9 +515,9 @@ public partial class DrawRoomScript : MonoBehaviour
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointEnd 4 ", false);
             // Screen position of the corner; it is used for the ray. The fallback distance test
             // uses the corner's local position, which matches the wall data coordinates.
-            Vector3 pps = UICamera.mainCamera.WorldToScreenPoint(curMovePointGObj.transform.position);
+            Vector3 screenPos = UICamera.mainCamera.WorldToScreenPoint(curMovePointGObj.transform.position);
             GameObject wallGObj = null;
-            Ray ray = UICamera.mainCamera.ScreenPointToRay(pps);
+            Ray ray = UICamera.mainCamera.ScreenPointToRay(screenPos);
             RaycastHit[] rayhits = Physics.RaycastAll(ray, Mathf.Infinity);
             foreach (RaycastHit sHit in rayhits)
             {
@@ -536,17 +536,17 @@ public partial class DrawRoomScript : MonoBehaviour
                     }
                     // The continue only skips one loop step, so a hit on the dragged corner's own
                     // wall can still be picked up by the other loop.
-                    foreach (var sss in startPointWalls)
+                    foreach (var wall in startPointWalls)
                     {
-                        if (p_GObj.name == sss.gUID)
+                        if (p_GObj.name == wall.gUID)
                         {
                             continue;
                         }
                         wallGObj = p_GObj;
                     }
-                    foreach (var sss in endPointWalls)
+                    foreach (var wall in endPointWalls)
                     {
-                        if (p_GObj.name == sss.gUID)
+                        if (p_GObj.name == wall.gUID)
                         {
                             continue;
                         }
@@ -633,25 +633,25 @@ public partial class DrawRoomScript : MonoBehaviour
 
                         curMovePointGObj.transform.localPosition = new Vector3(crossPoint.x, crossPoint.y, curMovePointGObj.transform.localPosition.z);
 
-                        RoomWallDto www = new RoomWallDto();
-                        www.gUID = Guid.NewGuid().ToString();
-                        www.BeginPointGUID = _beginPoint.gUID;
-                        www.EndPointGUID = ShareMethods.currentProgramData.PointList[i].gUID;
-                        www.DeleteStatus = 0;
-                        www.thickness = ShareMethods.lineWidth;
-                        ShareMethods.currentProgramData.WallList.Add(www);
+                        RoomWallDto newWall1 = new RoomWallDto();
+                        newWall1.gUID = Guid.NewGuid().ToString();
+                        newWall1.BeginPointGUID = _beginPoint.gUID;
+                        newWall1.EndPointGUID = ShareMethods.currentProgramData.PointList[i].gUID;
+                        newWall1.DeleteStatus = 0;
+                        newWall1.thickness = ShareMethods.lineWidth;
+                        ShareMethods.currentProgramData.WallList.Add(newWall1);
 
-                        aroundWallDatas.Add(www);
+                        aroundWallDatas.Add(newWall1);
 
-                        RoomWallDto www1 = new RoomWallDto();
-                        www1.gUID = Guid.NewGuid().ToString();
-                        www1.BeginPointGUID = ShareMethods.currentProgramData.PointList[i].gUID;
-                        www1.EndPointGUID = _endPoint.gUID;
-                        www1.DeleteStatus = 0;
-                        www1.thickness = ShareMethods.lineWidth;
-                        ShareMethods.currentProgramData.WallList.Add(www1);
+                        RoomWallDto newWall2 = new RoomWallDto();
+                        newWall2.gUID = Guid.NewGuid().ToString();
+                        newWall2.BeginPointGUID = ShareMethods.currentProgramData.PointList[i].gUID;
+                        newWall2.EndPointGUID = _endPoint.gUID;
+                        newWall2.DeleteStatus = 0;
+                        newWall2.thickness = ShareMethods.lineWidth;
+                        ShareMethods.currentProgramData.WallList.Add(newWall2);
 
-                        aroundWallDatas.Add(www1);
+                        aroundWallDatas.Add(newWall2);
 
                         break;
                     }
@@ -734,11 +734,11 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         else
         {
-            List<RoomWallDto> mmm = new List<RoomWallDto>();
-            mmm.AddRange(startPointWalls);
-            mmm.AddRange(endPointWalls);
+            List<RoomWallDto> pointWalls = new List<RoomWallDto>();
+            pointWalls.AddRange(startPointWalls);
+            pointWalls.AddRange(endPointWalls);
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointBegin 1 ", false);
-            foreach (var walll in mmm)
+            foreach (var walll in pointWalls)
             {
                 foreach (var a in ShareMethods.currentProgramData.HouseUsedCustomImage)
                 {
@@ -829,14 +829,14 @@ public partial class DrawRoomScript : MonoBehaviour
             return;
         }
         RoomWallDto _wd = ShareMethods.GetWallDataByGUID(curMoverWallGObj.name);
-        List<RoomWallDto> walllll = new List<RoomWallDto>();
+        List<RoomWallDto> wallsToRedraw = new List<RoomWallDto>();
         if (_wd != null)
         {
             RoomPointDto _startPoint = null; RoomPointDto _endPoint = null;
             ShareMethods.GetWallBeginAndEndPoint(_wd, out _startPoint, out _endPoint);
             if (_startPoint != null && _endPoint != null)
             {
-                walllll.Add(_wd);
+                wallsToRedraw.Add(_wd);
                 _startPoint.x = startV2.x;
                 _startPoint.y = startV2.y;
                 _endPoint.x = endV2.x;
@@ -856,8 +856,8 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 ShareMethods.RefreshDoorAndWinLocationTo2D(_wd);
                 ChooseWallSetState(curMoverWallGObj);
-                DrawHouseImage.current.ReloadAllWall(false, false, walllll);
-                foreach (var d in walllll)
+                DrawHouseImage.current.ReloadAllWall(false, false, wallsToRedraw);
+                foreach (var d in wallsToRedraw)
                 {
                     ShareMethods.RefreshDoorAndWinLocationTo2D(d);
                 }

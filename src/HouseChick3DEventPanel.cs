@@ -995,27 +995,27 @@ public class HouseChick3DEventPanel : UIBase
                     if (temppriceOptionDetailData.Count > 0)
                     {
                         //取出和当前选择项有交集的项
-                        bool lllll = true;
+                        bool containsAllChosen = true;
                         foreach (int tpid in allPriceRelationship.Keys)
                         {
-                            lllll = true;
+                            containsAllChosen = true;
                             List<int> value = allPriceRelationship[tpid];
                             foreach (ServiceResponseProductPriceOptionDetailData tchoosedOptionDetail in temppriceOptionDetailData)
                             {
                                 if (!value.Contains(tchoosedOptionDetail.ID))
                                 {
-                                    lllll = false;
+                                    containsAllChosen = false;
                                     break;
                                 }
                             }
-                            if (lllll)
+                            if (containsAllChosen)
                             {
                                 curChoosedPrice = getPriceByID(tpid);
                                 break;
                             }
                         }
 
-                        if (!lllll)
+                        if (!containsAllChosen)
                         {
                             foreach (int tpid in allPriceRelationship.Keys)
                             {
