@@ -20,7 +20,6 @@ public class EvnorenDownload : MonoBehaviour
 	/// are not counted.
 	/// </summary>
 	public  ulong allDownloadByteLength=0;
-	static Dictionary<string, int> bgw;
 
 	/// <summary>
 	/// Accumulates one line per download with size in MB and elapsed seconds; beginSaveTimer clears
