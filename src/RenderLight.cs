@@ -1894,7 +1894,7 @@ public class RenderLight : MonoBehaviour
             switch (proDto.categoryID)
             {
                 case 1160://圆床
-                case 1010://双人床
+                case (int)ProductCategoryIDList.Category_BED://双人床
                 case 22400://方床
                 case 22790:
                 case 22840://方床
