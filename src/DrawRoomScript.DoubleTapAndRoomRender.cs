@@ -339,7 +339,7 @@ public partial class DrawRoomScript : MonoBehaviour
         }
 		
 		// currentChooseRoom is read without a null check, so the caller must have set it.
-		RoomDto currentRoom = (RoomDto)ShareMethods.GetRoomDtoDataByGUID (currentChooseRoom.name);
+		RoomDto currentRoom = ShareMethods.GetRoomDtoDataByGUID (currentChooseRoom.name);
 		
 		if(currentRoom != null)
 		{

@@ -49,9 +49,9 @@ public partial class DrawRoomScript : MonoBehaviour
             if (facsimileImgWidth > maxTextSize || facsimileImgHeight > maxTextSize)
             {
                 if (facsimileImgWidth > facsimileImgHeight)
-                    texture = ShareMethods.shareMethods.ScaleTexture(texture, (int)maxTextSize, (int)(facsimileImgHeight * maxTextSize / facsimileImgWidth));
+                    texture = ShareMethods.shareMethods.ScaleTexture(texture, maxTextSize, (int)(facsimileImgHeight * maxTextSize / facsimileImgWidth));
                 else
-                    texture = ShareMethods.shareMethods.ScaleTexture(texture, (int)(facsimileImgWidth * maxTextSize / facsimileImgHeight), (int)maxTextSize);
+                    texture = ShareMethods.shareMethods.ScaleTexture(texture, (int)(facsimileImgWidth * maxTextSize / facsimileImgHeight), maxTextSize);
             }
 
             obj.GetComponent<Renderer>().material.mainTexture = texture;
@@ -436,7 +436,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     p2,
                     new Vector2(followMouseGObj.transform.localPosition.x,
                         followMouseGObj.transform.localPosition.y),
-                    (float)PlatformDefaultValue.overlapDifference, //吸附差值
+                    PlatformDefaultValue.overlapDifference, //吸附差值
                     out result_p,
                     out r_inLine);
 

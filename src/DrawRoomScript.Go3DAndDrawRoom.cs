@@ -589,7 +589,7 @@ public partial class DrawRoomScript : MonoBehaviour
             // Every room queued in dontRenderRoom is cleared against the room being shown, keeping
             // its shared walls. The queue is then emptied so these rooms are not cleared again on
             // the next call.
-            if ((object)dontRenderRoom != null && dontRenderRoom.Count > 0) { 
+            if (dontRenderRoom != null && dontRenderRoom.Count > 0) { 
                 foreach(RoomDto tD in dontRenderRoom)
                 {
                     ClearOtherRoomObj(tD, nowRoom, false);

@@ -564,7 +564,7 @@ public partial class DrawRoomScript : MonoBehaviour
     {
         // The zoom pivot is the point hit by a ray from the screen centre. With several hits, the
         // last one in the returned array wins; with none, the pivot keeps its previous position.
-        UnityEngine.Ray ray = GlobalObject.camera2D.ScreenPointToRay((Vector2)new Vector2(Screen.width / 2, Screen.height / 2));
+        UnityEngine.Ray ray = GlobalObject.camera2D.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2));
         RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Infinity);//射线对象，射线长度
         foreach (var tempItem in hits)
         {

@@ -786,7 +786,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                 RoomWallDto wall = ShareMethods.GetWallDataByGUID(obj.name);
                 if (wall != null)
                 {
-                    collider.size = new Vector3((float)wall.WallLength(), maxwallboxSize, 0);
+                    collider.size = new Vector3(wall.WallLength(), maxwallboxSize, 0);
                 }
             }
         }
