@@ -563,13 +563,13 @@ public class EvnorenDownload : MonoBehaviour
 		Texture2D result=new Texture2D(width,height,format,false);
 		Color[] rpixels = result.GetPixels(0);
 		// This works out to 1/width per output pixel, so u spans 0 to (width-1)/width.
-		float incX=((float)1/source.width)*((float)source.width/(float)width);
-		float incY=((float)1/source.height)*((float)source.height/(float)height);
+		float incX=((float)1/source.width)*((float)source.width/width);
+		float incY=((float)1/source.height)*((float)source.height/height);
 		for(int px=0; px < rpixels.Length; px++)
 		{
 			// px % width gives the column and floor(px / width) gives the row of the flat pixel
 			// array.
-			rpixels[px] = source.GetPixelBilinear(incX*((float)px%(float)width),incY*((float)Mathf.Floor((float)(px/(float)width))));
+			rpixels[px] = source.GetPixelBilinear(incX*((float)px%width),incY*((float)Mathf.Floor((float)(px/(float)width))));
 		}
 		result.SetPixels(rpixels,0);
 		result.Apply();
@@ -593,7 +593,7 @@ public class EvnorenDownload : MonoBehaviour
 			}
 			// decimal(1024, 0, 0, false, 2) is 1024 scaled by 10^-2, i.e. 10.24.
 			decimal oneMSecoond = new decimal(1024, 0, 0, false, 2);//10.24
-			decimal fileSizeM =(decimal)resourceByteSize/new decimal(1024)/new decimal(1024);
+			decimal fileSizeM =resourceByteSize/new decimal(1024)/new decimal(1024);
 			int timeout = (int)(oneMSecoond * fileSizeM);
 			if (timeout < 15)
 				timeout = 15;

@@ -756,7 +756,7 @@ public class FastLoadShowRoom : MonoBehaviour {
 			if(floorObj != null)
 			{
 				//给每一个房间一个方块
-				GameObject floor2D = GameObject.Instantiate(floorObj) as GameObject;
+				GameObject floor2D = GameObject.Instantiate(floorObj);
 				
 				if(floor2D != null)
 				{

@@ -94,7 +94,7 @@ public class FreeDrawRoom : MonoBehaviour
             {
                 foreach (GaiaPoint p in paths[0])
                 {
-                    AccurateDrawShareMathods.current.addRoomPoint(new Vector2((float)p.X, (float)p.Z));
+                    AccurateDrawShareMathods.current.addRoomPoint(new Vector2(p.X, p.Z));
                 }
             }
         }

@@ -35,12 +35,12 @@ public class MobileGuid : MonoBehaviour
     {
         // For screens wider than 16:9 the wide backgrounds replace the default ones, sized to fill
         // at a 1080 px height. Example: 2400x1080 gives width 2400.
-        if ((float)Screen.width / (float)Screen.height > 16.0f / 9.0f)
+        if ((float)Screen.width / Screen.height > 16.0f / 9.0f)
         {
             BG = BGbigger;
             BG2 = BG2bigger;
-            BG.GetComponent<UITexture>().width = (int)((float)Screen.width / (float)Screen.height * 1080.0f);
-            BG2.GetComponent<UITexture>().width = (int)((float)Screen.width / (float)Screen.height * 1080.0f);
+            BG.GetComponent<UITexture>().width = (int)((float)Screen.width / Screen.height * 1080.0f);
+            BG2.GetComponent<UITexture>().width = (int)((float)Screen.width / Screen.height * 1080.0f);
         }
     }
 

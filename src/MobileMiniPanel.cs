@@ -1043,7 +1043,7 @@ public class MobileMiniPanel : MonoBehaviour {
         {
             // The slider shows the current size as a fraction of the default. For example, 600 /
             // 1200 gives 0.5.
-            widthSllider.value = (float)width / (float)defaultWidth;
+            widthSllider.value = (float)width / defaultWidth;
         }
         if (height == 0 || defaultLength == 0)
         {
@@ -1051,7 +1051,7 @@ public class MobileMiniPanel : MonoBehaviour {
         }
         else
         {
-            lengthSlider.value = (float)height / (float)defaultLength;
+            lengthSlider.value = (float)height / defaultLength;
         }
     }
 

@@ -39,7 +39,7 @@ public class MyDebugTest : MonoBehaviour
             }
             foreach (var item in apiList)
             {
-                var uiobj = Instantiate(scrollContentBtn, scrollContent) as GameObject;
+                var uiobj = Instantiate(scrollContentBtn, scrollContent);
                 uiobj.SetActive(true);
                 uiobj.name = item.apiName;
                 // The lambda captures this iteration's uiobj, so each button reports itself when

@@ -153,7 +153,7 @@ public class PersonSoluionPanel : MonoBehaviour
         // The pool only grows. Nodes beyond count are kept.
         for (int i = poolCount; i < count; i++)
         {
-            GameObject item = GameObject.Instantiate(solutionPrefab) as GameObject;
+            GameObject item = GameObject.Instantiate(solutionPrefab);
             item.name = (i + 1).ToString();
             Transform m_transform = item.transform;
             m_transform.SetParent(solutionParent, true);

@@ -22,7 +22,7 @@ public class RegisterGiftPanel : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>("PC/3D/RegisterGiftCanvas"));
+                GameObject obj = Instantiate(Resources.Load<GameObject>("PC/3D/RegisterGiftCanvas"));
                 instance = obj.transform.GetChild(0).GetComponent<RegisterGiftPanel>();
                 DontDestroyOnLoad(instance);
             }

@@ -281,7 +281,7 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
                 // The FOV wedge is offset by half its width so it is centred on the heading. Its
                 // fill is the FOV as a fraction of a full turn.
                 fovImage.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, nowAngle + angleFov / 2));
-                fovImage.GetComponent<Image>().fillAmount = (float)angleFov / 360f;
+                fovImage.GetComponent<Image>().fillAmount = angleFov / 360f;
             }
         }
     }
@@ -339,7 +339,7 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
             if (fovImage != null)
             {
                 fovImage.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle+angleFov / 2));
-                fovImage.GetComponent<Image>().fillAmount = (float)angleFov / 360f;
+                fovImage.GetComponent<Image>().fillAmount = angleFov / 360f;
             }
             UIBaseManger.GetWindow<RenderImagePanel>().CameraAngleInput.text = angle.ToString();
         }

@@ -837,7 +837,7 @@ public class RenderImagePanel : UIBase
             // The saved FOV is multiplied by width/height before it goes onto the slider. Example:
             // a saved 45 at 4:3 becomes 60. If no resolution matches the saved ID, the 4:3 default
             // is used.
-            float cameraFOV = (float)renderCamera.fieldOfView * ((float)PixelWidth / (float)PixelHeight);
+            float cameraFOV = (float)renderCamera.fieldOfView * ((float)PixelWidth / PixelHeight);
             CameraFovSlider.value = cameraFOV;
             CameraHeightSlider.value = Camera3dTBorbit.target.position.y;
             CameraCutDeepSlider.value = GlobalObject.camera3D.nearClipPlane;
@@ -1428,7 +1428,7 @@ public class RenderImagePanel : UIBase
         // The frame starts at the full usable height and takes its width from the render's aspect
         // ratio. Example: for 1600*1200, the width is 934 * 1.333 = 1245.3, which fits inside
         // 1434, so the frame is 1245.3 x 934.
-        float cutCValueX = allCouldValueX * ((float)curRenderPixelWidth / (float)curRenderPixelHeight);
+        float cutCValueX = allCouldValueX * ((float)curRenderPixelWidth / curRenderPixelHeight);
         float cutCValueY = allCouldValueX;
 
         // For wide ratios, the width is capped at the usable width and the height is scaled down
@@ -1437,7 +1437,7 @@ public class RenderImagePanel : UIBase
         if (cutCValueX > allCouldValueY)
         {
             cutCValueX = allCouldValueY;
-            cutCValueY = (allCouldValueY / ((float)curRenderPixelWidth / (float)curRenderPixelHeight));
+            cutCValueY = (allCouldValueY / ((float)curRenderPixelWidth / curRenderPixelHeight));
         }
 
         Vector3 sofeFrames = new Vector3(cutCValueX, cutCValueY, 1);

@@ -1090,10 +1090,10 @@ public class RenderLight : MonoBehaviour
         List<float> yAllNum = new List<float>();
         foreach (var v2 in allV2List)
         {
-            if (!xAllNum.Contains((float)v2.x))
-                xAllNum.Add((float)v2.x);
-            if (!yAllNum.Contains((float)v2.y))
-                yAllNum.Add((float)v2.y);
+            if (!xAllNum.Contains(v2.x))
+                xAllNum.Add(v2.x);
+            if (!yAllNum.Contains(v2.y))
+                yAllNum.Add(v2.y);
         }
         // Sorted unique x and y values of the corners form a grid. Each pair of neighbouring
         // values bounds one candidate cell.
@@ -2762,7 +2762,7 @@ public class RenderLight : MonoBehaviour
         List<float> yAllNum = new List<float>();
         foreach (var v2 in aabb)
         {
-            if (!xAllNum.Contains((float)v2.x))
+            if (!xAllNum.Contains(v2.x))
             {
                 bool canAdd = true;
                 foreach (var item in xAllNum)
@@ -2776,9 +2776,9 @@ public class RenderLight : MonoBehaviour
                     }
                 }
                 if (canAdd)
-                    xAllNum.Add((float)v2.x);
+                    xAllNum.Add(v2.x);
             }
-            if (!yAllNum.Contains((float)v2.y))
+            if (!yAllNum.Contains(v2.y))
             {
                 bool canAdd = true;
                 foreach (var item in yAllNum)
@@ -2790,7 +2790,7 @@ public class RenderLight : MonoBehaviour
                     }
                 }
                 if (canAdd)
-                    yAllNum.Add((float)v2.y);
+                    yAllNum.Add(v2.y);
             }
         }
         xAllNum.Sort(floatMinSort);

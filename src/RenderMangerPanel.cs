@@ -285,7 +285,7 @@ public class RenderMangerPanel : UIView
 
         for (int i = buttonPool.Count; i < count; i++)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(textPerfab);
+            GameObject go = GameObject.Instantiate(textPerfab);
             go.name = (i + 1).ToString();
             Transform trans = go.transform;
             trans.SetParent(parent, true);

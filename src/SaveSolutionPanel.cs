@@ -20,7 +20,7 @@ public class SaveSolutionPanel : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject o = Instantiate(Resources.Load<GameObject>("PC/3D/SaveSolutionPanel")) as GameObject;
+                GameObject o = Instantiate(Resources.Load<GameObject>("PC/3D/SaveSolutionPanel"));
                 Transform traCanvas = GameObject.Find("PCCanvas").transform;
                 if (traCanvas != null)
                 {
