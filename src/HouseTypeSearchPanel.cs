@@ -300,7 +300,6 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         }
 
         Close();
-        CommunityReponseData data = null;
 
         string cityCode = string.Empty;
         string Name = string.Empty;

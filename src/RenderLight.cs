@@ -115,7 +115,7 @@ public class RenderLight : MonoBehaviour
         {
             createSun_Home(roomDto, mainLight);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -125,7 +125,7 @@ public class RenderLight : MonoBehaviour
         {
             createWinLight_Home(roomDto, out allWinPoint);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -134,7 +134,7 @@ public class RenderLight : MonoBehaviour
         {
             createDoorHoleLight_Home(roomDto, mainLight);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -144,7 +144,7 @@ public class RenderLight : MonoBehaviour
         {
             createCeilLight_Home(roomDto, mainLight, roomArea, out allDiaoDing);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -154,7 +154,7 @@ public class RenderLight : MonoBehaviour
         {
             createProLight_Home(roomDto, allDiaoDing, allWinPoint, out zaoXingQiang);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
     }
@@ -2360,7 +2360,7 @@ public class RenderLight : MonoBehaviour
         {
             createSun_PlywoodOrPaint(roomDto, mainLight, 1f);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -2370,7 +2370,7 @@ public class RenderLight : MonoBehaviour
         {
             addWinLight = createWindowLight_PlywoodOrPaint(roomDto, lightFixNum);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -2379,7 +2379,7 @@ public class RenderLight : MonoBehaviour
         {
             createCeilLight_PlywoodOrPaint(roomDto, lightPackage, addWinLight);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -2388,7 +2388,7 @@ public class RenderLight : MonoBehaviour
         {
             createCellProLight_PlywoodOrPaint(roomDto);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
 
@@ -2397,7 +2397,7 @@ public class RenderLight : MonoBehaviour
         {
             createWallProductLight_PlywoodOrPaint(roomDto);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
     }
