@@ -215,19 +215,6 @@ using DORBERIX;
 
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("OnFingerMove 2", false);
-        if (ShareMethods.shareMethods.isAddProductGroup)
-        {
-            Vector2 vvv = new Vector2();
-            Vector2 vvv2 = new Vector2(-50000, -50000);
-            if (gesture.Finger.Index == 0)
-            {
-                vvv = new Vector2(gesture.Finger.Position.x, gesture.Finger.Position.y);
-            }
-            if (gesture.Finger.Index == 1)
-            {
-                vvv2 = new Vector2(gesture.Finger.Position.x, gesture.Finger.Position.y);
-            }
-        }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("OnFingerMove end", false);
     }
 
