@@ -567,7 +567,7 @@ public class IntenetTipPanel : MonoBehaviour
         try
         {
             PingReply reply = pingSend.Send(strNetAdd, 3000);
-            if ((int)reply.Status == 11010)
+            if (reply.Status == IPStatus.TimedOut)
             {
                 retValue = false;
             }
