@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Diagnostics;
 public partial class CUserInterface : MonoBehaviour {
 	#region 指南类
 	//向ios传递已绘制墙体状态方法
@@ -9,10 +8,6 @@ public partial class CUserInterface : MonoBehaviour {
 		callHostAPIAddLog("_returnJingZhunGuide",strJSON);
 		// A stack trace is only built when isOpenDebugLog is exactly 1, which keeps the cost out
 		// of normal runs.
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHelpTypetoIOS json ="+strJSON);
 		// On PC this event is only logged. Nothing reaches UnityToPC, so a PC host never hears
 		// about it.
@@ -45,10 +40,6 @@ public partial class CUserInterface : MonoBehaviour {
 	/// </summary>
 	public static void fnFreeDrawHelpType(string strJSON){
 		callHostAPIAddLog("_returnFreeDrawGuide",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFreeDrawHelpType json="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -66,10 +57,6 @@ public partial class CUserInterface : MonoBehaviour {
 	/// </summary>
 	public static void fnReturnJingZhunDrawSecondDoorPointToiOS(){
 		callHostAPIAddLog("_returnJingZhunDrawSecondDoorPoint",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnJingZhunDrawSecondDoorPointToiOS");
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -87,10 +74,6 @@ public partial class CUserInterface : MonoBehaviour {
 	/// </summary>
 	public static void fnReturnJingZhunDrawSecondDoorToiOS(){
 		callHostAPIAddLog("_returnJingZhunDrawSecondDoor",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnJingZhunDrawSecondDoorToiOS");
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -108,10 +91,6 @@ public partial class CUserInterface : MonoBehaviour {
 	/// The host takes text, not a bool, so true becomes "true" and false becomes "false".
 	/// </summary>
 	public static void fnDragMarkDontAddToiOS(bool dontAdd){
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragMarkDontAddToiOS bool ="+dontAdd);
 
 		string str = "true";
@@ -184,10 +163,6 @@ public partial class CUserInterface : MonoBehaviour {
 		// This call and the next few skip AddDiagnosisLogStrMessage, so they show up only in the
 		// host-call log.
 		callHostAPIAddLog("_returnDownloadNum2D",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		// On PC the 2D count is not delivered.
 		if (ShareMethods.CheckPlatformIsPC ()){ 
 			//PC编辑器模式
@@ -207,10 +182,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnreturnDownloadNum3DToiOS(string strJSON){
 		// Counterpart of the 2D count call, with the same routing and the same silence on PC.
 		callHostAPIAddLog("_returnDownloadNum3D",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
 		else if (ShareMethods.CheckPlatformIsiOS ()){ //iOS硬件模式
@@ -228,10 +199,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnreturnCancleSingleRoomToiOS(string strJSON){
 		// Leaving 3D-to-2D. On PC this is only logged.
 		callHostAPIAddLog("_returnCancleSingleRoom",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
 		else if (ShareMethods.CheckPlatformIsiOS ()){ //iOS硬件模式
@@ -247,10 +214,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnQuickCopyCancleCompleteToIos(){
 		// Takes no payload, and Android gets an empty string.
 		callHostAPIAddLog("_QuickCopyCancleComplete",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
 		else if (ShareMethods.CheckPlatformIsiOS ()){ //iOS硬件模式
@@ -277,10 +240,6 @@ public partial class CUserInterface : MonoBehaviour {
 		// Unlike most return calls, this one has a PC route through UnityToPC, so PC hosts receive
 		// the style and ID.
 		callHostAPIAddLog("_returnRoomStyleAndTypeID",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			// The PC method name has its own "_User" prefix, separate from the native name.
 			// Renaming one does not rename the other.
@@ -300,10 +259,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnIsApplyNoopsuchePut3DtoIOS(string num){
 		// This one also reaches PC hosts, through _UserReturnIsApplyNoopsuchePut.
 		callHostAPIAddLog("_returnIsApplyNoopsuchePut",num);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._UserReturnIsApplyNoopsuchePut(num);
 		}
@@ -321,10 +276,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnShowNoopsuchePutUnAddProductID3DtoIOS(string num){
 		// Only iOS and Android get this prompt; on PC it is only logged.
 		callHostAPIAddLog("_ShowNoopsuchePutUnAddProductID",num);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
 		else if (ShareMethods.CheckPlatformIsiOS ()){ //iOS硬件模式
@@ -399,10 +350,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void _returnExportCadHouseData3DToIOS(string json){
 		// The full house JSON is written to both logs, which can make them large.
 		callHostAPIAddLog("_returnExportCadHouseData",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returnExportCadHouseData3DToIOS json="+json);
 		// On PC the CAD data is only logged, not delivered.
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
@@ -421,10 +368,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void _curIsSettingRoomAllWalls3DToIOS(string json){
 		// On PC this is only logged.
 		callHostAPIAddLog("_curIsSettingRoomAllWalls",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_curIsSettingRoomAllWalls3DToIOS json="+json);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -442,10 +385,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void _ShowDeleteZhuangXiuDingWeiAlertView3DToIOS(string json){
 		// On PC this is only logged.
 		callHostAPIAddLog("_ShowDeleteZhuangXiuDingWeiAlertView",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_ShowDeleteZhuangXiuDingWeiAlertView3DToIOS json="+json);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -463,10 +402,6 @@ public partial class CUserInterface : MonoBehaviour {
 	/// </summary>
 	public static void fnreturnJingZhunClickRoomByValuetoIOS(string strJSON){
 		callHostAPIAddLog("_returnJingZhunClickRoomByValue",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnJingZhunClickRoomByValuetoIOS strJSON="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -490,10 +425,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnLongpressDeleteWalltoIOS() {
 		// This one has a PC route to _UserLongpressDeleteWall.
 		callHostAPIAddLog("_LongpressDeleteWall",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLongpressDeleteWalltoIOS");
 		// The PC handler takes no argument.
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
@@ -514,10 +445,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnLongpressDeleteRoomtoIOS() {
 		// Same routing as wall delete, with a single-space payload on Android.
 		callHostAPIAddLog("_LongpressDeleteRoom",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLongpressDeleteRoomtoIOS");
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._UserLongpressDeleteRoom();
@@ -547,10 +474,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnJingZhunRuHuMenToastToIOS(string json){
 		// On PC this toast is only logged.
 		callHostAPIAddLog("_JingZhunRuHuMenToast",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnJingZhunRuHuMenToastToIOS json"+json);
 
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
@@ -569,10 +492,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnJingZhunQiangBiaoDiBiaoToastToIOS(string json){
 		// On PC this toast is only logged.
 		callHostAPIAddLog("_JingZhunQiangBiaoDiBiaoToast",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnJingZhunQiangBiaoDiBiaoToastToIOS json"+json);
 
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
@@ -591,10 +510,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnNewAlertCommonToasttoIOS(string json){
 		// This toast reaches every host: PC gets _newAlertCommonToast directly.
 		callHostAPIAddLog("_newAlertCommonToast",json);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnNewAlertCommonToasttoIOS json"+json);
 
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
@@ -613,10 +528,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void _returnUnuserdProducts3DTOIOS(string id){
 		// No diagnosis log here, only the host-call log.
 		callHostAPIAddLog("_returnUnuserdProducts",id);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._UserReturnUnuserdProducts(id);
 		}
@@ -633,10 +544,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void _returniOSAiRoomHaveDataIsContinue3DTOIOS(string num){
 		// Hosts answer this by calling fnAiRoomIsContinue.
 		callHostAPIAddLog("_returniOSAiRoomHaveDataIsContinue",num);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage ("_returniOSAiRoomHaveDataIsContinue3DTOIOS json" + num);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._UserReturniOSAiRoomHaveDataIsContinue(num);
@@ -655,10 +562,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnreturnAiRoomCompleteToiOS(){
 		// Takes no payload. PC gets _UserReturnAiRoomComplete.
 		callHostAPIAddLog("_returnAiRoomComplete",string.Empty);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		// This diagnosis entry reads as the single-room cancel message, so search for that text
 		// when tracing AIRoom completion.
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnCancleSingleRoomToiOS");
@@ -679,10 +582,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnreturnAiRoomCurLoadingNumToiOS(string str){
 		// Sent repeatedly while loading, so it logs once per call. On PC it is only logged.
 		callHostAPIAddLog("_returnAiRoomCurLoadingNum",str);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		// Same diagnosis text as the completion call, so these entries cannot be told apart by
 		// message.
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnCancleSingleRoomToiOS");
@@ -791,10 +690,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnreturnPrintDataToiOSToIOS(string jsonvalue){
 		// PC gets the print data through _UserFnGetPrintData.
 		callHostAPIAddLog("_returnPrintDataToiOS",jsonvalue);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnPrintDataToiOSToIOS jsonvalue="+jsonvalue);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			// This PC method name does not match the native one.
@@ -814,10 +709,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnReturnRenderCameraListToIOS(string jsonvalue){
 		// PC receives this under the same name as the native method.
 		callHostAPIAddLog("_returnRenderCameraListToiOS",jsonvalue);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returnRenderCameraListToiOS jsonvalue="+jsonvalue);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._returnRenderCameraListToiOS(jsonvalue);
@@ -839,10 +730,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnUserChickEventGuiZaoNiSuCai3DtoIOS(string strJSON){
 		// The payload is the point JSON shown above, and it is sent unparsed.
 		callHostAPIAddLog("_ClickGuiZaoNiSuCai",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiSuCai3DtoIOS jsonvalue="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			// On PC the material click and the product click both reach _UserHouseClickGuiZaoni3D.
@@ -861,10 +748,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnUserChickEventGuiZaoNiShangPin3DtoIOS(string strJSON){
 		// Shares its PC target with the material click, so only the JSON tells them apart there.
 		callHostAPIAddLog("_ClickGuiZaoNiShangPin",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiShangPin3DtoIOS jsonvalue="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 			UnityToPC.unityToPC._UserHouseClickGuiZaoni3D(strJSON);
@@ -882,10 +765,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnUserChickEventGuiZaoNiCaiZhi3DToiOS(string strJSON){
 		// Material details go only to iOS and Android; on PC this is only logged.
 		callHostAPIAddLog("_ClickGuiZaoNiCaiZhi",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiCaiZhi3DToiOS jsonvalue="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -904,10 +783,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnReturnGuiZaoNiWH3DtoIOS(string strJSON){
 		// On PC this is only logged.
 		callHostAPIAddLog("_returnGuiZaoNiWH",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnGuiZaoNiWH3DtoIOS jsonvalue="+strJSON);
 		if (ShareMethods.CheckPlatformIsPC ()){ //PC编辑器模式
 		}
@@ -927,10 +802,6 @@ public partial class CUserInterface : MonoBehaviour {
 	public static void fnEditSculptureClickToiOS(string strJSON){
 		// Only iOS and Android receive the sculpture edit; on PC this is only logged.
 		callHostAPIAddLog("_EditSculptureClickToiOS",strJSON);
-		if(isOpenDebugLog == 1){
-			StackTrace trace = new StackTrace ();
-			string a = trace.ToString ();
-		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEditSculptureClickToiOS jsonvalue="+strJSON);
 
 		if (ShareMethods.CheckPlatformIsPC ()){ 
