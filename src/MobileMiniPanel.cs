@@ -143,6 +143,9 @@ public class MobileMiniPanel : MonoBehaviour {
     public void ProductData()
     {
         string productId;
+        productID = null;
+        CompanyID = 0;
+        CanSell = false;
         RoomProductDto dto = ShareMethods.GetProductDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name);
         if (dto != null)
         {
@@ -150,7 +153,7 @@ public class MobileMiniPanel : MonoBehaviour {
             Dictionary<int, Products> products;
             CSencesController.Instance.GetProductInfoByProducts(productId, out products);
             // productId must parse as an int key that exists in products, or the lookup throws. An
-            // empty result leaves the previous productID, CompanyID and CanSell values in place.
+            // empty result leaves productID null, CompanyID 0 and CanSell false.
             if (products.Count > 0)
             {
                 Products product = products[int.Parse(productId)];
