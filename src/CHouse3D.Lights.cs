@@ -23,7 +23,7 @@ public partial class CHouse3D : MonoBehaviour
         return distance * ShareMethods.returnRoomHeight(dto);
     }
     //判断产品是否已应用
-    private ProductDtos GetProductsData(List<ProductDtos> products, string productID, bool isWallPiant = false)
+    private ProductDtos GetProductsData(List<ProductDtos> products, string productID, bool isWallPiant = false, string priceID = null)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetProductsData start  ", false);
         ProductDtos p = null;
@@ -32,7 +32,7 @@ public partial class CHouse3D : MonoBehaviour
         {
             if (!isWallPiant)
             {
-                if (pro.productID.ToString() == productID)
+                if (pro.productID.ToString() == productID && (priceID == null || priceID.Length <= 1 || pro.productPriceID == priceID))
                 {
                     p = pro;
                 }

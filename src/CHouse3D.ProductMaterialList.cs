@@ -111,7 +111,7 @@ public partial class CHouse3D : MonoBehaviour
 				{
 					// A repeat of a furniture item adds one unit at the price already fixed on
 					// that line, so count and amount stay consistent.
-					ProductDtos productsData = GetProductsData(pros, roomProdDto.productID, false);
+					ProductDtos productsData = GetProductsData(pros, roomProdDto.productID, false, roomProdDto.productPriceID);
 					productsData.count++;
 					productsData.amount += productsData.price;
 				}

@@ -432,7 +432,7 @@ public partial class CHouse3D : UnityEngine.MonoBehaviour
 				} else {
 					// For a repeat, count and amount grow by one unit price, so amount stays count
 					// × price.
-					ProductDtos tempProduct = GetProductsData (tempAllPros, roomPro.productID);
+					ProductDtos tempProduct = GetProductsData (tempAllPros, roomPro.productID, false, roomPro.productPriceID);
 					if (tempProduct != null) {
 						tempProduct.count++;
 						tempProduct.amount += tempProduct.price;

@@ -301,6 +301,21 @@ public class FurnishJobsTests : IDisposable
         BuyProduct bedLine = buy.onlineList.Concat(buy.lineList).Single(b => b.productID == "1002");
         Assert.Equal("7012", bedLine.priceID);
         Assert.Equal(new[] { "胡桃色" }, bedLine.priceOption);
+        // A bed at the default price beside it, then a copy of the walnut one: each price counts its own beds.
+        CUserInterface.userInterface.fnDragProduce3DStart("1002");
+        CUserInterface.userInterface.fnMoveingProduce3D("700_540");
+        CUserInterface.userInterface.fnDragProduce3DEnd("1002_700_540");
+        RunUntil(() => Built());
+        Click(OnScreen(bed3D).x, OnScreen(bed3D).y, 2);
+        popup.copyBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p != null && p.productID == "1002" && p.DeleteStatus == 0) == 3 && Built());
+        buy = JsonConvert.DeserializeObject<BuyProductsData>(CHouse3D.cHouse3D.RequestBuyProductsData());
+        Assert.Equal(new[] { "7002x1", "7012x2" }, buy.onlineList.Concat(buy.lineList).Where(b => b.productID == "1002").Select(b => b.priceID + "x" + b.count).OrderBy(l => l));
+        // So does the product list the autosave writes.
+        AutoSave.autoSaveCurTimer = AutoSave.autoSaveTimer;
+        RunUntil(() => File.Exists(PCController.pcController.pcTemporaryPath) && !AutoSave.autoSaving);
+        HouseLayoutSolutionDto saved = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(PCController.pcController.pcTemporaryPath));
+        Assert.Equal(new[] { "7002x1", "7012x2" }, saved.ProductsList.Where(p => p.productID == 1002).Select(p => p.productPriceID + "x" + p.count).OrderBy(l => l));
         Assert.Empty(Player.Exceptions);
     }
 
