@@ -100,6 +100,7 @@ public class SingleItemFiltter : UIView
         seriesList.Clear();
         materialList.Clear();
         priceList.Clear();
+        priceData.Clear();
         filtList.Clear();
         // Init must run first, because table is only created there.
         this.table.Clear();
@@ -259,6 +260,7 @@ public class SingleItemFiltter : UIView
                     foreach (var item1 in item.PriceRanges)
                     {
                         priceList.Add(item1.Description);
+                        priceData.Add(item1);
                         // "全部" is added only once there is at least one range, so a category
                         // without ranges gets no price title.
                         if (!priceList.Contains("全部"))
@@ -602,8 +604,8 @@ public class SingleItemFiltter : UIView
                 break;
             case "价格区间":
 
-                // Price filtering only switches sort order; from and to are never changed by a
-                // click.
+                // The ordering entries switch sort order; a category's range sets from and to, and
+                // "全部" opens them again.
                 if (name.Equals("价格从低到高"))
                 {
                     price = 1;
@@ -616,10 +618,19 @@ public class SingleItemFiltter : UIView
                     isDescending = true;
                 }
 
+                PriceRangesChildData range = priceData.Find(r => r.Description == name);
+                if (range != null)
+                {
+                    from = range.FromPrice ?? 0;
+                    to = range.ToPrice ?? 9999999;
+                }
+
                 if (name.Equals("全部"))
                 {
                     price = 0;
                     isDescending = true;
+                    from = 0;
+                    to = 9999999;
                 }
                 break;
 

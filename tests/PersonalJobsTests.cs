@@ -395,6 +395,34 @@ public class PersonalJobsTests : IDisposable
         NoScriptException();
     }
 
+    // In one category the filter offers that category's price ranges; a range picked narrows the catalogue to the
+    // products priced in it.
+    [Fact]
+    public void J8_APriceRangePickedInACategoryNarrowsTheCatalogueToItsPrices()
+    {
+        SignedIn();
+        PersonHomePanel home = Panel<PersonHomePanel>();
+        home.singleItemBtn.isOn = true;
+        ShowSingleProduct catalogue = Panel<ShowSingleProduct>();
+        catalogue.categoryBtn.onClick.Invoke();
+        RunUntil(() => Panel<ClassificationGoods>().content.Find("20") != null);
+        Click(Panel<ClassificationGoods>().content.Find("20")); // 沙发
+        home.singleItemBtn.isOn = false;
+        home.singleItemBtn.isOn = true; // back to the catalogue, now of that category
+        catalogue.filtBtn.onClick.Invoke();
+        SingleItemFiltter filter = Panel<SingleItemFiltter>();
+        RunUntil(() => filter.titleParent.Find("价格区间") != null);
+        filter.titleParent.Find("价格区间").GetComponent<Button>().onClick.Invoke();
+        Click(filter.contentParent.Find("1000-5000元"));
+        int[] priced = server.Store.Products.Where(p => (double)p["DefaultFinallyPrice"] >= 1000 && (double)p["DefaultFinallyPrice"] <= 5000).Select(p => (int)p["ID"]).ToArray();
+        Func<int[]> shown = () => catalogue.productSummariesParent.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+            .Select(t => int.Parse(t.Find("idText").GetComponent<Text>().text.Substring(1).Split(']')[0])).ToArray();
+        RunUntil(() => shown().Length == priced.Length);
+
+        Assert.Equal(priced.OrderBy(i => i), shown().OrderBy(i => i));
+        NoScriptException();
+    }
+
     [Fact]
     public void J9_TheNoticeDueAtLoginPopsUpAndTheNoticesListOpensTheFirstPage()
     {
