@@ -324,6 +324,7 @@ public class SaveWithSolutionPanel : UIView {
         else
         {
             ZFTools.AlertTips("数据获取失败,请重试", 1f);
+            LoadingPanel.loadingPanel.closeLoading();
             Close();
         }
        

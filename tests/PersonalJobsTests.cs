@@ -325,6 +325,11 @@ public class PersonalJobsTests : IDisposable
 
         details.favrioutnBtn.onClick.Invoke();
         RunUntil(() => server.Store.Favorites.Count == 1);
+        details.EditBtn.onClick.Invoke(); // its design file gone from the server: the failed save closes the dialog and its wait box
+        lock (server.Store)
+            server.Store.Files.Remove((string)server.Store.Solutions.Single()["JsonPath"]);
+        edit.SaveBtn.onClick.Invoke();
+        RunUntil(() => !edit.gameObject.activeSelf && !LoadingPanel.loadingPanel.BG.gameObject.activeSelf, 5);
         details.DeleteBtn.onClick.Invoke();
         GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
         RunUntil(() => !details.gameObject.activeSelf);
