@@ -59,11 +59,10 @@ public class SetCameraScalePanel : UIBase, IPointerEnterHandler, IPointerExitHan
         currentValue = current;
         minValue = min;
         maxValue = max;
-        // The value is set before the range, so the Slider clamps it against the old range first;
-        // a current value outside that old range may end up altered.
-        slider.value = current;
+        // The range is set before the value, so the Slider clamps it against the new range only.
         slider.minValue = min;
         slider.maxValue = max;
+        slider.value = current;
     }
 
     public void OnPointerEnter(PointerEventData eventData)

@@ -66,9 +66,12 @@ public class FurnishJobsTests : IDisposable
             Assert.True(ShareMethods.GetWall3DGObjByWallGUID(wall.GUID).GetComponentsInChildren<MeshFilter>(true).Any(m => m.mesh.vertexCount > 0));
         Assert.Contains(CHouse3D.all3DFloorParent, f => f != null && f.name == room.GUID + "_3DFloor");
         Assert.Contains(CHouse3D.all3DCeilingParent, c => c != null && c.name == room.GUID + "_3DCeil");
+        Slider zoom = UIBaseManger.GetWindow<SetCameraScalePanel>().slider; // the zoom slider shows the view's scale
+        Assert.Equal(GlobalObject.camera3D.GetComponent<TBOrbit>().IdealDistance, zoom.value);
 
         top.planAndWorldBtn.onClick.Invoke();
         Player.RunFrames(3);
+        Assert.Equal(DrawRoomScript.drawRoomScript.curScaleSize, zoom.value);
 
         Assert.True(!ShareMethods.is3D && !top.GoandReturnState && top.planGame.activeSelf && !top.worldGame.activeSelf);
         Assert.True(GlobalObject.camera2D.enabled);
