@@ -738,13 +738,12 @@ public class MiniModelMaterialPanel : MonoBehaviour
                 Sprite m_Sprite = Sprite.Create(tmptd,
                     new Rect(0, 0, tmptd.width, tmptd.height), new Vector2(0.5f, 0.5f));
                 image.sprite = m_Sprite; //加载图片到image
-                // An entry is removed only after a successful download. On an error, or when the
-                // Image has been destroyed, the same entry stays first and is requested again on
-                // the next pass.
-                if (waitLoading.Count > 0)
-                {
-                    waitLoading.RemoveAt(0);
-                }
+            }
+            // The entry is removed after each attempt, so an error or a destroyed Image does not
+            // keep it first and block the entries behind it.
+            if (waitLoading.Count > 0)
+            {
+                waitLoading.RemoveAt(0);
             }
 
             // This runs once per download, so each thumbnail also triggers a sweep of unused
