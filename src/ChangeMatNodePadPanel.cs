@@ -298,10 +298,10 @@ public class ChangeMatNodePadPanel : MonoBehaviour
         // Ignored unless mini-model material editing is still active.
         if (data != null && EditSculptureFurredCeiling.Instance != null && EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial)
         {
-            if (data.IsOperationSuccess)
+            if (data.IsOperationSuccess && data.Result.Materials.Count == 1)
             {
-                // A success with any count other than 1 neither lowers the spinner nor refreshes
-                // the panel.
+                // A success with any count other than 1 goes to the branch below, which lowers the
+                // spinner and refreshes the panel.
                 if (data.Result.Materials.Count == 1)
                 {
                     MaterialLibraryData materialData = data.Result.Materials[0];

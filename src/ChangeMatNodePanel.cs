@@ -260,9 +260,10 @@ public class ChangeMatNodePanel : UIBase
         if (this == null || gameObject == null || !gameObject.activeSelf) return;
         if (data != null && EditSculptureFurredCeiling.Instance != null && EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial)
         {
-            if (data.IsOperationSuccess)
+            if (data.IsOperationSuccess && data.Result.Materials.Count == 1)
             {
-                // Any count other than 1 leaves the spinner up and the panel unrefreshed.
+                // Any count other than 1 goes to the branch below, which lowers the spinner and
+                // shows the slot.
                 if (data.Result.Materials.Count == 1)
                 {
                     MaterialLibraryData materialData = data.Result.Materials[0];

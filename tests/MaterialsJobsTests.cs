@@ -153,6 +153,14 @@ public class MaterialsJobsTests : IDisposable
         Assert.Equal(placed + 1, CHous3D_UndoAndRedo.Instance.threeDUndoRedoList.Count);
         lock (server.Store)
             Assert.Contains(server.Store.Favorites, f => (int)f["CustomerID"] == Customer && (int)f["Type"] == 7 && (string)f["ObjectID"] == "803");
+        // Marble gone from the catalogue, the part reopened: its name is not found, the wait box closes, the part shows.
+        lock (server.Store)
+            server.Store.Materials["Materials"].First(m => (int)m["ID"] == 803).Remove();
+        Click(Screen(new Vector3(0, 0.45f, 0)), 2);
+        UIBaseManger.GetWindow<HouseChick3DEventPanel>().editMatBtn.onClick.Invoke();
+        Player.RunFrames(30); // the edit view set up
+        Click(Screen(new Vector3(0, 0.45f, 0)));
+        RunUntil(() => node.CurSelectMat?.MaterialID == 803 && !LoadingPanel.loadingPanel.BG.gameObject.activeSelf && node.GetComponent<RectTransform>().anchoredPosition3D.x == -157, 5);
         NoScriptException();
     }
 
