@@ -438,15 +438,6 @@ public partial class CHouse3D : MonoBehaviour
                 listPoints.Add(tmpPlus1V3);
                 listPoints.Add(tmpPlus2V3);
 
-                // A floor-standing opening that reaches within 0.01 of the room height has no
-                // lintel or sill, so no triangles are added for it. Its two edge vertices stay in
-                // the list unused, and beforeIndex and beforeHeightI keep their values, so the
-                // next strip starts from the previous opening's far edge. If this is the last
-                // opening, continue also skips the closing strip.
-                if (tmpRoomHeight - (winHeight + heightFromGround) < 0.01 && heightFromGround <= 0.01f)
-                {
-                    continue;
-                }
                 // These two triangles fill the solid wall between the previous far edge
                 // (beforeIndex, beforeHeightI) and this opening's near edge.
                 triangles.Add(beforeIndex);

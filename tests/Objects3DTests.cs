@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GaiaDrawingEnginee;
+using GaiaDrawingEnginee.Attachment;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -81,6 +83,33 @@ public class Objects3DTests
         Assert.Equal(0.9f, b.size.z, 3);
         Assert.Equal(2.1f, b.size.y, 3);
         Assert.Equal(0f, b.min.y, 3);
+    }
+
+    [Fact]
+    public void AFullHeightDoorInAMeasuredDrawingLeavesTheWallOnBothSidesOfIt()
+    {
+        LoadDesigner();
+        CUserInterface.userInterface.fnCreateOneRoomByType("1");
+        Player.RunFrames(2);
+        ShareMethods.currentProgramData.ProviderType = 2;
+        GaiaWall wall = AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single().GetWalls()[0];
+        // A door 900 wide and as high as the room (2800), on the floor in the middle of the 5 m wall.
+        AccurateDrawCreateGObj.current.drawingEnginee.AddDoubleFaceAttachment(AttachmentType.Door, wall, 250, new Specification3(90, 24, 280), 0);
+        AccurateDrawShareMathods.current.CreateRoomWallDoorWinHoleByGaiaData(wall);
+        AccurateDrawCreateGObj.current.RenderAllRoom();
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => ShareMethods.is3D);
+        Player.RunFrames(5);
+
+        // Each face keeps its whole area but the door's.
+        foreach (string side in new[] { "WallMesh_A", "WallMesh_B" })
+        {
+            Mesh face = GameObject.FindGameObjectsWithTag("Wall").Single(g => g.name == side && g.transform.parent.name == wall.GUID).GetComponent<MeshFilter>().mesh;
+            Vector3[] v = face.vertices;
+            int[] t = face.triangles;
+            float area = Enumerable.Range(0, t.Length / 3).Sum(i => Vector3.Cross(v[t[3 * i + 1]] - v[t[3 * i]], v[t[3 * i + 2]] - v[t[3 * i]]).magnitude / 2);
+            Assert.Equal((Vector3.Distance(v[0], v[1]) - 0.9f) * 2.8f, area, 2);
+        }
     }
 
     [Fact]
