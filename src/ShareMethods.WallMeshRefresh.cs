@@ -778,32 +778,32 @@ public partial class ShareMethods : MonoBehaviour
             tempPro.ProductFloor.TexSize = wall_Width_mm + "_" + wall_Height_mm;
         }
 
-        // None of these overrides apply when isNewAndProgram is set, and proLocal must be non-null
-        // here. defaultQiangZhuanID gets 600 by 300 when tempProDto is null or has sort
+        // None of these overrides apply when isNewAndProgram is set or proLocal is null.
+        // defaultQiangZhuanID gets 600 by 300 when tempProDto is null or has sort
         // defaultQiangZhiID.
-        if (proLocal.proSort == ProduceSortList.defaultQiangZhuanID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto == null)
+        if (proLocal != null && proLocal.proSort == ProduceSortList.defaultQiangZhuanID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto == null)
         {
             tempPro.ProductFloor.TexSize = 600 + "_" + 300;
         }
 
-        if (proLocal.proSort == ProduceSortList.defaultQiangZhuanID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhiID)
+        if (proLocal != null && proLocal.proSort == ProduceSortList.defaultQiangZhuanID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhiID)
         {
             tempPro.ProductFloor.TexSize = 600 + "_" + 300;
         }
 
         // defaultQiangZhiID takes the size derived from the texture when tempProDto is null or has
         // either of the two sorts.
-        if (proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto == null)
+        if (proLocal != null && proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto == null)
         {
             tempPro.ProductFloor.TexSize = wall_Width_mm + "_" + wall_Height_mm;
         }
 
-        if (proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhuanID)
+        if (proLocal != null && proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhuanID)
         {
             tempPro.ProductFloor.TexSize = wall_Width_mm + "_" + wall_Height_mm;
         }
 
-        if (proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhiID)
+        if (proLocal != null && proLocal.proSort == ProduceSortList.defaultQiangZhiID && !DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram && tempProDto != null && tempProDto.proSort == ProduceSortList.defaultQiangZhiID)
         {
             tempPro.ProductFloor.TexSize = wall_Width_mm + "_" + wall_Height_mm;
         }

@@ -113,6 +113,29 @@ public class Objects3DTests
     }
 
     [Fact]
+    public void APlasterLineTextureWithoutItsProductTilesTheLineByTheTextureSize()
+    {
+        LoadDesigner();
+        ShareMethods.currentProgramData.RoomProductDtoList.Add(new RoomProductDto { gUID = "sgx" });
+        // The line's part, 1.4 m by 0.7 m, two levels under the line's object.
+        GameObject part = new GameObject("part");
+        part.transform.parent = new GameObject("model").transform;
+        part.transform.parent.parent = new GameObject("sgx").transform;
+        Mesh mesh = new Mesh();
+        mesh.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1.4f, 0, 0), new Vector3(1.4f, 0, 0.7f), new Vector3(0, 0, 0.7f) };
+        mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+        part.AddComponent<MeshFilter>().mesh = mesh;
+
+        // A 256 px texture stands for 700 mm: two repeats across, one deep.
+        ShareMethods.Refresh3DWallMeshSGX(part, new Texture2D(256, 256), null, null);
+
+        Assert.Equal("700_700", ShareMethods.GetProductDataByGUID("sgx").ProductFloor.TexSize);
+        Vector2[] uv = part.GetComponent<MeshFilter>().mesh.uv;
+        Assert.Equal(2, uv.Max(p => p.x), 3);
+        Assert.Equal(1, uv.Max(p => p.y), 3);
+    }
+
+    [Fact]
     public void ASkirtingLineRunsAlongTheRoomSideOfTheWallAndBreaksAtTheDoor()
     {
         LoadDesigner();
