@@ -950,8 +950,6 @@ public partial class ShareMethods : MonoBehaviour {
 									tempDic[mainTextureKey] = false;
 								}
 							}
-							// Only the first material with a texture on each renderer is checked.
-							break;
 						}
 					}
 					

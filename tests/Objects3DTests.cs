@@ -136,6 +136,36 @@ public class Objects3DTests
     }
 
     [Fact]
+    public void DeletingAFurnitureKeepsItsChangedTextureWhileAnotherShowsItOnALaterMaterial()
+    {
+        LoadDesigner();
+        Texture2D marble = new Texture2D(2, 2), glass = new Texture2D(2, 2);
+        ShareMethods.shareMethods.textureAssetDic["marble.jpg"] = marble;
+        // Two furniture models with changed materials: one shows the marble, the other shows glass, then the marble.
+        Func<string, Texture2D[], GameObject> model = (guid, textures) =>
+        {
+            GameObject furniture = new GameObject(guid), part = new GameObject("part");
+            part.transform.parent = furniture.transform;
+            part.AddComponent<MeshRenderer>().materials = textures.Select(t => new Material(Shader.Find("Standard")) { mainTexture = t }).ToArray();
+            FurnitureInfo3D info = furniture.AddComponent<FurnitureInfo3D>();
+            info.myProGUID = guid;
+            info.furniture = furniture;
+            CHouse3D.FurnitureInfoList.Add(info);
+            ShareMethods.currentProgramData.RoomProductDtoList.Add(new RoomProductDto { gUID = guid, isMiniVersion = true });
+            return furniture;
+        };
+        GameObject gone = model("table", new[] { marble });
+        Renderer kept = model("cabinet", new[] { glass, marble }).GetComponentInChildren<Renderer>();
+        ShareMethods.GetProductDataByGUID("table").miniModelChangeMat.Add(new RoomProductMiniModelChangeMat { DiffuseUrl = "marble.jpg" });
+
+        // The table deleted: its textures go unless still shown.
+        ShareMethods.shareMethods.clearAllminiDontUsedTex(null, gone, true);
+
+        Assert.True(kept.materials[1].mainTexture != null);
+        Assert.Same(marble, ShareMethods.shareMethods.textureAssetDic["marble.jpg"]);
+    }
+
+    [Fact]
     public void ASkirtingLineRunsAlongTheRoomSideOfTheWallAndBreaksAtTheDoor()
     {
         LoadDesigner();
