@@ -90,9 +90,9 @@ public class DragProductToU3D : MonoBehaviour
             {
                 foreach (GameObject lastoverTmp in lastoverList)
                 {
-                    if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name))
+                    if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name + lastoverTmp.name))
                     {
-                        CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name]);
+                        CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name + lastoverTmp.name]);
                     }
                 }
                 oldColorList.Clear();
@@ -138,9 +138,9 @@ public class DragProductToU3D : MonoBehaviour
                 {
                     if (lastoverTmp != null)
                     {
-                        if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name))
+                        if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name + lastoverTmp.name))
                         {
-                            CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name]);
+                            CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name + lastoverTmp.name]);
                         }
                     }
                     
@@ -185,9 +185,9 @@ public class DragProductToU3D : MonoBehaviour
                 {
                     if (lastoverTmp != null)
                     {
-                        if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name))
+                        if (lastoverTmp.transform.parent != null && oldColorList.ContainsKey(lastoverTmp.transform.parent.name + lastoverTmp.name))
                         {
-                            CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name]);
+                            CHouse3D_Drag.setObjectColorWithChild(lastoverTmp, oldColorList[lastoverTmp.transform.parent.name + lastoverTmp.name]);
                         }
                     }
 
@@ -534,11 +534,11 @@ public class DragProductToU3D : MonoBehaviour
             {
                 if (lastoverTmp!=null)
                 {
-                    // Colours are keyed by the parent's name, so children sharing a parent restore
-                    // to the single colour stored for that parent.
-                    if (lastoverTmp.transform.parent!=null&& oldColorList.ContainsKey(lastoverTmp.transform.parent.name))
+                    // Colours are keyed by the parent's name and the object's own name, so each
+                    // side of a wall gets back the colour stored for that side.
+                    if (lastoverTmp.transform.parent!=null&& oldColorList.ContainsKey(lastoverTmp.transform.parent.name + lastoverTmp.name))
                     {
-                        CHouse3D_Drag.setObjectColorWithChild(lastoverTmp,oldColorList[lastoverTmp.transform.parent.name ]);
+                        CHouse3D_Drag.setObjectColorWithChild(lastoverTmp,oldColorList[lastoverTmp.transform.parent.name + lastoverTmp.name]);
                     }
                 }
                
@@ -707,7 +707,7 @@ public class DragProductToU3D : MonoBehaviour
     /// <summary>
     /// In edit view, any Furniture hit becomes the target, except virtual "_xnt" meshes. Its colour
     /// is stored by the object's own name, unlike the other handlers, which key by the parent's
-    /// name.
+    /// name (followed by the object's own name for what goes into lastoverList).
     /// </summary>
     private void moveDragOn3D_FurnitureIsEditView(RaycastHit chit)
     {
@@ -727,7 +727,7 @@ public class DragProductToU3D : MonoBehaviour
     }
     /// <summary>
     /// Highlights every child of a pillar ("zhuzi_M") together. All children restore to child 0's
-    /// colour, because only one entry per parent is stored.
+    /// colour, which is stored for each child.
     /// </summary>
     private void moveDragOn3D_ZhuZiMesh(RaycastHit chit)
     {
@@ -744,9 +744,9 @@ public class DragProductToU3D : MonoBehaviour
 
                 CHouse3D_Drag.setObjectColor(child, CHouse3D_Drag.overColor);
                 lastoverList.Add(child);
-                if (!oldColorList.ContainsKey(parent.name))
+                if (!oldColorList.ContainsKey(parent.name + child.name))
                 {
-                    oldColorList.Add(parent.name, oldColor);
+                    oldColorList.Add(parent.name + child.name, oldColor);
                 }
             }
             lastover = child0;
@@ -772,9 +772,9 @@ public class DragProductToU3D : MonoBehaviour
                 GameObject child = parent.transform.GetChild(i).gameObject;
                 CHouse3D_Drag.setObjectColor(child, CHouse3D_Drag.overColor);
                 lastoverList.Add(child);
-                if (!oldColorList.ContainsKey(parent.name))
+                if (!oldColorList.ContainsKey(parent.name + child.name))
                 {
-                    oldColorList.Add(parent.name, oldColor);
+                    oldColorList.Add(parent.name + child.name, oldColor);
                 }
             }
             lastover = child0;
@@ -1262,9 +1262,9 @@ public class DragProductToU3D : MonoBehaviour
                 Color oldColorTmp = new Color(meshA.GetComponent<Renderer>().material.color.r, meshA.GetComponent<Renderer>().material.color.g, meshA.GetComponent<Renderer>().material.color.b, meshA.GetComponent<Renderer>().material.color.a);
                 CHouse3D_Drag.setObjectColor(meshA, CHouse3D_Drag.overColor);
                 lastoverList.Add(meshA);
-                if (!oldColorList.ContainsKey(meshA.transform.parent.name))
+                if (!oldColorList.ContainsKey(meshA.transform.parent.name + meshA.name))
                 {
-                    oldColorList.Add(meshA.transform.parent.name, oldColorTmp);
+                    oldColorList.Add(meshA.transform.parent.name + meshA.name, oldColorTmp);
                 }
                 
             }
@@ -1281,9 +1281,9 @@ public class DragProductToU3D : MonoBehaviour
                         Color oldColorTmp = new Color(meshA.GetComponent<Renderer>().material.color.r, meshA.GetComponent<Renderer>().material.color.g, meshA.GetComponent<Renderer>().material.color.b, meshA.GetComponent<Renderer>().material.color.a);
                         CHouse3D_Drag.setObjectColor(meshA, CHouse3D_Drag.overColor);
                         lastoverList.Add(meshA);
-                        if (!oldColorList.ContainsKey(meshA.transform.parent.name))
+                        if (!oldColorList.ContainsKey(meshA.transform.parent.name + meshA.name))
                         {
-                            oldColorList.Add(meshA.transform.parent.name, oldColorTmp);
+                            oldColorList.Add(meshA.transform.parent.name + meshA.name, oldColorTmp);
                         }
 
                     }
@@ -1295,9 +1295,9 @@ public class DragProductToU3D : MonoBehaviour
                         Color oldColorTmp = new Color(meshB.GetComponent<Renderer>().material.color.r, meshB.GetComponent<Renderer>().material.color.g, meshB.GetComponent<Renderer>().material.color.b, meshB.GetComponent<Renderer>().material.color.a);
                         CHouse3D_Drag.setObjectColor(meshB, CHouse3D_Drag.overColor);
                         lastoverList.Add(meshB);
-                        if (!oldColorList.ContainsKey(meshB.transform.parent.name))
+                        if (!oldColorList.ContainsKey(meshB.transform.parent.name + meshB.name))
                         {
-                            oldColorList.Add(meshB.transform.parent.name, oldColorTmp);
+                            oldColorList.Add(meshB.transform.parent.name + meshB.name, oldColorTmp);
                         }
                     }
                 }

@@ -234,6 +234,36 @@ public class Objects3DTests
         Assert.Equal(placed.Single(p => p.productID == "2").gUID, placed.Single(p => p.productID == "5").UpProductGUID);
     }
 
+    [Fact]
+    public void AWallTileDraggedOverARoomGivesEachSideOfAFreeWallInItBackItsOwnColour()
+    {
+        LoadDesigner();
+        RoomDto room;
+        HouseLayoutSolutionDto house = House("room-1", 500, 500, -250, -250, out room);
+        house.PointList.Add(new RoomPointDto { gUID = "free-p0", x = -100, y = 0 });
+        house.PointList.Add(new RoomPointDto { gUID = "free-p1", x = 100, y = 0 });
+        house.WallList.Add(new RoomWallDto { gUID = "free-wall", BeginPointGUID = "free-p0", EndPointGUID = "free-p1", thickness = 12, WallmeshAcolor = "1_1_1", WallmeshBcolor = "0.8_0.2_0.2" });
+        CUserInterface.userInterface.fnLoadProgectList(Newtonsoft.Json.JsonConvert.SerializeObject(new PlayU3DData { houseLayoutSolutionData = Newtonsoft.Json.JsonConvert.SerializeObject(house), ProviderVersion = 1 }));
+        TestScenes.RunUntil(() => ShareMethods.currentProgramData.WallList.Count == 5 && ShareMethods.currentProgramData.WallList.All(w => ShareMethods.GetWallGObj(w) != null));
+        UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        TestScenes.RunUntil(() => ShareMethods.is3D);
+        Player.RunFrames(5);
+        GameObject free = ShareMethods.getWallObjectByGUID("free-wall");
+        Renderer sideA = ShareMethods.GetSubGameObjectBySubName(free, "WallMesh_A").GetComponent<Renderer>(), sideB = ShareMethods.GetSubGameObjectBySubName(free, "WallMesh_B").GetComponent<Renderer>();
+        Camera cam = GlobalObject.camera3D;
+
+        // The wall tile's drag over the floor lights up the room's walls, the free wall on both sides; over a wall, they go back.
+        DragProductToU3D.dragProductToU3D.beginDrag(ProduceSortList.defaultQiangZhuanID);
+        DragProductToU3D.dragProductToU3D.moveDrag(cam.WorldToScreenPoint(new Vector3(1.5f, 0, -1.5f)), true);
+        Assert.Contains(sideA.gameObject, DragProductToU3D.dragProductToU3D.lastoverList);
+        Assert.Contains(sideB.gameObject, DragProductToU3D.dragProductToU3D.lastoverList);
+        DragProductToU3D.dragProductToU3D.moveDrag(cam.WorldToScreenPoint(new Vector3(0, 1.4f, 2.45f)), true);
+        DragProductToU3D.dragProductToU3D.dragEndClearLastover(true);
+
+        Assert.Equal(new Color(1, 1, 1), sideA.material.color);
+        Assert.Equal(new Color(0.8f, 0.2f, 0.2f), sideB.material.color);
+    }
+
     // Axis-aligned products only: their footprint rectangle shrunk by 1 cm so that touching sides do not count.
     static Rect Bounds2D(Vector2[] f)
     {
