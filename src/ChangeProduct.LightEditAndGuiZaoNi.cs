@@ -426,7 +426,7 @@ public partial class ChangeProduct : MonoBehaviour
             // GuiZaoNiAngel keeps the requested degrees.
             proGameObj.transform.GetChild(0).localEulerAngles = new Vector3(0, 0, (float)angle);
         }
-        curProductDto.angle = proGameObj.transform.localRotation.z;
+        curProductDto.angle = proGameObj.transform.localEulerAngles.y;
         curProductDto.GuiZaoNiAngel = angle;
         ShareMethods.shareMethods.AddLogStrMessage("fnRotateProduct end", false);
 

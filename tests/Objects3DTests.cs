@@ -264,6 +264,32 @@ public class Objects3DTests
         Assert.Equal(new Color(0.8f, 0.2f, 0.2f), sideB.material.color);
     }
 
+    [Fact]
+    public void TurningAWallPanelsPatternKeepsThePanelsAngleOnItsWall()
+    {
+        LoadDesigner();
+        RoomDto room;
+        HouseLayoutSolutionDto house = House("room-1", 400, 300, 0, 0, out room);
+        RoomProductDto panel = new RoomProductDto { gUID = "panel", productID = "1", categoryID = 22270, wallGUID = house.WallList[1].gUID, angle = -90 };
+        house.RoomProductDtoList.Add(panel);
+        ShareMethods.currentProgramData = house;
+        // The panel as it stands on the wall x = 400: turned -90 degrees about y, its pattern (child 0) turns about z.
+        GameObject panel3D = new GameObject("panel_3D");
+        GameObject pattern = new GameObject("model");
+        pattern.transform.parent = panel3D.transform;
+        FurnitureInfo3D info = new GameObject("Furniture_XNT").AddComponent<FurnitureInfo3D>();
+        info.transform.parent = pattern.transform;
+        info.myProGUID = "panel";
+        panel3D.transform.localEulerAngles = new Vector3(0, -90, 0);
+        CHouse3D.cHouse3D.currentChooseProduct = panel3D;
+
+        CUserInterface.userInterface.fnRotationGuiZaoNiTuAn("30");
+
+        Assert.Equal(30f, pattern.transform.localEulerAngles.z, 3);
+        Assert.Equal(30, panel.GuiZaoNiAngel);
+        Assert.Equal(0f, Mathf.DeltaAngle(-90, (float)panel.angle), 3);
+    }
+
     // Axis-aligned products only: their footprint rectangle shrunk by 1 cm so that touching sides do not count.
     static Rect Bounds2D(Vector2[] f)
     {
