@@ -871,7 +871,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             // "default" marks a trim whose wall part has no texture URL.
             yaoXianDto.WallTex.ProductTexURL = "default";
         }
-        if (tempTexture != null && tempTexture.TexSize != null && tempTexture.TexSize != string.Empty && tempTexture != null && tempTexture.ProductID != null)
+        if (tempTexture != null && tempTexture.TexSize != null && tempTexture.TexSize != string.Empty)
         {
             yaoXianDto.WallTex.TexSize = tempTexture.TexSize;
         }

@@ -381,6 +381,30 @@ public class MaterialsJobsTests : IDisposable
     }
 
     [Fact]
+    public void J24_AWaistlineDroppedOnAWallWithNoMaterialMakesTheTrimAndTheZoneAboveIt()
+    {
+        // A waistline in the catalogue: the marble wall tile as the server lists it, kept under a category "腰线".
+        GetProductDetailsResponseData page = null;
+        PCController.pcController.personGetProducts(new GetProductsRequestData { CustomerID = Customer, PageIndex = 1, PageSize = 20, ToPrice = 999999 }, (ok, d) => page = d);
+        RunUntil(() => page != null);
+        ServiceResponseProductData waistline = page.Result.Products.Find(p => p.ID == 1005);
+        waistline.ID = 9002;
+        waistline.CategoryID = 33;
+        PCDatabase.pcDatabase.insertProductCategoryByResponseDatas(new List<ProductCategoryABCs> { new ProductCategoryABCs { ID = 33, Value = "腰线", ParentID = 3 } });
+        Assert.True(PCDatabase.pcDatabase.insertProductByServiceResponseDatas(new List<ServiceResponseProductData> { waistline }, false));
+
+        // Dropped on the far wall (z = 2.5 m), whose room side has no material.
+        DragTile(9002, Screen(new Vector3(0, 1.4f, 2.45f)));
+        Player.RunFrames(5);
+        RoomWallDto far = ShareMethods.currentProgramData.WallList.Single(w => w.YaoXianList.Count > 0);
+        YaoXianDto trim = far.YaoXianList.Single();
+        Assert.Equal("b", trim.WallMeshName);
+        Assert.NotNull(ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, trim.GUID));
+        Assert.NotNull(ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, trim.WallTex.GUID).GetComponent<MeshFilter>().sharedMesh);
+        NoScriptException();
+    }
+
+    [Fact]
     public void J24_TheTileSizeSetForAFloorMaterialRetilesTheFloor()
     {
         Renderer floor = OakFloor();
