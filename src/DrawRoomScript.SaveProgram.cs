@@ -148,8 +148,8 @@ public partial class DrawRoomScript : MonoBehaviour
 			returnProgramData.PointList = new List<RoomPointDto> ();
 			returnProgramData.RoomProductDtoList = new List<RoomProductDto> ();
             returnProgramData.DisplayType = ShareMethods.currentProgramData.DisplayType;
-			// Any exception in this block is only logged. The save continues with whatever was
-			// copied up to that point, so a failure can produce a partly filled plan.
+			// Any exception in this block fails the save: its message goes to errorMessage, and the
+			// partly filled plan is not handed on below.
 			try
 			{
 				foreach (RoomProductSubTexture roomProSubTex in ShareMethods.currentProgramData.roomProSubTexs) 
@@ -290,9 +290,9 @@ public partial class DrawRoomScript : MonoBehaviour
 					}
 
                     RoomDto roomDto = null;
-                    // roomDto stays null when the wall's room was deleted or not copied.
-                    // returnRoomHeight then receives null.
-                    if (guidRoomDic.ContainsKey(roomwalldto.RoomDtoGuid))
+                    // roomDto stays null when the wall has no room, or its room was deleted or
+                    // not copied. returnRoomHeight then receives null.
+                    if (roomwalldto.RoomDtoGuid != null && guidRoomDic.ContainsKey(roomwalldto.RoomDtoGuid))
                     {
                         roomDto = guidRoomDic[roomwalldto.RoomDtoGuid];
                     }
@@ -394,6 +394,7 @@ public partial class DrawRoomScript : MonoBehaviour
 					mySendLogController.createU3DSaveProgramDataToJsonLog(sendLogCheckNum.CheckTwo, "clone 数据error : " + e.Message);
 
 					ShareMethods.shareMethods.AddLogStrMessage ("SaveProgramDataToJson clone 数据error : " + e.Message, true);
+					errorMessage = e.Message;
 				}
             #endregion
 
@@ -695,7 +696,21 @@ public partial class DrawRoomScript : MonoBehaviour
 			jsonvalue = jsonvalue.Replace ("NaN.0", "0");
 			jsonvalue = jsonvalue.Replace ("-Infinity.0", "0");
 
-			if (!isPCAutoSave) 
+			if (!string.IsNullOrEmpty (errorMessage))
+			{
+				// A failed copy is not handed on. What waits for the save is released and told.
+				AutoSave.autoSaving = false;
+				if (!isPCAutoSave)
+				{
+					CSencesController.Instance.fnNewAlertCommonToast3DToIOS ("保存失败", 0);
+					CUserInterface.fnSetLoading ("0");
+					if (ShareMethods.CheckPlatformIsPC ())
+					{
+						UIBaseManger.GetWindow<TopOpratePanel> ().setSaveBtnStatus (true);
+					}
+				}
+			}
+			else if (!isPCAutoSave) 
 			{
                 if (isEnterDeco)
 				{
@@ -718,7 +733,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			yield return 0;
 			ShareMethods.shareMethods.AddLogStrMessage ("SaveProgramDataToJson end", false);
 
-			// errorMessage is never set on this branch, so isSuccess stays true here.
+			// errorMessage is set only by a failed copy above, which makes isSuccess false here.
 			if (!string.IsNullOrEmpty (errorMessage)) 
 			{
 				isSuccess = false;

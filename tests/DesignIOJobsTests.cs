@@ -331,6 +331,14 @@ public class DesignIOJobsTests : IDisposable
         Assert.False(UIBaseManger.GetWindow<SaveClientSolutionPanel>().gameObject.activeSelf);
         Assert.Single(server.Store.Solutions);
         Assert.Equal("周宅方案", (string)saved["Summary"]["SolutionName"]);
+
+        // A save whose copy of the plan fails (a wall without a door list) is not sent: the server keeps the plan.
+        string before = json().ToString();
+        ShareMethods.currentProgramData.WallList[0].WallDoorList = null;
+        UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+        RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "保存失败");
+        Assert.Equal(before, json().ToString());
+        Assert.True(UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.interactable);
         NoScriptException();
     }
 
