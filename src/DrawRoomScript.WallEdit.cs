@@ -853,7 +853,7 @@ public partial class DrawRoomScript : MonoBehaviour {
         // placeTopMargin is the change from the old height.
         float placeTopMargin = 0f;
         // Version 1 keeps one height for the whole house; other versions set only the clicked
-        // room's height, cut down to a whole number.
+        // room's height, in whole millimetres as returnRoomHeight reads it.
         if (ShareMethods.currentProgramData.ProviderVersion == 1)
         {
             placeTopMargin = height / ShareMethods.exceptNum / ShareMethods.furnitureScale - (float)ShareMethods.currentProgramData.houseHeight;
@@ -865,15 +865,16 @@ public partial class DrawRoomScript : MonoBehaviour {
             RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
             placeTopMargin = height / ShareMethods.exceptNum / ShareMethods.furnitureScale - ShareMethods.returnRoomHeight(room);
 
-            room.RoomHeight = (int)(height / ShareMethods.exceptNum / ShareMethods.furnitureScale);
+            room.RoomHeight = (int)height;
         }
 
         ShareMethods.shareMethods.AddLogStrMessage("SetAllRoomHeight begin 22");
 
 
+        // Other versions changed only the clicked room's height, so only its products follow.
         foreach (RoomProductDto item in ShareMethods.currentProgramData.RoomProductDtoList)
         {
-            if (item == null || item.DeleteStatus == 1)
+            if (item == null || item.DeleteStatus == 1 || (ShareMethods.currentProgramData.ProviderVersion != 1 && item.RoomDtoGuid != ShareMethods.currentClickRoomGUID))
             {
                 continue;
             }

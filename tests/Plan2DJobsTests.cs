@@ -207,6 +207,34 @@ public class Plan2DJobsTests : IDisposable
         NoScriptException();
     }
 
+    // In a plan of version 2 (as the host's standard houses are kept) each room has its own height: the height set in a
+    // room's popup is that room's (in mm, as the plan keeps it), and only that room's ceiling-hung products follow it.
+    [Fact]
+    public void J17_TheHeightSetForARoomOfAVersion2PlanIsThatRoomsOnly()
+    {
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        foreach (int x in new[] { 710, 1110 })
+        {
+            Top.drawRoomBtn.isOn = true;
+            Drag(x, 290, x + 400, 690);
+            UIBaseManger.GetWindow<SaveRoomPanel>().saveBtn.onClick.Invoke();
+        }
+        ShareMethods.currentProgramData.ProviderVersion = 2;
+        RoomDto[] rooms = Rooms.OrderBy(r => r.PointGUIDList.Min(g => ShareMethods.GetPointDataByGUID(g).x)).ToArray();
+        RoomProductDto[] hung = rooms.Select(r => new RoomProductDto { gUID = Guid.NewGuid().ToString(), categoryID = 3305, RoomDtoGuid = r.gUID, marginFloor = 280 }).ToArray();
+        ShareMethods.currentProgramData.RoomProductDtoList.AddRange(hung);
+
+        Click(1310, 490, 2); // the room drawn last, still the clicked one: its popup
+        RoomChickMessage2DPanel roomPanel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
+        Assert.True(roomPanel.gameObject.activeSelf);
+        roomPanel.heigtInput.text = "3000";
+        roomPanel.sureBtn.onClick.Invoke();
+
+        Assert.Equal(new[] { 2.8f, 3f }, rooms.Select(ShareMethods.returnRoomHeight));
+        Assert.Equal(new double[] { 280, 300 }, hung.Select(p => p.marginFloor));
+        NoScriptException();
+    }
+
     [Fact]
     public void J17_ALockedPlanKeepsItsWalls()
     {
