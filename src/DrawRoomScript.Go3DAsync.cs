@@ -465,17 +465,17 @@ public partial class DrawRoomScript : MonoBehaviour
 				{
 					if (!string.IsNullOrEmpty(tRoomProduct.productID) && proDic.ContainsKey(tRoomProduct.productID) && !_willDelete)
 					{
-						Products p = proDic[tRoomProduct.productID];
+						Products p = JsonConvert.DeserializeObject<Products>(JsonConvert.SerializeObject(proDic[tRoomProduct.productID]));
 						if (p.ModelList.Count > 0)
 						{
 							// A ModelID of "0" keeps the product's first model. Any other ModelID
-							// replaces ModelList[0] on the Products entry in proDic, so every
-							// later user of that entry sees the chosen model.
+							// replaces ModelList[0] on this placement's copy of the proDic entry,
+							// so a later placement of the product starts from its own models.
 							if (p.ModelList[0].ID != tRoomProduct.ModelID && tRoomProduct.ModelID != "0")
 							{
 								if (!string.IsNullOrEmpty(tRoomProduct.ModelID) && proModelDic.ContainsKey(tRoomProduct.ModelID))
 								{
-									ProductModels _m = proModelDic[tRoomProduct.ModelID];
+									ProductModels _m = JsonConvert.DeserializeObject<ProductModels>(JsonConvert.SerializeObject(proModelDic[tRoomProduct.ModelID]));
 									bool _setTex = true;
 									// A missing or "0" MakeupID takes the model's first makeup,
 									// and the makeup list is left whole. Only an explicit MakeupID

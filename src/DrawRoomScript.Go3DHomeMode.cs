@@ -315,18 +315,18 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 else if (proDic.ContainsKey(roomPro.productID) && willDiuQiPro == false)
                 {
-                    Products pro = proDic[roomPro.productID];
+                    Products pro = Newtonsoft.Json.JsonConvert.DeserializeObject<Products>(Newtonsoft.Json.JsonConvert.SerializeObject(proDic[roomPro.productID]));
                     if (pro.ModelList.Count > 0)
                     {
                         // The room product uses a model other than the product's first one, and
                         // "0" means no choice was made. The chosen model replaces ModelList[0] on
-                        // the shared Products entry in proDic. Any later room product with the
-                        // same product ID sees this change.
+                        // this room product's copy of the proDic entry, so a later room product
+                        // with the same product ID starts from the product's own models.
                         if (pro.ModelList[0].ID != roomPro.ModelID && roomPro.ModelID != "0")
                         {
                             if (proModelDic.ContainsKey(roomPro.ModelID))
                             {
-                                ProductModels proModel = proModelDic[roomPro.ModelID];
+                                ProductModels proModel = Newtonsoft.Json.JsonConvert.DeserializeObject<ProductModels>(Newtonsoft.Json.JsonConvert.SerializeObject(proModelDic[roomPro.ModelID]));
                                 // If no makeup was chosen, the model's first makeup is taken and
                                 // its makeup list is left as it is. Otherwise the list is cut down
                                 // to the chosen makeup, but only when that texture was fetched.

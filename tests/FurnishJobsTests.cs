@@ -109,6 +109,33 @@ public class FurnishJobsTests : IDisposable
         Assert.Empty(Player.Exceptions);
     }
 
+    // Two sofas placed in a drawn room, the first keeping another model (5006) chosen for it, the second none (0): the plan
+    // button's 3D view and the drawn plan's bird's-eye view build each with its own model.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void J20_EachPlacementOfAProductIsBuiltIn3DWithItsOwnModel(bool birdsEye)
+    {
+        NewDesign(server, Customer, catalogue: true);
+        HouseUIManger.Instance.DrawWay.designBtn.onClick.Invoke();
+        foreach (Vector2 c in new[] { new Vector2(710, 290), new Vector2(1210, 290), new Vector2(1210, 790), new Vector2(710, 790), new Vector2(710, 290) })
+            Click(c.x, c.y);
+        foreach (float x in new[] { 860f, 1060f })
+        {
+            DragTile(1001, new Vector2(700, 500), new Vector2(x, 540));
+            RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0);
+        }
+        RoomProductDto[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.productID == "1001").ToArray();
+        sofas[0].ModelID = "5006";
+        sofas[1].ModelID = "0";
+
+        if (birdsEye) CUserInterface.userInterface.fnFreeDrawBirdEyeView();
+        else UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+        RunUntil(() => ShareMethods.is3D && Built() && sofas.All(s => ShareMethods.GetProduct3DGObj(s.gUID) != null));
+        Assert.Equal(new[] { "5006", "5001" }, sofas.Select(s => ShareMethods.GetProduct3DGObj(s.gUID).GetComponentInChildren<FurnitureInfo3D>().dtoParms.ModelList[0].ID));
+        NoScriptException();
+    }
+
     // The 3D view of the room, built through the plan button.
     GaiaRoom RoomIn3D(bool catalogue = true)
     {
