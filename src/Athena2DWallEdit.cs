@@ -596,14 +596,14 @@ public class Athena2DWallEdit : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when a should come after b. The first two tests use x = 0, not the centre, as
-    /// the dividing line.
+    /// Returns true when a should come after b. Points on different sides of the vertical line
+    /// through the centre are ordered by side alone.
     /// </summary>
     bool PointCmp(Vector2 a, Vector2 b, Vector2 center)
     {
-        if (a.x >= 0 && b.x < 0)
-            return true;
-        if (a.x == 0 && b.x == 0)
+        if ((a.x - center.x >= 0) != (b.x - center.x >= 0))
+            return a.x - center.x >= 0;
+        if (a.x - center.x == 0 && b.x - center.x == 0)
             return a.y > b.y;
        
         // Cross product around the centre rounded to int, so values under 0.5 in size count as

@@ -96,6 +96,26 @@ public class ControllerTests
         Check(AccurateDrawCreateGObj.current.drawingEnginee.Result.Rooms.Single(), "5000");
     }
 
+    // On a phone, a wall with a free end that meets two walls at a T offers all three for a length edit, ordered clockwise
+    // round their middle, the first unlocked: the same order wherever the T stands in the plan.
+    [Fact]
+    public void TheWallsALengthEditMayChangeAreOrderedTheSameWhereverThePlanIs()
+    {
+        LoadDesigner();
+        ShareMethods.curDeviceType = MyDeviceType.Android;
+        Func<float, string> order = x =>
+        {
+            AthenaPoint[] p = new[] { new Vector3(x, 0, 0), new Vector3(x, 0, 200), new Vector3(x + 200, 0, 200), new Vector3(x - 200, 0, 200) }.Select(AthenaPoint.CreatePoint).ToArray();
+            AthenaHouseLayoutSolution.current = new AthenaHouseLayoutSolution { Points = p.ToList() };
+            AthenaWall[] w = { AthenaWall.CreateWall(p[0], p[1], "edited"), AthenaWall.CreateWall(p[1], p[2], "right"), AthenaWall.CreateWall(p[1], p[3], "left") };
+            AthenaHouseLayoutSolution.current.Walls.AddRange(w);
+            List<AthenaWall> walls = new Athena2DWallEdit().getCanBeModifiyWalls(w[0]);
+            return string.Join(" ", walls.Select(a => a.GUID + (a.changeWallLock == ChangeWallLockType.Unlock ? "*" : "")));
+        };
+        Assert.Equal("right* edited left", order(0));
+        Assert.Equal("right* edited left", order(1000));
+    }
+
     static void StartCoroutineOf(System.Collections.IEnumerator routine)
     {
         AccurateDrawShareMathods.current.StartCoroutine(routine);
