@@ -2722,7 +2722,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 sameWindow.originalSize = _data.winDto.originalSize;
 
                 string stopGUID = _data.winDto.gUID + "_3D";
-                GameObject _2dDoor = ShareMethods.GetWinAndDoor2DGObj(stopGUID);
+                GameObject _2dDoor = theWindow.isGaiaDefault ? ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, _data.winDto.gUID) : ShareMethods.GetWinAndDoor2DGObj(stopGUID);
                 Destroy(_2dDoor);
                 GameObject obj3D = GameObject.Find(stopGUID);
                 Destroy(obj3D);
@@ -2777,7 +2777,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 sameHole.originalSize = _data.holeDto.originalSize;
 
                 string stopGUID = _data.holeDto.gUID + "_3D";
-                GameObject _2dDoor = ShareMethods.GetWinAndDoor2DGObj(stopGUID);
+                GameObject _2dDoor = theHole.isGaiaDefault ? ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, _data.holeDto.gUID) : ShareMethods.GetWinAndDoor2DGObj(stopGUID);
                 Destroy(_2dDoor);
                 GameObject obj3D = GameObject.Find(stopGUID);
                 Destroy(obj3D);
@@ -2805,8 +2805,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
 
     /// <summary>
-    /// The redo matches the undo swap step for step. For windows it also checks the old default
-    /// flag, where the undo path always uses the "_3D" lookup.
+    /// The redo matches the undo swap step for step.
     /// </summary>
     void RedoReplaceDoorOrWin(My2DUndoAndRedoData _data)
     {
@@ -2965,7 +2964,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 sameHole.originalSize = _data.holeDto.originalSize;
 
                 string stopGUID = _data.holeDto.gUID + "_3D";
-                GameObject _2dDoor = ShareMethods.GetWinAndDoor2DGObj(stopGUID);
+                GameObject _2dDoor = theHole.isGaiaDefault ? ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, _data.holeDto.gUID) : ShareMethods.GetWinAndDoor2DGObj(stopGUID);
                 Destroy(_2dDoor);
                 GameObject obj3D = GameObject.Find(stopGUID);
                 Destroy(obj3D);
